@@ -1,0 +1,45 @@
+public class StatusAtkUpBuff : CoinsStatus {
+    public float buffValue;
+
+    public StatusAtkUpBuff(Coins coin, CoinsStatusData data) {
+        load(data);
+        mMaster = coin;
+    }
+
+    public StatusAtkUpBuff(Coins myMaster, float buffValue, int lifeCircle) {
+        mStatus = CoinsStatus.status.AtkUp;
+        mRemain = lifeCircle;
+        mMaster = myMaster;
+        this.buffValue = buffValue;
+    }
+
+    public override void OnInstall() {
+        base.OnInstall();
+
+        mMaster.showStatusIcon(theStatus);
+        mMaster.statusAttackFactor += buffValue;
+    }
+
+
+    public override void OnUninstall() {
+        base.OnUninstall();
+
+        mMaster.statusAttackFactor -= buffValue;
+    }
+
+    public override void OnEndRound() {
+        UpdateStatus();
+    }
+
+    public override CoinsStatusData save() {
+        CoinsStatusData data = base.save();
+        data.f1 = buffValue;
+        return data;
+    }
+
+    public override void load(CoinsStatusData data) {
+        base.load(data);
+        buffValue = data.f1;
+    }
+
+}

@@ -1,0 +1,44 @@
+public class StatusCriUpBuff : CoinsStatus {
+    public float buffValue;
+
+    public StatusCriUpBuff(Coins coin, CoinsStatusData data) {
+        load(data);
+        mMaster = coin;
+    }
+
+    public StatusCriUpBuff(Coins myMaster, float buffValue, int lifeCircle) {
+        mStatus = CoinsStatus.status.CriUp;
+        mRemain = lifeCircle;
+        mMaster = myMaster;
+        this.buffValue = buffValue;
+    }
+
+    public override void OnInstall() {
+        base.OnInstall();
+
+        mMaster.showStatusIcon(theStatus);
+        mMaster.statusCriFactor += buffValue;
+    }
+
+
+    public override void OnUninstall() {
+        base.OnUninstall();
+
+        mMaster.statusCriFactor -= buffValue;
+    }
+
+    public override void OnEndRound() {
+        UpdateStatus();
+    }
+
+    public override CoinsStatusData save() {
+        CoinsStatusData data = base.save();
+        data.f1 = buffValue;
+        return data;
+    }
+
+    public override void load(CoinsStatusData data) {
+        base.load(data);
+        buffValue = data.f1;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[ExecuteInEditMode]
+public class SlotIcon_EditorOnly : iMono
+{
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using DarkTonic.MasterAudio;
+using TOR;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using GameAnalyticsSDK;
+
+/// <summary>
+/// Centralise all screen flows here for easily management.
+/// 
+/// </summary>
+public class ScreenId
+{
+	public static string STORY_SCENE = "Story";
+	public static string LOADING_SCREEN = "Loading";
+	public static string MAIN_SCREEN = "man2";
+	public static string COVER_PAGE = "CoverPage";
+	public static string BATTLE_SCREEN = "MAN";
+	public static string HUNTER = "hunter";
+	public static string MINI_GAME = "Minigame";
+	public static string NEWTUTORIAL = "NewTutorialScene";
+}

@@ -1,0 +1,92 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BattleTurn : MonoBehaviour
+{
+    public GameObject heroTurn;
+    public GameObject bigHeroTurn;
+    public GameObject monsterTurn;
+    public GameObject bigMonsterTurn;
+
+    private bool isShowingBigTurn;
+    private bool isShowingHero;
+
+    public void setHeroTurn(bool active)
+    {
+        if (active)
+        {
+            isShowingHero = true;
+        }
+        else
+        {
+            StopCoroutine("_bigHeroTurn");
+            heroTurn.SetActive(false);
+            bigHeroTurn.SetActive(false);
+            isShowingBigTurn = false;
+        }
+    }
+
+    public void showBigHeroTurn()
+    {
+        if (!isShowingBigTurn)
+        {
+            StartCoroutine("_bigHeroTurn");
+        }
+    }
+
+    public void setMonsterTurn(bool active)
+    {
+        if (active)
+        {
+            isShowingHero = false;
+        }
+        else
+        {
+            StopCoroutine("_bigMonsterTurn");
+            monsterTurn.SetActive(false);
+            bigMonsterTurn.SetActive(false);
+            isShowingBigTurn = false;
+        }
+    }
+
+    public void showBigMonsterTurn()
+    {
+        if (!isShowingBigTurn)
+        {
+            StartCoroutine("_bigMonsterTurn");
+        }
+    }
+
+    public void showBigTurn()
+    {
+        if (isShowingHero)
+        {
+            showBigHeroTurn();
+        }
+        else
+        {
+            showBigMonsterTurn();
+        }
+    }
+
+    IEnumerator _bigHeroTurn()
+    {
+        isShowingBigTurn = true;
+        heroTurn.SetActive(false);
+        bigHeroTurn.SetActive(true);
+        yield return new WaitForSeconds(2f);
+        bigHeroTurn.SetActive(false);
+        isShowingBigTurn = false;
+    }
+
+    IEnumerator _bigMonsterTurn()
+    {
+        isShowingBigTurn = true;
+        monsterTurn.SetActive(false);
+        bigMonsterTurn.SetActive(true);
+        yield return new WaitForSeconds(2f);
+        bigMonsterTurn.SetActive(false);
+        isShowingBigTurn = false;
+    }
+}

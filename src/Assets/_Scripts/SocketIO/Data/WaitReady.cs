@@ -1,0 +1,9 @@
+using System;
+
+namespace SolreDex.Socket.Data
+{
+    [Serializable]
+    public class WaitReady
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using MiniJSON;
+using UnityEngine;
+
+public class TheBall : Props
+{
+    public TheBall theBall { get { return this; } }
+}

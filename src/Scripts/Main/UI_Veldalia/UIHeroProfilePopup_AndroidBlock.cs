@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIHeroProfilePopup_AndroidBlock : iMono
+{
+	public void KillThisBlock ()
+	{
+		DestroyObject (gameObject);
+	}
+}

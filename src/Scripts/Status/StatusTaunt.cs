@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StatusTaunt : CoinsStatus {
+	public StatusTaunt() {
+	}
+	public void Note() {
+	}
+}

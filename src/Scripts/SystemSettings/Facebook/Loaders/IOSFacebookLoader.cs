@@ -1,0 +1,15 @@
+using FB;
+
+namespace Facebook
+{
+	public class IOSFacebookLoader : CompiledFacebookLoader
+	{
+		protected override IFacebook fb
+		{
+			get
+			{
+				return FBComponentFactory.GetComponent<IOSFacebook>();
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ItemBuff : Item
+{
+	public Stage.BubbleType type;
+}
