@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using MiniJSON;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Common;
 using BridgeUtility;
 
 public partial class TempSceneController : MonoBehaviour

@@ -1,9 +1,6 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
-using TOR;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using GameAnalyticsSDK;
 
 /// <summary>
 /// Centralise all screen flows here for easily management.

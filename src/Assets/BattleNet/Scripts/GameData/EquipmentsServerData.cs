@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using MiniJSON;
 
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
 
 public class EquipmentsServerData
 {

@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine: the application's paths, platform, log callbacks and the old level-loading calls.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+	public static class Application
+	{
+		/// <summary>The game's data folder (the project's src/Assets); the host points it at the checkout.</summary>
+		public static string dataPath { get; set; } = Path.GetFullPath("src/Assets");
+		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-player");
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static string version { get; set; } = "1.0";
+		public static string identifier { get; set; } = "com.game.player";
+		public static string systemLanguage { get; set; }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static string loadedLevelName { get { return Engine.ActiveScene; } }
+		public static bool isLoadingLevel { get { return false; } }
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		public static event LogCallback logMessageReceivedThreaded;
+		internal static void Report(string text, string stack, LogType type)
+		{
+			logMessageReceived?.Invoke(text, stack, type);
+			logMessageReceivedThreaded?.Invoke(text, stack, type);
+		}
+
+		/// <summary>Set when the game asked to quit; the host ends then.</summary>
+		public static bool quitRequested { get; private set; }
+		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+		public static void LoadLevel(string name) { Engine.LoadScene(name, false); }
+		public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadScene(name, false); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadScene(name, true); }
+	}
+}

@@ -1,0 +1,155 @@
+// Stand-in for the Unity engine: textures as data holders; a Texture2D keeps its pixels (rows bottom-up, as in Unity).
+using System;
+
+namespace UnityEngine
+{
+	public enum TextureFormat
+	{
+		Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, RGBA4444 = 13, BGRA32 = 14,
+		PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ATC_RGB4 = 35, ATC_RGBA8 = 36,
+		ETC2_RGB = 45, ETC2_RGBA1 = 46, ETC2_RGBA8 = 47, ETC_RGB4_3DS = 60, ETC_RGBA8_3DS = 61
+	}
+
+	public class Texture : Object
+	{
+		internal int m_Width, m_Height;
+		protected Texture() { }
+		public int width { get { return m_Width; } }
+		public int height { get { return m_Height; } }
+	}
+
+	public sealed class Texture2D : Texture
+	{
+		TextureFormat m_Format;
+		Color32[] m_Pixels;
+		/// <summary>The bytes of a compressed or packed format, which are kept as given, not decoded.</summary>
+		byte[] m_Raw;
+
+		Texture2D() : this(2, 2) { }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height, format, mipChain, false) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) { Reinitialize(width, height, format); }
+
+		public TextureFormat format { get { return m_Format; } }
+
+		void Reinitialize(int w, int h, TextureFormat f)
+		{
+			m_Width = Math.Max(1, w); m_Height = Math.Max(1, h); m_Format = f;
+			m_Pixels = new Color32[m_Width * m_Height];
+			m_Raw = null;
+		}
+
+		static int Channels(TextureFormat f)
+		{
+			switch (f)
+			{
+				case TextureFormat.Alpha8: return 1;
+				case TextureFormat.RGB24: return 3;
+				case TextureFormat.RGBA32: case TextureFormat.ARGB32: case TextureFormat.BGRA32: return 4;
+				default: return 0;
+			}
+		}
+		static int BitsPerPixel(TextureFormat f)
+		{
+			switch (f)
+			{
+				case TextureFormat.PVRTC_RGB2: case TextureFormat.PVRTC_RGBA2: return 2;
+				case TextureFormat.ARGB4444: case TextureFormat.RGB565: case TextureFormat.RGBA4444: return 16;
+				case TextureFormat.ATC_RGBA8: case TextureFormat.ETC2_RGBA8: case TextureFormat.ETC_RGBA8_3DS: return 8;
+				default: return Channels(f) > 0 ? Channels(f) * 8 : 4;
+			}
+		}
+
+		public Color GetPixel(int x, int y)
+		{
+			x = Math.Max(0, Math.Min(m_Width - 1, x)); y = Math.Max(0, Math.Min(m_Height - 1, y));
+			return m_Pixels[y * m_Width + x];
+		}
+		public void SetPixel(int x, int y, Color color)
+		{
+			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
+			m_Pixels[y * m_Width + x] = color;
+		}
+		public void Apply() { }
+		public void Apply(bool updateMipmaps) { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+
+		/// <summary>Nothing is rendered, so there is nothing to read: the pixels stay as they are.</summary>
+		public void ReadPixels(Rect source, int destX, int destY) { }
+
+		public byte[] GetRawTextureData()
+		{
+			int ch = Channels(m_Format);
+			if (ch == 0) return (byte[])(m_Raw ?? new byte[Math.Max(1, m_Width * m_Height * BitsPerPixel(m_Format) / 8)]).Clone();
+			var data = new byte[m_Pixels.Length * ch];
+			for (int i = 0; i < m_Pixels.Length; i++)
+			{
+				Color32 c = m_Pixels[i];
+				int o = i * ch;
+				switch (m_Format)
+				{
+					case TextureFormat.Alpha8: data[o] = c.a; break;
+					case TextureFormat.RGB24: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; break;
+					case TextureFormat.RGBA32: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; data[o + 3] = c.a; break;
+					case TextureFormat.ARGB32: data[o] = c.a; data[o + 1] = c.r; data[o + 2] = c.g; data[o + 3] = c.b; break;
+					case TextureFormat.BGRA32: data[o] = c.b; data[o + 1] = c.g; data[o + 2] = c.r; data[o + 3] = c.a; break;
+				}
+			}
+			return data;
+		}
+
+		public void LoadRawTextureData(byte[] data)
+		{
+			if (data == null) throw new ArgumentNullException(nameof(data));
+			int ch = Channels(m_Format);
+			if (ch == 0) { m_Raw = (byte[])data.Clone(); return; }
+			if (data.Length < m_Pixels.Length * ch) throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
+			for (int i = 0; i < m_Pixels.Length; i++)
+			{
+				int o = i * ch;
+				switch (m_Format)
+				{
+					case TextureFormat.Alpha8: m_Pixels[i] = new Color32(255, 255, 255, data[o]); break;
+					case TextureFormat.RGB24: m_Pixels[i] = new Color32(data[o], data[o + 1], data[o + 2], 255); break;
+					case TextureFormat.RGBA32: m_Pixels[i] = new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]); break;
+					case TextureFormat.ARGB32: m_Pixels[i] = new Color32(data[o + 1], data[o + 2], data[o + 3], data[o]); break;
+					case TextureFormat.BGRA32: m_Pixels[i] = new Color32(data[o + 2], data[o + 1], data[o], data[o + 3]); break;
+				}
+			}
+		}
+
+		/// <summary>Reads a PNG (pixels decoded) or a JPG (only its size); the texture takes the image's size.</summary>
+		public bool LoadImage(byte[] data) { return LoadImage(data, false); }
+		public bool LoadImage(byte[] data, bool markNonReadable)
+		{
+			if (data == null) return false;
+			if (ImageCodec.DecodePng(data, out int w, out int h, out Color32[] pixels))
+			{
+				Reinitialize(w, h, TextureFormat.RGBA32);
+				for (int y = 0; y < h; y++) Array.Copy(pixels, (h - 1 - y) * w, m_Pixels, y * w, w);
+				return true;
+			}
+			if (ImageCodec.JpegSize(data, out w, out h))
+			{
+				Reinitialize(w, h, TextureFormat.RGB24);
+				for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = new Color32(255, 255, 255, 255);
+				return true;
+			}
+			return false;
+		}
+
+		public byte[] EncodeToPNG()
+		{
+			var rows = new Color32[m_Pixels.Length];
+			for (int y = 0; y < m_Height; y++) Array.Copy(m_Pixels, y * m_Width, rows, (m_Height - 1 - y) * m_Width, m_Width);
+			return ImageCodec.EncodePng(m_Width, m_Height, rows);
+		}
+	}
+
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
+		public int depth { get; set; }
+		public static RenderTexture active { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh player for each test: the engine forgets everything and the saved data starts empty.</summary>
+public abstract class PlayerTest : IDisposable
+{
+	protected PlayerTest()
+	{
+		Engine.Reset();
+		string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+		Program.Setup(data);
+		PlayerPrefs.DeleteAll();
+	}
+
+	public virtual void Dispose() { Engine.Reset(); }
+}
