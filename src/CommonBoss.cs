@@ -10,7 +10,7 @@ public partial class CommonBoss : Monster
 		this.data_SkillCross = data;
 		for (int i = 0; i < 4; i++)
 		{
-			Transform skillRange_Rect = base.getSkillRange_Rect(this.data_SkillCross.size, this.data_SkillCross.rangeAngle, true);
+			Transform skillRange_Rect = this.getSkillRange_Rect(this.data_SkillCross.size, this.data_SkillCross.rangeAngle, true);
 			skillRange_Rect.gameObject.SetActive(false);
 			this.skillRangeList.Add(skillRange_Rect);
 		}
@@ -24,7 +24,7 @@ public partial class CommonBoss : Monster
 		List<BattleObject> attackList = new List<BattleObject>();
 		if (!this.charging_HunterSkill)
 		{
-			Transform target = base.getSearchTarget(this.data_SkillCross.action1, null).transform;
+			Transform target = this.getSearchTarget(this.data_SkillCross.action1, null).transform;
 			if (target == null)
 			{
 				yield break;
@@ -44,7 +44,7 @@ public partial class CommonBoss : Monster
 			for (int i = 0; i < this.skillRangeList.Count; i++)
 			{
 				float dis = Vector2.Distance(base.transform.position, target.position) + this.disExtra;
-				base.getSkillRange(this.skillRangeList[i], dis, true, this.data_SkillCross.rangeAngle);
+				this.getSkillRange(this.skillRangeList[i], dis, true, this.data_SkillCross.rangeAngle);
 				float angle = this.theAngle + (float)(360 / this.skillRangeList.Count * i);
 				if (angle > 360f)
 				{
@@ -55,7 +55,7 @@ public partial class CommonBoss : Monster
 					angle += 360f;
 				}
 				this.skillRangeList[i].rotation = Quaternion.Euler(0f, 0f, angle);
-				base.showSkillRange(this.skillRangeList[i], true);
+				this.showSkillRange(this.skillRangeList[i], true);
 			}
 			base.ResetRemainSkillCD();
 			this.charging_HunterSkill = true;
@@ -65,12 +65,12 @@ public partial class CommonBoss : Monster
 				yield return new WaitForSeconds(0.5f);
 				attackList = this.CheckObjectInRange_SkillCross();
 				yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
-				base.ReleaseAllAim();
+				this.ReleaseAllAim();
 				foreach (Transform hitBox in this.skillRangeList)
 				{
-					base.showSkillRange(hitBox, false);
+					this.showSkillRange(hitBox, false);
 				}
-				base.damageHero(attackList, this.data_SkillCross.damage, this.data_SkillCross);
+				this.damageHero(attackList, this.data_SkillCross.damage, this.data_SkillCross);
 			}
 		}
 		else
@@ -78,12 +78,12 @@ public partial class CommonBoss : Monster
 			this.charging_HunterSkill = false;
 			attackList = this.CheckObjectInRange_SkillCross();
 			yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
-			base.ReleaseAllAim();
+			this.ReleaseAllAim();
 			foreach (Transform hitBox2 in this.skillRangeList)
 			{
-				base.showSkillRange(hitBox2, false);
+				this.showSkillRange(hitBox2, false);
 			}
-			base.damageHero(attackList, this.data_SkillCross.damage, this.data_SkillCross);
+			this.damageHero(attackList, this.data_SkillCross.damage, this.data_SkillCross);
 		}
 		yield return new WaitForSeconds(0.5f);
 		yield break;
@@ -94,7 +94,7 @@ public partial class CommonBoss : Monster
 		List<BattleObject> list = new List<BattleObject>();
 		foreach (Transform trans in this.skillRangeList)
 		{
-			List<BattleObject> list2 = base.CheckObjectInRange_Rectangle(trans, base.GetHeroInBattleObject(), trans.transform.eulerAngles.z, this.data_SkillCross.rangeAngle, false);
+			List<BattleObject> list2 = this.CheckObjectInRange_Rectangle(trans, base.GetHeroInBattleObject(), trans.transform.eulerAngles.z, this.data_SkillCross.rangeAngle, false);
 			list.AddRange(list2);
 		}
 		return list;
@@ -126,9 +126,9 @@ public partial class CommonBoss : Monster
 			for (int i = 0; i < this.skillRangeList.Count; i++)
 			{
 				float dis = data.fList1[0];
-				base.getSkillRange(this.skillRangeList[i], dis, true, this.data_SkillCross.rangeAngle);
+				this.getSkillRange(this.skillRangeList[i], dis, true, this.data_SkillCross.rangeAngle);
 				this.skillRangeList[i].rotation = Quaternion.Euler(0f, 0f, data.fList2[i]);
-				base.showSkillRange(this.skillRangeList[i], true);
+				this.showSkillRange(this.skillRangeList[i], true);
 			}
 		}
 	}
@@ -138,15 +138,15 @@ public partial class CommonBoss : Monster
 		this.data_SkillExchange = data;
 		if (data.action2 == 2 || data.action2 == 3)
 		{
-			this.skillRange = base.getSkillRange_Circle(data.size, true);
+			this.skillRange = this.getSkillRange_Circle(data.size, true);
 		}
 		if (data.action2 == 4 || data.action2 == 5)
 		{
-			this.skillRange = base.getSkillRange_Fan(data.size, data.rangeAngle, true);
+			this.skillRange = this.getSkillRange_Fan(data.size, data.rangeAngle, true);
 		}
 		if (data.action2 == 6 || data.action2 == 7)
 		{
-			this.skillRange = base.getSkillRange_Rect(data.size, data.rangeAngle, true);
+			this.skillRange = this.getSkillRange_Rect(data.size, data.rangeAngle, true);
 		}
 		this.isHunterBoss = true;
 		this.reviveParam = data.param1;
@@ -182,7 +182,7 @@ public partial class CommonBoss : Monster
 			yield return new WaitForSeconds(1f);
 			for (int i = 0; i < reviveList.Count; i++)
 			{
-				reviveList[i].Revive();
+				reviveList[i].Revive(0);
 				reviveList[i].transform.position = reviveList[i].StayPosition;
 				BattleFieldCamera.getInstance().addTarget(reviveList[i]);
 			}
@@ -194,7 +194,7 @@ public partial class CommonBoss : Monster
 		}
 		else if (!this.charging_SkillExchange)
 		{
-			BattleObject exchangeTarget = base.getSearchTarget(this.data_SkillExchange.action1, null);
+			BattleObject exchangeTarget = this.getSearchTarget(this.data_SkillExchange.action1, null);
 			if (exchangeTarget == null)
 			{
 				yield break;
@@ -205,7 +205,7 @@ public partial class CommonBoss : Monster
 			base.StartCoroutine(base.teleport(exchangeTarget.transform.position, false));
 			yield return base.StartCoroutine((exchangeTarget as Coins).teleport(base.transform.position, false));
 			this.attackEffectController.playBossAttackEffect(this.element, Vector3.zero, exchangeTarget.transform);
-			base.damageHero(exchangeTarget, this.data_SkillExchange.damage, this.data_SkillExchange);
+			this.damageHero(exchangeTarget, this.data_SkillExchange.damage, this.data_SkillExchange);
 			yield return new WaitForSeconds(0.5f);
 			yield return base.StartCoroutine(this.afterExchangeAction(this.data_SkillExchange.action2));
 			if (this.mRemainRound < 1)
@@ -237,15 +237,15 @@ public partial class CommonBoss : Monster
 			isNormalAttack = true;
 			break;
 		case CommonBoss.exchangeActionType.CIRCLE_DAMAGE:
-			exchangeAttackList = base.checkObjectInRange_Circle(this.skillRange, allkList);
+			exchangeAttackList = this.checkObjectInRange_Circle(this.skillRange, allkList);
 			break;
 		case CommonBoss.exchangeActionType.CIRCLE_DAMAGE_STATUS:
-			exchangeAttackList = base.checkObjectInRange_Circle(this.skillRange, allkList);
+			exchangeAttackList = this.checkObjectInRange_Circle(this.skillRange, allkList);
 			addStatus = true;
 			break;
 		case CommonBoss.exchangeActionType.FAN_DAMGAE:
 		{
-			BattleObject closeTarget = base.getSearchTarget(11, null);
+			BattleObject closeTarget = this.getSearchTarget(11, null);
 			Vector2 setTo = (closeTarget.transform.position - base.transform.position).normalized;
 			if (!this.charging_SkillExchange)
 			{
@@ -260,12 +260,12 @@ public partial class CommonBoss : Monster
 				this.theAngle += 360f;
 			}
 			this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-			exchangeAttackList = base.CheckObjectInRange_Fan(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle);
+			exchangeAttackList = this.CheckObjectInRange_Fan(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle);
 			break;
 		}
 		case CommonBoss.exchangeActionType.FAN_DAMGAE_STATUS:
 		{
-			BattleObject closeTarget = base.getSearchTarget(11, null);
+			BattleObject closeTarget = this.getSearchTarget(11, null);
 			Vector2 setTo = (closeTarget.transform.position - base.transform.position).normalized;
 			if (!this.charging_SkillExchange)
 			{
@@ -280,13 +280,13 @@ public partial class CommonBoss : Monster
 				this.theAngle += 360f;
 			}
 			this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-			exchangeAttackList = base.CheckObjectInRange_Fan(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle);
+			exchangeAttackList = this.CheckObjectInRange_Fan(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle);
 			addStatus = true;
 			break;
 		}
 		case CommonBoss.exchangeActionType.RECT_DAMAGE:
 		{
-			BattleObject closeTarget = base.getSearchTarget(11, null);
+			BattleObject closeTarget = this.getSearchTarget(11, null);
 			Vector2 setTo = (closeTarget.transform.position - base.transform.position).normalized;
 			if (!this.charging_SkillExchange)
 			{
@@ -301,12 +301,12 @@ public partial class CommonBoss : Monster
 				this.theAngle += 360f;
 			}
 			this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-			exchangeAttackList = base.CheckObjectInRange_Rectangle(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle, false);
+			exchangeAttackList = this.CheckObjectInRange_Rectangle(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle, false);
 			break;
 		}
 		case CommonBoss.exchangeActionType.RECT_DAMAGE_STATUS:
 		{
-			BattleObject closeTarget = base.getSearchTarget(11, null);
+			BattleObject closeTarget = this.getSearchTarget(11, null);
 			Vector2 setTo = (closeTarget.transform.position - base.transform.position).normalized;
 			if (!this.charging_SkillExchange)
 			{
@@ -321,7 +321,7 @@ public partial class CommonBoss : Monster
 				this.theAngle += 360f;
 			}
 			this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-			exchangeAttackList = base.CheckObjectInRange_Rectangle(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle, false);
+			exchangeAttackList = this.CheckObjectInRange_Rectangle(this.skillRange, allkList, this.theAngle, this.data_SkillExchange.rangeAngle, false);
 			addStatus = true;
 			break;
 		}
@@ -340,9 +340,9 @@ public partial class CommonBoss : Monster
 			}
 			else
 			{
-				base.ReleaseAllAim();
+				this.ReleaseAllAim();
 				this.attackEffectController.playBossAttackCircleEffect_L(this.element, Vector3.zero, base.transform);
-				base.damageHero(exchangeAttackList, this.data_SkillExchange.damage, this.data_SkillExchange);
+				this.damageHero(exchangeAttackList, this.data_SkillExchange.damage, this.data_SkillExchange);
 				if (addStatus)
 				{
 					foreach (BattleObject hero in exchangeAttackList)
@@ -355,7 +355,7 @@ public partial class CommonBoss : Monster
 				}
 				this.charging_SkillExchange = false;
 			}
-			base.showSkillRange(this.skillRange, this.charging_SkillExchange);
+			this.showSkillRange(this.skillRange, this.charging_SkillExchange);
 		}
 		yield break;
 	}
@@ -373,12 +373,12 @@ public partial class CommonBoss : Monster
 		{
 		case CommonBoss.exchangeActionType.CIRCLE_DAMAGE:
 		case CommonBoss.exchangeActionType.CIRCLE_DAMAGE_STATUS:
-			list = base.checkObjectInRange_Circle(this.skillRange, heroInBattleObject);
+			list = this.checkObjectInRange_Circle(this.skillRange, heroInBattleObject);
 			break;
 		case CommonBoss.exchangeActionType.FAN_DAMGAE:
 		case CommonBoss.exchangeActionType.FAN_DAMGAE_STATUS:
 		{
-			BattleObject searchTarget = base.getSearchTarget(11, null);
+			BattleObject searchTarget = this.getSearchTarget(11, null);
 			Vector2 vector = (searchTarget.transform.position - base.transform.position).normalized;
 			if (!this.charging_SkillExchange)
 			{
@@ -393,13 +393,13 @@ public partial class CommonBoss : Monster
 				this.theAngle += 360f;
 			}
 			this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-			list = base.CheckObjectInRange_Fan(this.skillRange, heroInBattleObject, this.theAngle, this.data_SkillExchange.rangeAngle);
+			list = this.CheckObjectInRange_Fan(this.skillRange, heroInBattleObject, this.theAngle, this.data_SkillExchange.rangeAngle);
 			break;
 		}
 		case CommonBoss.exchangeActionType.RECT_DAMAGE:
 		case CommonBoss.exchangeActionType.RECT_DAMAGE_STATUS:
 		{
-			BattleObject searchTarget = base.getSearchTarget(11, null);
+			BattleObject searchTarget = this.getSearchTarget(11, null);
 			Vector2 vector = (searchTarget.transform.position - base.transform.position).normalized;
 			if (!this.charging_SkillExchange)
 			{
@@ -414,7 +414,7 @@ public partial class CommonBoss : Monster
 				this.theAngle += 360f;
 			}
 			this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-			list = base.CheckObjectInRange_Rectangle(this.skillRange, heroInBattleObject, this.theAngle, this.data_SkillExchange.rangeAngle, false);
+			list = this.CheckObjectInRange_Rectangle(this.skillRange, heroInBattleObject, this.theAngle, this.data_SkillExchange.rangeAngle, false);
 			break;
 		}
 		}
@@ -440,14 +440,14 @@ public partial class CommonBoss : Monster
 		this.theAngle = data.fList1[0];
 		this.damageDeduction = data.fList1[1];
 		this.skillRange.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.theAngle));
-		base.showSkillRange(this.skillRange, this.charging_SkillExchange);
+		this.showSkillRange(this.skillRange, this.charging_SkillExchange);
 	}
 
 	protected void setup_SkillFan(CommonBoss.CommonBoss_SkillData data)
 	{
 		this.data_SkillFan = data;
 		this.charging_SkillFan = false;
-		this.skillRange = base.getSkillRange_Fan(data.size, data.rangeAngle, true);
+		this.skillRange = this.getSkillRange_Fan(data.size, data.rangeAngle, true);
 		this.rangeAngle = data.rangeAngle;
 		this.theAngle = 0f;
 	}
@@ -459,7 +459,7 @@ public partial class CommonBoss : Monster
 		List<BattleObject> attackList = new List<BattleObject>();
 		if (!this.charging_SkillFan)
 		{
-			BattleObject SearchTarget = base.getSearchTarget(this.data_SkillFan.action1, null);
+			BattleObject SearchTarget = this.getSearchTarget(this.data_SkillFan.action1, null);
 			if (SearchTarget == null)
 			{
 				yield break;
@@ -480,7 +480,7 @@ public partial class CommonBoss : Monster
 			}
 			this.skillRange.rotation = Quaternion.Euler(0f, 0f, this.theAngle);
 			this.charging_SkillFan = true;
-			base.showSkillRange(this.skillRange, this.charging_SkillFan);
+			this.showSkillRange(this.skillRange, this.charging_SkillFan);
 			base.ResetRemainSkillCD();
 			if (this.mRemainRound >= 1)
 			{
@@ -488,24 +488,24 @@ public partial class CommonBoss : Monster
 			}
 			this.charging_SkillFan = false;
 			yield return new WaitForSeconds(0.5f);
-			attackList = base.CheckObjectInRange_Fan(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.data_SkillFan.rangeAngle);
+			attackList = this.CheckObjectInRange_Fan(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.data_SkillFan.rangeAngle);
 			yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
-			base.ReleaseAllAim();
-			base.showSkillRange(this.skillRange, false);
+			this.ReleaseAllAim();
+			this.showSkillRange(this.skillRange, false);
 			Quaternion quater = Quaternion.Euler(0f, 0f, this.theAngle);
 			this.attackEffectController.PlayEffect("EffectsFX/Prefabs/BattleAttack/SuperSkillAttack/Fan/skillFireFan5_L", 3f, base.transform.position, quater);
-			base.damageHero(attackList, this.data_SkillFan.damage, this.data_SkillFan);
+			this.damageHero(attackList, this.data_SkillFan.damage, this.data_SkillFan);
 		}
 		else
 		{
 			this.charging_SkillFan = false;
-			attackList = base.CheckObjectInRange_Fan(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.data_SkillFan.rangeAngle);
+			attackList = this.CheckObjectInRange_Fan(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.data_SkillFan.rangeAngle);
 			yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
-			base.ReleaseAllAim();
-			base.showSkillRange(this.skillRange, false);
+			this.ReleaseAllAim();
+			this.showSkillRange(this.skillRange, false);
 			Quaternion quater = Quaternion.Euler(0f, 0f, this.theAngle);
 			this.attackEffectController.PlayEffect("EffectsFX/Prefabs/BattleAttack/SuperSkillAttack/Fan/skillFireFan5_L", 3f, base.transform.position, quater);
-			base.damageHero(attackList, this.data_SkillFan.damage, this.data_SkillFan);
+			this.damageHero(attackList, this.data_SkillFan.damage, this.data_SkillFan);
 		}
 		yield break;
 	}
@@ -550,7 +550,7 @@ public partial class CommonBoss : Monster
 		yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
 		this.attackEffectController.playBossFullScreenEffect(this.element);
 		AudioController.Play("Sounds/SFX Master/ogg/GamePlay/Special Skills/bugDragon/Bug_dragon_attack", 0f, false);
-		base.damageHero(attackList, this.data_SkillFullscreen.damage, this.data_SkillFullscreen);
+		this.damageHero(attackList, this.data_SkillFullscreen.damage, this.data_SkillFullscreen);
 		yield return new WaitForSeconds(1f);
 		AudioController.Play("Sounds/SFX Master/ogg/GamePlay/Special Skills/000 General Boss Parameters/boss_skill_bullet_hurt", 0f, false);
 		yield return new WaitForSeconds(1f);
@@ -573,7 +573,7 @@ public partial class CommonBoss : Monster
 	{
 		this.data_SkillLine = data;
 		this.charging_SkillLine = false;
-		this.skillRange = base.getSkillRange_Rect(data.size, data.rangeAngle, true);
+		this.skillRange = this.getSkillRange_Rect(data.size, data.rangeAngle, true);
 		this.rangeAngle = data.rangeAngle;
 		this.theAngle = 0f;
 	}
@@ -585,7 +585,7 @@ public partial class CommonBoss : Monster
 		List<BattleObject> attackList = new List<BattleObject>();
 		if (!this.charging_SkillLine)
 		{
-			BattleObject SearchTarget = base.getSearchTarget(this.data_SkillLine.action1, null);
+			BattleObject SearchTarget = this.getSearchTarget(this.data_SkillLine.action1, null);
 			if (SearchTarget == null)
 			{
 				yield break;
@@ -594,7 +594,7 @@ public partial class CommonBoss : Monster
 			yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, SearchTarget.transform));
 			yield return new WaitForSeconds(1.5f);
 			Transform target = SearchTarget.transform;
-			base.getSkillRange(this.skillRange, this.data_SkillLine.size, true, this.rangeAngle);
+			this.getSkillRange(this.skillRange, this.data_SkillLine.size, true, this.rangeAngle);
 			Vector2 dir = (target.position - base.transform.position).normalized;
 			this.theAngle = Mathf.Atan2(dir.y, dir.x) * 57.29578f - 90f;
 			if (this.theAngle > 360f)
@@ -607,7 +607,7 @@ public partial class CommonBoss : Monster
 			}
 			this.skillRange.rotation = Quaternion.Euler(0f, 0f, this.theAngle);
 			this.charging_SkillLine = true;
-			base.showSkillRange(this.skillRange, this.charging_SkillLine);
+			this.showSkillRange(this.skillRange, this.charging_SkillLine);
 			base.ResetRemainSkillCD();
 			if (this.mRemainRound >= 1)
 			{
@@ -615,24 +615,24 @@ public partial class CommonBoss : Monster
 			}
 			this.charging_SkillLine = false;
 			yield return new WaitForSeconds(0.5f);
-			attackList = base.CheckObjectInRange_Rectangle(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.rangeAngle, false);
+			attackList = this.CheckObjectInRange_Rectangle(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.rangeAngle, false);
 			yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
-			base.ReleaseAllAim();
-			base.showSkillRange(this.skillRange, false);
+			this.ReleaseAllAim();
+			this.showSkillRange(this.skillRange, false);
 			Quaternion quater = Quaternion.Euler(0f, 0f, this.theAngle);
 			this.attackEffectController.PlayEffect("EffectsFX/Prefabs/BattleAttack/SuperSkillAttack/Straight/skillFireStraight_L", 3f, base.transform.position, quater);
-			base.damageHero(attackList, this.data_SkillLine.damage, this.data_SkillLine);
+			this.damageHero(attackList, this.data_SkillLine.damage, this.data_SkillLine);
 		}
 		else
 		{
 			this.charging_SkillLine = false;
-			attackList = base.CheckObjectInRange_Rectangle(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.rangeAngle, false);
+			attackList = this.CheckObjectInRange_Rectangle(this.skillRange, base.GetHeroInBattleObject(), this.theAngle, this.rangeAngle, false);
 			yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this, attackList) + 1f);
-			base.ReleaseAllAim();
-			base.showSkillRange(this.skillRange, false);
+			this.ReleaseAllAim();
+			this.showSkillRange(this.skillRange, false);
 			Quaternion quater = Quaternion.Euler(0f, 0f, this.theAngle);
 			this.attackEffectController.PlayEffect("EffectsFX/Prefabs/BattleAttack/SuperSkillAttack/Straight/skillFireStraight_L", 3f, base.transform.position, quater);
-			base.damageHero(attackList, this.data_SkillLine.damage, this.data_SkillLine);
+			this.damageHero(attackList, this.data_SkillLine.damage, this.data_SkillLine);
 		}
 		yield break;
 	}
@@ -702,8 +702,8 @@ public partial class CommonBoss : Monster
 			Vector3 from2 = base.transform.position + Quaternion.Euler(0f, 0f, -90f) * dir * laserWidth / 2f;
 			float dis = Vector2.Distance(base.transform.position, monsterList[j].transform.position);
 			List<BattleObject> list2 = new List<BattleObject>();
-			list2.AddRange(base.raycastObject(from, dir, dis));
-			list2.AddRange(base.raycastObject(from2, dir, dis));
+			list2.AddRange(this.raycastObject(from, dir, dis));
+			list2.AddRange(this.raycastObject(from2, dir, dis));
 			for (int k = 0; k < list2.Count; k++)
 			{
 				if (allTargetList.Contains(list2[k]))
@@ -712,7 +712,7 @@ public partial class CommonBoss : Monster
 				}
 			}
 		}
-		base.damageHero(list, this.data_SkillLinkMonster.damage, this.data_SkillLinkMonster);
+		this.damageHero(list, this.data_SkillLinkMonster.damage, this.data_SkillLinkMonster);
 		yield return new WaitForSeconds(1f);
 		for (int j = 0; j < lineList.Count; j++)
 		{

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 
-using SimpleJSON;
 
 public class UIBattleResult_Data
 {

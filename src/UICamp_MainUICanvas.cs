@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using FullSerializer;
-using SimpleJSON;
 
 //MAin Camp ,Shop,chapter selection
 public class UICamp_MainUICanvas : MainUICanvas

@@ -19,7 +19,7 @@ public class ElementBuffHPAndDefence : CaptainSkills {
                 continue;
             }
 
-            if (mTargetElemnt == Nature.Element.NONE) {
+            if (mTargetElemnt == Nature.Element.NO) {
                 heroesList[i].mCaptainHP += mIncreaseAmount;
                 heroesList[i].mCaptainDef += mIncreaseAmount;
             } else if (heroesList[i].element == mTargetElemnt) {

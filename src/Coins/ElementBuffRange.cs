@@ -18,7 +18,7 @@ public class ElementBuffRange : CaptainSkills {
                 continue;
             }
 
-            if (mTargetElemnt == Nature.Element.NONE) {
+            if (mTargetElemnt == Nature.Element.NO) {
                 if (heroesList[i].attackType == Coins.AttackType.RANGE) {
                     heroesList[i].mCaptainRange += mIncreaseAmount / 2f;
                     heroesList[i].mCaptainRange2 -= mIncreaseAmount / 2f;

@@ -18,7 +18,7 @@ public class ElementBuffRecover : CaptainSkills {
                 continue;
             }
 
-            if (mTargetElemnt == Nature.Element.NONE) {
+            if (mTargetElemnt == Nature.Element.NO) {
                 heroesList[i].mCaptainRec += mIncreaseAmount;
             } else if (heroesList[i].element == mTargetElemnt) {
                 heroesList[i].mCaptainRec += mIncreaseAmount;

@@ -3522,8 +3522,8 @@ public class SuperSkills : MonoBehaviour {
 		rotateObject.position = tmpPos;
 	}
 	
-	public int GainSP(int value) {
-		mCurrentSP += value;
+	public int GainSP(int amount) {
+		mCurrentSP += amount;
 		if(mCurrentSP > mMaxSP) {
 			mCurrentSP = mMaxSP;
 		}

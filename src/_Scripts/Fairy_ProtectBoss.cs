@@ -56,7 +56,7 @@ public class Fairy_ProtectBoss : Boss
         EndSelfRound();
     }
 
-    public override ObscuredInt _Damage(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NONE, Nature.Element fromElement = Nature.Element.Earth, Coins from = null, bool countCombo = true, bool ignoreStatus = false)
+    public override ObscuredInt _Damage(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NONE, Nature.Element fromElement = Nature.Element.NO, Coins from = null, bool countCombo = true, bool ignoreStatus = false)
     {
         isAttacked = true;
         return base._Damage(attackPoint, damageType, fromElement, from, countCombo, ignoreStatus);
@@ -93,9 +93,9 @@ public class Fairy_ProtectBoss : Boss
         boss.damageDeduction -= damageBossDeduction;
     }
 
-    public override void Revive()
+    public override void Revive(float hp)
     {
-        base.Revive();
+        base.Revive(hp);
         if (boss == null)
         {
             List<Monster> monsterList = TempSceneController.GetInstance().monstersList;

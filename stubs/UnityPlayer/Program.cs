@@ -55,17 +55,21 @@ public static class Program
 
 	static void Look()
 	{
-		Console.WriteLine("scene " + Engine.ActiveScene);
+		Console.WriteLine("scenes " + string.Join(", ", Engine.LoadedScenes));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>()) Console.WriteLine("  label " + t.name + ": " + t.text);
+		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>()) Console.WriteLine("  button " + b.name);
+		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) Console.WriteLine("  button " + b.name);
 	}
 
 	static void Click(string name)
 	{
 		Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
-		if (button == null) Console.WriteLine("no button " + name);
-		else button.onClick.Invoke();
+		tk2dButton touchButton = UnityEngine.Object.FindObjectsOfType<tk2dButton>().FirstOrDefault(b => b.name == name);
+		if (button != null) button.onClick.Invoke();
+		else if (touchButton != null) touchButton.OnPointerClick(null);
+		else Console.WriteLine("no button " + name);
 	}
 
 	static void Type(string name, string text)

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using GameStructType;
-using SimpleSQL;
 
 /// <summary>
 /// ^  ^     Wow!

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSONN;
 using UnityEngine.UI;
 
 public class BattleCutScene : MonoBehaviour {

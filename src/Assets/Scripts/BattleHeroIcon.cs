@@ -44,7 +44,7 @@ public class BattleHeroIcon : MonoBehaviour {
 	[HideInInspector]
 	public int teamId;
 
-	public void setup(int teamId, int cardNo, Nature.Element element = Nature.Element.NONE) {
+	public void setup(int teamId, int cardNo, Nature.Element element = Nature.Element.NO) {
 		if(BattleUIController.getInstance().isHunter) {
 			isLeader = teamId == 0;
 			isFriend = false;

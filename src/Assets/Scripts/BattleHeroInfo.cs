@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using SimpleJSONN;
 using System.Collections.Generic;
 using System.Linq;
 using System;

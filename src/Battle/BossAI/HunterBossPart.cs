@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using BattleServerData;
 
 public class HunterBossPart : CommonBoss
 {
@@ -233,7 +232,7 @@ public class HunterBossPart : CommonBoss
     }
 
     public override void AddStatus(Coins Adder, CoinsStatus.status statuID, SuperSkillStatus superSkillStatus, 
-        Nature.Element element = Nature.Element.NONE, bool ignoreEffect = false)
+        Nature.Element element = Nature.Element.NO, bool ignoreEffect = false)
     {
         if (Adder != this)
         {

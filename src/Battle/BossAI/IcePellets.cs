@@ -57,7 +57,7 @@ public class IcePellets:Boss
     }
 
     public override void AddStatus(Coins Adder, CoinsStatus.status statuID, SuperSkillStatus superSkillStatus, 
-        Nature.Element element = Nature.Element.NONE, bool ignoreEffect = false)
+        Nature.Element element = Nature.Element.NO, bool ignoreEffect = false)
     {
 
     }

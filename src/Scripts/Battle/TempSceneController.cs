@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using MiniJSON;
 using CodeStage.AntiCheat.ObscuredTypes;
-using BridgeUtility;
 
 public partial class TempSceneController : MonoBehaviour
 {
@@ -184,7 +183,7 @@ public partial class TempSceneController : MonoBehaviour
 
                 Stage.ResponseObstacleType re = responseObstacleList[i].type;
                 switch (re) {
-                    case Stage.ResponseObstacleType.eSpikedBattleObject:
+                    case Stage.ResponseObstacleType.SPIKED:
                         getData = true;
                         r.spikedData = responseObstacleList[i].WriteData();
                         break;
@@ -312,7 +311,7 @@ public partial class TempSceneController : MonoBehaviour
 
                 Stage.ResponseObstacleType re = responseObstacleList[i].type;
                 switch (re) {
-                    case Stage.ResponseObstacleType.eSpikedBattleObject:
+                    case Stage.ResponseObstacleType.SPIKED:
                         getData = true;
                         data.spikedData = responseObstacleList[i].WriteData();
                         break;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DigitalOpus;
 
 public abstract partial class Coins : BattleObject
 {

@@ -151,7 +151,7 @@ public class MagicCircle : MonoBehaviour {
 	}
 	
 	protected virtual bool canApplyEffect(Coins coin) {
-		return (element == Nature.Element.NONE || element == coin.element) && Ranger.CheckInRange(coin,this);	
+		return (element == Nature.Element.NO || element == coin.element) && Ranger.CheckInRange(coin,this);	
 	}
 
 	public virtual void beforeAttack(Coins coin) {

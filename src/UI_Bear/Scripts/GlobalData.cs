@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PlayerTitle;
-using Notification;
-using UnityStandardAssets.ImageEffects;
 using CodeStage.AntiCheat.ObscuredTypes;
 public class GlobalData : MonoBehaviour
 {

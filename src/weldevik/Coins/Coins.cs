@@ -2,11 +2,9 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using SkillAttackBehaviorInfo = AttackBehaviorManager.SkillAttackBehaviorInfo;
-using AttackBuffBehavior = AttackBehaviorManager.AttackBuffBehavior;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public abstract class Coins : BattleObject
+public abstract partial class Coins : BattleObject
 {
     public enum AttackRange
     {
@@ -36,128 +34,6 @@ public abstract class Coins : BattleObject
         STA,
         GOLD,
     }
-    public CoinsAnimationController tempAttackAnimator;
-    public ObscuredInt mCharacterID;
-
-    public ObscuredFloat mPropsBuffAtk;
-    public ObscuredFloat mPropsBuffDef;
-    public ObscuredFloat mPropsBuffRcv;
-    public ObscuredFloat mPropsBuffCri;
-    public ObscuredFloat mPropsBuffCriDamage;
-    protected float rangeCritical;
-
-    public CoinsDisplayControl displayController;
-
-    public List<PassiveSkills> mPassiveList;
-    public List<float> damageReduce;
-
-    public ObscuredFloat mPassiveBuffHP;
-    public ObscuredFloat mPassiveBuffAtk;
-    public ObscuredFloat mPassiveBuffDef;
-    public ObscuredFloat mPassiveBuffRec;
-    public ObscuredFloat mPassiveBuffRange;
-    public ObscuredFloat mPassiveBuffRange2;
-    public ObscuredFloat mPassiveBuffCriticalChance;
-    public ObscuredFloat mPassiveBuffCriticalDamage;
-    public ObscuredFloat mPassiveAttackBounce;
-    public ObscuredFloat mPassiveBuffHPPercent;
-    public ObscuredFloat mPassiveBuffAtkPercent;
-    public ObscuredFloat mPassiveBuffDefPercent;
-    public ObscuredFloat mPassiveBuffRecPercent;
-    public ObscuredFloat mPassiveBuffRangePercent;
-    public ObscuredFloat mPassiveBuffRange2Percent;
-    public ObscuredFloat mPassiveBuffCriticalChancePercent;
-    public ObscuredFloat mPassiveBuffCriticalDamagePercent;
-    public ObscuredFloat mPassiveAttackBouncePercent;
-    public ObscuredFloat mPassiveAttackHitPercent;
-    public ObscuredFloat mPassiveIgnoreAttackPercent;
-
-
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffAtk;
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffDef;
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffRec;
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffRange;
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffRange2;
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffCriticalChance;
-    [HideInInspector]
-    public ObscuredFloat mRoundPassiveBuffCriticalDamage;
-    [HideInInspector]
-    public List<ObscuredFloat> mRoundPassiveBuffDamageReduce;
-
-    [HideInInspector]
-    public ObscuredFloat mLinkBuffHP;
-    public ObscuredFloat mLinkBuffAtk;
-    public ObscuredFloat mLinkBuffDef;
-    public ObscuredFloat mLinkBuffRec; 
-    public ObscuredFloat mLinkBuffRange; 
-    public ObscuredFloat mLinkBuffRange2;
-    public ObscuredFloat mLinkBuffCriticalChance;
-    public ObscuredFloat mLinkBuffCriticalDamage;
-    public ObscuredFloat mLinkDamageReduce;
-    public ObscuredFloat mLinkAttackBounce;
-    public ObscuredFloat mLinkDamageDown;
-    public ObscuredFloat mRealNumAtk;
-    public ObscuredFloat mRealNumDef;
-    public ObscuredFloat mRealNumRec;
-
-    protected List<CoinsStatus> mStatusList;
-    public bool spawned;
-    public bool spawned2;
-    public List<HiddenCoinValue> hiddenCoinValueList; 
-
-
-    public bool IsThreeHit;
-    public float SIXHeal;
-    public float TotalPassiveSkillDuffDamge;
-    public bool threeCriDmgNull;
-    public bool threeHitArm;
-
-    public float Plinkdmgbuff;
-    public bool weinrandatk;
-    public int CountRound;
-    public int threeHittimes;
-    public int doubleHittimes;
-    public int missHittimes;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffAtkp;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffDefp;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffRcvp;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffRange1p;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffRange2p;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffCrip;
-    [HideInInspector]
-    public ObscuredFloat mPropsBuffCriDamagep;
-
-    public ObscuredFloat mFPAtk;
-    public ObscuredFloat mFPDef;
-    public ObscuredFloat mFPRec;
-    public ObscuredFloat mFPBug;
-    public ObscuredFloat statusAttackFactor;
-    public ObscuredFloat statusDefenceFactor;
-    public ObscuredFloat statusCriFactor;
-    public ObscuredFloat StatusSoulLinkAttackFactor;
-    public ObscuredFloat StatusSoulLinkDefenceFactor;
-    public ObscuredFloat StatusSoulLinkrecoverFactor;
-    public ObscuredFloat mAfterKilledBuffAtk;
-    public ObscuredFloat mAfterKilledBuffDef;
-    public ObscuredFloat mAfterKilledBuffRcv;
-    public List<float> blocknumArray;//保存阻挡次数
-    public ObscuredFloat blocknum;//阻挡次数
-    public virtual ObscuredFloat recover { get { return mBaseProperty.rec; } }
-    public List<PassiveSkills> passiveList { get { return mPassiveList; } }
-    public List<CoinsStatus> statusList { get { return mStatusList; } }
-
     /// <summary>
     /// 谦虚技能
     /// </summary>

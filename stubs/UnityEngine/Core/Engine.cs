@@ -23,7 +23,9 @@ namespace UnityEngine
 		internal static readonly List<string> s_LoadedScenes = new List<string>();
 		internal static bool s_BuildingAsset;
 		static bool s_InFrame;
-		internal const int MaxPlaceholderDepth = 2;
+		internal const int MaxPlaceholderDepth = 3;
+		/// <summary>Set by the host: how many elements a scene gives a serialized array field (by the field's class and name, "Class.field"); none when absent.</summary>
+		public static Func<string, int> SceneArrayLength = field => 0;
 
 		public static string ActiveScene { get; internal set; } = "";
 		/// <summary>The scenes loaded now, the active one and those added to it.</summary>
@@ -365,9 +367,20 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
 				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
-				object value = Placeholder(f.FieldType, f.Name, target as Component, depth);
+				object value = f.FieldType.IsArray && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
+					? ArrayPlaceholder(f, owner, depth) : Placeholder(f.FieldType, f.Name, target as Component, depth);
 				if (value != null) f.SetValue(target, value);
 			}
+		}
+
+		/// <summary>An array the scene would have filled (SceneArrayLength): its elements are placeholders named field[i].</summary>
+		static object ArrayPlaceholder(FieldInfo f, Component owner, int depth)
+		{
+			Type element = f.FieldType.GetElementType();
+			int length = Math.Max(0, SceneArrayLength(f.DeclaringType.Name + "." + f.Name));
+			Array array = Array.CreateInstance(element, length);
+			for (int i = 0; i < length; i++) array.SetValue(Placeholder(element, f.Name + "[" + i + "]", owner, depth), i);
+			return array;
 		}
 
 		static object Placeholder(Type ft, string name, Component owner, int depth)

@@ -99,7 +99,27 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c)) return c;
-			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type))
+			{
+				Type named = NamedComponentType(type);
+				if (named != null) return AddComponent(named);
+				if (!type.IsAbstract) return AddComponent(type);
+			}
+			return null;
+		}
+
+		/// <summary>A placeholder named after a component class (a prefab whose root holds that class) gives that class when asked for a base of it.</summary>
+		Type NamedComponentType(Type type)
+		{
+			string typeName = name;
+			while (typeName.EndsWith("(Clone)")) typeName = typeName.Substring(0, typeName.Length - "(Clone)".Length).TrimEnd();
+			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type named;
+				try { named = assembly.GetType(typeName, false); }
+				catch (Exception) { continue; }
+				if (named != null && type.IsAssignableFrom(named) && !named.IsAbstract) return named;
+			}
 			return null;
 		}
 		public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type); }

@@ -44,7 +44,7 @@ namespace UnityEngine
 		{
 			string key = path + "|" + systemTypeInstance.FullName;
 			if (s_Loaded.TryGetValue(key, out Object cached) && cached) return cached;
-			Object asset = LoadText(path, systemTypeInstance) ?? Placeholder(path, systemTypeInstance);
+			Object asset = LoadText(path, systemTypeInstance) ?? LoadScriptableObject(path, systemTypeInstance) ?? Placeholder(path, systemTypeInstance);
 			if (asset != null) { asset.name = Path.GetFileName(path); s_Loaded[key] = asset; }
 			return asset;
 		}
@@ -58,6 +58,34 @@ namespace UnityEngine
 				if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file));
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A ScriptableObject asset: its fields are read from the JSON file at the path (JsonUtility's rules; an engine
+		/// object it holds is named by its Resources path); a prefab or component it holds that the file leaves out is a
+		/// placeholder prefab named after the field.
+		/// </summary>
+		static Object LoadScriptableObject(string path, Type type)
+		{
+			if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract) return null;
+			string file = Path.Combine(Folder, path + ".json");
+			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			so.name = Path.GetFileName(path);
+			s_Loaded[path + "|" + type.FullName] = so;
+			if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
+			foreach (System.Reflection.FieldInfo f in Engine.Fields(type))
+			{
+				if (!Engine.IsSerialized(f) || f.GetValue(so) != null) continue;
+				if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
+				{
+					var go = new GameObject(f.Name, true, typeof(RectTransform)) { m_IsPlaceholder = true };
+					f.SetValue(so, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
+				}
+			}
+			Engine.FillSerializedFields(so, Engine.MaxPlaceholderDepth);
+			foreach (string m in new[] { "Awake", "OnEnable" })
+				Engine.FindMethod(type, m)?.Invoke(so, null);
+			return so;
 		}
 
 		static Object Placeholder(string path, Type type)

@@ -49,6 +49,15 @@ namespace UnityEngine
 			using (var reader = root.CreateReader()) return s_Serializer.Deserialize(reader, type);
 		}
 
+		/// <summary>Reads the JSON's values into an existing object (a ScriptableObject or MonoBehaviour too).</summary>
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			if (string.IsNullOrEmpty(json)) return;
+			if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
+			JObject root = Parse(json);
+			using (var reader = root.CreateReader()) s_Serializer.Populate(reader, objectToOverwrite);
+		}
+
 		static JObject Parse(string json)
 		{
 			JToken token;
@@ -152,6 +161,17 @@ namespace UnityEngine
 			protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
 			{
 				var list = new List<JsonProperty>();
+				foreach (FieldInfo f in AssetReferenceFields(type))
+				{
+					JsonProperty p = CreateProperty(f, memberSerialization);
+					p.PropertyName = f.Name;
+					p.Readable = p.Writable = true;
+					p.Ignored = false;
+					p.ShouldSerialize = o => false;
+					if (typeof(Object).IsAssignableFrom(f.FieldType)) p.Converter = new AssetReferenceConverter();
+					else p.ItemConverter = new AssetReferenceConverter();
+					list.Add(p);
+				}
 				foreach (FieldInfo f in SerializedFields(type))
 				{
 					JsonProperty p = CreateProperty(f, memberSerialization);
@@ -168,6 +188,32 @@ namespace UnityEngine
 				}
 				return list;
 			}
+		}
+
+		/// <summary>
+		/// Fields holding engine objects (or arrays and lists of them): an asset file (a ScriptableObject read by Resources)
+		/// names the object each holds by its Resources path; they are never written.
+		/// </summary>
+		static IEnumerable<FieldInfo> AssetReferenceFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(object) && !(typeof(Object).IsAssignableFrom(t) && t.Assembly == typeof(Object).Assembly); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : IsListType(f.FieldType) ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+					if (Engine.IsSerialized(f) && typeof(Object).IsAssignableFrom(ft)) yield return f;
+				}
+		}
+
+		sealed class AssetReferenceConverter : JsonConverter
+		{
+			public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+			public override bool CanWrite { get { return false; } }
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				JToken token = JToken.Load(reader);
+				return token.Type == JTokenType.String ? Resources.Load((string)token, objectType) : null;
+			}
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
 		}
 
 		sealed class EmptyingValueProvider : IValueProvider

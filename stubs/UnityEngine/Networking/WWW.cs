@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
 			m_Transfer.Start(url, postData == null ? "GET" : "POST", postData, headers);
@@ -24,7 +24,8 @@ namespace UnityEngine
 		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Transfer.isDone; } }
 		public float progress { get { return m_Transfer.progress; } }
-		public override bool keepWaiting { get { return !isDone; } }
+		/// <summary>A coroutine waiting on the download: the frame lasts, in real time, up to a frame's time (1/30 s) for it.</summary>
+		public override bool keepWaiting { get { m_Transfer.Wait(33); return !isDone; } }
 
 		/// <summary>Null on success; the transfer's failure, or "404 Not Found" and the like for an HTTP error.</summary>
 		public string error

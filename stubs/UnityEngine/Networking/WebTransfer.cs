@@ -51,6 +51,9 @@ namespace UnityEngine.Networking
 			return m_Task;
 		}
 
+		/// <summary>Blocks until the transfer is done or the time (ms) runs out.</summary>
+		public void Wait(int milliseconds) { if (m_Task != null && !m_Task.IsCompleted) m_Task.Wait(milliseconds); }
+
 		public void Abort() { if (m_Task != null && !m_Task.IsCompleted) m_Cancel.Cancel(); }
 
 		/// <summary>The body as text: the charset of the Content-Type, else UTF-8, without a byte order mark.</summary>

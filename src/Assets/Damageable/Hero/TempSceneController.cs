@@ -233,13 +233,6 @@ public partial class TempSceneController : MonoBehaviour
     #region BattleSceneAssets destroy order
     public int monsterMoveCount = 0;
 
-    public class BattleAssetCache
-    {
-        public BattleAssetCache()
-        {
-        }
-
-    }
     public BattleAssetCache battleCache = new BattleAssetCache();
 
     #endregion BattleSceneAssets destroy order
@@ -638,7 +631,7 @@ public partial class TempSceneController : MonoBehaviour
                 (assets) =>
                 {
                     AssetBundleController.GetInstance().LoadAssetBundle(
-                        mD.prefab,
+                        new List<string> { mD.prefab },
                         () =>
                         {
                             // let bosses to appear

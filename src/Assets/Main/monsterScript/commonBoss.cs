@@ -220,7 +220,7 @@ public partial class CommonBoss : Monster {
 		damage = data.damage;
 		action1 = data.action1;
         timePerUnit = 0.05f;
-		attackStatus = (int)CoinsStatus.status.Null;
+		attackStatus = (int)CoinsStatus.status.no;
 		brokenStatus = (CoinsStatus.status)data.brokenStatus;
 		ResetBrokenRemain(data_SkillRush);
 		rushEffect = null;
@@ -273,7 +273,7 @@ public partial class CommonBoss : Monster {
 				showSkillRange(skillRange, false);
 
 				if (rushEffect == null) {
-					if (attackStatus == (int)CoinsStatus.status.Poison) {
+					if (attackStatus == (int)CoinsStatus.status.Posion) {
 						rushEffect = attackEffectController.playBossRushPoison(new Vector3(0, 0, 0), this.transform);
 					}
 					else {
@@ -309,7 +309,7 @@ public partial class CommonBoss : Monster {
 			showSkillRange(skillRange, false);
 
 			if (rushEffect == null) {
-				if (attackStatus == (int)CoinsStatus.status.Poison) {
+				if (attackStatus == (int)CoinsStatus.status.Posion) {
 					rushEffect = attackEffectController.playBossRushPoison(new Vector3(0, 0, 0), this.transform);
 				}
 				else {
@@ -429,7 +429,7 @@ public partial class CommonBoss : Monster {
 			AudioController.Play("Sounds/SFX Master/ogg/GamePlay/2.0/Hunt_Boss_Skill_crustacean01_hit");
 		}
 		damageHero(target, data.damage, data);
-		if (attackStatus != (int)CoinsStatus.status.Null) {
+		if (attackStatus != (int)CoinsStatus.status.no) {
 			(target as Coins).AddStatus(this,
 				(CoinsStatus.status)attackStatus, 3);
 		}
@@ -588,7 +588,7 @@ public partial class CommonBoss : Monster {
 		isHunterBoss = true;
 		action1 = (int)CoinsLocateRuleInBossSkill.kuanggai;
 		timePerUnit = 0.05f;
-		attackStatus = (int)CoinsStatus.status.Poison;
+		attackStatus = (int)CoinsStatus.status.Posion;
 		translatePointController = null;
 		brokenStatus = (CoinsStatus.status)data.brokenStatus;
 		ResetBrokenRemain(data);

@@ -501,7 +501,7 @@ public abstract partial class Coins : BattleObject
                                 SuperSkillStatusType types = (SuperSkillStatusType)Parser.JsonParse<int>((skill.ContainsKey("param2")) ? skill["param2"] : 0);
                                 int count = Parser.JsonParse<int>((skill.ContainsKey("param3")) ? skill["param3"] : 0);
                                 float param4 = Parser.JsonParse<float>((skill.ContainsKey("param4")) ? skill["param4"] : 0);
-                                tcoins.AddStatus(this, theStatus, new SuperSkillStatus(types, count, param4 / 100.0f, Nature.Element.NO, 0f), useAlertIcon: false);
+                                tcoins.AddStatus(this, theStatus, new SuperSkillStatus(types, count, param4 / 100.0f, Nature.Element.NO, 0f));
                             }
                         }
                     }
@@ -551,16 +551,16 @@ public abstract partial class Coins : BattleObject
                                 if (status1 == CoinsStatus.status.Marking)
                                 {
                                     int rd = mBattleScene.getRandomRange(1, 6);
-                                    tcoins.AddStatus(this, status1, new SuperSkillStatus(types, rc, Theper / 100.0f, (Nature.Element)rd, 0f), useAlertIcon: false);
+                                    tcoins.AddStatus(this, status1, new SuperSkillStatus(types, rc, Theper / 100.0f, (Nature.Element)rd, 0f));
                                 }
                                 else
                                 {
-                                    tcoins.AddStatus(this, status1, new SuperSkillStatus(types, rc, Theper / 100.0f, Nature.Element.NO, 0f), useAlertIcon: false);
+                                    tcoins.AddStatus(this, status1, new SuperSkillStatus(types, rc, Theper / 100.0f, Nature.Element.NO, 0f));
                                 }
                             }
                             else
                             {
-                                tcoins.AddStatus(this, theStatus, new SuperSkillStatus(types, count, param4 / 100.0f, Nature.Element.NO, 0f), useAlertIcon: false);
+                                tcoins.AddStatus(this, theStatus, new SuperSkillStatus(types, count, param4 / 100.0f, Nature.Element.NO, 0f));
                             }
                         }
                     }

@@ -1,7 +1,5 @@
 using System;
-using Ticket = GameStructType.Ticket;
 using System.Collections.Generic;
-using LitJson;
 
 namespace API
 {

@@ -5,11 +5,6 @@ using System.Collections.Generic;
 using MiniJSON;
 using System.Linq;
 using DLC;
-using DB;
-using SelectStageScene;
-using CacheOut;
-using Quest;
-using GeneralPost;
 
 public partial class ServerConnection : MonoBehaviour
 {
@@ -23,16 +18,16 @@ public partial class ServerConnection : MonoBehaviour
     {
 		if (GlobalData.GetInstance().gameSetting.notificationEnable > 0)
 		{
-			List<StageStaticInfo> stages = DB.DB.GetInstance().getStageByType(Stage.StageType.PERIOD);
+			List<StageStaticInfo> stages = DB.GetInstance().getStageByType(Stage.StageType.PERIOD);
 			List<int> chapterIds = new List<int>();
 			if (stages != null)
 			{
 				foreach (StageStaticInfo stage in stages) 
 				{
-					if (!chapterIds.Contains(stage.chapterId))
+					if (!chapterIds.Contains(stage.chapterID))
 					{
-						chapterIds.Add(stage.chapterId);
-						string strStageStart = "STAGE_" + stage.id + "_START";
+						chapterIds.Add(stage.chapterID);
+						string strStageStart = "STAGE_" + stage.stageID + "_START";
 
 						int id = PlayerPrefs.GetInt(strStageStart, 0);
 						if (id != 0)
@@ -40,7 +35,7 @@ public partial class ServerConnection : MonoBehaviour
 							SA_Singleton<UM_NotificationController>.instance.CancelLocalNotification(id);
 						}
 						
-						int startInterval = (int)(stage.startDateTime - SelectStageScene.TimerController.getInstance().getCurrentTime()).TotalSeconds;
+						int startInterval = (int)(stage.startDateTime - TimerController.getInstance().getCurrentTime()).TotalSeconds;
 						
 						if (startInterval > 0)
 						{

@@ -5,8 +5,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Linq;
 using UnityEngine;
-using WP8Native;
-using Native;
 using MiniJSON;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;

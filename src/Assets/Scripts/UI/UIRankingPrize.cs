@@ -1,8 +1,5 @@
-using UIEnum;
-using UIDefine;
 using UnityEngine;
 using UnityEngine.UI;
-using Prime31;
 
 public class UIRankingPrize : MainUI
 {

@@ -1,12 +1,8 @@
-using UIEnum;
-using UIDefine;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Prime31;
 using System;
 using System.Collections.Generic;
-using com.adakoda.LoadingProgress;
 
 public class UISearchIsland : UIPopup
 {

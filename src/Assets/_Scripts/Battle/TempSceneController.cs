@@ -1,19 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using UnityEngine;
-using UnityEngine.PostProcessing;
 using UnityEngine.UI;
-using ConnectionStates = GamePlayProcess.ConnectionStates;
-using GamePlayStates = GamePlayProcess.GamePlayStates;
-using GamePlayRoundStates = GamePlayProcess.GamePlayRoundStates;
 using BattleStates = BattleProcess.BattleStates;
 using BattleRoundStates = BattleProcess.RoundStates;
-using NetStates = CloudMatchProcess.NetStates;
 using Newtonsoft.Json;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Spine;
 
 /// <summary>
 /// 處理戰鬥畫面中的事件流程

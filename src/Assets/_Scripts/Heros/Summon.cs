@@ -134,29 +134,8 @@ public class Summon : Heros
 			rcv = overrideRcv;
 		}
 
-		SetUp(
-			sidesNo: 0,
-			playerIndex: 1,
-			heroLevel: 1,
-			unitID: 1,
-			passiveSkills: passiveskill,
-			recover: rcv,
-			atk: atk,
-			attackType: (AttackType)atkType,
-			attackable_a: range1,
-			attackable_r: range2,
-			hp: hp,
-			def: def,
-			element: originBaseData.element,
-			bodySize: size,
-			characterID: id,
-			heroID: summonHeroId,
-			bagID: originBaseData.bagID,
-			buffs: equipments,
-			race: (Race)originBaseData.race,
-			basePic: originBaseData.baseData,
-			posId: -1
-		);
+		SetUp(1, 0, 0, 0, passiveskill, rcv, atk, (AttackType)atkType, range1, range2, hp, def, originBaseData.element,
+			size, id, summonHeroId, originBaseData.bagID, equipments, (Race)originBaseData.race, originBaseData.baseData, hunterPlayerIndex);
     
 		objectDisplay.GetComponent<SpriteRenderer>().sprite = UIResource.GetBaseSprite(Mmaster.baseData);
 

@@ -3,8 +3,6 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
-using CryptoCS;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 //This is our base class. it contains the core notion of hp, attack, defense, owner, and id

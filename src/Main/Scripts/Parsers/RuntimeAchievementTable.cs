@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UserDefine;
+using static UserDefine;
 using System.Linq;
 
 public class RuntimeAchievementTable : RuntimeDBTable<UIAchievementData>

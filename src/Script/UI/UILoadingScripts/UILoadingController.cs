@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using MiniJSON;
-using GameResource;
 using System.Collections.Generic;
 using System;
 

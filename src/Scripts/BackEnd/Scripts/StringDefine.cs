@@ -2293,7 +2293,7 @@ public class StringDefine : MonoBehaviour {
 			}
 		}
 
-        public static string GetString(string theName,string defaultStr){
+        public static string GetString(string theName,string defaultStr = ""){
             if (jsObj == null)
             {
                 ServerConnection.GetInstance().SetupText(true);

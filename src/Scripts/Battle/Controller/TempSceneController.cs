@@ -486,7 +486,7 @@ public partial class TempSceneController : MonoBehaviour {
 		}
 	}
 
-	private void checkMonsterKilled (bool isNormalAttack)
+	private void checkMonsterKilled (bool isNormalAttack = false)
 	{
 		for (int i = 0; i < monstersList.Count; i++) {
 			if(isNormalAttack){
@@ -543,7 +543,7 @@ public partial class TempSceneController : MonoBehaviour {
 
 			switch(monster.dropReward[i].reward){
 			case Stage.RewardType.HERO:
-				BagHeroes b = ServerConnection.GetInstance().GetHeroCard(monster.dropReward[i].value);
+				BagHeroes b = ServerConnection.GetInstance().GetHeroCard(monster.dropReward[i].value, 1);
 				GainSeed();
 				DropASeed(monster.transform.position, b.rarity); 
 				break;

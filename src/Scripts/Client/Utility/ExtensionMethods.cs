@@ -38,7 +38,7 @@ public static class ExtensionMethods
     #endregion
 
     #region String to DateTime
-    public static DateTime GetConvertFromString(string str)
+    public static DateTime GetConvertFromString(this string str)
     {
         DateTime time = DateTime.MinValue;
 
@@ -183,6 +183,23 @@ public static class ExtensionMethods
         }
 
         return string.Format("{0:n" + decimalPlaces + "} {1}", adjustedSize, SizeSuffixes[mag]);
+    }
+    #endregion
+
+    #region Instantiate
+    public static T InstantiateAt<T>(this GameObject prefab, RectTransform at, bool groundOnly = false) where T : Component
+    {
+        return iMono.InstantiateAt<T>(prefab, at, groundOnly);
+    }
+
+    public static T InstantiateAt<T>(this T prefab, RectTransform at, bool groundOnly = false) where T : Component
+    {
+        return iMono.InstantiateAt<T>(prefab.gameObject, at, groundOnly);
+    }
+
+    public static T InstantiateAtStaging<T>(this GameObject prefab) where T : Component
+    {
+        return iMono.InstantiateAtStaging<T>(prefab);
     }
     #endregion
 }

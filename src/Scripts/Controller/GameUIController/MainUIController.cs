@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-using LCAPIDefine;
-using dr;
-using LCAStaticDB;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class MainUIController : UIController
@@ -1054,7 +1051,7 @@ public class MainUIController : UIController
 		GlobalData.GetInstance().currentWorld = selectedWorldId;
 		GlobalData.GetInstance().currentStage = selectedStageId;
 
-		SlotIconPool.ClearCache();
+		SlotIconPool.ClearCache(false);
 		SpriteCache.ClearCache();
 		Resources.UnloadUnusedAssets();
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Nature;
 
 public class ChainTowerDisplayControl : CoinsDisplayControl {
 

@@ -3,11 +3,8 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 
-using SmartLocalization;
-using Excel;
 
 using DLC;
-using DataTable;
 using API;
 
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Excel;
-using SmartLocalization;
 
-using DataTable;
 using DLC;
 
 public class UIPrivacyPolicy_MainUICanvas : MainUICanvas

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 
-using DataTable;
 
 public class UIRankingCoopLeaderboard_MainUICanvas : MainUICanvas
 {

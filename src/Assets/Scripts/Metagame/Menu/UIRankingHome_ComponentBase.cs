@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DataTable;
 
 public abstract class UIRankingHome_ComponentBase : iMono
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using DataTable;
 
 public class UIRankingHome_Component_CooperationRank : UIRankingHome_ComponentBase
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections;
 using System.Collections.Generic;
-using Nature;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class Vlad : Boss {

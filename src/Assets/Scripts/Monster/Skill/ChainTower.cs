@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Nature;
+using static Nature;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class ChainTower : Coins {

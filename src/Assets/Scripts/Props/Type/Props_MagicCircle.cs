@@ -289,13 +289,13 @@ public class Props_MagicCircle : Props
 	}
 
 	bool canApplyBuff(Coins coin) {
-		if (_buffElement == Nature.Element.EMPTY) return true;
+		if (_buffElement == Nature.Element.NO) return true;
 		return _buffElement == coin.element;
 	}
 
 	bool canApplyDebuff(Coins coin) {
 		if (!debuffEnable) return false;
-		if (_debuffElement == Nature.Element.EMPTY) return true;
+		if (_debuffElement == Nature.Element.NO) return true;
 		return _debuffElement == coin.element;
 	}
 

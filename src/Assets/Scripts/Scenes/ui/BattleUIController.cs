@@ -1262,7 +1262,7 @@ public class BattleUIController : UIController {
     public bool canUseItem() {
         worldType = tempSceneController.gameData.stageInfo.worldType;
 
-        if (worldType == World.WorldType.NONE) {
+        if (worldType == World.WorldType.NO) {
             worldType = ServerConnection.GetInstance().GetWorld(tempSceneController.gameData.stageInfo.worldID).type;
         }
 

@@ -222,7 +222,7 @@ public partial class CommonBoss : Monster {
 
         range.transform.position = rangePos;
     }
-    protected void showSkillRange(Transform range, bool show) {
+    protected void showSkillRange(Transform range, bool show = true) {
         range.gameObject.SetActive(show);
         updateSkillRangeZ(range);
     }

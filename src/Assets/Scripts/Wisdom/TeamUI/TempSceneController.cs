@@ -2,11 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Wisdom;
-using SkillInfo = Wisdom.NarrateBase.SkillInfo;
-using com.tencent.pandora;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Dspeed.PiciSwipeMenu;
 
 public partial class TempSceneController : MonoBehaviour
 {
@@ -82,7 +78,7 @@ public partial class TempSceneController : MonoBehaviour
 			}
 			if (gd.heroesList[index].teamParam.startSP > 0 && gd.heroesList[index].teamParam.startSP <= 1)
 			{
-				heroesList[index].GainSP((int)(heroesList[index].mSuperSkillControl.maxSP * gd.heroesList[index].teamParam.startSP));
+				heroesList[index].GainSP((int)(heroesList[index].mSuperSkillControl.maxSP * gd.heroesList[index].teamParam.startSP), false);
 			}
 		}
 
@@ -777,7 +773,7 @@ public partial class TempSceneController : MonoBehaviour
 	{
 		Bomb bomb = SceneResources.GetInstance().GetBomb().gameObject.GetComponent<Bomb>();
 		bomb.gameObject.SetActive(false);
-		bomb.SetUp(0, 0, 0, atk, Coins.AttackType.MAGE, range, 0, 0);
+		bomb.SetUp(0, 0, 0, atk, Coins.AttackType.MAGE, range, 0, 0, 0, Nature.Element.NO, 0, 0);
 		bombList.Add(bomb);
 		return bomb;
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GamesparksHelper;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -51,7 +50,7 @@ public class BattleInfoController : MonoBehaviour
         return infoIndexList.IndexOf(teamId);
     }
 
-    public void show(Heros hero, bool isShowing)
+    public void show(Heros hero, bool isShowing = false)
     {
         if (hero.teamID == showingTeamId)
         {

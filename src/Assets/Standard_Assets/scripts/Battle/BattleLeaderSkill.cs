@@ -1,4 +1,3 @@
-using GamesparksHelper;
 using UnityEngine;
 using UnityEngine.UI;
 

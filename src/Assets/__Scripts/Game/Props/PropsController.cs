@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Stage;
+using static Stage;
 
 public class PropsController : MonoBehaviour {
 	public List<Props> oldPropsList = new List<Props> ();

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using MsgPack.Serialization;
-using MsgPack;
 
 public class Rafflesia : Boss
 {

@@ -4,54 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DarkTonic.MasterAudio;
 
 public partial class CommonBoss : Monster {
 
-	public enum CommonBoss_ActionType {
-		Move				,
-		NormalAttack		,
-		CallMonster			,
-		SkillCircle			,
-		SkillClosely		,
-		SkillFullscreen		,
-		SkillRandom			,
-		SkillUnderHeroClosely	,
-		SkillUnderHeroRandom	,
-		ReviveMonster		,
-		DamageOne			,
-		LinkFire			,
-		IgnoreStatus		,
-		Heal				,
-		FullScreenStatus	,
-		MarkingStatus		,
-		SkillLinkMonster	,
-		SkillSkipAction		,
-		SkillClearSP		,
-		SkillConfusion		,
-		SkillExchange		,
-		SkillRush			,
-		Protection			,
-		SkillTransform		,
-		PoolMaster			,
-		ValueBuff			,
-		CoralCrab			,
-		SkillLine			,
-		SkillFan			,
-		ExchangePosition	,
-		SkillPush			,
-		RushExplode			,
-		CountingShield		,
-		SkillRandomCircle	,
-		MinAttackedValueUp	,
-		FireDragon			,
-		Teleport			,
-		CommonSkill			,
-		ClearStatus			,
-		LavaBabu			,
-		SkillCross			,
-		ClapGirl			,
-	}
 	private enum searchType {
 		NO					,
 		LOWEST_HP			,

@@ -2,12 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BraraLor.zennolor.ab.net.file;
-using DarkTonic.MasterAudio;
-using Coins;
-using Nature;
-using UI.Common;
-using StageLimitServerData = BraraLor.zennolor.ab.net.server.data.StageLimitServerData;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class TempSceneController : MonoBehaviour
@@ -164,12 +158,12 @@ public partial class TempSceneController : MonoBehaviour
 		{
 			submitToServer(isWin, false);
 			GlobalData.GetInstance().finishedMatch = true;
-			UpdateBattleStates((int)BattleProcess.BattleStates.WIN);
+			UpdateBattleStates((int)BattleProcess.BattleStates.WINGAME);
 		}
 		else
 		{
 			GlobalData.GetInstance().finishedMatch = true;
-			UpdateBattleStates((int)BattleProcess.BattleStates.LOSE);
+			UpdateBattleStates((int)BattleProcess.BattleStates.LOSTGAME);
 		}
 	}
 
@@ -202,7 +196,7 @@ public partial class TempSceneController : MonoBehaviour
 		List<MatchResultMonsterServerData> _result_monsters = new List<MatchResultMonsterServerData>();
 		List<MatchResultHeroServerData> _result_heroes = new List<MatchResultHeroServerData>();
 		List<StagePropsServerData> _result_props = new List<StagePropsServerData>();
-		List<BraraLor.zennolor.ab.net.server.data.StageLimitServerData> _result_limit = new List<BraraLor.zennolor.ab.net.server.data.StageLimitServerData>();
+		List<StageLimitServerData> _result_limit = new List<StageLimitServerData>();
 
 		GameData gd = StageDataLoader.GetInstance().GetGameData();
 		
@@ -366,12 +360,12 @@ public partial class TempSceneController : MonoBehaviour
 	{
 		if (e.result == ServerEvent.ServerResultCode.SUCCESS)
 		{
-			int _result = ((BraraLor.zennolor.ab.net.server.data.MatchResultReturnServerData)e.arguments["result"]).serverReturnResultData.status;
+			int _result = ((MatchResultReturnServerData)e.arguments["result"]).serverReturnResultData.status;
 			
 			if (_result == 1/*normal*/)
-				UpdateBattleStates((int)BattleProcess.BattleStates.WIN);
+				UpdateBattleStates((int)BattleProcess.BattleStates.WINGAME);
 			else
-				UpdateBattleStates((int)BattleProcess.BattleStates.LOSE);
+				UpdateBattleStates((int)BattleProcess.BattleStates.LOSTGAME);
 		}
 		else
 		{
@@ -622,21 +616,6 @@ public partial class TempSceneController : MonoBehaviour
 		ItemBuff _itemBuff = _item.gameObject.GetComponent<ItemBuff>();
 		ItemHeart _itemHeart = _item.gameObject.GetComponent<ItemHeart>();
 		
-		if (_coinBase != null)
-		{
-			switch (_coinBase.attackType)
-			{
-			case (AttackType.PHYSIC):
-				
-				break;
-			case (AttackType.MAGIC):
-				
-				break;
-			case (AttackType.ACCURACY):
-				
-				break;
-			}
-		}
 		
 		
 		if (_itemHeart != null)
@@ -758,7 +737,7 @@ public partial class TempSceneController : MonoBehaviour
 		{
 			if (heroNpcList[ii] != null)
 			{
-				heroNpcList[ii].Revive();
+				heroNpcList[ii].Revive(0);
 			}
 		}
 		for (int ii = 0; ii < heroNpcList.Count; ii++)
@@ -779,7 +758,7 @@ public partial class TempSceneController : MonoBehaviour
 		{
 			if (listHouse[ii] != null)
 			{
-				listHouse[ii].Revive();
+				listHouse[ii].Revive(0);
 			}
 		}
 		for (int ii = 0; ii < listHouse.Count; ii++)
@@ -833,7 +812,7 @@ public partial class TempSceneController : MonoBehaviour
 
 	public void ReviveHero(Heros hero)
 	{
-		hero.Revive();
+		hero.Revive(0);
 	}
 
 	protected IEnumerator DelayEnterABattleState(BattleProcess.BattleStates targetProcess, ObscuredFloat time)

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Stage;
+using static Stage;
 // [BossData Version2.0] 共用型Boss程式碼
 public partial class CommonBoss : Monster {
 
@@ -323,7 +323,7 @@ public partial class CommonBoss : Monster {
 		yield return new WaitForSeconds(1.0f);
 	}
 
-	ObscuredFloat PropsDamage_Proptection(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.Normal, Nature.Element element = Nature.Element.NONE, Props from = null, bool countCombo = true, bool ignoreStatus = false) {
+	ObscuredFloat PropsDamage_Proptection(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NORMAL, Nature.Element element = Nature.Element.NO, Props from = null, bool countCombo = true, bool ignoreStatus = false) {
 		if (!CheckContainStatus(brokenStatus) && from.propsType == PropsType.CANNON) {
 			brokenCount--;
 			if (brokenCount == 0) {
@@ -399,7 +399,7 @@ public partial class CommonBoss : Monster {
 				int index = monsterList.IndexOf(reviveList[i]);
 				Vector3 pos = mBattleScene.monsterSpawnPosition[(int)mBattleScene.wave - 1][index];
 				reviveList[i].setPosition(pos.x, pos.y);
-				reviveList[i].Revive();
+				reviveList[i].Revive(0);
 				reviveList[i].setPosition(pos.x, pos.y);
 				BattleFieldCamera.getInstance().addTarget(reviveList[i]);
 			}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Prime31;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class Boss_UnderHeroClosely : Boss

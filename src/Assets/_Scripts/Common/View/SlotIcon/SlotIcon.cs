@@ -259,9 +259,9 @@ public class SlotIcon : iMono {
 		Action action = () => {
 			if(this.slotIconData.heroData != null){
 				if(!this.slotIconData.isSimpleHeroPopup)
-					UIHeroProfilePopup.Get().SetupAndShow(this.slotIconData.heroData, this.slotIconData.attachedEquipments, mode:UIHeroProfilePopup.Mode.NORMAL, onBack:null);
+					UIHeroProfilePopup.Get().SetupAndShow(this.slotIconData.heroData, this.slotIconData.attachedEquipments, mode:UIHeroProfilePopup.Mode.NORMAL, onAfterDismiss:null);
 				else
-					UIHeroPopup.Get().SetupAndShow(this.slotIconData.heroData, mode:UIHeroPopup.Mode.NORMAL, onBack:null);
+					UIHeroPopup.Get().SetupAndShow(this.slotIconData.heroData, mode:UIHeroPopup.Mode.NORMAL, onAfterDismiss:null);
 			}
 		};
 		this.SetOnLongTap (action);
@@ -339,7 +339,12 @@ public class SlotIcon : iMono {
 		DISPLAY_ICON 	= STANDARD | WITH_VALUE | WITH_STAR_1 | WITH_STAR_2 | FULL_INFO_1 | FULL_INFO_2,
 		DISPLAY_ELEMENT = STANDARD | WITH_VALUE | WITH_STAR_1 | WITH_STAR_2 | FULL_INFO_1 | FULL_INFO_2,
 		DISPLAY_VALUE 	= WITH_VALUE | FULL_INFO_1 | FULL_INFO_2,
-		DISPLAY_STAR	= WITH_STAR_1 | WITH_STAR_2 | FULL_INFO_1 | FULL_INFO_2
+		DISPLAY_STAR	= WITH_STAR_1 | WITH_STAR_2 | FULL_INFO_1 | FULL_INFO_2,
+
+		DISPLAY_ICON_LEVEL			= WITH_STAR_1,
+		DISPLAY_ICON_RARITY			= WITH_STAR_2,
+		DISPLAY_ICON_VALUE			= FULL_INFO_1,
+		DISPLAY_ICON_VALUE_MERGE	= FULL_INFO_2
 	}
 
 	public enum HeroValueType {
@@ -396,5 +401,9 @@ public class SlotIcon : iMono {
         NORMAL = 0,
         DIM = 1,
         DARK = 2,
+
+        COLORED = NORMAL,
+        VISIBLE = NORMAL,
+        LOCKED_WITH_STAR = DARK,
     }
 }

@@ -1,8 +1,6 @@
-using Dest.Math;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MyLib;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public abstract partial class Coins : BattleObject

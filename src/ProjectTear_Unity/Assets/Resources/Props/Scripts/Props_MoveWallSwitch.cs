@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Coin;
 
 public class Props_MoveWallSwitch : Props_Switch {
 

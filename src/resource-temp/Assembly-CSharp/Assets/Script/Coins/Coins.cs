@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using StorytellerUtil;
 
-public abstract class Coins : BattleObject
+public abstract partial class Coins : BattleObject
 {
     public virtual int ReportDoDamageOn(BattleObject target, Coins source, int isDoubleHit, bool isDoubleHitFirstHit, bool checkHyperAttackSkill = false, bool isFirst = false)
     {
@@ -910,7 +909,7 @@ public abstract class Coins : BattleObject
                                     cc.Attacked(this, counterDmg, false, cc.isBlock(), true);
                                     this.attackEffectController.playEffectByPath("EffectsFX/Prefabs/BattleAttack/SuperSkillAttack/Circle/skillFireCircle5_M", target.transform.position);
                                 }
-                                else if (status != CoinsStatus.status.NO)
+                                else if (status != CoinsStatus.status.no)
                                 {
                                     foreach (CoinsStatus item3 in (target as Coins).statusList)
                                     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using MiniJSON;
+using RoundStates = BattleProcess.RoundStates;
 
 public class PracticeModeSceneController : TempSceneController
 {
@@ -70,14 +71,14 @@ public class PracticeModeSceneController : TempSceneController
 
 		AttackEffectController.getInstance ().Preload (heroesList);
 		heroPos = heroesList [0].transform.localPosition;
-		UpdateBattleStates (mBattleState + 1);
+		UpdateBattleStates ((int)mBattleState + 1);
 	}
 
 	protected override IEnumerator MonsterSpawn ()
 	{
 		yield return new WaitForSeconds(0.2f);
 		yield return 0;
-		UpdateBattleStates (mBattleState + 1);
+		UpdateBattleStates ((int)mBattleState + 1);
 	}
 
 	protected override IEnumerator MonsterSpawnEnterWar(int mapId = 0)
@@ -101,7 +102,7 @@ public class PracticeModeSceneController : TempSceneController
 		}
 
 		mRoundState = RoundStates.STARTROUND;
-		UpdateRoundStates (roundState + 1);
+		UpdateRoundStates ((int)roundState + 1);
 	}
 
 	protected override void HeroEnd ()
@@ -206,7 +207,7 @@ public class PracticeModeSceneController : TempSceneController
 		
 		
 		if (heroesList [currentHeroID] != null) {		
-			if (turn == HeroTurn.HERO) {
+			if (roundState == RoundStates.HEROSTART) {
 
 				bool isSpawning = false;
 				heroesList [currentHeroID].gameObject.SetActive (true);

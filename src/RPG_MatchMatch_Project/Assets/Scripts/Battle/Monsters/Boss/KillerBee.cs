@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UniLinq;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class KillerBee : Boss {

@@ -1,4 +1,3 @@
-using talvavan;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.GZip;
-using RaldalorUtilities;
-using WellFired;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class TempSceneController : MonoBehaviour

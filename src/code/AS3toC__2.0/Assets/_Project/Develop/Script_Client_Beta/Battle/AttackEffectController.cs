@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Velnodor.DataStruct;
 
 public class AttackEffectController : MonoBehaviour {
 	#region FX Const
@@ -372,7 +371,7 @@ public class AttackEffectController : MonoBehaviour {
 	  			PreloadSkill(hero);
         }
     }
-	public Transform playEffectByPath(string path, Vector3 pos, float time, Transform t = null, float startDelay = 0) {
+	public Transform playEffectByPath(string path, Vector3 pos, float time = 2, Transform t = null, float startDelay = 0) {
 		Transform effect = GetEffect (path);
 		if (effect == null) {
 			return null;
@@ -388,7 +387,7 @@ public class AttackEffectController : MonoBehaviour {
 		return effect;
 	}
 	
-	public void playEffectByPath_FullScreen(string path, float time, float startDelay = 0) {
+	public void playEffectByPath_FullScreen(string path, float time = 3, float startDelay = 0) {
 		Transform effect = GetEffect (path);
 		effect.localScale = new Vector3 (1, 1, 1);
 		StartCoroutine (PlayEffect_FullScreen (effect, time, startDelay));

@@ -1,0 +1,7 @@
+public enum SkillServerType
+{
+	NO,
+	CAPTAIN,
+	SUPER,
+	PASSIVE,
+}

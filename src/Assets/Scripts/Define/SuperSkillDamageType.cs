@@ -1,0 +1,10 @@
+public enum SuperSkillDamageType
+{
+	NORMAL,
+	NO_DAMAGE,
+	FIX_DAMAGE,
+	LOWER_HP_KILL,
+	HEAL_DAMAGE,
+	CLEAR_MARKING_DAMAGE,
+	PERCENT_DAMAGE,
+}

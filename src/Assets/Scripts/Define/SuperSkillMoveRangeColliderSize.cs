@@ -1,0 +1,8 @@
+public enum SuperSkillMoveRangeColliderSize
+{
+	COIN_SIZE,
+	S,
+	M,
+	L,
+	FOLLOW,
+}

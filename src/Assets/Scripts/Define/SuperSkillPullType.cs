@@ -1,0 +1,5 @@
+public enum SuperSkillPullType
+{
+	DEFAULT,
+	RAFFLESIA,
+}

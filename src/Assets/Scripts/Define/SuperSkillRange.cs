@@ -1,0 +1,8 @@
+public enum SuperSkillRange
+{
+	NO,
+	SMALL,
+	MIDDLE,
+	BIG,
+	FULLSCREEN,
+}

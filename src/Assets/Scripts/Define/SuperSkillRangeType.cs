@@ -1,0 +1,12 @@
+public enum SuperSkillRangeType
+{
+	NONE,
+	CIRCLE,
+	FAN,
+	RECTANGLE,
+	FULLSCREEN,
+	RECTANGLEANDCIRCLE,
+	TARGET_ONE,
+	TARGET_TWO,
+	COUNT,
+}

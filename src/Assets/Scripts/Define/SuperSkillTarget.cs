@@ -1,0 +1,7 @@
+public enum SuperSkillTarget
+{
+	ENEMY,
+	TEAM,
+	SELF,
+	ALL,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a MainUIPopUp goes away
+/// </summary>
+public enum DismissAnimationType
+{
+    POP_DOWN,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A panel of a general popup made by MainUIConfig (its prefab holds the content)
+/// </summary>
+public class MainUIGeneralPopup_AssetPanel : iMono
+{
+}

@@ -1,0 +1,9 @@
+namespace DLC
+{
+    public enum DownloadType
+    {
+        SHORT_DOWNLOAD,
+        LONG_DOWNLOAD,
+        SILENT
+    }
+}

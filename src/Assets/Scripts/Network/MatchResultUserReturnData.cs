@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>The player's part of a stage result as the server answers it: level and experience before and after.</summary>
+[Serializable]
+public class MatchResultUserReturnData
+{
+	public int userID;
+	public int fromLevel;
+	public int toLevel;
+	public int fromExp;
+	public int toExp;
+}

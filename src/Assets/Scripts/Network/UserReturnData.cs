@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// The user in a server answer (login, friend search).
+/// </summary>
+[Serializable]
+public class UserReturnData
+{
+	public int userID;
+	public string name;
+	public string secret;
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's data for this session: the runtime DB built from the player's synced data, and the managers over it.
+/// </summary>
+public class RuntimeData : MonoBehaviour
+{
+    public static RuntimeData _instance = null;
+
+    public RuntimeDB db;
+    public HeroManager _heroManager;
+    public UserSaveData userSave = new UserSaveData();
+
+    void Awake()
+    {
+        _instance = this;
+        DontDestroyOnLoad(gameObject);
+        db = iMono.CreateGameObject<RuntimeDB>("RuntimeDB", transform);
+    }
+
+    /// <summary>The gift box changed: its red dot is shown again.</summary>
+    public void OnGiftDataUpdated()
+    {
+        EventManager.GetInstance().dispatchEvent(new SyncEvent(SyncEvent.SYNC_RED_DOT_MAIL));
+    }
+
+    /// <summary>Forgets the session's data (the game restarts from the cover page).</summary>
+    public static void Reset()
+    {
+        if (_instance != null)
+        {
+            Destroy(_instance.gameObject);
+        }
+        _instance = null;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The data of one page of a SnapView
+/// </summary>
+public abstract class SnapViewData
+{
+}

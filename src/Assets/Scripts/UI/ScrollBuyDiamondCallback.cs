@@ -1,0 +1,1 @@
+public delegate void ScrollBuyDiamondCallback(BuyDiamondSlot buyDiamondSlot, IAPDataContent iapData);

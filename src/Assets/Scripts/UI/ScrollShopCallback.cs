@@ -1,0 +1,1 @@
+public delegate void ScrollShopCallback(ShopSlot shopSlot, ShopItemData shopItemData);

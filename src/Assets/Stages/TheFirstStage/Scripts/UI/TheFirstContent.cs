@@ -1,0 +1,68 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A tutorial overlay: it holds the tutorials of a stage and shows them one after the other in its dialogue;
+/// when the last one is closed it calls back (the battle then goes on).
+/// </summary>
+public class TheFirstContent : UIPopup
+{
+	public GameObject Dialogue;
+
+	protected List<Sprite> resources = new List<Sprite>();
+	protected List<TutorialData> tutorials = new List<TutorialData>();
+	protected Action callback;
+	protected bool isSkipable;
+
+	public void SetTutorials(List<Sprite> resources, Action callback = null, bool isSkipable = false)
+	{
+		this.resources = resources;
+		this.callback = callback;
+		this.isSkipable = isSkipable;
+		ResetTutorial();
+	}
+
+	public void ResetTutorial()
+	{
+		tutorials.Clear();
+	}
+
+	public void AddTutorial(TutorialData tutorial)
+	{
+		tutorials.Add(tutorial);
+		if (tutorials.Count == 1 && callback != null)
+		{
+			StartTheFirstTutor();
+		}
+	}
+
+	/// <summary>Shows the first tutorial.</summary>
+	public void StartTheFirstTutor(bool isAuthLoading = false)
+	{
+		Dialogue.SetActive(tutorials.Count > 0);
+		if (tutorials.Count == 0)
+		{
+			finish();
+		}
+	}
+
+	/// <summary>Shows the stage's tutorials again (the HUD's help button).</summary>
+	public void reviewTutor()
+	{
+		callback = null;
+		gameObject.SetActive(true);
+		StartTheFirstTutor();
+	}
+
+	private void finish()
+	{
+		Dialogue.SetActive(false);
+		Action cb = callback;
+		callback = null;
+		if (cb != null)
+		{
+			cb();
+		}
+	}
+}

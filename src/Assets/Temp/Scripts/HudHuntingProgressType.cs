@@ -1,0 +1,5 @@
+public enum HudHuntingProgressType
+{
+	NATURAL,
+	WARNING,
+}

@@ -1,0 +1,12 @@
+/// <summary>The hit part of an hp prop (a house to protect, a treasure to break).</summary>
+public class PropsHpObject : PropsAttackObject
+{
+	public float type;
+	public bool realDamage = true;
+
+	/// <summary>Whether hits count now (the prop is switched on and standing).</summary>
+	public bool getCanAttack()
+	{
+		return master != null && master.enable && surival;
+	}
+}

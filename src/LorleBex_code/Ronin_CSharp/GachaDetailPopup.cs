@@ -1,0 +1,6 @@
+/// <summary>
+/// A main menu popup made by MainUIConfig (its prefab holds the content)
+/// </summary>
+public class GachaDetailPopup : MainUIPopUp
+{
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class ConfigSyncData
+{
+    public string name;
+    public string value;
+}

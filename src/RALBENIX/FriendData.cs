@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A friend or a partner met in the game, with the hero they lend.
+/// </summary>
+[Serializable]
+public class FriendData
+{
+    public int friendID;
+    public int userID;
+    public int teamID;
+    public string name;
+    public bool isFriend;
+    public int buffCount;
+    public int beBuffCount;
+    public BagHeroes card;
+
+    [NonSerialized]
+    public bool buffed;
+    [NonSerialized]
+    public bool beingBuffed;
+
+    public FriendData()
+    {
+    }
+
+    public FriendData(FriendData cloneData)
+    {
+        this.friendID = cloneData.friendID;
+        this.userID = cloneData.userID;
+        this.teamID = cloneData.teamID;
+        this.name = cloneData.name;
+        this.isFriend = cloneData.isFriend;
+        this.buffCount = cloneData.buffCount;
+        this.beBuffCount = cloneData.beBuffCount;
+        this.card = cloneData.card;
+        this.buffed = cloneData.buffed;
+        this.beingBuffed = cloneData.beingBuffed;
+    }
+}

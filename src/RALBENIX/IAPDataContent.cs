@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// A purchase package: its store product, what it gives and when it is sold.
+/// </summary>
+[Serializable]
+public class IAPDataContent
+{
+    public enum IAPType
+    {
+        CONSUMABLE
+    }
+
+    public int iapPackageID;
+    public string productID;
+    public IAPType type;
+    public int diamond;
+    public bool starterKit;
+    public bool subscription;
+    public bool diamondStore;
+    public bool loginShow;
+    public string startDate;
+    public string endDate;
+    public string expireDate;
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class Team
+{
+    public int teamId;
+    public List<BagHeroes> heroes;
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+
+public class UIEquipmentData
+{
+    public UIEquipmentData(EquipBagSyncData equipmentServerData)
+    {
+        this.equipmentServerData = equipmentServerData;
+        if (equipmentServerData.skill != null && equipmentServerData.skill.skillID > 0)
+        {
+            skillData = new UISkillData(equipmentServerData.skill);
+            skillData.ownerType = UISkillData.OwnerType.EQUIPMENT;
+        }
+    }
+
+    /// <summary>An equipment worn by this hero.</summary>
+    public UIEquipmentData(EquipBagSyncData equipmentServerData, BagHeroes owner) : this(equipmentServerData)
+    {
+        this.owner = owner;
+    }
+
+    public EquipBagSyncData equipmentServerData { get; private set; }
+    public BagHeroes owner { get; private set; }
+
+    public int bagID { get { return equipmentServerData.equipBagID; } }
+    public int equipmentID { get { return equipmentServerData.equipmentID; } }
+    public int level { get { return equipmentServerData.level; } }
+    public int rarity { get { return equipmentServerData.rarity; } }
+    public int modHp { get { return equipmentServerData.hp; } }
+    public int modAtk { get { return equipmentServerData.atk; } }
+    public int modDef { get { return equipmentServerData.def; } }
+    public int modRcv { get { return equipmentServerData.rcv; } }
+    public int maxLevel { get { return equipmentServerData.maxLevel; } }
+    public bool isMaxLevel { get { return level >= maxLevel; } }
+    public bool isFavourited { get { return equipmentServerData.favourite; } }
+    public bool isEquipped { get { return owner != null; } }
+
+    /// <summary>An equipment of the catalogue at this level.</summary>
+    public static UIEquipmentData Create(int equipmentID, int level)
+    {
+        EquipBagSyncData data = ServerConnection.GetInstance().GetEquipByID(equipmentID, level);
+        return new UIEquipmentData(data ?? new EquipBagSyncData { equipmentID = equipmentID, level = level });
+    }
+
+    /// <summary>The money to power this equipment up to its next level.</summary>
+    public int GetUpgradeCost()
+    {
+        return ServerConnection.GetInstance().GetEquipRequiredMoney(equipmentID, level);
+    }
+
+    /// <summary>Two of the same equipment at the same level fuse into the next level.</summary>
+    public bool CanFuseWith(UIEquipmentData other)
+    {
+        return other != null && other.bagID != bagID && other.equipmentID == equipmentID && other.level == level && !isMaxLevel;
+    }
+
+    /// <summary>Marked as a favourite by the player.</summary>
+    public bool isFavourited { get { return equipmentServerData.isFavourite; } }
+
+    public int sellPrice { get { return equipmentServerData.sellPrice; } }
+
+    /// <summary>The lowest level of this equipment in the catalogue.</summary>
+    public int minLevel
+    {
+        get
+        {
+            int min = level;
+            foreach (UIEquipmentData data in Game.runtimeData.db.equipmentTable.dataList)
+            {
+                if (data.equipmentID == equipmentID && data.level < min)
+                {
+                    min = data.level;
+                }
+            }
+            return min;
+        }
+    }
+
+    /// <summary>Worn by the hero it is the favourite equipment of.</summary>
+    public bool isAttachedExclusiveHero
+    {
+        get { return owner != null && ServerConnection.GetInstance().GetFavouriteEquipmentByCardID(owner.cardID).Contains(equipmentID); }
+    }
+
+    public UISkillData skillData { get; private set; }
+    public bool haveSkill { get { return skillData != null; } }
+
+    public DLC.EquipmentAsset GetSpriteAsset()
+    {
+        return new DLC.EquipmentAsset(equipmentID);
+    }
+
+    public string GetEquipmentHash()
+    {
+        return string.Format("{0}|{1}|{2}", equipmentID, bagID, level);
+    }
+}

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Something the player owns or gets: a currency, a hero, an equipment, an item; values are its ID, level and
+/// quantity as the type says.
+/// </summary>
+public class UserAsset
+{
+    public enum Type
+    {
+        NONE,
+        UNKNOWN,
+        COIN,
+        DIAMOND,
+        CANDY,
+        HERO,
+        EQUIP,
+        ITEM,
+        BASE,
+        TITLE,
+        EXPLORER_TICKET,
+        HERO_SLOT,
+        EQUIP_SLOT,
+        FRIEND_SLOT,
+        BATTLE_BOMB,
+        BATTLE_HP100,
+        BATTLE_SP100,
+        BATTLE_SHIELD
+    }
+
+    //which of the values is the quantity (MainUIConfig.WalletData)
+    public enum QuantityValueType
+    {
+        VALUE_1,
+    }
+
+    public enum TypeTitleType
+    {
+        CONSUMABLE,
+    }
+
+    public enum PrefixSuffixType
+    {
+        NONE,
+    }
+
+    public Type type;
+    public long[] values;
+
+    public UserAsset(Type type, long[] values)
+    {
+        this.type = type;
+        this.values = values ?? new long[0];
+    }
+
+    public UserAsset(UserAsset userAsset) : this(userAsset.type, (long[])userAsset.values.Clone())
+    {
+        hero = userAsset.hero;
+        equip = userAsset.equip;
+    }
+
+    public UserAsset(UIHeroData heroData) : this(Type.HERO, new long[] { heroData.cardID, heroData.level, 1 })
+    {
+        hero = heroData;
+    }
+
+    public UserAsset(UIEquipmentData equipmentData) : this(Type.EQUIP, new long[] { equipmentData.equipmentID, equipmentData.level, 1 })
+    {
+        equip = equipmentData;
+    }
+
+    /// <summary>A reward as a user asset: heroes and equipments are (ID, level in param or 1, one), the others (value).</summary>
+    public static UserAsset Parse(RewardSyncData reward)
+    {
+        return Parse(reward.type, reward.value, reward.param);
+    }
+
+    public static UserAsset Parse(ChapterExplorerItemStaticInfo explorerItem)
+    {
+        return Parse(explorerItem.type, explorerItem.value, explorerItem.param);
+    }
+
+    static UserAsset Parse(Stage.RewardType rewardType, int value, string param)
+    {
+        int level;
+        switch (rewardType)
+        {
+            case Stage.RewardType.HERO:
+                return new UserAsset(Type.HERO, new long[] { value, int.TryParse(param, out level) ? level : 1, 1 });
+            case Stage.RewardType.EQUIPMENT:
+                return new UserAsset(Type.EQUIP, new long[] { value, int.TryParse(param, out level) ? level : 1, 1 });
+            case Stage.RewardType.COINS: return new UserAsset(Type.COIN, new long[] { value });
+            case Stage.RewardType.DIAMOND: return new UserAsset(Type.DIAMOND, new long[] { value });
+            case Stage.RewardType.CANDY: return new UserAsset(Type.CANDY, new long[] { value });
+            case Stage.RewardType.EXPLORERKEY: return new UserAsset(Type.EXPLORER_TICKET, new long[] { value });
+            case Stage.RewardType.TITLE: return new UserAsset(Type.TITLE, new long[] { value });
+            case Stage.RewardType.BASE: return new UserAsset(Type.BASE, new long[] { value });
+            case Stage.RewardType.BAGSLOT: return new UserAsset(Type.HERO_SLOT, new long[] { value });
+            case Stage.RewardType.EQUIPSLOT: return new UserAsset(Type.EQUIP_SLOT, new long[] { value });
+            case Stage.RewardType.FRIENDSLOT: return new UserAsset(Type.FRIEND_SLOT, new long[] { value });
+            case Stage.RewardType.BOMBTICKET: return new UserAsset(Type.BATTLE_BOMB, new long[] { value });
+            default: return new UserAsset(Type.UNKNOWN, new long[] { value });
+        }
+    }
+
+    /// <summary>The hero this asset is, when made from one.</summary>
+    public UIHeroData hero { get; private set; }
+
+    /// <summary>The equipment this asset is, when made from one.</summary>
+    public UIEquipmentData equip { get; private set; }
+
+    long GetValue(int index)
+    {
+        return index < values.Length ? values[index] : 0;
+    }
+
+    /// <summary>How many: heroes and equipments are (ID, level, quantity), the others (quantity).</summary>
+    public long quantity
+    {
+        get { return type == Type.HERO || type == Type.EQUIP ? GetValue(2) : GetValue(0); }
+    }
+
+    /// <summary>The rarity of the panel behind the asset's icon: the hero's or equipment's, else the plainest.</summary>
+    public int panelRarity
+    {
+        get
+        {
+            if (hero != null)
+            {
+                return hero.rarity;
+            }
+            if (equip != null)
+            {
+                return equip.rarity;
+            }
+            return 1;
+        }
+    }
+
+    /// <summary>The scale of the asset's icon in a slot icon.</summary>
+    public float spriteScale
+    {
+        get { return 1f; }
+    }
+
+    /// <summary>The asset's name: the hero's, or its kind's.</summary>
+    public string title
+    {
+        get
+        {
+            if (hero != null)
+            {
+                return hero.name;
+            }
+            return Translate.T(MainUIConfig.GetInstance().GetWalletData(type).translationKey);
+        }
+    }
+
+    #region Battle items
+
+    /// <summary>The stage reward type this asset is given and used as (battle items: their tickets).</summary>
+    public Stage.RewardType stageRewardType
+    {
+        get
+        {
+            switch (type)
+            {
+                case Type.BATTLE_BOMB: return Stage.RewardType.BOMBTICKET;
+                case Type.BATTLE_SHIELD: return Stage.RewardType.SHIELD;
+                case Type.BATTLE_HP100: return Stage.RewardType.HP;
+                case Type.BATTLE_SP100: return Stage.RewardType.SP;
+                default: return MainUIConfig.GetInstance().GetWalletData(type).rewardType;
+            }
+        }
+    }
+
+    /// <summary>The asset's icon, as the wallet settings give it.</summary>
+    public UnityEngine.Sprite sprite
+    {
+        get { return MainUIConfig.GetInstance().GetWalletData(type).userAssetSprite; }
+    }
+
+    /// <summary>The name with the quantity ("name x2") when there are more than one.</summary>
+    public string titleFull
+    {
+        get { return quantity > 1 ? title + " x" + quantity : title; }
+    }
+
+    /// <summary>How many of this kind the player holds (coins and diamonds; battle items are not held yet).</summary>
+    public long userHoldingCount
+    {
+        get
+        {
+            PlayerProfile profile = GlobalData.GetInstance().playerProfile;
+            if (profile == null)
+            {
+                return 0;
+            }
+            switch (type)
+            {
+                case Type.COIN: return profile.coin;
+                case Type.DIAMOND: return profile.diamond;
+                default: return 0;
+            }
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,24 @@
+using System;
+
+/// <summary>
+/// The player's profile: who they are, their level and what they own.
+/// </summary>
+[Serializable]
+public class PlayerProfile
+{
+    public int userId;
+    public string username = string.Empty;
+    public string nickname = string.Empty;
+    public int currentLevel;
+    public int currentExp;
+    public int nextExp;
+    public int coin;
+    public int diamond;
+    public int rebirthTicket;
+    public int currentStamina;
+    public int maxStamina;
+    public int heroSlot;
+    public int equipSlot;
+    public int friendSlot;
+    public int friendPoint;
+}
