@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// How a hero card evolves: the level it needs and the card it becomes.
+/// How a hero card evolves: the level it needs.
 /// </summary>
 [Serializable]
 public class CardEvolutionSyncData
 {
     public int cardID;
     public int requireLevel;
-    public int toCardID;
 }

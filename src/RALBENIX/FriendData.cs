@@ -12,6 +12,8 @@ public class FriendData
     public int teamID;
     public string name;
     public bool isFriend;
+    public int rank;
+    public string lastLoginDate;
     public int buffCount;
     public int beBuffCount;
     public BagHeroes card;
@@ -32,6 +34,8 @@ public class FriendData
         this.teamID = cloneData.teamID;
         this.name = cloneData.name;
         this.isFriend = cloneData.isFriend;
+        this.rank = cloneData.rank;
+        this.lastLoginDate = cloneData.lastLoginDate;
         this.buffCount = cloneData.buffCount;
         this.beBuffCount = cloneData.beBuffCount;
         this.card = cloneData.card;

@@ -14,6 +14,9 @@ public class IAPDataContent
 
     public int iapPackageID;
     public string productID;
+    public string name;
+    /// <summary>The price as the store shows it.</summary>
+    public string price;
     public IAPType type;
     public int diamond;
     public bool starterKit;
@@ -23,4 +26,9 @@ public class IAPDataContent
     public string startDate;
     public string endDate;
     public string expireDate;
+
+    public string origName
+    {
+        get { return StringDefine.TranslateOriginal(name); }
+    }
 }

@@ -6,7 +6,5 @@ public class MessageData
 {
     public int messageID;
     public int fromUserID;
-    public int toUserID;
-    public string message;
     public bool read;
 }

@@ -4,8 +4,22 @@ using System.Collections.Generic;
 [Serializable]
 public class ShopItemData
 {
+    /// <summary>How the shop shows the item: plainly, as hot, or on sale.</summary>
+    public enum ShopItemStatus
+    {
+        NO,
+        HOT,
+        SALES,
+    }
+
     public int shopItemID;
     public int shopID;
     /// <summary>The price (or the quantity, as the shop's type says).</summary>
     public int amount;
+    public ShopItemStatus status;
+    /// <summary>What the item is (a reward of this type, value and level) and the currency it is paid with.</summary>
+    public Stage.RewardType rewardType;
+    public int value;
+    public int level;
+    public UserDefine.CurrencyType currency;
 }

@@ -12,6 +12,7 @@ public class StageStaticInfo
     public int rating;
     public string startDate;
     public string endDate;
+    public List<StageObjectiveSyncData> objectives;
 
     public StageStaticInfo()
     {
@@ -25,6 +26,7 @@ public class StageStaticInfo
         this.name = cloneData.name;
         this.startDate = cloneData.startDate;
         this.endDate = cloneData.endDate;
+        this.objectives = cloneData.objectives;
         this.rating = cloneData.rating;
     }
 

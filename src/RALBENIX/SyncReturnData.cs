@@ -54,6 +54,7 @@ public class SyncReturnData
     public AnnouncementSyncList announcement;
     public CardExpSyncList cardExp;
     public TextSyncList text;
+    public UserSyncList user;
 
     /// <summary>The tables this answer changes.</summary>
     public List<SyncActionData> GetChangedDB()

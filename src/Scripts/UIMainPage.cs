@@ -16,7 +16,7 @@ public class UIMainPage : MainUI
     public GameObject content;
 
     private RectTransform currentTransform;
-    private Timer timer;
+    private TimerComponent timer;
     private List<GiftData> giftList;
     private MainUIController mainUIController;
     
@@ -211,9 +211,9 @@ public class UIMainPage : MainUI
     
     public void setupSearch(ChapterStaticInfo _info)
     {
-        timer = this.GetComponent<Timer>();
+        timer = this.GetComponent<TimerComponent>();
         if (timer == null) {
-            timer = this.gameObject.AddComponent<Timer>();
+            timer = this.gameObject.AddComponent<TimerComponent>();
         }
         else {
             timer.enable = false;
@@ -236,9 +236,9 @@ public class UIMainPage : MainUI
         searchTimerLabel.gameObject.SetActive(true);    
         searchingLabel.gameObject.SetActive(true);
         
-        timer = this.GetComponent<Timer>();
+        timer = this.GetComponent<TimerComponent>();
         if (timer == null) {
-            timer = this.gameObject.AddComponent<Timer>();
+            timer = this.gameObject.AddComponent<TimerComponent>();
         }
         else {
             timer.enable = false;

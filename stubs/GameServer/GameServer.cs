@@ -31,6 +31,8 @@ public class GameServer : IDisposable
 	readonly List<Request> received = new List<Request>();
 	HttpListener listener;
 	string token;
+	int lastUserStageID;
+	JsonObject playing;
 
 	public int Port { get; private set; }
 	public string Address { get { return "http://localhost:" + Port; } }
@@ -108,6 +110,8 @@ public class GameServer : IDisposable
 		if (endpoint == "auth" && action == "register") return Register((string)body["name"]);
 		if (endpoint == "auth" && action == "login") return Login(body["userID"]?.GetValue<int>() ?? 0, (string)body["secret"]);
 		if (endpoint == "sync") return Sync(body);
+		if (endpoint == "stage" && action == "new") return NewStage(body);
+		if (endpoint == "stage" && action == "result") return StageResult(body);
 		return Error(1003, "unknown request " + endpoint + " " + action);
 	}
 
@@ -123,6 +127,8 @@ public class GameServer : IDisposable
 		if (name.Length == 0 || Encoding.UTF8.GetByteCount(name) > 20 || !name.All(c => char.IsLetterOrDigit(c) || c == ' '))
 			return Error(3006, "wrong name");
 		user["name"] = name;
+		foreach (JsonNode row in tables["user"]?["data"]?.AsArray() ?? new JsonArray())
+			if ((int)row["userID"] == (int)user["userID"]) row["name"] = name;
 		return new JsonObject { ["user"] = user.DeepClone() };
 	}
 
@@ -164,5 +170,98 @@ public class GameServer : IDisposable
 			};
 		}
 		return new JsonObject { ["sync"] = sync };
+	}
+
+	static int Int(JsonNode n, int otherwise = 0) { return n == null ? otherwise : n.GetValue<int>(); }
+
+	/// <summary>The row of a table with this id (under the table's key).</summary>
+	JsonObject Row(string table, int id)
+	{
+		string key = (string)tables[table]?["key"];
+		return tables[table]?["data"]?.AsArray().Select(r => r.AsObject()).FirstOrDefault(r => Int(r[key]) == id);
+	}
+
+	/// <summary>
+	/// A new play of a stage: the stage with its world, the team's heroes as the bag holds them, the stage's monsters
+	/// wave by wave and its objectives, in the shape StageDataLoader.Parse reads. The play gets a new userStageID.
+	/// </summary>
+	JsonObject NewStage(JsonObject body)
+	{
+		if (token == null || (string)body["token"] != token) return Error(1001, "token expired");
+		int stageID = Int(body["stageID"]);
+		JsonObject stage = Row("stage", stageID);
+		JsonObject team = Row("team", Int(body["teamID"]));
+		if (stage == null || team == null) return Error(1003, "no such stage or team");
+		JsonObject chapter = Row("chapter", Int(stage["chapterID"]));
+		JsonObject world = chapter == null ? null : Row("world", Int(chapter["worldID"]));
+
+		var info = (JsonObject)stage.DeepClone();
+		info["worldID"] = world == null ? 0 : Int(world["worldID"]);
+		info["worldType"] = world == null ? 0 : Int(world["type"]);
+		info["stageName"] = stage["name"]?.DeepClone();
+		info["userStageID"] = ++lastUserStageID;
+
+		var heroes = new JsonArray();
+		JsonArray members = team["heroes"].AsArray();
+		for (int i = 0; i < members.Count; i++)
+		{
+			JsonObject bag = Row("bag", Int(members[i]["bagID"]));
+			if (bag == null) continue;
+			var hero = (JsonObject)bag.DeepClone();
+			hero["stageHeroID"] = i + 1;
+			hero["heroNo"] = i;
+			hero["isLeader"] = i == 0 ? 1 : 0;
+			hero["teamID"] = Int(body["teamID"]);
+			hero["x"] = 6 + 4 * i; // the team stands in a row near the bottom of the map
+			hero["y"] = 4;
+			var skills = new JsonArray();
+			foreach (JsonNode skill in tables["skill"]["data"].AsArray())
+				if (Int(skill["cardID"]) == Int(bag["cardID"])) skills.Add(skill.DeepClone());
+			hero["skill"] = skills;
+			heroes.Add(hero);
+		}
+		var monsters = new JsonArray();
+		foreach (JsonNode m in tables["stageMonster"]["data"].AsArray())
+			if (Int(m["stageID"]) == stageID) monsters.Add(m.DeepClone());
+		var objectives = new JsonArray();
+		foreach (JsonNode o in tables["stageObjective"]["data"].AsArray())
+			if (Int(o["stageID"]) == stageID) objectives.Add(o.DeepClone());
+
+		playing = info;
+		return new JsonObject { ["stage"] = info, ["stageHero"] = heroes, ["stageMonster"] = monsters, ["stageObjective"] = objectives };
+	}
+
+	/// <summary>
+	/// The result of the play under way: won when every main objective is won (status 1). A win gives the stage's
+	/// money and experience to the player and keeps the stage's best rating (the objectives won, 1 to 3).
+	/// </summary>
+	JsonObject StageResult(JsonObject body)
+	{
+		if (token == null || (string)body["token"] != token) return Error(1001, "token expired");
+		if (playing == null || Int(body["userStageID"]) != Int(playing["userStageID"])) return Error(1003, "no such play");
+		JsonArray objectives = body["objectives"]?.AsArray() ?? new JsonArray();
+		bool win = objectives.Count > 0 && objectives.Where(o => (bool)o["isMain"]).All(o => Int(o["status"]) == 1);
+		int fromExp = Int(user["exp"]);
+		int moneyGain = 0;
+		if (win)
+		{
+			moneyGain = Int(playing["money"]);
+			user["coin"] = Int(user["coin"]) + moneyGain;
+			user["exp"] = fromExp + Int(playing["exp"]);
+			JsonObject stage = Row("stage", Int(playing["stageID"]));
+			int rating = Math.Clamp(objectives.Count(o => Int(o["status"]) == 1), 1, 3);
+			stage["rating"] = Math.Max(Int(stage["rating"]), rating);
+		}
+		playing = null;
+		return new JsonObject
+		{
+			["result"] = new JsonObject
+			{
+				["code"] = 0,
+				["status"] = 1,
+				["moneyGain"] = moneyGain,
+				["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = Int(user["level"], 1), ["toLevel"] = Int(user["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(user["exp"]) },
+			},
+		};
 	}
 }

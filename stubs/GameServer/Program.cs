@@ -2,7 +2,7 @@
 using System;
 using System.Threading;
 
-public static class Program
+internal static class Program
 {
 	public static void Main(string[] args)
 	{

@@ -20,7 +20,29 @@ public static class Program
 	public static readonly Dictionary<string, Type[]> Scenes = new Dictionary<string, Type[]>
 	{
 		[FirstScene] = new[] { typeof(SplashScreen) },
-		[ScreenId.COVER_PAGE] = new Type[0], // its controller, CoverPageController, is not written yet
+		[ScreenId.COVER_PAGE] = new[] { typeof(CoverPageController), typeof(CoverPageScene) },
+		[ScreenId.MAIN_SCREEN] = new[] { typeof(MainUIController), typeof(MainUILoadingController) }, // the main menu; the loading sign of its server calls
+		[ScreenId.LOADING_SCREEN] = new[] { typeof(UILoadingController) }, // between scenes: downloads what the next one needs
+		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
+	};
+
+	/// <summary>How many elements a scene gives a root component's serialized array ("Class.field"), where the code needs them.</summary>
+	public static readonly Dictionary<string, int> SceneArrays = new Dictionary<string, int>
+	{
+		["BattleUIController.battleHeroIconList"] = 1, // the team bar's icon, copied for each hero
+		["BattleHeroIcon.spBarList"] = 5, // the SP bar of each element
+		["BattleInfoController.battleHeroInfoList"] = 1, // the hero info panel, copied for each hero
+		["BattleHeroInfo.eqSlotList"] = 2,
+		["BattleHeroInfo.passiveSkillIconList"] = 4, // 2 passive skills, 2 equipment skills
+		["BattleHeroInfo.statusSlotList"] = 1,
+		["HpBar.statusIconList"] = 1,
+		["BattleItemPopup.battleItemSlotList"] = 4, // bomb, shield, HP, SP
+		["BattleCutScene.contentList"] = 5, // one a team slot
+		["BattleCutScene.characterList"] = 5,
+		["BattleCutScene.skillNameText1List"] = 5,
+		["BattleCutScene.skillNameText2List"] = 5,
+		["MainUIController.menuButtons"] = 6, // the bottom bar: world, hero, equipment, gacha, shop, social
+		["MainUIController.menuSprites"] = 6,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -31,11 +53,14 @@ public static class Program
 		UnityEngine.Application.dataPath = Path.Combine(root ?? ".", "src", "Assets");
 		UnityEngine.Application.persistentDataPath = persistentDataPath;
 		Engine.SceneRoots = name => Scenes.TryGetValue(name, out Type[] roots) ? roots : null;
+		Engine.SceneNames = () => Scenes.Keys.ToList();
+		Engine.SceneArrayLength = field => SceneArrays.TryGetValue(field, out int length) ? length : 0;
 	}
 
 	public static void Main(string[] args)
 	{
 		Setup(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityPlayer"));
+		StartGameServer();
 		Engine.Start(FirstScene);
 		string line;
 		while ((line = Console.ReadLine()) != null && !UnityEngine.Application.quitRequested)
@@ -50,6 +75,21 @@ public static class Program
 				case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 				default: Console.WriteLine("? frames N | look | click NAME | type NAME TEXT"); break;
 			}
+		}
+	}
+
+	/// <summary>Starts the game server stand-in in this process, unless one already listens at its port.</summary>
+	static void StartGameServer()
+	{
+		ServerConnection.serverAddress = "http://localhost:" + GameServer.DefaultPort;
+		try
+		{
+			new GameServer().Start(GameServer.DefaultPort);
+			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress);
+		}
+		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
+		{
+			Console.WriteLine("using the game server already at " + ServerConnection.serverAddress);
 		}
 	}
 

@@ -267,7 +267,7 @@ public class AudioController : MonoBehaviour
         {
             if (!AudioDict.ContainsKey(name))
             {
-                clip = (AudioClip)Resources.Load(name);
+                clip = Resources.Load<AudioClip>(name);
                 if (clip != null)
                 {
                     AudioDict.Add(name, clip);
@@ -279,7 +279,7 @@ public class AudioController : MonoBehaviour
             }
             return clip;
         }
-        return (AudioClip)Resources.Load(name);
+        return Resources.Load<AudioClip>(name);
     }
 
     private AudioSource getAudioSource()

@@ -11,6 +11,18 @@ public class RuntimeData : MonoBehaviour
     public HeroManager _heroManager;
     public UserSaveData userSave = new UserSaveData();
 
+    /// <summary>How much a hero's attributes grow at each limit break (a share of them).</summary>
+    public float breakAttritebuteIncrement
+    {
+        get { return Game.GetConfigValue<float>("breakAttributeIncrement"); }
+    }
+
+    /// <summary>How many boosts a limit break adds to each attribute.</summary>
+    public int breakBoostIncrement
+    {
+        get { return Game.GetConfigValue<int>("breakBoostIncrement"); }
+    }
+
     void Awake()
     {
         _instance = this;

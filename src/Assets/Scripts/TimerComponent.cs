@@ -40,7 +40,7 @@ public class TimerComponent : MonoBehaviour
 		}
 	}
 
-	public void addTimer (TimerController.TimerCallback timerCallback, DateTime dateTime, TimerController.TimeStringType timeStringType, TimerController.TimerTimesUpCallback timerTimesUpCallback, bool add)
+	public void addTimer (TimerController.TimerCallback timerCallback, DateTime dateTime, TimerController.TimeStringType timeStringType, TimerController.TimerTimesUpCallback timerTimesUpCallback, bool add = false)
 	{
         enable = true;
 		this.timerCallback = timerCallback;

@@ -25,7 +25,7 @@ public class BattleObject : CommonObject
 	public Transform objectDisplay;
 	public HpBar HpBar;
 
-	[HideInInspector]
+	[System.NonSerialized]
 	public TempSceneController mBattleScene;
 
 	protected Collider2D mCollider;

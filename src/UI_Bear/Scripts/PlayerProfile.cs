@@ -21,4 +21,8 @@ public class PlayerProfile
     public int equipSlot;
     public int friendSlot;
     public int friendPoint;
+    /// <summary>How far the player is through the tutorial (2: passed).</summary>
+    public int passTutorial;
+    /// <summary>The coin base the player's heroes stand on in battle.</summary>
+    public int ingameBase;
 }

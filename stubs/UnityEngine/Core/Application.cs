@@ -42,6 +42,9 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.LoadScene(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadScene(name, false); }
+		/// <summary>The scene at that place in the build's scene list (the host's table).</summary>
+		public static void LoadLevel(int index) { Engine.LoadScene(Engine.SceneNameAt(index), false); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadScene(Engine.SceneNameAt(index), false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadScene(name, true); }
 	}
 }

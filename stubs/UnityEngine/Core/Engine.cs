@@ -23,9 +23,16 @@ namespace UnityEngine
 		internal static readonly List<string> s_LoadedScenes = new List<string>();
 		internal static bool s_BuildingAsset;
 		static bool s_InFrame;
-		internal const int MaxPlaceholderDepth = 3;
-		/// <summary>Set by the host: how many elements a scene gives a serialized array field (by the field's class and name, "Class.field"); none when absent.</summary>
+		internal const int MaxPlaceholderDepth = 5;
+		/// <summary>Set by the host: how many elements a scene gives a serialized array (or List) field (by the field's class and name, "Class.field"); none when absent.</summary>
 		public static Func<string, int> SceneArrayLength = field => 0;
+		/// <summary>Set by the host: the names of the scenes in the build, in order.</summary>
+		public static Func<IList<string>> SceneNames = () => new string[0];
+		internal static string SceneNameAt(int index)
+		{
+			IList<string> names = SceneNames();
+			return index >= 0 && index < names.Count ? names[index] : "#" + index;
+		}
 
 		public static string ActiveScene { get; internal set; } = "";
 		/// <summary>The scenes loaded now, the active one and those added to it.</summary>
@@ -36,7 +43,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object, coroutine and scene: a fresh player (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_Objects.ToList()) go.m_Destroyed = true;
+			foreach (GameObject go in s_Objects.ToList())
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true; // a static or cached reference to one is then null too
+			}
 			s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear(); s_PendingLoads.Clear();
 			s_SceneRoots.Clear(); s_LoadedScenes.Clear();
 			ActiveScene = "";
@@ -367,7 +378,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
 				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
-				object value = f.FieldType.IsArray && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
+				object value = (f.FieldType.IsArray || IsObjectList(f.FieldType)) && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
 					? ArrayPlaceholder(f, owner, depth) : Placeholder(f.FieldType, f.Name, target as Component, depth);
 				if (value != null) f.SetValue(target, value);
 			}
@@ -376,11 +387,18 @@ namespace UnityEngine
 		/// <summary>An array the scene would have filled (SceneArrayLength): its elements are placeholders named field[i].</summary>
 		static object ArrayPlaceholder(FieldInfo f, Component owner, int depth)
 		{
-			Type element = f.FieldType.GetElementType();
+			bool isList = !f.FieldType.IsArray;
+			Type element = isList ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
 			int length = Math.Max(0, SceneArrayLength(f.DeclaringType.Name + "." + f.Name));
 			Array array = Array.CreateInstance(element, length);
 			for (int i = 0; i < length; i++) array.SetValue(Placeholder(element, f.Name + "[" + i + "]", owner, depth), i);
-			return array;
+			return isList ? Activator.CreateInstance(f.FieldType, array) : array;
+		}
+
+		/// <summary>A List of engine objects: a scene fills it as it fills an array.</summary>
+		static bool IsObjectList(Type t)
+		{
+			return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(t.GetGenericArguments()[0]);
 		}
 
 		static object Placeholder(Type ft, string name, Component owner, int depth)
@@ -397,7 +415,11 @@ namespace UnityEngine
 				var go = new GameObject(name, owner.gameObject.m_IsAsset, typeof(RectTransform));
 				go.m_IsPlaceholder = true;
 				go.m_PlaceholderDepth = depth + 1;
-				go.transform.SetParent(owner.transform, false);
+				// it sits in a blank panel of its own, as a part sits in a panel of the prefab: code that shows or hides
+				// a part's parent (field.transform.parent.gameObject) then leaves the owner alone
+				var panel = new GameObject(name + " panel", owner.gameObject.m_IsAsset, typeof(RectTransform)) { m_IsPlaceholder = true, m_PlaceholderDepth = depth + 1 };
+				panel.transform.SetParent(owner.transform, false);
+				go.transform.SetParent(panel.transform, false);
 				if (ft == typeof(GameObject)) return go;
 				return go.GetComponent(ft);
 			}

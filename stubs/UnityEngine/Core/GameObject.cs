@@ -99,7 +99,10 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c)) return c;
-			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type))
+			// a placeholder holding a game class is not made into a subclass of it by a query for that subclass
+			// (a monster asked whether it is a boss part stays a plain monster)
+			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type)
+				&& !m_Components.Any(c => c.GetType().Assembly != typeof(GameObject).Assembly && c.GetType().IsAssignableFrom(type)))
 			{
 				Type named = NamedComponentType(type);
 				if (named != null) return AddComponent(named);
@@ -113,15 +116,19 @@ namespace UnityEngine
 		{
 			string typeName = name;
 			while (typeName.EndsWith("(Clone)")) typeName = typeName.Substring(0, typeName.Length - "(Clone)".Length).TrimEnd();
-			foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			if (!s_TypesByName.TryGetValue(typeName, out Type named))
 			{
-				Type named;
-				try { named = assembly.GetType(typeName, false); }
-				catch (Exception) { continue; }
-				if (named != null && type.IsAssignableFrom(named) && !named.IsAbstract) return named;
+				foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					try { named = assembly.GetType(typeName, false); }
+					catch (Exception) { continue; }
+					if (named != null) break;
+				}
+				s_TypesByName[typeName] = named;
 			}
-			return null;
+			return named != null && type.IsAssignableFrom(named) && !named.IsAbstract ? named : null;
 		}
+		static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
 		public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return m_Components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }

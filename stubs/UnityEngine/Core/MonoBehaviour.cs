@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the base of the game's scripts, with coroutines and Invoke.
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -15,7 +16,15 @@ namespace UnityEngine
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+			ParameterInfo[] ps = m.GetParameters();
+			if (ps.Length > 0 && value != null && !ps[0].ParameterType.IsInstanceOfType(value))
+			{
+				// a value passed in a type that converts to the parameter's (an obscured int for an int)
+				MethodInfo convert = value.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static)
+					.FirstOrDefault(x => x.Name == "op_Implicit" && x.ReturnType == ps[0].ParameterType);
+				if (convert != null) value = convert.Invoke(null, new[] { value });
+			}
+			var routine = (IEnumerator)m.Invoke(this, ps.Length == 0 ? null : new[] { value });
 			Coroutine c = StartCoroutine(routine);
 			if (c != null) c.m_MethodName = methodName;
 			return c;

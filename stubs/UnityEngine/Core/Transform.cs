@@ -71,14 +71,32 @@ namespace UnityEngine
 			if (wasActive != isActive) Engine.ActiveChanged(gameObject, isActive);
 		}
 
-		public Transform GetChild(int index) { return m_Children[index]; }
+		/// <summary>A placeholder (a prefab not written) gives blank placeholder children for those its code expects.</summary>
+		public Transform GetChild(int index)
+		{
+			GameObject go = gameObject;
+			while (go.m_IsPlaceholder && index >= m_Children.Count && index >= 0)
+			{
+				var child = new GameObject(name + "[" + m_Children.Count + "]", go.m_IsAsset, typeof(RectTransform)) { m_IsPlaceholder = true, m_PlaceholderDepth = go.m_PlaceholderDepth + 1 };
+				child.transform.SetParent(this, false);
+			}
+			return m_Children[index];
+		}
+		/// <summary>A placeholder gives a blank placeholder child of that name when it has none.</summary>
 		public Transform Find(string n)
 		{
 			Transform t = this;
 			foreach (string part in n.Split('/'))
 			{
-				t = t.m_Children.FirstOrDefault(c => c.name == part);
-				if (t == null) return null;
+				Transform next = t.m_Children.FirstOrDefault(c => c.name == part);
+				if (next == null && t.gameObject.m_IsPlaceholder)
+				{
+					var child = new GameObject(part, t.gameObject.m_IsAsset, typeof(RectTransform)) { m_IsPlaceholder = true, m_PlaceholderDepth = t.gameObject.m_PlaceholderDepth + 1 };
+					child.transform.SetParent(t, false);
+					next = child.transform;
+				}
+				if (next == null) return null;
+				t = next;
 			}
 			return t;
 		}

@@ -119,12 +119,12 @@ public class FriendSlot : MonoBehaviour {
 		lastActiveLabel.text = time;
 	}
 	
-	private Timer timer;
+	private TimerComponent timer;
 	public void setupTimer()
 	{
-		timer = GetComponent<Timer>();
+		timer = GetComponent<TimerComponent>();
 		if( timer == null )
-			timer = gameObject.AddComponent<Timer>();
+			timer = gameObject.AddComponent<TimerComponent>();
 		else
 			timer.enable = false;
 	}

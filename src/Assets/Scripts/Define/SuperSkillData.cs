@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>A super skill read from its JSON param: range shape and size, damage kind, target and effects.</summary>
+[System.Serializable]
 public class SuperSkillData
 {
 	public int skillId;

@@ -155,6 +155,12 @@ public class DB : MonoBehaviour
 		}
 	}
 
+	/// <summary>The player's own record (null before the first sync).</summary>
+	public UserSyncData getUser()
+	{
+		return GetList<UserSyncData>("user").Find(x => x.userID == myUserId);
+	}
+
 	#region Heroes
 
 	public List<BagHeroes> GetAllCards()

@@ -3,6 +3,12 @@
 /// </summary>
 public class ErrorHandler
 {
+	/// <summary>The server's error codes a screen handles itself.</summary>
+	public enum ErrorCode
+	{
+		FRIEND_LIST_FULL = 3004
+	}
+
 	public enum ErrorHandle
 	{
 		HANDLE_BY_YOURSELF,

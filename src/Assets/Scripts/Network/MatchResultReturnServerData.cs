@@ -1,5 +1,7 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// A server result that gives the player things (a match, an achievement, a gift): the result as the server sent it.
+/// A server result that gives the player things (a match, an achievement, a gift): what it gives, read from the result.
 /// </summary>
 public class MatchResultReturnServerData
 {
@@ -8,5 +10,34 @@ public class MatchResultReturnServerData
 	public MatchResultReturnServerData(ServerReturnResultData serverReturnResultData)
 	{
 		this.serverReturnResultData = serverReturnResultData;
+	}
+
+	public int status { get { return serverReturnResultData.status; } }
+	public ServerUserMatchResultData user { get { return serverReturnResultData.user; } }
+	public List<ServerHeroResultData> hero { get { return serverReturnResultData.hero; } }
+	public List<CardsResultServerData> cards { get { return serverReturnResultData.cards; } }
+	public List<EquipmentResultServerData> equipments { get { return serverReturnResultData.equipments; } }
+	public List<BaseData> bases { get { return serverReturnResultData.bases; } }
+	public List<TitleData> titles { get { return serverReturnResultData.titles; } }
+	public FriendData friend { get { return serverReturnResultData.friend; } }
+	public ServerReturnResultData.RankPoint rankPoint { get { return serverReturnResultData.rankPoint; } }
+
+	/// <summary>The currencies the result gives, by the wallet that shows them.</summary>
+	public Dictionary<MainUIConfig.WalletData, int> wallets
+	{
+		get
+		{
+			Dictionary<MainUIConfig.WalletData, int> result = new Dictionary<MainUIConfig.WalletData, int>();
+			foreach (MainUIConfig.WalletData wallet in MainUIConfig.GetInstance().walletDatas)
+			{
+				switch (wallet.userAssetType)
+				{
+					case UserAsset.Type.COIN: result[wallet] = (int)serverReturnResultData.money; break;
+					case UserAsset.Type.DIAMOND: result[wallet] = serverReturnResultData.diamond; break;
+					case UserAsset.Type.CANDY: result[wallet] = serverReturnResultData.palGain; break;
+				}
+			}
+			return result;
+		}
 	}
 }

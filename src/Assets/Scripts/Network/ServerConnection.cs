@@ -51,9 +51,26 @@ public partial class ServerConnection : MonoBehaviour
 		get { return mToken; }
 	}
 
+	public string username
+	{
+		get { return mUsername; }
+	}
+
 	public string resourcePath
 	{
 		get { return serverAddress + "/resource"; }
+	}
+
+	/// <summary>How long an explorer is away, in seconds (a setting of the server's config).</summary>
+	public int explorerPeriod
+	{
+		get { return Game.GetConfigValue<int>("explorerPeriod"); }
+	}
+
+	/// <summary>How long one point of stamina takes to recover, in seconds (a setting of the server's config).</summary>
+	public int energyRecoverPeriod
+	{
+		get { return Game.GetConfigValue<int>("energyRecoverPeriod"); }
 	}
 
 	/// <summary>Where downloaded content is kept on the device.</summary>
@@ -202,6 +219,69 @@ public partial class ServerConnection : MonoBehaviour
 
 	#region Player data
 
+	/// <summary>Copies the player's record, as last synced, into GlobalData's profile.</summary>
+	public virtual void LoadPlayerInfo()
+	{
+		UserSyncData user = DB.GetInstance().getUser();
+		if (user == null)
+		{
+			return;
+		}
+		PlayerProfile profile = GlobalData.GetInstance().playerProfile;
+		profile.userId = user.userID;
+		profile.username = user.name;
+		profile.nickname = user.nickname;
+		profile.currentLevel = user.level;
+		profile.currentExp = user.exp;
+		profile.nextExp = UserLevelupPreview(user.level + 1);
+		profile.coin = user.money;
+		profile.diamond = user.diamond;
+		profile.friendPoint = user.friendPoint;
+		profile.currentStamina = user.stamina;
+		profile.maxStamina = user.maxStamina;
+		profile.heroSlot = user.heroSlot;
+		profile.equipSlot = user.equipSlot;
+		profile.friendSlot = user.friendSlot;
+	}
+
+	/// <summary>How many heroes the player's bag holds.</summary>
+	public virtual int NumberOfHeroes()
+	{
+		return GetHeroesList().Count;
+	}
+
+	/// <summary>How many equipments the player's bag holds.</summary>
+	public virtual int NumberOfEquips()
+	{
+		return GetEquipmentList().Count;
+	}
+
+	public virtual int NumberOfFriends()
+	{
+		return GetFriendList().Count;
+	}
+
+	/// <summary>Whether today's free explorer is still to be used.</summary>
+	public virtual bool IsFreeExplorer()
+	{
+		UserSyncData user = DB.GetInstance().getUser();
+		return user != null && user.freeExplorer;
+	}
+
+	/// <summary>The equipments that are this hero card's favourite (exclusive) equipment.</summary>
+	public virtual List<int> GetFavouriteEquipmentByCardID(int cardID)
+	{
+		List<int> equipmentIDs = new List<int>();
+		foreach (EquipBagSyncData equipment in DB.GetInstance().GetAllEquipments())
+		{
+			if (equipment.favouriteEquip == cardID && !equipmentIDs.Contains(equipment.equipmentID))
+			{
+				equipmentIDs.Add(equipment.equipmentID);
+			}
+		}
+		return equipmentIDs;
+	}
+
 	public virtual List<BagHeroes> GetHeroesList()
 	{
 		return DB.GetInstance().GetList<BagHeroes>("bag");
@@ -296,6 +376,144 @@ public partial class ServerConnection : MonoBehaviour
 	public virtual List<IAPDataContent> GetLocalIAPList()
 	{
 		return DB.GetInstance().GetList<IAPDataContent>("iap");
+	}
+
+	#endregion
+
+	#region Explorer
+
+	/// <summary>Sends an explorer to a chapter.</summary>
+	public virtual void StartExplorer(int chapterId)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "start";
+		data["chapterID"] = chapterId;
+		ServerRequest req = ServerRequest.Create(StartExplorerHandler);
+		SendRequest("explorer", data, req);
+	}
+
+	protected virtual void StartExplorerHandler(ServerRequest request)
+	{
+		ExplorerHandler(request, ServerEvent.EXPLORER_START);
+	}
+
+	/// <summary>Brings back the explorer of a chapter (0: every finished one) with what it found.</summary>
+	public virtual void EndExplorer(int chapterId)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "end";
+		data["chapterID"] = chapterId;
+		ServerRequest req = ServerRequest.Create(EndExplorerHandler);
+		SendRequest("explorer", data, req);
+	}
+
+	protected virtual void EndExplorerHandler(ServerRequest request)
+	{
+		ExplorerHandler(request, ServerEvent.EXPLORER_END);
+	}
+
+	void ExplorerHandler(ServerRequest request, string eventType)
+	{
+		ServerReturnData r = request.jsonObj;
+		if (r == null)
+		{
+			ServerEvent opEvent = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(1005);
+			EventManager.GetInstance().dispatchEvent(opEvent);
+			return;
+		}
+		if (r.error != null && r.error.code != 0)
+		{
+			ServerEvent opEvent = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
+			opEvent.error.message = r.error.message;
+			opEvent.request = request;
+			EventManager.GetInstance().dispatchEvent(opEvent);
+			return;
+		}
+		if (r.result != null)
+		{
+			ServerEvent evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.SUCCESS);
+			DestroyRequest(request);
+			evt.arguments["result"] = new MatchResultReturnServerData(r.result);
+			EventManager.GetInstance().dispatchEvent(evt);
+		}
+		else
+		{
+			ServerEvent opEvent = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(1002);
+			EventManager.GetInstance().dispatchEvent(opEvent);
+		}
+	}
+
+	#endregion
+
+	#region Purchases
+
+	/// <summary>A purchase the store has been paid for that the server has not delivered yet.</summary>
+	public bool CheckNotFinishPurchase()
+	{
+		return SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.purchases.Count > 0;
+	}
+
+	/// <summary>
+	/// Buys a product: a purchase the store has been paid for is delivered by the server (ServerEvent.IAP); when the
+	/// store has no payment for it, the purchase ends as cancelled (error 3995).
+	/// </summary>
+	public virtual void MakeAPurchase(string productID, string name = "", IAPDataContent.IAPType type = IAPDataContent.IAPType.CONSUMABLE, bool isPopup = false)
+	{
+		UIController.getInstance().showLoading();
+		if (!SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.purchases.Exists(x => x.SKU == productID))
+		{
+			ServerEvent opEvent = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(3995);
+			EventManager.GetInstance().dispatchEvent(opEvent);
+			return;
+		}
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "purchase";
+		data["productID"] = productID;
+		data["name"] = name;
+		data["type"] = (int)type;
+		ServerRequest req = ServerRequest.Create(MakeAPurchaseHandler);
+		SendRequest("iap", data, req);
+	}
+
+	protected virtual void MakeAPurchaseHandler(ServerRequest request)
+	{
+		ServerReturnData r = request.jsonObj;
+		if (r == null)
+		{
+			ServerEvent opEvent = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(1005);
+			EventManager.GetInstance().dispatchEvent(opEvent);
+			return;
+		}
+		if (r.error != null && r.error.code != 0)
+		{
+			ServerEvent opEvent = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
+			opEvent.error.message = r.error.message;
+			opEvent.request = request;
+			EventManager.GetInstance().dispatchEvent(opEvent);
+			return;
+		}
+		if (r.result != null)
+		{
+			SA_Singleton<AndroidInAppPurchaseManager>.instance.consume((string)request.body["productID"]);
+			ServerEvent evt = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.SUCCESS);
+			DestroyRequest(request);
+			evt.arguments["result"] = new MatchResultReturnServerData(r.result);
+			EventManager.GetInstance().dispatchEvent(evt);
+		}
+		else
+		{
+			ServerEvent opEvent = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.ERROR);
+			opEvent.error = ErrorHandler.ErrorHandling(1002);
+			EventManager.GetInstance().dispatchEvent(opEvent);
+		}
 	}
 
 	#endregion
@@ -451,6 +669,15 @@ public partial class ServerConnection : MonoBehaviour
 	public void DestroyRequest(ServerRequest request)
 	{
 		mRequests.Remove(request);
+	}
+
+	/// <summary>Forgets the request an event answered (the screen has handled its error).</summary>
+	public void DestroyRequest(ServerEvent e)
+	{
+		if (e.request != null)
+		{
+			DestroyRequest(e.request);
+		}
 	}
 
 	/// <summary>Sends again the last request that has not been answered well (the Retry button of the error popup).</summary>

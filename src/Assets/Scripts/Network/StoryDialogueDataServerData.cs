@@ -1,25 +1,23 @@
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
-/// A story file: its scripts, one a chapter of the story.
+/// A story file: what it preloads (prefabs, character pictures) and its scripts, one a part of the story played
+/// row by row.
 /// </summary>
+[Serializable]
 public class StoryDialogueDataServerData
 {
-	public List<Dictionary<string, object>> scripts = new List<Dictionary<string, object>>();
+	[NonSerialized]
+	public PreloadServerData preload = new PreloadServerData();
+	public List<StoryScriptServerData> scripts = new List<StoryScriptServerData>();
 
 	public static StoryDialogueDataServerData Parse(Dictionary<string, object> obj)
 	{
-		StoryDialogueDataServerData data = new StoryDialogueDataServerData();
-		if (obj != null && obj.ContainsKey("scripts") && obj["scripts"] is List<object>)
-		{
-			foreach (object script in (List<object>)obj["scripts"])
-			{
-				if (script is Dictionary<string, object>)
-				{
-					data.scripts.Add((Dictionary<string, object>)script);
-				}
-			}
-		}
+		StoryDialogueDataServerData data = obj == null ? null : JsonUtility.FromJson<StoryDialogueDataServerData>(MiniJSON.Json.Serialize(obj));
+		data = data ?? new StoryDialogueDataServerData();
+		data.preload = PreloadServerData.Parse(obj != null && obj.ContainsKey("preload") ? obj["preload"] as Dictionary<string, object> : null);
 		return data;
 	}
 }

@@ -29,6 +29,14 @@ public class UIAlertPopup : UIPopup
 
 	string buttonSound1 = string.Empty;
 	string buttonSound2 = string.Empty;
+
+	protected override void Awake ()
+	{
+		base.Awake ();
+		leftButton.onClick.AddListener (OnClickLeftButton);
+		centreButton.onClick.AddListener (OnClickCentreButton);
+		rightButton.onClick.AddListener (OnClickRightButton);
+	}
 	
 	public override void Show ()
     {

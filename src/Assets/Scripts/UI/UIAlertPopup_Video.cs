@@ -27,6 +27,13 @@ public class UIAlertPopup_Video : UIPopup
 	
 	string buttonSound1 = string.Empty;
 	string buttonSound2 = string.Empty;
+
+	protected override void Awake ()
+	{
+		base.Awake ();
+		videoButton_left.onClick.AddListener (OnClickLeftButton);
+		videoButton.onClick.AddListener (watchVideo);
+	}
 	
 	public override void Show ()
 	{

@@ -15,7 +15,7 @@ public class UIRanking : MainUI
 		public GameObject content;
     
 		DateTime lastTime;
-		Timer timer;
+		TimerComponent timer;
 		
 		RankingData rankingData;
 		private int score;
@@ -69,9 +69,9 @@ public class UIRanking : MainUI
 				}
 	
 				scoreLabel.text = score + string.Empty;
-				timer = GetComponent<Timer> ();
+				timer = GetComponent<TimerComponent> ();
 				if (timer == null) {
-						timer = gameObject.AddComponent<Timer> ();
+						timer = gameObject.AddComponent<TimerComponent> ();
 				} else {
 						timer.enable = false;
 				}

@@ -35,7 +35,7 @@ public class UISearchIsland : UIPopup
 
 		MainUIController mainUIController;
 		ChapterStaticInfo info;
-		Timer timer;
+		TimerComponent timer;
 		UIIsland uIIsland;
 		int totalRating;
 		bool isFree;
@@ -61,9 +61,9 @@ public class UISearchIsland : UIPopup
 				this.uIIsland = uIIsland;
 				totalRating = hardRating + info.rating;
 				//init timer
-				timer = GetComponent<Timer> ();
+				timer = GetComponent<TimerComponent> ();
 				if (timer == null) {
-						timer = gameObject.AddComponent<Timer> ();
+						timer = gameObject.AddComponent<TimerComponent> ();
 				} else {
 						timer.enable = false;
 				}
@@ -135,9 +135,9 @@ public class UISearchIsland : UIPopup
 				nonSearchingGroup.SetActive (info.explorerInfo == null);
 				
 				if (info.explorerInfo != null) {	
-						timer = GetComponent<Timer> ();
+						timer = GetComponent<TimerComponent> ();
 						if (timer == null) {
-								timer = gameObject.AddComponent<Timer> ();
+								timer = gameObject.AddComponent<TimerComponent> ();
 						} else {
 								timer.enable = false;
 						}

@@ -11,7 +11,7 @@ public class UIShopStore : MainUI {
 
     private ShopItemData buyShopItemData;
     private ShopData shopData;
-    private Timer timer;
+    private TimerComponent timer;
 
     protected override void Awake () {
         base.Awake ();
@@ -53,9 +53,9 @@ public class UIShopStore : MainUI {
     private void updateScroll () {
         shopData = ServerConnection.GetInstance().GetShopByType(ShopData.ShopType.NORMAL);
 
-        timer = GetComponent<Timer>();
+        timer = GetComponent<TimerComponent>();
         if (timer == null) {
-            timer = gameObject.AddComponent<Timer>();
+            timer = gameObject.AddComponent<TimerComponent>();
         }
         else {
             timer.enable = false;

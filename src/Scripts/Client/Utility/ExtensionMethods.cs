@@ -103,6 +103,12 @@ public static class ExtensionMethods
 
         return (shouldAddDot ? "..." : string.Empty) + @this.Substring(@this.Length - length);
     }
+
+    /// <summary>The name of the file in the player's language (the language suffix added).</summary>
+    public static string AddTranslationSuffix(this string @this)
+    {
+        return @this + ServerConnection.GetInstance().GetSuffix();
+    }
     #endregion
 
     #region KiloNumber

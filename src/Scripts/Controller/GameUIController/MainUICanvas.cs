@@ -12,7 +12,8 @@ public class MainUICanvas : iMono
 {
 	public MainUICanvasSetting mainUISetting;
 	public object[] parameters;
-	public MainUITitleBar titleBar;
+	//made by Setup from SetupTitleBar (not part of the page's prefab)
+	public MainUITitleBar titleBar { get; private set; }
 
 	private Action onSetupComplete;
 
@@ -92,9 +93,14 @@ public class MainUICanvas : iMono
 		}
 	}
 
+	//every page but the main one has a title bar (with the back button), titled after the page unless the page says
 	public virtual MainUITitleBar.Setting SetupTitleBar()
 	{
-		return null;
+		if (mainUISetting == null || mainUISetting.mainUICanvasId == MainUIController.MainUIPage.MAIN)
+		{
+			return null;
+		}
+		return new MainUITitleBar.Setting("TITLE_" + mainUISetting.mainUICanvasId);
 	}
 
 	public virtual int GetLivClassroomGroupID()

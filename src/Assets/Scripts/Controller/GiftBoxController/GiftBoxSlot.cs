@@ -9,7 +9,7 @@ public class GiftBoxSlot : MonoBehaviour {
     public EQSlot eqSlot;
     public tk2dButton button;
     private GiftData giftData;
-    private Timer timer;
+    private TimerComponent timer;
 
     public enum GiftBoxSlotType
     {
@@ -28,10 +28,10 @@ public class GiftBoxSlot : MonoBehaviour {
         nameLabel.text = giftData.name;
         desLabel.text = giftData.description;
 
-        timer = GetComponent<Timer>();
+        timer = GetComponent<TimerComponent>();
         if (timer == null)
         {
-            timer = gameObject.AddComponent<Timer>();
+            timer = gameObject.AddComponent<TimerComponent>();
         }
         else
         {

@@ -21,6 +21,11 @@ namespace DLC
             return Loader.GetSprite(this);
         }
 
+        public Sprite LoadSprite(float pixelsPerUnit)
+        {
+            return Loader.GetSprite(fileName, (int)pixelsPerUnit);
+        }
+
         public Texture2D LoadTexture()
         {
             return Loader.GetTexture2D(fileName);

@@ -54,7 +54,7 @@ public class CoverPageController : UIController
 	{
 		if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
 		{
-			showAlertPopup(Translate.T("ALERT_CREATE_ACCOUNT_WRONG_NAME"), StringDefine.OK, showCreateAccount, string.Empty);
+			showAlertPopup(StringDefine.ALERT_CREATE_ACCOUNT_WRONG_NAME, StringDefine.OK, showCreateAccount, string.Empty);
 			return;
 		}
 		ServerConnection.GetInstance().MemberRegister(name.Trim());
@@ -83,7 +83,7 @@ public class CoverPageController : UIController
 		}
 		else if (e.error != null && e.error.errorCode == 3006)
 		{
-			showAlertPopup(Translate.T("ALERT_CREATE_ACCOUNT_WRONG_NAME"), StringDefine.OK, showCreateAccount, string.Empty);
+			showAlertPopup(StringDefine.ALERT_CREATE_ACCOUNT_WRONG_NAME, StringDefine.OK, showCreateAccount, string.Empty);
 		}
 		else
 		{

@@ -26,6 +26,15 @@ public class UIChapterData
     public int chapterId { get { return chapterServerData.chapterID; } }
     public int worldId { get { return chapterServerData.worldID; } }
     public int hardModeId { get { return chapterServerData.hardModeID; } }
+
+    public World.WorldType worldType
+    {
+        get
+        {
+            UIWorldData world = UIWorldData.Get(worldId);
+            return world != null ? world.worldType : World.WorldType.NO;
+        }
+    }
     public UIWorldData worldData { get { return UIWorldData.Get(worldId); } }
     public string chapterName { get { return StringDefine.Translate(chapterServerData.name); } }
     public int chapterIndex { get { return chapterServerData.chapterNo; } }

@@ -54,10 +54,14 @@ public class UIEquipmentData
         return other != null && other.bagID != bagID && other.equipmentID == equipmentID && other.level == level && !isMaxLevel;
     }
 
-    /// <summary>Marked as a favourite by the player.</summary>
-    public bool isFavourited { get { return equipmentServerData.isFavourite; } }
-
     public int sellPrice { get { return equipmentServerData.sellPrice; } }
+    public DateTime getDate { get { return equipmentServerData.getDate.ToDateTime(); } }
+
+    /// <summary>Neither worn nor a favourite.</summary>
+    public bool canSell { get { return !isEquipped && !isFavourited; } }
+
+    /// <summary>Whether a selection screen offers it now.</summary>
+    public bool tempCanSelect { get; set; }
 
     /// <summary>The lowest level of this equipment in the catalogue.</summary>
     public int minLevel

@@ -12,4 +12,7 @@ public class UIFriendData : UIHeroData
 
     public int friendID { get { return friendServerData.friendID; } }
     public int userID { get { return friendServerData.userID; } }
+    public bool isFriend { get { return friendServerData.isFriend; } }
+    public int rank { get { return friendServerData.rank; } }
+    public DateTime lastLoginDate { get { return friendServerData.lastLoginDate.ToDateTime(); } }
 }

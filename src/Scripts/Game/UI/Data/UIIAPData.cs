@@ -13,6 +13,8 @@ public class UIIAPData
     public int packageID { get { return iAPDataContent.iapPackageID; } }
     public IAPDataContent.IAPType iAPType { get { return iAPDataContent.type; } }
     public int diamond { get { return iAPDataContent.diamond; } }
+    public string title { get { return StringDefine.Translate(iAPDataContent.name); } }
+    public string priceTag { get { return iAPDataContent.price; } }
     public bool isStarterKit { get { return iAPDataContent.starterKit; } }
     public bool isSubscriptionKit { get { return iAPDataContent.subscription; } }
     public bool isDiamondStoreProduct { get { return iAPDataContent.diamondStore; } }

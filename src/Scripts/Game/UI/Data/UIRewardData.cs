@@ -12,6 +12,14 @@ public class UIRewardData : UserAsset
 
     public int rewardID { get { return rewardSyncData.rewardID; } }
 
+    /// <summary>What the reward was given for (shown under it).</summary>
+    public string extraDescription { get; private set; }
+
+    public void SetExtraDescription(string extraDescription)
+    {
+        this.extraDescription = extraDescription;
+    }
+
     static Type GetAssetType(Stage.RewardType rewardType)
     {
         switch (rewardType)

@@ -22,6 +22,7 @@ public class UISkillData
     public int skillID { get { return skillServerData.skillID; } }
     public int skillLevel { get { return skillServerData.level; } }
     public string skillName { get { return StringDefine.Translate(skillServerData.name); } }
+    public string skillDescription { get { return StringDefine.Translate(skillServerData.description); } }
     public bool isPassiveSkill { get { return skillServerData.type == SkillServerType.PASSIVE; } }
     public bool isLeaderSkill { get { return skillServerData.type == SkillServerType.CAPTAIN; } }
     public bool isSuperSkill { get { return skillServerData.type == SkillServerType.SUPER; } }

@@ -18,6 +18,15 @@ public class UIStageData
     public int stageId { get { return stageServerData.stageID; } }
     public int chapterId { get { return stageServerData.chapterID; } }
 
+    public string stageName { get { return stageServerData.translatedName; } }
+
+    public List<StageObjectiveSyncData> objectives
+    {
+        get { return stageServerData.objectives ?? new List<StageObjectiveSyncData>(); }
+    }
+
+    public bool haveObjectives { get { return objectives.Count > 0; } }
+
     public UIChapterData chapterData { get { return UIChapterData.Get(chapterId); } }
     public UIWorldData worldData { get { return chapterData == null ? null : UIWorldData.Get(chapterData.worldId); } }
 

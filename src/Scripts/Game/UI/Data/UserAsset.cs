@@ -56,8 +56,8 @@ public class UserAsset
 
     public UserAsset(UserAsset userAsset) : this(userAsset.type, (long[])userAsset.values.Clone())
     {
-        hero = userAsset.hero;
-        equip = userAsset.equip;
+        __hero = userAsset.__hero;
+        __equip = userAsset.__equip;
     }
 
     public UserAsset(UIHeroData heroData) : this(Type.HERO, new long[] { heroData.cardID, heroData.level, 1 })
@@ -104,11 +104,56 @@ public class UserAsset
         }
     }
 
-    /// <summary>The hero this asset is, when made from one.</summary>
-    public UIHeroData hero { get; private set; }
+    UIHeroData __hero;
+    /// <summary>The hero this asset is (made from one, or from its ID and level).</summary>
+    public UIHeroData hero
+    {
+        get
+        {
+            if (__hero == null && type == Type.HERO)
+            {
+                __hero = UIHeroData.Create((int)value1, (int)Math.Max(1, value2));
+            }
+            return __hero;
+        }
+        private set { __hero = value; }
+    }
 
-    /// <summary>The equipment this asset is, when made from one.</summary>
-    public UIEquipmentData equip { get; private set; }
+    UIEquipmentData __equip;
+    /// <summary>The equipment this asset is (made from one, or from its ID and level).</summary>
+    public UIEquipmentData equip
+    {
+        get
+        {
+            if (__equip == null && type == Type.EQUIP)
+            {
+                __equip = UIEquipmentData.Create((int)value1, (int)value2);
+            }
+            return __equip;
+        }
+        private set { __equip = value; }
+    }
+
+    public BaseData baseData { get { return type == Type.BASE ? new BaseData { baseID = (int)value1 } : null; } }
+    public TitleData titleData { get { return type == Type.TITLE ? new TitleData { titleID = (int)value1 } : null; } }
+
+    public long value1 { get { return GetValue(0); } }
+    public long value2 { get { return GetValue(1); } }
+    public long value3 { get { return GetValue(2); } }
+
+    /// <summary>Bases and titles are held once; the other assets come in quantities.</summary>
+    public bool haveQuantity { get { return type != Type.BASE && type != Type.TITLE; } }
+
+    int quantityIndex { get { return type == Type.HERO || type == Type.EQUIP ? 2 : 0; } }
+
+    public void AddQuantity(long quantity)
+    {
+        if (values.Length <= quantityIndex)
+        {
+            Array.Resize(ref values, quantityIndex + 1);
+        }
+        values[quantityIndex] += quantity;
+    }
 
     long GetValue(int index)
     {
@@ -118,7 +163,7 @@ public class UserAsset
     /// <summary>How many: heroes and equipments are (ID, level, quantity), the others (quantity).</summary>
     public long quantity
     {
-        get { return type == Type.HERO || type == Type.EQUIP ? GetValue(2) : GetValue(0); }
+        get { return GetValue(quantityIndex); }
     }
 
     /// <summary>The rarity of the panel behind the asset's icon: the hero's or equipment's, else the plainest.</summary>

@@ -8,7 +8,7 @@ public class SpecialEventSlot : MonoBehaviour {
     public Text timeLeftLabel;
 
     private ChapterStaticInfo chapterStaticInfo;
-    private Timer timer;
+    private TimerComponent timer;
     private bool isMenu = true;
     private MainUIController mainUIController;
 
@@ -21,9 +21,9 @@ public class SpecialEventSlot : MonoBehaviour {
         this.chapterStaticInfo = chapterStaticInfo;
         slotBg.sprite = UIResource.GetEventBannerSprite(chapterStaticInfo.chapterNo);
 
-        timer = this.GetComponent<Timer>();
+        timer = this.GetComponent<TimerComponent>();
         if (timer == null) {
-            timer = gameObject.AddComponent<Timer>();
+            timer = gameObject.AddComponent<TimerComponent>();
         } else {
             timer.enable = false;
         }

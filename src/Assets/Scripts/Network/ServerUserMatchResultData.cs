@@ -2,7 +2,7 @@ using System;
 
 /// <summary>The player's part of a stage result as the server answers it: level and experience before and after.</summary>
 [Serializable]
-public class MatchResultUserReturnData
+public class ServerUserMatchResultData
 {
 	public int userID;
 	public int fromLevel;

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's own record: level and experience, currencies, stamina, slots.
+/// </summary>
+[Serializable]
+public class UserSyncData
+{
+    public int userID;
+    public string name;
+    public string nickname;
+    public int level;
+    public int exp;
+    public int money;
+    public int diamond;
+    public int friendPoint;
+    public int stamina;
+    public int maxStamina;
+    public int heroSlot;
+    public int equipSlot;
+    public int friendSlot;
+    /// <summary>Today's free explorer is still to be used.</summary>
+    public bool freeExplorer;
+    /// <summary>When the stamina was last counted (it recovers from then).</summary>
+    public string updateDate;
+}

@@ -1,0 +1,76 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The main menu (scene man2): page switching and back, the start-up routing, the alerts.</summary>
+public class MainMenuTests : PlayerTest
+{
+	static MainUIController Menu { get { return Object.FindObjectOfType<MainUIController>(); } }
+
+	static MainUIController StartMenu()
+	{
+		Engine.Start(ScreenId.MAIN_SCREEN);
+		Engine.Step(60);
+		return Menu;
+	}
+
+	[Fact]
+	public void BottomBarOpensItsPageAndBackReturns()
+	{
+		MainUIController menu = StartMenu();
+		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
+
+		menu.menuButtons[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.False(menu.PageShow(MainUIController.MainUIPage.SHOP_MENU)); // refused during the switch
+		Engine.Step(60);
+
+		Assert.Equal(MainUIController.MainUIPage.HERO_BAG, menu.currentPage);
+		Assert.Equal(MainUIController.MainUIPage.HERO_BAG, menu.currentMainUICanvas.mainUISetting.mainUICanvasId);
+		Assert.Same(menu.mainContentLayer_RT, menu.currentMainUICanvas.transform.parent);
+		Assert.False(menu.PageShow(MainUIController.MainUIPage.HERO_BAG)); // the same page again
+
+		menu.currentMainUICanvas.titleBar.back_Button.onClick.Invoke();
+		Engine.Step(60);
+
+		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
+		Assert.Equal(1, menu.mainContentLayer_RT.childCount);
+	}
+
+	[Fact(Skip = "OK loads the battle scene, which is not finished yet (issue 6)")]
+	public void RecoverStageAlertOkLoadsTheBattleAndCancelDropsTheSavedStage()
+	{
+		string saved = Path.Combine(Application.persistentDataPath, DB.GetInstance().getMd5Sum(LevelSerializer.SAVE_STAGE_FILE_NAME));
+		File.WriteAllText(saved, string.Empty);
+
+		MainUIController menu = StartMenu();
+		UIAlertPopup alert = menu.uIAlertPopup;
+		Assert.True(alert.gameObject.activeSelf);
+		Assert.Equal(StringDefine.RECOVER_STAGE_DATA, alert.mainText.text);
+
+		alert.leftButton.onClick.Invoke(); // cancel: nothing to submit, the saved stage goes
+		Engine.Step(60);
+		Assert.False(File.Exists(saved));
+		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
+
+		File.WriteAllText(saved, string.Empty);
+		menu = StartMenu();
+		menu.uIAlertPopup.rightButton.onClick.Invoke(); // OK: back to the battle, through the Loading scene
+		SwitchSceneParam next = (SwitchSceneParam)GlobalData.GetInstance().paramToNextScene;
+		Assert.Equal(ScreenId.BATTLE_SCREEN, next.nextScene);
+		Engine.Step(10);
+		Assert.Equal(ScreenId.LOADING_SCREEN, Engine.ActiveScene);
+	}
+
+	[Theory]
+	[InlineData(ErrorHandler.ErrorHandle.RETRY, 2999, "ERROR_DEVICE_NO_NETWORK")]
+	[InlineData(ErrorHandler.ErrorHandle.RESET, 1001, "GAME_TOKEN_EXPIRED")]
+	[InlineData(ErrorHandler.ErrorHandle.HANDLE_BY_YOURSELF, 3994, "SERVER_MAINTAINANCE")]
+	public void ErrorPopupTextFollowsTheHandleAndCode(ErrorHandler.ErrorHandle handle, int code, string text)
+	{
+		MainUIController menu = StartMenu();
+		menu.showErrorPopup(new SCServer.ServerError { errorHandleCode = handle, errorCode = code });
+
+		string expected = (string)typeof(StringDefine).GetProperty(text).GetValue(null);
+		Assert.StartsWith(string.Format(expected, code), menu.uIAlertPopup.mainText.text);
+	}
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The start of the game, Splash → CoverPage → main screen, through the game server stand-in.</summary>
+public class StartFlowTests : PlayerTest
+{
+	readonly GameServer server = new GameServer();
+
+	public StartFlowTests()
+	{
+		server.Start();
+		ServerConnection.serverAddress = server.Address;
+	}
+
+	public override void Dispose()
+	{
+		server.Dispose();
+		base.Dispose();
+	}
+
+	static void StepUntil(Func<bool> done)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!done() && clock.ElapsedMilliseconds < 10000) Engine.Step();
+		Assert.True(done(), "timed out");
+	}
+
+	static UICreateAccount StartAtTheCreateAccountPopup()
+	{
+		Engine.Start(Program.FirstScene);
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<UICreateAccount>() != null);
+		return UnityEngine.Object.FindObjectOfType<UICreateAccount>();
+	}
+
+	static void Click(string name)
+	{
+		UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name).onClick.Invoke();
+	}
+
+	static string AlertText()
+	{
+		UIAlertPopup alert = UnityEngine.Object.FindObjectOfType<UIAlertPopup>();
+		return alert == null ? null : alert.mainText.text;
+	}
+
+	string[] Requests()
+	{
+		return server.Received.Select(r => r.endpoint + " " + r.action).ToArray();
+	}
+
+	[Fact]
+	public void NewPlayerRegistersLogsInSyncsAndReachesTheMainScreen()
+	{
+		UICreateAccount popup = StartAtTheCreateAccountPopup();
+		popup.nameField.text = "Ann";
+		Click("OK");
+
+		StepUntil(() => Engine.LoadedScenes.Contains(ScreenId.MAIN_SCREEN));
+		Assert.Equal(new[] { "auth register", "auth login", "sync " }, Requests());
+		Assert.Equal(new[] { "Aqua Knight", "Flame Archer", "Forest Sage" }, Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name));
+		Assert.Equal(1001, PlayerPrefs.GetInt("UserId"));
+	}
+
+	[Fact]
+	public void SavedPlayerLogsInWithoutThePopup()
+	{
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(Program.FirstScene);
+
+		StepUntil(() => server.Received.Count > 0);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<UICreateAccount>());
+		StepUntil(() => Engine.LoadedScenes.Contains(ScreenId.MAIN_SCREEN));
+		Assert.Equal(new[] { "auth login", "sync " }, Requests());
+	}
+
+	[Fact]
+	public void EmptyNameShowsTheAlertAndSendsNothing()
+	{
+		UICreateAccount popup = StartAtTheCreateAccountPopup();
+		popup.nameField.text = "   ";
+		Click("OK");
+		Engine.Step(3);
+
+		Assert.Equal(StringDefine.ALERT_CREATE_ACCOUNT_WRONG_NAME, AlertText());
+		Assert.Empty(server.Received);
+	}
+
+	[Fact]
+	public void ServerErrorCodeReachesErrorHandler()
+	{
+		// a saved player the server does not know: error 3001, which the game cannot go on from
+		PlayerPrefs.SetInt("UserId", 999);
+		PlayerPrefs.SetString("Secret", "forgotten");
+		Engine.Start(Program.FirstScene);
+
+		StepUntil(() => AlertText() != null);
+		Assert.Equal(StringDefine.GAME_ERROR_NEED_RESTART, AlertText());
+		Assert.Equal(new[] { "auth login" }, Requests());
+	}
+}
