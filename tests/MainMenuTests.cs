@@ -36,29 +36,45 @@ public class MainMenuTests : PlayerTest
 		Assert.Equal(1, menu.mainContentLayer_RT.childCount);
 	}
 
-	[Fact(Skip = "OK loads the battle scene, which is not finished yet (issue 6)")]
+	[Fact]
 	public void RecoverStageAlertOkLoadsTheBattleAndCancelDropsTheSavedStage()
 	{
-		string saved = Path.Combine(Application.persistentDataPath, DB.GetInstance().getMd5Sum(LevelSerializer.SAVE_STAGE_FILE_NAME));
-		File.WriteAllText(saved, string.Empty);
+		using (GameServer server = new GameServer())
+		{
+			server.Start();
+			ServerConnection.serverAddress = server.Address;
+			string saved = Path.Combine(Application.persistentDataPath, DB.GetInstance().getMd5Sum(LevelSerializer.SAVE_STAGE_FILE_NAME));
 
-		MainUIController menu = StartMenu();
-		UIAlertPopup alert = menu.uIAlertPopup;
-		Assert.True(alert.gameObject.activeSelf);
-		Assert.Equal(StringDefine.RECOVER_STAGE_DATA, alert.mainText.text);
+			File.WriteAllText(saved, string.Empty);
+			MainUIController menu = LogInToTheMenu();
+			UIAlertPopup alert = menu.uIAlertPopup;
+			Assert.True(alert.gameObject.activeSelf);
+			Assert.Equal(StringDefine.RECOVER_STAGE_DATA, alert.mainText.text);
 
-		alert.leftButton.onClick.Invoke(); // cancel: nothing to submit, the saved stage goes
-		Engine.Step(60);
-		Assert.False(File.Exists(saved));
-		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
+			alert.leftButton.onClick.Invoke(); // cancel: nothing to submit, the saved stage goes
+			Engine.Step(60);
+			Assert.False(File.Exists(saved));
+			Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
 
-		File.WriteAllText(saved, string.Empty);
-		menu = StartMenu();
-		menu.uIAlertPopup.rightButton.onClick.Invoke(); // OK: back to the battle, through the Loading scene
-		SwitchSceneParam next = (SwitchSceneParam)GlobalData.GetInstance().paramToNextScene;
-		Assert.Equal(ScreenId.BATTLE_SCREEN, next.nextScene);
-		Engine.Step(10);
-		Assert.Equal(ScreenId.LOADING_SCREEN, Engine.ActiveScene);
+			File.WriteAllText(saved, string.Empty);
+			menu = LogInToTheMenu();
+			menu.uIAlertPopup.rightButton.onClick.Invoke(); // OK: back to the battle, through the Loading scene
+			Assert.Equal(1, (int)GlobalData.GetInstance().currentTeamId);
+			Engine.Step(10);
+			Assert.Contains(ScreenId.LOADING_SCREEN, Engine.LoadedScenes);
+		}
+	}
+
+	/// <summary>The saved player logs in through the game server stand-in and reaches the menu with the synced data.</summary>
+	static MainUIController LogInToTheMenu()
+	{
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(Program.FirstScene);
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while ((Menu == null || string.IsNullOrEmpty(Menu.uIAlertPopup.mainText.text)) && clock.ElapsedMilliseconds < 10000) Engine.Step();
+		Assert.NotNull(Menu);
+		return Menu;
 	}
 
 	[Theory]

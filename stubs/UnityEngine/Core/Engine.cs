@@ -50,6 +50,7 @@ namespace UnityEngine
 			}
 			s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear(); s_PendingLoads.Clear();
 			s_SceneRoots.Clear(); s_LoadedScenes.Clear();
+			Resources.Reset();
 			ActiveScene = "";
 			Time.Reset();
 		}

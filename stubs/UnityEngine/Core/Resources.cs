@@ -103,5 +103,12 @@ namespace UnityEngine
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+
+		/// <summary>Forgets the loaded assets (a fresh player): a reference kept to one is then null.</summary>
+		internal static void Reset()
+		{
+			foreach (Object asset in s_Loaded.Values) if (!ReferenceEquals(asset, null)) asset.m_Destroyed = true;
+			s_Loaded.Clear();
+		}
 	}
 }

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : PlayerTest
+{
+	readonly GameServer server = new GameServer();
+
+	public BattleTests()
+	{
+		server.Start();
+		ServerConnection.serverAddress = server.Address;
+	}
+
+	public override void Dispose()
+	{
+		server.Dispose();
+		base.Dispose();
+	}
+
+	/// <summary>Runs frames until done (the server answers in real time: up to 30 s).</summary>
+	static void StepUntil(Func<bool> done, Func<string> state = null)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!done() && clock.ElapsedMilliseconds < 30000) Engine.Step();
+		Assert.True(done(), "timed out" + (state == null ? "" : ": " + state()));
+	}
+
+	/// <summary>The stage's map (asset bundle Stage_1_1): 20 x 20 tiles of grass inside a wall.</summary>
+	static void BuildMap()
+	{
+		GameObject map = Resources.Load<GameObject>("Stage_1_1");
+		var tiles = new GameObject("TileMap").AddComponent<tk2dTileMap>();
+		tiles.transform.SetParent(map.transform);
+		tiles.width = 20;
+		tiles.height = 20;
+		tiles.tiles = new int[400];
+		tiles.tileInfo = new[] { new tk2dRuntime.TileMap.TileInfo { type = Stage.TileType.GRASS } };
+		var wall = new GameObject("Wall").AddComponent<EdgeCollider2D>();
+		wall.transform.SetParent(map.transform);
+		wall.points = new[] { new Vector2(0, 0), new Vector2(20, 0), new Vector2(20, 20), new Vector2(0, 20), new Vector2(0, 0) };
+	}
+
+	/// <summary>A resource prefab holds its art: each list or array of sprites gets blank ones (the game indexes them).</summary>
+	static void FillArt(Component holder)
+	{
+		foreach (var f in holder.GetType().GetFields())
+		{
+			var sprites = Enumerable.Range(0, 40).Select(i => Resources.Load<Sprite>(f.Name + i)).ToList();
+			if (f.FieldType == typeof(List<Sprite>)) f.SetValue(holder, sprites);
+			else if (f.FieldType == typeof(Sprite[])) f.SetValue(holder, sprites.ToArray());
+		}
+	}
+
+	/// <summary>
+	/// A unit prefab of BattleResources: a round body with the unit and its display on one object, its attack animator
+	/// serving it; the references the battle sets at run time (other units) are empty in the prefab.
+	/// </summary>
+	static TUnit BuildUnit<TUnit, TDisplay>(Transform prefab) where TUnit : Coins where TDisplay : CoinsDisplayControl
+	{
+		prefab.gameObject.AddComponent<CircleCollider2D>();
+		TDisplay display = prefab.gameObject.AddComponent<TDisplay>();
+		TUnit unit = prefab.gameObject.AddComponent<TUnit>();
+		unit.displayController = display;
+		unit.tempAttackAnimator.mMaster = unit;
+		foreach (BattleObject other in prefab.GetComponentsInChildren<BattleObject>(true).Where(o => o != unit).ToList())
+		{
+			foreach (var f in typeof(TUnit).GetFields().Where(f => f.GetValue(unit) == (object)other)) f.SetValue(unit, null);
+			UnityEngine.Object.DestroyImmediate(other.gameObject);
+		}
+		return unit;
+	}
+
+	/// <summary>
+	/// The seeded player starts the game (cover page: log in, sync, main screen), picks the stage with team 2 as the
+	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
+	/// comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop.
+	/// </summary>
+	TempSceneController StartStage(int stageID = 1)
+	{
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(ScreenId.COVER_PAGE);
+		StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
+
+		BuildMap();
+		FillArt(UIResource.GetInstance());
+		BuildUnit<Heros, HeroDisplayControl>(BattleResources.instance.hero).hyperCharSprite =
+			new List<SpriteRenderer> { new GameObject("hyper1").AddComponent<SpriteRenderer>(), new GameObject("hyper2").AddComponent<SpriteRenderer>() };
+		BuildUnit<Monster, MonsterDisplayControl>(BattleResources.instance.monster);
+
+		MainUIController main = (MainUIController)UIController.getInstance();
+		main.selectedWorldId = 1;
+		main.selectedStageId = stageID;
+		GlobalData.GetInstance().currentTeamId = 2;
+		main.GoBattleScene();
+		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		return TempSceneController.GetInstance();
+	}
+
+	/// <summary>The player's finger on the battle field: pressed at from, dragged to to, released (world positions).</summary>
+	static void Flick(TempSceneController battle, Vector3 from, Vector3 to)
+	{
+		Vector3 a = battle.mCamera.WorldToScreenPoint(from), b = battle.mCamera.WorldToScreenPoint(to);
+		Input.SimulateMouse(a, true);
+		Engine.Step();
+		Input.SimulateMouse(b, true);
+		Engine.Step();
+		Input.SimulateMouse(b, false);
+		Engine.Step();
+	}
+
+	/// <summary>The damage of one normal attack: attack squared over five times the defence, at most the attack, times the element's factor.</summary>
+	static int NormalDamage(Coins from, Coins to, float elementFactor)
+	{
+		float atk = from.attack, def = to.defence;
+		return (int)(Mathf.Min(atk * atk / (5 * def), atk) * elementFactor);
+	}
+
+	static bool Ended(TempSceneController battle)
+	{
+		return battle.battleState == BattleProcess.BattleStates.WINGAME || battle.battleState == BattleProcess.BattleStates.LOSTGAME;
+	}
+
+	/// <summary>Waits for the current hero's turn to take input (or the battle's end).</summary>
+	static void WaitHeroTurn(TempSceneController battle)
+	{
+		StepUntil(() => Ended(battle) || (battle.battleState == BattleProcess.BattleStates.ROUNDLOOP && battle.roundState == BattleProcess.RoundStates.HEROSTART && battle.userInputController.isEnable()),
+			() => battle.battleState + " " + battle.roundState);
+	}
+
+	[Fact]
+	public void BattleFromTheServersStageIsWonByFlickingTheTeamAtTheMonsters()
+	{
+		TempSceneController battle = StartStage();
+		Assert.Equal(2, battle.heroesList.Count(h => h != null));
+		Assert.Equal(new[] { 501, 502 }, battle.getActiveMonsterList().Select(m => (int)m.characterID).OrderBy(n => n));
+
+		// the leader (Forest Sage, wood, mage) is flicked at the water monster: it moves and hits it by the formula
+		WaitHeroTurn(battle);
+		Heros sage = battle.heroesList[(int)battle.currentHeroID];
+		Monster water = battle.getActiveMonsterList().First(m => m.characterID == 501);
+		sage.statusCriFactor = -100; // no critical hit: the grouped damage test has it
+		float hp = water.hP;
+		Vector3 start = sage.transform.position;
+		Flick(battle, start, start + (water.transform.position - start).normalized * 3);
+		StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERLOOP);
+		Assert.NotEqual(start, sage.transform.position);
+		// n hits of the formula's damage (water is weak to wood: x1.5), then a combo of n >= 2 adds n% of them
+		int perHit = NormalDamage(sage, water, 1.5f);
+		var byHits = Enumerable.Range(1, 6).Select(n => n * perHit + (n >= 2 ? (int)(n * perHit * n / 100f) : 0));
+		Assert.Contains((int)(hp - water.hP), byHits);
+
+		// the round goes on, hero after hero (each flicked at the nearest monster), the monsters acting between
+		// them, until both waves are cleared; on the way the monsters hit the team
+		float teamHp = battle.heroesList.Where(h => h != null).Sum(h => (float)h.hP);
+		bool teamHit = false;
+		var flicked = new HashSet<Heros> { sage };
+		for (int turn = 0; turn < 40 && !Ended(battle); turn++)
+		{
+			WaitHeroTurn(battle);
+			teamHit |= battle.heroesList.Where(h => h != null).Sum(h => (float)h.hP) < teamHp;
+			if (Ended(battle)) break;
+			Heros hero = battle.heroesList[(int)battle.currentHeroID];
+			flicked.Add(hero);
+			Monster target = battle.getActiveMonsterList().OrderBy(m => Vector3.Distance(m.transform.position, hero.transform.position)).First();
+			Flick(battle, hero.transform.position, hero.transform.position + (target.transform.position - hero.transform.position).normalized * 3);
+			StepUntil(() => battle.roundState != BattleProcess.RoundStates.HEROSTART || Ended(battle));
+		}
+		Assert.True(teamHit);
+		Assert.Equal(2, flicked.Count);
+		Assert.Equal(BattleProcess.BattleStates.WINGAME, battle.battleState);
+		Assert.Equal(2, (int)battle.wave);
+
+		// the match result is built for the server: every monster of both waves dead, the main objective won
+		MatchResultServerData result = GlobalData.GetInstance().matchResultServerData;
+		Assert.Equal(3, result.monsters.Count(m => m.status == MatchResultMonsterServerData.MonsterStatus.DEAD));
+		Assert.Equal(BattleDefine.BattleResultType.WIN, result.objectives.Single().status);
+		ServerConnection.GetInstance().SubmitMatchResult(result);
+		StepUntil(() => server.Received.Any(r => r.endpoint == "stage" && r.action == "result"));
+		Assert.Equal(result.userStageID, (int)server.Received.Last(r => r.action == "result").body["userStageID"]);
+	}
+
+	[Fact]
+	public void DamageIsAttackSquaredOverDefenceWithTheElementsAndCriticalHits()
+	{
+		TempSceneController battle = StartStage();
+		Heros sage = battle.heroesList[0]; // wood
+		Monster water = battle.monstersList.First(m => m.characterID == 501), fire = battle.monstersList.First(m => m.characterID == 502);
+		Func<Monster, int> hit = target =>
+		{
+			float hp = target.hP;
+			sage.ReportDoDamageOn(target, sage, 1, true);
+			return (int)(hp - target.hP);
+		};
+
+		sage.statusCriFactor = -100; // never a critical hit
+		Assert.Equal(NormalDamage(sage, water, 1.5f), hit(water)); // wood beats water
+		Assert.Equal(NormalDamage(sage, fire, 0.5f), hit(fire)); // fire resists wood
+		sage.statusCriFactor = 100; // always a critical hit: times the critical damage
+		float atk = sage.attack;
+		Assert.Equal((int)(Mathf.Min(atk * atk / (5 * water.defence), atk) * sage.criticalDamage * 1.5f), hit(water));
+	}
+
+	[Fact]
+	public void BattleIsLostWhenTheMonstersFellEveryHero()
+	{
+		// stage 2: one giant the team can't hurt, which strikes whoever comes in its reach
+		TempSceneController battle = StartStage(2);
+		for (int turn = 0; turn < 20 && !Ended(battle); turn++)
+		{
+			WaitHeroTurn(battle);
+			if (Ended(battle)) break;
+			Heros hero = battle.heroesList[(int)battle.currentHeroID];
+			Vector3 giant = battle.monstersList[0].transform.position;
+			Flick(battle, hero.transform.position, hero.transform.position + (giant - hero.transform.position).normalized * 2);
+			StepUntil(() => battle.roundState != BattleProcess.RoundStates.HEROSTART || Ended(battle));
+		}
+		Assert.Equal(BattleProcess.BattleStates.LOSTGAME, battle.battleState);
+		Assert.All(battle.heroesList.Where(h => h != null), h => Assert.True(h.isDie()));
+
+		// the player does not continue: the lost match goes to the server
+		StepUntil(() => battle.battleUIController.battleContinue.gameObject.activeSelf);
+		battle.battleUIController.notContinue();
+		StepUntil(() => server.Received.Any(r => r.action == "result"));
+		Assert.Equal((int)BattleDefine.BattleResultType.LOSE, (int)server.Received.Single(r => r.action == "result").body["objectives"][0]["status"]);
+	}
+}
