@@ -36,7 +36,7 @@ public class UIStarterKitPopup : UIPopup
 		if (e.result == ServerEvent.ServerResultCode.SUCCESS) {
 			(uIController as MainUIController).HideStarterKitPopup(true);
 
-			uIController.showAlertPopup(StringDefine.ALERT_BUY_STARTER_KIT_SUCCRSS, StringDefine.OK, null);
+			uIController.showAlertPopup(StringDefine.ALERT_BUY_STARTER_KIT_SUCCRSS, StringDefine.OK, (UIAlertPopup.AlertPopupButtonCallback)null);
 		} else {
 			if (e.error != null && e.error.errorCode == 3007) { //android already buy item
 					if (e.request != null) {

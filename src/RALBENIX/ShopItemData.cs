@@ -12,6 +12,13 @@ public class ShopItemData
         SALES,
     }
 
+    /// <summary>The kinds of item the older shop pages tell apart.</summary>
+    public enum ShopItemType
+    {
+        BAGSLOT,
+        EQUIPSLOT,
+    }
+
     public int shopItemID;
     public int shopID;
     /// <summary>The price (or the quantity, as the shop's type says).</summary>
@@ -22,4 +29,6 @@ public class ShopItemData
     public int value;
     public int level;
     public UserDefine.CurrencyType currency;
+    public ShopItemType itemType;
+    public bool hasStock = true;
 }

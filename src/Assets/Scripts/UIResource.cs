@@ -153,6 +153,49 @@ public class UIResource : MonoBehaviour
 		return UIHeroData.GetHeroSprite(id, UIHeroData.AssetType.PROFILE);
 	}
 	
+	public static Sprite GetHeroIconSprite(int cardNo)
+	{
+		return UIHeroData.GetHeroSprite(cardNo, UIHeroData.AssetType.ICON);
+	}
+
+	public static Sprite GetHeroIngamePicSprite(int cardNo, CoinsDisplayControl.FaceType faceType)
+	{
+		return UIHeroData.GetHeroSprite(cardNo, faceType == CoinsDisplayControl.FaceType.HURT ? UIHeroData.AssetType.INGAME_HURT : UIHeroData.AssetType.INGAME_NORMAL);
+	}
+
+	public static Sprite GetGachaBannerSprite(string bannerSpriteName)
+	{
+		return DLC.Loader.GetSprite(bannerSpriteName, 100);
+	}
+
+	public static Sprite getRewardIcon(Stage.RewardType rewardType)
+	{
+		switch (rewardType)
+		{
+			case Stage.RewardType.COINS: return GetInstance().coinIconSprite;
+			case Stage.RewardType.DIAMOND: return GetInstance().diamondIconSprite;
+			case Stage.RewardType.CANDY: return GetInstance().candyIconSprite;
+			case Stage.RewardType.EXPLORERKEY: return getSearchTicketIcon();
+			case Stage.RewardType.MYSTERYBAG: return getLuckyBagTicketIcon();
+		}
+		return GetInstance().questionMarkSprite;
+	}
+
+	public static Sprite getLuckyBagTicketIcon()
+	{
+		return GetInstance().luckyBagTicketIcon;
+	}
+
+	public static Sprite getSearchTicketIcon()
+	{
+		return GetInstance().searchTicketIcon;
+	}
+
+	public static string getCurrencyText(UserDefine.CurrencyType currency)
+	{
+		return Translate.T(MainUIConfig.GetInstance().GetWalletData(currency).translationKey);
+	}
+
 	public static string GetElementName(Nature.Element element)
 	{
 		return GetElementName((int)element);

@@ -142,7 +142,7 @@ public partial class UISetting : MainUI
 			if(newAssetFound)	
 				AssetBundleController.GetInstance().StartDownload(true, FinishedDownload );
 			else	
-				UIController.getInstance().showAlertPopup( StringDefine.NOTHING_TO_DOWNLOAD_POPUP, StringDefine.OK, null );
+				UIController.getInstance().showAlertPopup( StringDefine.NOTHING_TO_DOWNLOAD_POPUP, StringDefine.OK, (UIAlertPopup.AlertPopupButtonCallback)null );
 		
 		}
 		else
@@ -156,7 +156,7 @@ public partial class UISetting : MainUI
 	{
         downloadingBtn.interactable = true;
         UIController.getInstance().hideDownloading();
-		UIController.getInstance().showAlertPopup( StringDefine.DOWNLOAD_COMPLETED_POPUP, StringDefine.OK, null );
+		UIController.getInstance().showAlertPopup( StringDefine.DOWNLOAD_COMPLETED_POPUP, StringDefine.OK, (UIAlertPopup.AlertPopupButtonCallback)null );
 	}
 	
 	private void updateBgmBar()

@@ -150,7 +150,7 @@ public partial class UIShopBuySlot : MainUI
         {
             if (currentBagSlot >= ServerConnection.GetInstance().maxBagSlot)
             {
-                uIController.showAlertPopup(StringDefine.ALERT_BUY_HERO_SLOT_FULL, StringDefine.OK, null);
+                uIController.showAlertPopup(StringDefine.ALERT_BUY_HERO_SLOT_FULL, StringDefine.OK, (UIAlertPopup.AlertPopupButtonCallback)null);
             }
             else
             {
@@ -165,7 +165,7 @@ public partial class UIShopBuySlot : MainUI
         {
             if (currentEquipSlot >= ServerConnection.GetInstance().maxEquipSlot)
             {
-                uIController.showAlertPopup(StringDefine.ALERT_BUY_EQUIP_SLOT_FULL, StringDefine.OK, null);
+                uIController.showAlertPopup(StringDefine.ALERT_BUY_EQUIP_SLOT_FULL, StringDefine.OK, (UIAlertPopup.AlertPopupButtonCallback)null);
             }
             else
             {

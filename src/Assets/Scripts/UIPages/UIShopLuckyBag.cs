@@ -73,7 +73,7 @@ public class UIShopLuckyBag : MainUI {
             ServerConnection.GetInstance ().OpenMysteryBag ();
         }
         else {
-            uIController.showAlertPopup (StringDefine.ALERT_INSUFFICIENT_MYSTERYBAGTICKET, StringDefine.OK, null);
+            uIController.showAlertPopup (StringDefine.ALERT_INSUFFICIENT_MYSTERYBAGTICKET, StringDefine.OK, (UIAlertPopup.AlertPopupButtonCallback)null);
         }
     }
 

@@ -5,7 +5,7 @@ using System.Collections;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public class MainUIController : UIController
+public partial class MainUIController : UIController
 {
 	public int selectedIslandId1 = -1; //first-selected island ID
 	public int selectedIslandId2 = -1; //second-selected island ID
@@ -556,8 +556,13 @@ public class MainUIController : UIController
 		return true;
 	}
 
+	partial void OnSwitchStart(MainUIPage toPage);
+	partial void ShowOldPage(MainUIPage toPage);
+
 	void SwitchFlow(MainUIPage toPageId, params object[] parameters)
 	{
+		OnSwitchStart(toPageId);
+
 		//Start the logging of the page switching timer
 		TimeLog.Add("PageSwitch-" + toPageId);
 
@@ -832,6 +837,7 @@ public class MainUIController : UIController
 
 	private void SwitchPage(MainUIPage toPage)
 	{
+		ShowOldPage(toPage);
 		UpdateDisplayData(null);
 
 		clickedMenuButton = MainUIPage.NONE;

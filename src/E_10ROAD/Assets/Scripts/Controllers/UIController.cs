@@ -747,6 +747,12 @@ public class UIController : iMono
         Application.Quit();
     }
 
+    //whether the player is in the tutorial
+    public bool isTutorial
+    {
+        get { return Game.tutorial.isTutorial; }
+    }
+
     public void insufficientDiamondPopup()
     {
         showBuyDiamondPopup();
