@@ -10,8 +10,29 @@ public class CaptainSkills
 	public int userIndex;
 	protected List<int> mPassiveID;
 
+	private float mHp;
+	private float mAtk;
+	private float mDef;
+	private float mRcv;
+	private float mRange;
+	private float mCritical;
+	private float mCriticalDamage;
+
 	public CaptainSkills()
 	{
+	}
+
+	/// <summary>A skill whose subclass raises the stats of the heroes it picks by these fractions.</summary>
+	protected CaptainSkills(float hp, float atk, float def, float rcv, float range, float critical, float criticalDamage, List<int> passiveID)
+	{
+		mHp = hp;
+		mAtk = atk;
+		mDef = def;
+		mRcv = rcv;
+		mRange = range;
+		mCritical = critical;
+		mCriticalDamage = criticalDamage;
+		mPassiveID = passiveID;
 	}
 
 	/// <summary>The skill's stat buffs on the team.</summary>
@@ -70,6 +91,18 @@ public class CaptainSkills
 				}
 			}
 			return result;
+		}
+	}
+
+	/// <summary>Adds the skill's rises to each hero of the team that it picks.</summary>
+	protected void buffTeam(System.Predicate<Heros> isTarget)
+	{
+		foreach (Heros hero in team)
+		{
+			if (isTarget(hero))
+			{
+				buff(hero, mHp, mAtk, mDef, mRcv, mRange, mCritical, mCriticalDamage);
+			}
 		}
 	}
 

@@ -5,7 +5,6 @@ using System.IO;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
@@ -14,16 +13,9 @@ namespace UnityEngine
 		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-player");
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version { get; set; } = "1.0";
-		public static string identifier { get; set; } = "com.game.player";
-		public static string systemLanguage { get; set; }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static string loadedLevelName { get { return Engine.ActiveScene; } }
-		public static bool isLoadingLevel { get { return false; } }
 
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
@@ -45,6 +37,5 @@ namespace UnityEngine
 		/// <summary>The scene at that place in the build's scene list (the host's table).</summary>
 		public static void LoadLevel(int index) { Engine.LoadScene(Engine.SceneNameAt(index), false); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Engine.LoadScene(Engine.SceneNameAt(index), false); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.LoadScene(name, true); }
 	}
 }

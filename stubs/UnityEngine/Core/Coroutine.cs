@@ -65,7 +65,6 @@ namespace UnityEngine
 		public bool isDone { get; protected set; }
 		public float progress { get { return isDone ? 1f : 0.9f; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		internal void Finish() { isDone = true; }
 	}
 }

@@ -20,8 +20,5 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> s_PendingLoads = new List<AsyncOperation>();
 		static readonly HashSet<Component> s_SceneRoots = new HashSet<Component>();
 		internal static readonly List<string> s_LoadedScenes = new List<string>();
-		internal static bool s_BuildingAsset;
 		static bool s_InFrame;
 		internal const int MaxPlaceholderDepth = 5;
 		/// <summary>Set by the host: how many elements a scene gives a serialized array (or List) field (by the field's class and name, "Class.field"); none when absent.</summary>

@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal GameObject(string name, bool asset, Type transformType = null)
 		{
 			this.name = name;
-			m_IsAsset = asset || Engine.s_BuildingAsset;
+			m_IsAsset = asset;
 			Engine.Register(this);
 			AddComponentInternal(transformType ?? typeof(Transform), true);
 		}
@@ -171,12 +171,6 @@ namespace UnityEngine
 				else if (go.name == name) return go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
 		}
 	}
 

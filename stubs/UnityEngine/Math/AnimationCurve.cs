@@ -54,21 +54,5 @@ namespace UnityEngine
             return Math.Abs(dt) > 1e-6f ? (b.value - a.value) / dt : 0f;
         }
 
-        public float Evaluate(float time)
-        {
-            int n = keyList.Count;
-            if (n == 0) return 0f;
-            if (time <= keyList[0].time) return keyList[0].value;
-            if (time >= keyList[n - 1].time) return keyList[n - 1].value;
-            int i = 1;
-            while (keyList[i].time < time) i++;
-            Keyframe k0 = keyList[i - 1], k1 = keyList[i];
-            float dt = k1.time - k0.time;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
-            float t = (time - k0.time) / dt;
-            float t2 = t * t, t3 = t2 * t;
-            return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * dt * k0.outTangent
-                 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * dt * k1.inTangent;
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public Vector3 origin { get => m_Origin; set => m_Origin = value; }
         public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
 
-        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
 
         public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the old WWW download (a yieldable wrapper of a web transfer), WWWForm and URL escaping.
+// Stand-in for the Unity engine: the old WWW download (a yieldable wrapper of a web transfer) and URL escaping.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,10 +11,8 @@ namespace UnityEngine
 	{
 		readonly WebTransfer m_Transfer = new WebTransfer();
 		readonly string m_Url;
-		Dictionary<string, string> m_ResponseHeaders;
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -42,19 +40,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone ? m_Transfer.m_Data : Array.Empty<byte>(); } }
 		public string text { get { return isDone ? m_Transfer.Text() : ""; } }
 
-		public Dictionary<string, string> responseHeaders
-		{
-			get
-			{
-				if (!isDone) return new Dictionary<string, string>();
-				if (m_ResponseHeaders == null)
-				{
-					m_ResponseHeaders = new Dictionary<string, string>(m_Transfer.m_Headers, StringComparer.OrdinalIgnoreCase);
-					if (m_Transfer.m_Code > 0) m_ResponseHeaders["STATUS"] = "HTTP/1.1 " + m_Transfer.m_Code + " " + m_Transfer.m_Status;
-				}
-				return m_ResponseHeaders;
-			}
-		}
 
 		public void Dispose() { m_Transfer.Abort(); }
 
@@ -65,34 +50,6 @@ namespace UnityEngine
 			if (s == null || e == null) return null;
 			if (s.IndexOf('%') < 0 && s.IndexOf('+') < 0) return s;
 			return e.GetString(WWWTranscoder.Decode(e.GetBytes(s)));
-		}
-	}
-
-	public class WWWForm
-	{
-		readonly List<string> m_Names = new List<string>();
-		readonly List<string> m_Values = new List<string>();
-
-		public void AddField(string fieldName, string value) { m_Names.Add(fieldName); m_Values.Add(value ?? ""); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
-
-		public byte[] data
-		{
-			get
-			{
-				var sb = new StringBuilder();
-				for (int i = 0; i < m_Names.Count; i++)
-				{
-					if (i > 0) sb.Append('&');
-					sb.Append(WWWTranscoder.Encode(Encoding.UTF8.GetBytes(m_Names[i]))).Append('=').Append(WWWTranscoder.Encode(Encoding.UTF8.GetBytes(m_Values[i])));
-				}
-				return Encoding.ASCII.GetBytes(sb.ToString());
-			}
 		}
 	}
 

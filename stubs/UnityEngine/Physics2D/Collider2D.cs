@@ -68,8 +68,6 @@ namespace UnityEngine
 		Vector2[] m_Points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 		/// <summary>The points in the object's local space (a copy, as in Unity).</summary>
 		public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = value == null || value.Length < 2 ? m_Points : (Vector2[])value.Clone(); } }
-		public int pointCount { get { return m_Points.Length; } }
-		public int edgeCount { get { return m_Points.Length - 1; } }
 
 		internal override void Fill(Shape2D s)
 		{

@@ -22,8 +22,6 @@ namespace UnityEngine
 		public Vector2 relativeVelocity { get { return m_RelativeVelocity; } }
 		/// <summary>The contact points: one while touching, none in OnCollisionExit2D.</summary>
 		public ContactPoint2D[] contacts { get { return (ContactPoint2D[])m_Contacts.Clone(); } }
-		public int contactCount { get { return m_Contacts.Length; } }
-		public ContactPoint2D GetContact(int index) { return m_Contacts[index]; }
 	}
 
 	/// <summary>A contact point; the normal points from the other collider towards the receiver.</summary>
@@ -35,7 +33,6 @@ namespace UnityEngine
 
 		public Vector2 point { get { return m_Point; } }
 		public Vector2 normal { get { return m_Normal; } }
-		public float separation { get { return m_Separation; } }
 		public Vector2 relativeVelocity { get { return m_RelativeVelocity; } }
 		public Collider2D collider { get { return m_Collider; } }
 		public Collider2D otherCollider { get { return m_OtherCollider; } }
@@ -54,7 +51,6 @@ namespace UnityEngine
 		public Vector2 point { get { return m_Point; } set { m_Point = value; } }
 		public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public float fraction { get { return m_Fraction; } set { m_Fraction = value; } }
 		public Rigidbody2D rigidbody { get { return m_Collider == null ? null : m_Collider.attachedRigidbody; } }
 		public Transform transform
 		{

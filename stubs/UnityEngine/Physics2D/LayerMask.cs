@@ -30,16 +30,5 @@ namespace UnityEngine
 			foreach (var p in s_Names) if (p.Value == layerName) return p.Key;
 			return -1;
 		}
-		public static string LayerToName(int layer) { return s_Names.TryGetValue(layer, out string n) ? n : ""; }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames ?? Array.Empty<string>())
-			{
-				int layer = NameToLayer(n);
-				if (layer >= 0) mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 		/// <summary>No gravity: the battlefield is seen from above (Unity's default would be (0, -9.81)).</summary>
 		public static Vector2 gravity { get; set; } = Vector2.zero;
 
@@ -89,7 +88,6 @@ namespace UnityEngine
 			var bodies = Rigidbody2D.s_All.Where(b => b.Live && b.bodyType != RigidbodyType2D.Static).ToList();
 			foreach (Rigidbody2D b in bodies)
 			{
-				if (b.m_HasMoveTarget) { b.m_HasMoveTarget = false; b.position = b.m_MoveTarget; }
 				b.IntegrateVelocity(gravity, dt);
 			}
 			int steps = Substeps(movers, dt);
@@ -250,7 +248,6 @@ namespace UnityEngine
 			if (ReferenceEquals(collider1, null) || ReferenceEquals(collider2, null)) return;
 			if (ignore) s_Ignored.Add(new Pair(collider1, collider2)); else s_Ignored.Remove(new Pair(collider1, collider2));
 		}
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return s_Ignored.Contains(new Pair(collider1, collider2)); }
 
 		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
@@ -259,7 +256,6 @@ namespace UnityEngine
 			if (ignore) { s_LayerIgnore[layer1] |= 1 << layer2; s_LayerIgnore[layer2] |= 1 << layer1; }
 			else { s_LayerIgnore[layer1] &= ~(1 << layer2); s_LayerIgnore[layer2] &= ~(1 << layer1); }
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_LayerIgnore[layer1 & 31] & 1 << (layer2 & 31)) != 0; }
 
 		// ---- queries (from the colliders' current shapes; triggers count; a ray that starts inside a collider hits it at 0) ----
 		static IEnumerable<Collider2D> Queryable(int layerMask)

@@ -30,8 +30,6 @@ namespace UnityEngine
 		internal Vector2 m_Force;
 		internal bool m_Sleeping;
 		internal float m_SleepTime;
-		internal bool m_HasMoveTarget;
-		internal Vector2 m_MoveTarget;
 
 		public Rigidbody2D() { s_All.Add(this); }
 
@@ -50,11 +48,6 @@ namespace UnityEngine
 			set { m_BodyType = value; if (value != RigidbodyType2D.Dynamic) m_Force = Vector2.zero; WakeUp(); }
 		}
 		public bool isKinematic { get { return m_BodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
-		public bool freezeRotation
-		{
-			get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-			set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
-		}
 
 		public Vector2 position
 		{
@@ -75,13 +68,9 @@ namespace UnityEngine
 			if (mode == ForceMode2D.Impulse) velocity = m_Velocity + force / MassOr(1f);
 			else { m_Force += force; WakeUp(); }
 		}
-		/// <summary>Moves the body to the position in the next physics step.</summary>
-		public void MovePosition(Vector2 position) { m_HasMoveTarget = true; m_MoveTarget = position; WakeUp(); }
 
 		public void Sleep() { m_Sleeping = true; m_Velocity = Vector2.zero; m_AngularVelocity = 0f; }
 		public void WakeUp() { m_Sleeping = false; m_SleepTime = 0f; }
-		public bool IsSleeping() { return m_Sleeping; }
-		public bool IsAwake() { return !m_Sleeping; }
 
 		float MassOr(float fallback) { return mass > 0f ? mass : fallback; }
 		internal float InverseMass { get { return m_BodyType == RigidbodyType2D.Dynamic && (constraints & RigidbodyConstraints2D.FreezePosition) != RigidbodyConstraints2D.FreezePosition && mass > 0f ? 1f / mass : 0f; } }
@@ -115,7 +104,6 @@ namespace UnityEngine
 			transform.position = new Vector3(p.x + delta.x, p.y + delta.y, p.z);
 		}
 
-		internal void SetVelocityQuiet(Vector2 v) { m_Velocity = v; }
 
 		/// <summary>Turns by the angular velocity, and counts towards sleep, at the end of a fixed step.</summary>
 		internal void EndStep(float dt)

@@ -156,7 +156,6 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in m_States) s.Stop(); }
 		public void Stop(string name) { m_States.FirstOrDefault(s => s.m_Name == name)?.Stop(); }
-		public bool IsPlaying(string name) { return m_States.Any(s => s.m_Name == name && s.Playing); }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
 		public void Rewind(string name) { AnimationState s = m_States.FirstOrDefault(x => x.m_Name == name); if (s != null) s.time = 0f; }
 	}

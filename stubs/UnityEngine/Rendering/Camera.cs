@@ -22,10 +22,7 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public RenderTexture targetTexture { get; set; }
 
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }

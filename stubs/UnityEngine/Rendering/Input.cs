@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine: input as a simulated state. The host or a test presses a pointer or key with
-// the Simulate methods; the change is seen from the next frame on, and a press or release lasts one frame.
+// Stand-in for the Unity engine: input with no device but a simulated mouse. A test moves and presses it with
+// SimulateMouse; the change is seen from the next frame on, and a press or release lasts one frame. No finger
+// or key is ever pressed.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,11 +11,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -23,9 +21,6 @@ namespace UnityEngine
 	{
 		const int None = int.MaxValue;
 		static readonly int[] s_PressFrame = { None, None, None }, s_ReleaseFrame = { None, None, None };
-		/// <summary>Each finger's last touch and the frame it is for; it stays down (stationary) until it ends.</summary>
-		static readonly List<KeyValuePair<Touch, int>> s_Touches = new List<KeyValuePair<Touch, int>>();
-		static readonly Dictionary<KeyCode, int> s_KeyFrame = new Dictionary<KeyCode, int>();
 
 		static int Frame { get { return Time.frameCount; } }
 		static int NextFrame { get { return Time.frameCount + 1; } }
@@ -35,30 +30,10 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return Frame == s_PressFrame[button]; }
 		public static bool GetMouseButtonUp(int button) { return Frame == s_ReleaseFrame[button]; }
 
-		public static bool GetKeyDown(KeyCode key) { return s_KeyFrame.TryGetValue(key, out int f) && f == Frame; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
 
-		static List<Touch> Touches()
-		{
-			var list = new List<Touch>();
-			foreach (var p in s_Touches)
-			{
-				if (p.Value == Frame) list.Add(p.Key);
-				else if (p.Value < Frame && p.Key.phase != TouchPhase.Ended && p.Key.phase != TouchPhase.Canceled)
-				{
-					Touch t = p.Key;
-					t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero;
-					list.Add(t);
-				}
-			}
-			return list;
-		}
-		public static int touchCount { get { return Touches().Count; } }
-		public static Touch GetTouch(int index)
-		{
-			List<Touch> touches = Touches();
-			if (index < 0 || index >= touches.Count) throw new ArgumentException("Index out of bounds.");
-			return touches[index];
-		}
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
 		/// <summary>Moves the mouse to position and holds (or releases) a button, from the next frame.</summary>
 		public static void SimulateMouse(Vector2 position, bool pressed, int button = 0)
@@ -67,28 +42,6 @@ namespace UnityEngine
 			bool held = s_PressFrame[button] != None && s_ReleaseFrame[button] == None;
 			if (pressed && !held) { s_PressFrame[button] = NextFrame; s_ReleaseFrame[button] = None; }
 			else if (!pressed && held) s_ReleaseFrame[button] = NextFrame;
-		}
-
-		/// <summary>A finger's touch for the next frame; as on a phone, finger 0 also drives the mouse's left button.</summary>
-		public static void SimulateTouch(int fingerId, Vector2 position, TouchPhase phase)
-		{
-			int i = s_Touches.FindIndex(p => p.Key.fingerId == fingerId);
-			Vector2 delta = i >= 0 && phase != TouchPhase.Began ? position - s_Touches[i].Key.position : Vector2.zero;
-			var touch = new Touch { fingerId = fingerId, position = position, deltaPosition = delta, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase };
-			if (i >= 0) s_Touches[i] = new KeyValuePair<Touch, int>(touch, NextFrame);
-			else s_Touches.Add(new KeyValuePair<Touch, int>(touch, NextFrame));
-			if (fingerId == 0) SimulateMouse(position, phase != TouchPhase.Ended && phase != TouchPhase.Canceled);
-		}
-
-		/// <summary>A key pressed and released in the next frame.</summary>
-		public static void SimulateKey(KeyCode key) { s_KeyFrame[key] = NextFrame; }
-
-		/// <summary>Forgets every simulated button, touch and key.</summary>
-		public static void ResetInputAxes()
-		{
-			for (int b = 0; b < 3; b++) s_PressFrame[b] = s_ReleaseFrame[b] = None;
-			s_Touches.Clear(); s_KeyFrame.Clear();
-			mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -70,13 +70,8 @@ namespace UnityEngine
 		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
-		public bool HasProperty(string name)
-		{
-			return m_Props.m_Floats.ContainsKey(name) || m_Props.m_Colors.ContainsKey(name) || m_Props.m_Textures.ContainsKey(name);
-		}
 		public void SetFloat(string name, float value) { Write().m_Floats[name] = value; }
 		public float GetFloat(string name) { return m_Props.m_Floats.TryGetValue(name, out float v) ? v : 0f; }
 		public void SetColor(string name, Color value) { Write().m_Colors[name] = value; }
@@ -84,11 +79,9 @@ namespace UnityEngine
 		public void SetTexture(string name, Texture value) { Write().m_Textures[name] = value; }
 		public Texture GetTexture(string name) { return m_Props.m_Textures.TryGetValue(name, out Texture v) ? v : null; }
 		public void SetTextureOffset(string name, Vector2 value) { Write().m_Offsets[name] = value; }
-		public Vector2 GetTextureOffset(string name) { return m_Props.m_Offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
 		public void SetTextureScale(string name, Vector2 value) { Write().m_Scales[name] = value; }
 		public Vector2 GetTextureScale(string name) { return m_Props.m_Scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one; }
 		public void EnableKeyword(string keyword) { Write().m_Keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { Write().m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Props.m_Keywords.Contains(keyword); }
 	}
 }

@@ -22,9 +22,7 @@ namespace UnityEngine
 		public int maxParticles { get; set; } = 1000;
 		public float emissionRate { get; set; } = 10f;
 		public float time { get; set; }
-		public int particleCount { get { return m_ParticleCount; } }
 		public bool isPlaying { get { return m_Playing; } }
-		public bool isPaused { get { return m_Paused; } }
 		public bool isStopped { get { return !m_Playing && !m_Paused; } }
 
 		void ForEach(bool withChildren, Action<ParticleSystem> action)

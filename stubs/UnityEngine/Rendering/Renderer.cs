@@ -28,7 +28,6 @@ namespace UnityEngine
 				m_Materials[0] = value;
 			}
 		}
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); } }
 
 		/// <summary>The renderer's own copy of its first material, made on first use.</summary>
 		public Material material
@@ -42,12 +41,6 @@ namespace UnityEngine
 				return m_Instance;
 			}
 			set { sharedMaterial = value; m_Instance = value; }
-		}
-		/// <summary>The materials, the first being the renderer's own copy.</summary>
-		public Material[] materials
-		{
-			get { _ = material; return (Material[])m_Materials.Clone(); }
-			set { sharedMaterials = value; m_Instance = m_Materials.Length > 0 ? m_Materials[0] : null; }
 		}
 
 		/// <summary>The world box: what LocalSize gives, scaled, around the transform's position.</summary>
@@ -66,8 +59,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 
 		internal override Vector3 LocalSize()
 		{
@@ -80,7 +71,6 @@ namespace UnityEngine
 	{
 		Vector3[] m_Positions = new Vector3[2];
 
-		public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
 		public void SetPosition(int index, Vector3 position)
 		{
 			if (index >= m_Positions.Length) Array.Resize(ref m_Positions, index + 1);
@@ -109,7 +99,6 @@ namespace UnityEngine
 	{
 		Mesh m_Mesh;
 		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh { name = name }); } set { m_Mesh = value; } }
-		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 	}
 
 	[RequireComponent(typeof(MeshRenderer))]

@@ -20,6 +20,5 @@ namespace UnityEngine
 		public static string deviceModel { get; set; } = "Stand-in Phone";
 		public static string deviceName { get; set; } = "stand-in";
 		public static string operatingSystem { get; set; } = "Android OS 9 / API-28";
-		public static string deviceUniqueIdentifier { get; set; } = "00000000-0000-0000-0000-000000000000";
 	}
 }

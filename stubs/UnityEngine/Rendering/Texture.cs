@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine: textures as data holders; a Texture2D keeps its pixels (rows bottom-up, as in Unity).
 using System;
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -60,16 +63,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			x = Math.Max(0, Math.Min(m_Width - 1, x)); y = Math.Max(0, Math.Min(m_Height - 1, y));
-			return m_Pixels[y * m_Width + x];
-		}
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-			m_Pixels[y * m_Width + x] = color;
-		}
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -118,31 +111,35 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Reads a PNG (pixels decoded) or a JPG (only its size); the texture takes the image's size.</summary>
+		/// <summary>Reads a PNG or a JPG (decoding handed on to StbImageSharp); the texture takes the image's size.</summary>
 		public bool LoadImage(byte[] data) { return LoadImage(data, false); }
 		public bool LoadImage(byte[] data, bool markNonReadable)
 		{
 			if (data == null) return false;
-			if (ImageCodec.DecodePng(data, out int w, out int h, out Color32[] pixels))
+			ImageResult image;
+			try { image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+			catch (Exception) { return false; }
+			Reinitialize(image.Width, image.Height, TextureFormat.RGBA32);
+			for (int i = 0; i < m_Pixels.Length; i++)
 			{
-				Reinitialize(w, h, TextureFormat.RGBA32);
-				for (int y = 0; y < h; y++) Array.Copy(pixels, (h - 1 - y) * w, m_Pixels, y * w, w);
-				return true;
+				int o = (((image.Height - 1 - i / image.Width) * image.Width) + i % image.Width) * 4;
+				m_Pixels[i] = new Color32(image.Data[o], image.Data[o + 1], image.Data[o + 2], image.Data[o + 3]);
 			}
-			if (ImageCodec.JpegSize(data, out w, out h))
-			{
-				Reinitialize(w, h, TextureFormat.RGB24);
-				for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = new Color32(255, 255, 255, 255);
-				return true;
-			}
-			return false;
+			return true;
 		}
 
+		/// <summary>Writes the pixels as a PNG (encoding handed on to StbImageWriteSharp).</summary>
 		public byte[] EncodeToPNG()
 		{
-			var rows = new Color32[m_Pixels.Length];
-			for (int y = 0; y < m_Height; y++) Array.Copy(m_Pixels, y * m_Width, rows, (m_Height - 1 - y) * m_Width, m_Width);
-			return ImageCodec.EncodePng(m_Width, m_Height, rows);
+			var rgba = new byte[m_Pixels.Length * 4];
+			for (int i = 0; i < m_Pixels.Length; i++)
+			{
+				Color32 c = m_Pixels[((m_Height - 1 - i / m_Width) * m_Width) + i % m_Width];
+				rgba[i * 4] = c.r; rgba[i * 4 + 1] = c.g; rgba[i * 4 + 2] = c.b; rgba[i * 4 + 3] = c.a;
+			}
+			var stream = new MemoryStream();
+			new ImageWriter().WritePng(rgba, m_Width, m_Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+			return stream.ToArray();
 		}
 	}
 

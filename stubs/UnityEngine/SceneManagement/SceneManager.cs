@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
 		readonly string m_Name;
 		internal Scene(string name) { m_Name = name; }
 		public string name { get { return m_Name; } }
-		public bool isLoaded { get { return Engine.s_LoadedScenes.Contains(m_Name); } }
 	}
 
 	public static class SceneManager
@@ -19,6 +18,5 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName, mode == LoadSceneMode.Additive); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.LoadScene(sceneName, mode == LoadSceneMode.Additive); }
-		public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine.EventSystems
 
 		public static EventSystem current { get; set; }
 		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
-		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
 		public void SetSelectedGameObject(GameObject selected) { m_CurrentSelected = selected; }
 
@@ -28,7 +27,6 @@ namespace UnityEngine.EventSystems
 	{
 		public BaseEventData(EventSystem eventSystem) { }
 		public bool used { get; private set; }
-		public void Use() { used = true; }
 		public void Reset() { used = false; }
 	}
 

@@ -36,53 +36,22 @@ public class HiddenCoinValue
 		}
 	}
 
-	public static float getHp(List<HiddenCoinValue> list)
-	{
-		float value = 0;
-		if (list != null)
-		{
-			foreach (HiddenCoinValue h in list)
-			{
-				value += h.mHp;
-			}
-		}
-		return value;
-	}
+	public static float getHp(List<HiddenCoinValue> list) { return sum(list, h => h.mHp); }
 
-	public static float getAtk(List<HiddenCoinValue> list)
-	{
-		float value = 0;
-		if (list != null)
-		{
-			foreach (HiddenCoinValue h in list)
-			{
-				value += h.mAtk;
-			}
-		}
-		return value;
-	}
+	public static float getAtk(List<HiddenCoinValue> list) { return sum(list, h => h.mAtk); }
 
-	public static float getDef(List<HiddenCoinValue> list)
-	{
-		float value = 0;
-		if (list != null)
-		{
-			foreach (HiddenCoinValue h in list)
-			{
-				value += h.mDef;
-			}
-		}
-		return value;
-	}
+	public static float getDef(List<HiddenCoinValue> list) { return sum(list, h => h.mDef); }
 
-	public static float getRcv(List<HiddenCoinValue> list)
+	public static float getRcv(List<HiddenCoinValue> list) { return sum(list, h => h.mRcv); }
+
+	static float sum(List<HiddenCoinValue> list, System.Func<HiddenCoinValue, float> part)
 	{
 		float value = 0;
 		if (list != null)
 		{
 			foreach (HiddenCoinValue h in list)
 			{
-				value += h.mRcv;
+				value += part(h);
 			}
 		}
 		return value;
