@@ -102,9 +102,60 @@ public class BagHeroes
         get { return team != null; }
     }
 
-    public List<EquipBagSyncData> equips
+    [NonSerialized]
+    List<EquipmentsServerData> mEquips;
+
+    /// <summary>The hero's equipments as the pages show and change them (read from equipment at first).</summary>
+    public List<EquipmentsServerData> equips
     {
-        get { return equipment; }
+        get
+        {
+            if (mEquips == null && equipment != null)
+                mEquips = equipment.ConvertAll(x => (EquipmentsServerData)x);
+            return mEquips;
+        }
+        set { mEquips = value; }
+    }
+
+    /// <summary>The hero's captain skill (null: none).</summary>
+    public SkillSyncData skill
+    {
+        get { return skills != null ? skills.Find(x => x.type == SkillServerType.CAPTAIN) : null; }
+    }
+
+    public bool isFavourite
+    {
+        get { return favourite; }
+        set { favourite = value; }
+    }
+
+    public bool isLock
+    {
+        get { return @lock; }
+    }
+
+    /// <summary>The total experience the hero's level needs.</summary>
+    public int curExp
+    {
+        get { return DB.GetInstance().heroExp(cardID, level); }
+    }
+
+    /// <summary>The total experience the next level needs.</summary>
+    public int nextExp
+    {
+        get { return DB.GetInstance().heroExp(cardID, level + 1); }
+    }
+
+    /// <summary>The hero's experience as a friend's hero is read (the older pages' name for exp).</summary>
+    public int requireExp
+    {
+        get { return exp; }
+    }
+
+    /// <summary>Whether the player has ever owned this hero card.</summary>
+    public bool hadCard
+    {
+        get { return DB.GetInstance().GetUserCardHistory().Contains(cardID); }
     }
 
     DateTime __getDateTime = DateTime.MinValue;

@@ -9,4 +9,8 @@ public class CardEvolutionSyncData
 {
     public int cardID;
     public int requireLevel;
+    /// <summary>The card it becomes, the coins and the material cards it takes.</summary>
+    public int targetCardID;
+    public int requireMoney;
+    public List<int> requireCardIDs;
 }

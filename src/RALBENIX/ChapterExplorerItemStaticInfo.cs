@@ -11,4 +11,10 @@ public class ChapterExplorerItemStaticInfo
     public Stage.RewardType type;
     public int value;
     public string param;
+
+    /// <summary>The level of the hero or equipment found (the param's "level", 1 without it).</summary>
+    public int level
+    {
+        get { return Common.getIntByKey(string.IsNullOrEmpty(param) ? null : MiniJSON.Json.Deserialize(param) as Dictionary<string, object>, "level", 1); }
+    }
 }

@@ -23,9 +23,22 @@ public class FriendData
     [NonSerialized]
     public bool beingBuffed;
 
+    public string friendName
+    {
+        get { return name; }
+    }
+
     public FriendData()
     {
     }
+
+    // the lent hero's data, as the older pages read it
+    public int cardNo { get { return card.cardNo; } }
+    public int rarity { get { return card.rarity; } }
+    public Nature.Element element { get { return card.element; } }
+    public int level { get { return card.level; } }
+    public int maxLevel { get { return card.maxLevel; } }
+    public List<SkillSyncData> skills { get { return card.skills; } }
 
     public FriendData(FriendData cloneData)
     {

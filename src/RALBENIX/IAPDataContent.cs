@@ -27,6 +27,12 @@ public class IAPDataContent
     public string endDate;
     public string expireDate;
 
+    /// <summary>The price the player pays, as the store shows it.</summary>
+    public string actualPrice
+    {
+        get { return price; }
+    }
+
     public string origName
     {
         get { return StringDefine.TranslateOriginal(name); }

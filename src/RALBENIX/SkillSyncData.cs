@@ -14,4 +14,12 @@ public class SkillSyncData
     public string param;
     public int level;
     public int cd;
+
+    /// <summary>The skill as the older pages and the battle read it.</summary>
+    public static implicit operator SkillServerData(SkillSyncData skill)
+    {
+        if (skill == null)
+            return null;
+        return new SkillServerData(skill.skillID, (int)skill.type, skill.name, skill.description, skill.param, skill.level, skill.cd);
+    }
 }

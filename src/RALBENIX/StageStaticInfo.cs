@@ -12,7 +12,18 @@ public class StageStaticInfo
     public int rating;
     public string startDate;
     public string endDate;
+    /// <summary>The stamina (AP) a play of the stage costs.</summary>
+    public int requiredAp;
     public List<StageObjectiveSyncData> objectives;
+    /// <summary>The coins and experience a clear of the stage gives.</summary>
+    public int money;
+    public int exp;
+    /// <summary>Whether an event stage is open, on which weekdays (a list of day numbers) and its story (none: empty).</summary>
+    public Stage.StageStatus status;
+    public string weekday = string.Empty;
+    public string story = string.Empty;
+    /// <summary>The stage's features (magic circles, towers...), shown as icons before a battle.</summary>
+    public List<UIDefine.StageFeatureType> features;
 
     public StageStaticInfo()
     {
@@ -26,8 +37,39 @@ public class StageStaticInfo
         this.name = cloneData.name;
         this.startDate = cloneData.startDate;
         this.endDate = cloneData.endDate;
+        this.requiredAp = cloneData.requiredAp;
         this.objectives = cloneData.objectives;
         this.rating = cloneData.rating;
+        this.money = cloneData.money;
+        this.exp = cloneData.exp;
+        this.status = cloneData.status;
+        this.weekday = cloneData.weekday;
+        this.story = cloneData.story;
+        this.features = cloneData.features;
+    }
+
+    // as the older pages read a stage
+    public int id { get { return stageID; } }
+    public int rewardCoins { get { return money; } }
+    public int rewardExp { get { return exp; } }
+
+    /// <summary>The objectives that decide the win.</summary>
+    public List<StageObjectiveServerData> mainObjective { get { return ObjectivesOf(true); } }
+
+    /// <summary>The objectives that give the stars.</summary>
+    public List<StageObjectiveServerData> bonusObjective { get { return ObjectivesOf(false); } }
+
+    List<StageObjectiveServerData> ObjectivesOf(bool isMain)
+    {
+        List<StageObjectiveServerData> result = new List<StageObjectiveServerData>();
+        foreach (StageObjectiveSyncData o in objectives ?? new List<StageObjectiveSyncData>())
+        {
+            if (o.isMain == isMain)
+            {
+                result.Add(new StageObjectiveServerData { stageObjectiveID = o.stageObjectiveID, name = o.name, description = o.translatedDescription, isMain = o.isMain });
+            }
+        }
+        return result;
     }
 
     public string translatedName

@@ -10,6 +10,7 @@ public class SyncReturnData
 {
     public AchievementSyncList achievement;
     public GiftSyncList gift;
+    public GachaCategorySyncList gachaCategory;
     public BagSyncList bag;
     public EquipBagSyncList equipBag;
     public CardSyncList card;
@@ -34,6 +35,7 @@ public class SyncReturnData
     public FriendRequestSyncList friendRequest;
     public IapSyncList iap;
     public StageMissionSyncList stageMission;
+    public StageDropSyncList stageDrop;
     public FriendSyncList friend;
     public SkillUpSyncList skillUp;
     public UserSkillUpSyncList userSkillUp;

@@ -15,6 +15,10 @@ public class UserSyncData
     public int money;
     public int diamond;
     public int friendPoint;
+    public int candy;
+    public int mysteryBagTicket;
+    public int explorerKey;
+    public int cost;
     public int stamina;
     public int maxStamina;
     public int heroSlot;
@@ -24,4 +28,6 @@ public class UserSyncData
     public bool freeExplorer;
     /// <summary>When the stamina was last counted (it recovers from then).</summary>
     public string updateDate;
+    /// <summary>Until when the camp's special event (the fox) is on.</summary>
+    public string specialDate;
 }

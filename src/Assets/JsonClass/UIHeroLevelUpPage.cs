@@ -450,7 +450,7 @@ public class UIHeroLevelUpPage : MainUI
             if (addLv != 0) {
                 float expBarScale = (fromExp + totalAddExpPre * time / COUNT_NUM_TIME);
                 float _lv = fromLv + countLv;
-                int _totalNeedExp = DB.GetInstance().getCardExp((int)_lv, fromBagHero.cardID);
+                int _totalNeedExp = DB.GetInstance().heroExp(fromBagHero.cardID, (int)_lv);
                 if (expBarScale > countLv)
                 {
                     levelUpSprite.gameObject.SetActive(false);

@@ -18,6 +18,12 @@ public class AudioController : MonoBehaviour
     private string playingBgmName2 = string.Empty;
     private string playingBgmEffectName = string.Empty;
 
+    /// <summary>The music layers PlayBGM's index picks (0: the first source, the menu's music).</summary>
+    public static class Layer
+    {
+        public const int MenuMusic = 0;
+    }
+
     public static AudioController GetInstance()
     {
         if (mInstance == null)

@@ -21,7 +21,7 @@ public class UIDialoguePopup : MainUIPopUp
 
     public static UIDialoguePopup Create()
     {
-        UIDialoguePopup dialoguePopup = iMono.Instantiate<GameObject>(MainUIConfig.GetInstance().mainUIDialoguePopup_GO).GetComponent<UIDialoguePopup>();
+        UIDialoguePopup dialoguePopup = UnityEngine.Object.Instantiate<GameObject>(MainUIConfig.GetInstance().mainUIDialoguePopup_GO).GetComponent<UIDialoguePopup>();
         dialoguePopup.transform.SetParent(Game.mainUIController.mainContentStagingLayer_RT);
         dialoguePopup.transform.localPosition = Vector3.zero;
 

@@ -152,6 +152,13 @@ public class UIResource : MonoBehaviour
 	{
 		return UIHeroData.GetHeroSprite(id, UIHeroData.AssetType.PROFILE);
 	}
+
+	//where a hero's profile picture stands on a profile page (the offset its picture comes with)
+	public Vector2 getHeroProfileCasualData(int cardID)
+	{
+		HeroProfile_TextureRawBundle profile = UIHeroData.GetProfileAsset(cardID);
+		return profile != null ? profile.GetFixedProfileOffset() : Vector2.zero;
+	}
 	
 	public static Sprite GetHeroIconSprite(int cardNo)
 	{
@@ -161,6 +168,23 @@ public class UIResource : MonoBehaviour
 	public static Sprite GetHeroIngamePicSprite(int cardNo, CoinsDisplayControl.FaceType faceType)
 	{
 		return UIHeroData.GetHeroSprite(cardNo, faceType == CoinsDisplayControl.FaceType.HURT ? UIHeroData.AssetType.INGAME_HURT : UIHeroData.AssetType.INGAME_NORMAL);
+	}
+
+	//an island and an event are drawn with the banner of the chapter of that number
+	public static Sprite GetIslandSprite(int chapterNo)
+	{
+		return GetChapterBannerSprite(chapterNo);
+	}
+
+	public static Sprite GetEventBannerSprite(int chapterNo)
+	{
+		return GetChapterBannerSprite(chapterNo);
+	}
+
+	static Sprite GetChapterBannerSprite(int chapterNo)
+	{
+		ChapterStaticInfo chapter = ServerConnection.GetInstance().GetAllChapters().Find(x => x.chapterNo == chapterNo);
+		return chapter != null ? DLC.Loader.GetSprite(chapter.banner, 100) : GetInstance().questionMarkSprite;
 	}
 
 	public static Sprite GetGachaBannerSprite(string bannerSpriteName)

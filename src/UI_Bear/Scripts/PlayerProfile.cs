@@ -21,6 +21,12 @@ public class PlayerProfile
     public int equipSlot;
     public int friendSlot;
     public int friendPoint;
+    public int candy;
+    public int mysteryBagTicket;
+    /// <summary>The tickets that send an explorer to an island.</summary>
+    public int explorerKey;
+    /// <summary>The most a team's heroes may cost together.</summary>
+    public int cost;
     /// <summary>How far the player is through the tutorial (2: passed).</summary>
     public int passTutorial;
     /// <summary>The coin base the player's heroes stand on in battle.</summary>

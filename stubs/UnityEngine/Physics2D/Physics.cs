@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: 3D ray queries, which the game uses to pick touched objects. The stand-in has no 3D colliders, so nothing is ever hit.
+// Stand-in for the Unity engine: 3D ray queries, which the game uses to pick touched objects. The stand-in's 3D colliders only hold their shape, so nothing is ever hit.
 namespace UnityEngine
 {
 	public static class Physics
@@ -8,6 +8,12 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
+	}
+
+	/// <summary>A 3D box collider: its size in local space (a data holder: no 3D physics).</summary>
+	public class BoxCollider : Component
+	{
+		public Vector3 size { get; set; } = Vector3.one;
 	}
 
 	/// <summary>A 3D ray query's hit (always empty here: transform is null).</summary>

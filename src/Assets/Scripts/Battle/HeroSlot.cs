@@ -13,6 +13,7 @@ public class HeroSlot : MonoBehaviour
 	public int parentOrder = 11;
 	public tk2dTextMesh number;
 	public Image numberBg;
+	public tk2dButton button;
 	
 	public bool selected = false;
 	

@@ -8,6 +8,10 @@ public class AutoRewardPopupData
 	public string name = string.Empty;
 	public List<int> rewardIDs = new List<int>();
 	public List<Dictionary<string, object>> rewards = new List<Dictionary<string, object>>();
+	/// <summary>A single reward: its row (reward type and value), or when there is none its type and value.</summary>
+	public RewardServerData reward;
+	public Stage.RewardType type;
+	public int value;
 
 	public static AutoRewardPopupData Parse(Dictionary<string, object> d)
 	{
@@ -23,6 +27,12 @@ public class AutoRewardPopupData
 				data.rewardIDs.Add(int.Parse(id.ToString()));
 			}
 		}
+		if (d.ContainsKey("reward") && d["reward"] is Dictionary<string, object>)
+		{
+			data.reward = RewardServerData.Parse(new List<object> { d["reward"] })[0];
+		}
+		data.type = (Stage.RewardType)Common.getIntByKey(d, "rewardType");
+		data.value = Common.getIntByKey(d, "value");
 		if (d.ContainsKey("rewards") && d["rewards"] is List<object>)
 		{
 			foreach (object reward in (List<object>)d["rewards"])

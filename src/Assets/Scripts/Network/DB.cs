@@ -173,6 +173,12 @@ public class DB : MonoBehaviour
 		return GetList<BagHeroes>("bag").Find(x => x.bagID == bagID);
 	}
 
+	/// <summary>Whether the player has a hero of this card in the bag.</summary>
+	public bool hasCard(int cardID)
+	{
+		return GetList<BagHeroes>("bag").Exists(x => x.cardID == cardID);
+	}
+
 	/// <summary>The total experience the hero card needs to reach this level.</summary>
 	public int heroExp(int cardID, int level)
 	{
@@ -322,6 +328,20 @@ public class DB : MonoBehaviour
 	public bool isMeInviteThis(int userID)
 	{
 		return friendRequestList().Exists(x => x.userID == myUserId && x.requestUserID == userID);
+	}
+
+	/// <summary>The id of the request this player sent me (0: none).</summary>
+	public int getThisInvitedMe(int userID)
+	{
+		FriendRequestData request = friendRequestList().Find(x => x.userID == userID && x.requestUserID == myUserId);
+		return request != null ? request.friendRequestID : 0;
+	}
+
+	/// <summary>The id of the request I sent this player (0: none).</summary>
+	public int getMeInviteThis(int userID)
+	{
+		FriendRequestData request = friendRequestList().Find(x => x.userID == myUserId && x.requestUserID == userID);
+		return request != null ? request.friendRequestID : 0;
 	}
 
 	/// <summary>How many times the player has buffed this friend.</summary>

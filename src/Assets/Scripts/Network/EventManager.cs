@@ -7,6 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 public class EventManager
 {
+	public enum Priority
+	{
+		NORMAL
+	}
+
 	class Listener
 	{
 		public string type;
@@ -27,7 +32,7 @@ public class EventManager
 		return mInstance;
 	}
 
-	public void addEventListener(string type, GameObject target, string method)
+	public void addEventListener(string type, GameObject target, string method, Priority priority = Priority.NORMAL)
 	{
 		if (mListeners.Exists(x => x.type == type && x.target == target && x.method == method))
 		{

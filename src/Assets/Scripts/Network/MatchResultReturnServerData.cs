@@ -13,6 +13,10 @@ public class MatchResultReturnServerData
 	}
 
 	public int status { get { return serverReturnResultData.status; } }
+	public long money { get { return serverReturnResultData.money; } }
+	public int exp { get { return serverReturnResultData.exp; } }
+	public int rating { get { return serverReturnResultData.rating; } }
+	public int palGain { get { return serverReturnResultData.palGain; } }
 	public ServerUserMatchResultData user { get { return serverReturnResultData.user; } }
 	public List<ServerHeroResultData> hero { get { return serverReturnResultData.hero; } }
 	public List<CardsResultServerData> cards { get { return serverReturnResultData.cards; } }
@@ -21,6 +25,12 @@ public class MatchResultReturnServerData
 	public List<TitleData> titles { get { return serverReturnResultData.titles; } }
 	public FriendData friend { get { return serverReturnResultData.friend; } }
 	public ServerReturnResultData.RankPoint rankPoint { get { return serverReturnResultData.rankPoint; } }
+
+	/// <summary>The stage played: the one the result names, else the current one.</summary>
+	public StageStaticInfo stageInfo
+	{
+		get { return ServerConnection.GetInstance().GetStage(serverReturnResultData.stage != null ? serverReturnResultData.stage.stageID : (int)GlobalData.GetInstance().currentStage); }
+	}
 
 	/// <summary>The currencies the result gives, by the wallet that shows them.</summary>
 	public Dictionary<MainUIConfig.WalletData, int> wallets

@@ -11,4 +11,8 @@ public class ProgressionResultServerData
 		data.serverReturnResultData = result;
 		return data;
 	}
+
+	public int type { get { return serverReturnResultData.type; } }
+	public int fromLevel { get { return serverReturnResultData.fromLevel; } }
+	public int toLevel { get { return serverReturnResultData.toLevel; } }
 }

@@ -17,6 +17,12 @@ public class SearchFriendResultDataServerData
 	public BagHeroes card;
 	public FriendType type = FriendType.NotFound;
 
+	/// <summary>The hero shown, as the older search page names it.</summary>
+	public BagHeroes hero
+	{
+		get { return card; }
+	}
+
 	public SearchFriendResultDataServerData(UserReturnData user, BagHeroes card)
 	{
 		this.user = user;

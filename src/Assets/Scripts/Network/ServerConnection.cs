@@ -237,6 +237,10 @@ public partial class ServerConnection : MonoBehaviour
 		profile.coin = user.money;
 		profile.diamond = user.diamond;
 		profile.friendPoint = user.friendPoint;
+		profile.candy = user.candy;
+		profile.mysteryBagTicket = user.mysteryBagTicket;
+		profile.explorerKey = user.explorerKey;
+		profile.cost = user.cost;
 		profile.currentStamina = user.stamina;
 		profile.maxStamina = user.maxStamina;
 		profile.heroSlot = user.heroSlot;
@@ -288,7 +292,7 @@ public partial class ServerConnection : MonoBehaviour
 	}
 
 	/// <summary>A hero card of the catalogue, at this level.</summary>
-	public virtual BagHeroes GetHeroCard(int cardID, int level)
+	public virtual BagHeroes GetHeroCard(int cardID, int level = 1)
 	{
 		BagHeroes card = DB.GetInstance().GetAllCards().Find(x => x.cardID == cardID);
 		BagHeroes hero = card != null ? new BagHeroes(card) : new BagHeroes { cardID = cardID };
@@ -591,6 +595,503 @@ public partial class ServerConnection : MonoBehaviour
 			opEvent.error = ErrorHandler.ErrorHandling(1002);
 			EventManager.GetInstance().dispatchEvent(opEvent);
 		}
+	}
+
+	#endregion
+
+	#region Older pages: heroes, equipment, gifts, shop
+
+	/// <summary>Whether a redeem code may be entered (a setting of the server's config).</summary>
+	public bool redeemActive
+	{
+		get { return Game.GetConfigValue<bool>("redeemActive"); }
+	}
+
+	/// <summary>The most hero and equipment slots a player may buy (settings of the server's config).</summary>
+	public int maxBagSlot
+	{
+		get { return Game.GetConfigValue<int>("maxBagSlot"); }
+	}
+
+	public int maxEquipSlot
+	{
+		get { return Game.GetConfigValue<int>("maxEquipSlot"); }
+	}
+
+	/// <summary>The heroes of the bag that pass the filter, sorted by this order. The filter holds a bit for each
+	/// UIDefine.ListFilter (as the sorting popup saves it, 0: none); in each group (element, attack range, size, race)
+	/// a hero passes when it matches one of the group's bits, or when none or all of them are set.</summary>
+	public virtual List<BagHeroes> GetHeroesList(UIDefine.ListOrder theOrder, int theFilter)
+	{
+		List<BagHeroes> result = GetHeroesList().FindAll(x =>
+			FilterGroupMatch(theFilter, (int)x.element - 1, UIDefine.ListFilter.ELEMENTS_WATER, UIDefine.ListFilter.ELEMENTS_FIRE, UIDefine.ListFilter.ELEMENTS_WOOD, UIDefine.ListFilter.ELEMENTS_LIGHT, UIDefine.ListFilter.ELEMENTS_DARK)
+			&& FilterGroupMatch(theFilter, (int)x.aoeType, UIDefine.ListFilter.AOE_MELEE, UIDefine.ListFilter.AOE_RANGE, UIDefine.ListFilter.AOE_MAGE)
+			&& FilterGroupMatch(theFilter, (int)x.size, UIDefine.ListFilter.SIZE_SMALL, UIDefine.ListFilter.SIZE_MIDDLE, UIDefine.ListFilter.SIZE_BIG)
+			&& FilterGroupMatch(theFilter, (int)x.race - 1, UIDefine.ListFilter.RACE_MYTHICAL, UIDefine.ListFilter.RACE_LEGEND, UIDefine.ListFilter.RACE_HERO, UIDefine.ListFilter.RACE_CHAOS, UIDefine.ListFilter.RACE_GROUP, UIDefine.ListFilter.RACE_WILD));
+		result.Sort((x, y) => CompareByOrder(theOrder, HeroOrderValue(x, theOrder), HeroOrderValue(y, theOrder), x.bagID, y.bagID));
+		return result;
+	}
+
+	/// <summary>Every hero card of the catalogue (the gallery).</summary>
+	public virtual List<BagHeroes> getAllCard()
+	{
+		return DB.GetInstance().GetAllCards().ConvertAll(x => new BagHeroes(x));
+	}
+
+	/// <summary>The equipments of the bag that pass the filter (a bit for each UIDefine.ListFilter, 0: none; of them
+	/// EQUIPMENT keeps the equipments a hero wears), sorted by this order.</summary>
+	public virtual List<EquipmentsServerData> GetEquipmentList(UIDefine.ListOrder theOrder, int theFilter)
+	{
+		List<EquipBagSyncData> list = new List<EquipBagSyncData>(GetEquipmentList());
+		list.Sort((x, y) => CompareByOrder(theOrder, EquipOrderValue(x, theOrder), EquipOrderValue(y, theOrder), x.equipBagID, y.equipBagID));
+		return list.ConvertAll(x => (EquipmentsServerData)x).FindAll(x => FilterGroupMatch(theFilter, x.isEquipped ? 0 : -1, UIDefine.ListFilter.EQUIPMENT));
+	}
+
+	//whether a value passes a group of filter bits (listed in the order of the value's enum): no bit or every bit of the group set, or the bit at the value's place
+	static bool FilterGroupMatch(int theFilter, int indexInGroup, params UIDefine.ListFilter[] group)
+	{
+		int setCount = 0;
+		foreach (UIDefine.ListFilter filter in group)
+		{
+			if ((theFilter & (1 << (int)filter)) != 0)
+			{
+				setCount++;
+			}
+		}
+		if (setCount == 0 || (setCount == group.Length && group.Length > 1))
+		{
+			return true;
+		}
+		return indexInGroup >= 0 && indexInGroup < group.Length && (theFilter & (1 << (int)group[indexInGroup])) != 0;
+	}
+
+	/// <summary>Every equipment of the catalogue at its first level (the gallery); hadEquip: the player has owned it.</summary>
+	public virtual List<EquipmentsServerData> getAllEquipment()
+	{
+		List<int> history = DB.GetInstance().GetUserEquipmentHistory();
+		List<EquipmentsServerData> result = new List<EquipmentsServerData>();
+		foreach (EquipBagSyncData equipment in DB.GetInstance().GetList<EquipBagSyncData>("equipment"))
+		{
+			if (!result.Exists(x => x.equipmentID == equipment.equipmentID))
+			{
+				EquipmentsServerData data = GetEquipByID(equipment.equipmentID);
+				data.hadEquip = history.Contains(equipment.equipmentID);
+				result.Add(data);
+			}
+		}
+		return result;
+	}
+
+	//a list sorted by an order: the larger value first (the number and the time got, the smaller first), then by bag id
+	static int CompareByOrder(UIDefine.ListOrder theOrder, int x, int y, int xBagID, int yBagID)
+	{
+		int result = (theOrder == UIDefine.ListOrder.NUM || theOrder == UIDefine.ListOrder.NO) ? x.CompareTo(y) : y.CompareTo(x);
+		return result != 0 ? result : xBagID.CompareTo(yBagID);
+	}
+
+	static int HeroOrderValue(BagHeroes hero, UIDefine.ListOrder theOrder)
+	{
+		switch (theOrder)
+		{
+			case UIDefine.ListOrder.FAV: return hero.favourite ? 1 : 0;
+			case UIDefine.ListOrder.RARE: return hero.rarity;
+			case UIDefine.ListOrder.COST: return hero.cost;
+			case UIDefine.ListOrder.HP: return hero.hp;
+			case UIDefine.ListOrder.ATK: return hero.atk;
+			case UIDefine.ListOrder.DEF: return hero.def;
+			case UIDefine.ListOrder.RCV: return hero.rcv;
+			case UIDefine.ListOrder.SIZE: return (int)hero.size;
+			case UIDefine.ListOrder.LEVEL: return hero.level;
+			case UIDefine.ListOrder.LATEST: return hero.bagID;
+			case UIDefine.ListOrder.NUM: return hero.cardNo;
+			case UIDefine.ListOrder.RACE: return (int)hero.race;
+			case UIDefine.ListOrder.AOE_TYPE: return (int)hero.aoeType;
+			case UIDefine.ListOrder.FEED_EXP: return hero.feedExp;
+			case UIDefine.ListOrder.SELL_COIN: return hero.sellPrice;
+			case UIDefine.ListOrder.ELEMENT: return (int)hero.element;
+			case UIDefine.ListOrder.SKILL_LEVEL: return hero.skillLevel;
+		}
+		return hero.bagID;
+	}
+
+	static int EquipOrderValue(EquipBagSyncData equipment, UIDefine.ListOrder theOrder)
+	{
+		switch (theOrder)
+		{
+			case UIDefine.ListOrder.FAV: return equipment.favourite ? 1 : 0;
+			case UIDefine.ListOrder.RARE: return equipment.rarity;
+			case UIDefine.ListOrder.HP: return equipment.hp;
+			case UIDefine.ListOrder.ATK: return equipment.atk;
+			case UIDefine.ListOrder.DEF: return equipment.def;
+			case UIDefine.ListOrder.RCV: return equipment.rcv;
+			case UIDefine.ListOrder.LEVEL: return equipment.level;
+			case UIDefine.ListOrder.LATEST: return equipment.equipBagID;
+			case UIDefine.ListOrder.NUM: return equipment.equipmentID;
+			case UIDefine.ListOrder.SELL_COIN: return equipment.sellPrice;
+		}
+		return equipment.equipBagID;
+	}
+
+	/// <summary>The heroes that came into the bag since the hero list was last looked at.</summary>
+	public virtual List<int> GetNewHerosBagIdList()
+	{
+		int lastBagID = PlayerPrefs.GetInt("LastSeenHeroBagID", 0);
+		return GetHeroesList().FindAll(x => x.bagID > lastBagID).ConvertAll(x => x.bagID);
+	}
+
+	public virtual void ClearNumberOfNewHeroes()
+	{
+		foreach (BagHeroes hero in GetHeroesList())
+		{
+			if (hero.bagID > PlayerPrefs.GetInt("LastSeenHeroBagID", 0))
+				PlayerPrefs.SetInt("LastSeenHeroBagID", hero.bagID);
+		}
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>The equipments that came into the bag since the equipment list was last looked at.</summary>
+	public virtual List<int> GetNewEquipmentBagIdList()
+	{
+		int lastBagID = PlayerPrefs.GetInt("LastSeenEquipBagID", 0);
+		return GetEquipmentList().FindAll(x => x.equipBagID > lastBagID).ConvertAll(x => x.equipBagID);
+	}
+
+	public virtual void ClearNumberOfNewEquips()
+	{
+		foreach (EquipBagSyncData equipment in GetEquipmentList())
+		{
+			if (equipment.equipBagID > PlayerPrefs.GetInt("LastSeenEquipBagID", 0))
+				PlayerPrefs.SetInt("LastSeenEquipBagID", equipment.equipBagID);
+		}
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>What a hero of the bag needs to evolve, and which of the material heroes the bag holds (null: it does not evolve).</summary>
+	public virtual EvolutionRequirementData GetEvo(int bagID)
+	{
+		BagHeroes hero = GetHeroById(bagID);
+		CardEvolutionSyncData evolution = hero != null ? DB.GetInstance().GetAllEvolutions().Find(x => x.cardID == hero.cardID) : null;
+		if (evolution == null)
+		{
+			return null;
+		}
+
+		EvolutionRequirementData data = new EvolutionRequirementData();
+		data.targetHero = GetHeroCard(evolution.targetCardID);
+		data.requiredMoney = evolution.requireMoney;
+		data.requireHeroes = new List<BagHeroes>();
+		data.inBagHeroes = new List<BagHeroes>();
+		foreach (int cardID in evolution.requireCardIDs ?? new List<int>())
+		{
+			data.requireHeroes.Add(GetHeroCard(cardID));
+			BagHeroes material = GetHeroesList().Find(x => x.cardID == cardID && x.bagID != bagID && !x.hasTeam && !x.favourite && !x.@lock
+			                                               && !data.inBagHeroes.Exists(y => y.bagID == x.bagID));
+			if (material != null)
+			{
+				data.inBagHeroes.Add(material);
+			}
+		}
+		return data;
+	}
+
+	/// <summary>The level and experience a hero of the bag would reach if fed this much experience.</summary>
+	public virtual PowerUpPreviewResult PowerUpPreview(int bagID, int exp)
+	{
+		BagHeroes hero = GetHeroById(bagID);
+		PowerUpPreviewResult result = new PowerUpPreviewResult();
+		result.targetLevel = hero.level;
+		result.targetFeedExp = hero.exp + exp;
+		while (result.targetLevel < hero.maxLevel && result.targetFeedExp >= DB.GetInstance().heroExp(hero.cardID, result.targetLevel + 1))
+		{
+			result.targetLevel++;
+		}
+		result.targetBaseExp = DB.GetInstance().heroExp(hero.cardID, result.targetLevel);
+		result.targetNextExp = DB.GetInstance().heroExp(hero.cardID, result.targetLevel + 1);
+		return result;
+	}
+
+	/// <summary>A reward with its parameters (the level of a hero or an equipment).</summary>
+	public virtual RewardServerData GetReward(int rewardID)
+	{
+		RewardSyncData reward = GetRewardSyncData(rewardID);
+		if (reward == null)
+		{
+			return null;
+		}
+		RewardServerData data = new RewardServerData();
+		data.rewardID = reward.rewardID;
+		data.reward = reward.type;
+		data.value = reward.value;
+		Dictionary<string, object> param = string.IsNullOrEmpty(reward.param) ? null : MiniJSON.Json.Deserialize(reward.param) as Dictionary<string, object>;
+		if (param != null && param.ContainsKey("level"))
+		{
+			data.param.level = Common.getIntByKey(param, "level");
+		}
+		return data;
+	}
+
+	public virtual List<GiftData> GetGiftList()
+	{
+		return DB.GetInstance().getGifts();
+	}
+
+	/// <summary>The achievements done (isFinished: those not collected first) or still to do.</summary>
+	public virtual List<AchievementPopupData> GetAchievement(bool isFinished)
+	{
+		List<AchievementPopupData> list = DB.GetInstance().GetAllAchievements().FindAll(x => x.completed == isFinished);
+		list.Sort((x, y) => x.collected.CompareTo(y.collected));
+		return list;
+	}
+
+	/// <summary>The items of the shop of this type.</summary>
+	public virtual List<ShopItemData> GetShopItems(ShopData.ShopType type)
+	{
+		ShopData shop = GetShopByType(type);
+		return shop != null ? shop.itemList : new List<ShopItemData>();
+	}
+
+	/// <summary>Downloads the profile pictures of these heroes that are not on the device yet, then calls back. True: a
+	/// download goes on after this call (the callers show the loading sign until the callback); false: all were there and
+	/// the callback has already run.</summary>
+	public virtual bool DownloadCharacterProfile(List<int> cardNoList, AssetBundleController.AssetBundleCallback callback)
+	{
+		bool isDone = false;
+		DLC.Controller.AddAsset(cardNoList.ConvertAll<DLC.Asset>(x => new DLC.HeroAsset(x, UIHeroData.AssetType.PROFILE)));
+		DLC.Controller.StartDownload((assets) =>
+		{
+			isDone = true;
+			callback(true);
+		});
+		return !isDone;
+	}
+
+	/// <summary>Powers up an equipment of the bag with these ones (answered as the list form is).</summary>
+	public virtual void EquipmentProgression(int equipBagID, List<int> consumeEquipBagIDs)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> upgrade = new Dictionary<string, object>();
+		upgrade["equipBagID"] = equipBagID;
+		upgrade["list"] = consumeEquipBagIDs.ConvertAll<object>(x => new Dictionary<string, object> { { "equipBagID", x } });
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "upgrade";
+		data["upgradeList"] = new List<object> { upgrade };
+		SendRequest("equip", data, ServerRequest.Create(EquipmentProgressionHandler), false, false);
+	}
+
+	/// <summary>Saves the teams: each team's id and its heroes' bag ids.</summary>
+	public virtual void SetTeam(List<Team> teams)
+	{
+		SetTeam(teams.ConvertAll<object>(team => new Dictionary<string, object>
+		{
+			{ "teamID", team.teamId },
+			{ "heroes", team.heroes.ConvertAll<object>(x => x != null ? x.bagID : 0) }
+		}));
+	}
+
+	public virtual void SetFavourite(List<int> favBagIds)
+	{
+		SendOldPageRequest("hero", "favourite", "list", favBagIds, ServerEvent.SET_FAV, null);
+	}
+
+	public virtual void SetEquipFavourite(List<int> favBagIds)
+	{
+		SendOldPageRequest("equip", "favourite", "list", favBagIds, ServerEvent.SET_FAV, null);
+	}
+
+	/// <summary>Sells these equipments; the event's result holds the coins got ("moneyGain").</summary>
+	public virtual void SellEquipment(List<EquipmentsServerData> equipments)
+	{
+		List<int> equipBagIDs = equipments.ConvertAll(x => (int)x.equipBagID);
+		SendOldPageRequest("equip", "sell", "list", equipBagIDs, ServerEvent.SELL_EQUIPMENT, r =>
+		{
+			Hashtable result = new Hashtable();
+			result["moneyGain"] = r.moneyGain;
+			return result;
+		});
+	}
+
+	public virtual void GetGift(int giftID)
+	{
+		SendOldPageRequest("gift", "get", "giftID", giftID, ServerEvent.GET_GIFT, r => new MatchResultReturnServerData(r));
+	}
+
+	public virtual void GetAllGift()
+	{
+		SendOldPageRequest("gift", "getAll", null, null, ServerEvent.GET_GIFT, r => new MatchResultReturnServerData(r));
+	}
+
+	public virtual void GetShops()
+	{
+		SendOldPageRequest("shop", "sync", null, null, ServerEvent.SYNC_SHOP, null);
+	}
+
+	public virtual void RefreshShopItem(int shopID)
+	{
+		SendOldPageRequest("shop", "refresh", "shopID", shopID, ServerEvent.SHOP_REFRESH, null);
+	}
+
+	/// <summary>Syncs the purchase packages; the event's result is the list of them.</summary>
+	public virtual void GetIAPList()
+	{
+		SendOldPageRequest("iap", "list", null, null, ServerEvent.IAP_LIST, r => GetLocalIAPList());
+	}
+
+	public virtual void OpenMysteryBag()
+	{
+		SendOldPageRequest("shop", "mysteryBag", null, null, ServerEvent.MYSTERY_BAG, r => new MatchResultReturnServerData(r));
+	}
+
+	//sends {action, key: value} to the endpoint; the answer is dispatched as the event, with getResult's result
+	void SendOldPageRequest(string endpoint, string action, string key, object value, string eventType, Func<ServerReturnResultData, object> getResult)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = action;
+		if (key != null)
+		{
+			data[key] = value;
+		}
+		SendRequest(endpoint, data, ServerRequest.Create(r => OldPageRequestHandler(r, eventType, getResult)));
+	}
+
+	void OldPageRequestHandler(ServerRequest request, string eventType, Func<ServerReturnResultData, object> getResult)
+	{
+		ServerReturnData r = request.jsonObj;
+		ServerEvent evt;
+		if (r == null || (r.error != null && r.error.code != 0))
+		{
+			evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
+			evt.error = ErrorHandler.ErrorHandling(r == null ? 1005 : r.error.code);
+			if (r != null)
+			{
+				evt.error.message = r.error.message;
+			}
+			evt.request = request;
+		}
+		else
+		{
+			DestroyRequest(request);
+			evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.SUCCESS);
+			if (getResult != null)
+			{
+				evt.arguments["result"] = getResult(r.result ?? new ServerReturnResultData());
+			}
+		}
+		EventManager.GetInstance().dispatchEvent(evt);
+	}
+
+	#endregion
+
+	#region Older pages: islands, stages, friends, account
+
+	/// <summary>A chapter with its stages, its explorer and what an explorer may find there (null: no such chapter).</summary>
+	public virtual ChapterStaticInfo GetChapterStages(int chapterId)
+	{
+		ChapterStaticInfo chapter = GetAllChapters().Find(x => x.chapterID == chapterId);
+		if (chapter != null)
+		{
+			chapter.stage = GetAllStages().FindAll(x => x.chapterID == chapterId);
+			chapter.explorerInfo = GetExplorer(chapterId);
+			chapter.explorerItems = GetAllExplorerItems().FindAll(x => x.chapterID == chapterId);
+		}
+		return chapter;
+	}
+
+	/// <summary>The explorer sent to a chapter (null: none).</summary>
+	public virtual UIExplorerData GetExplorer(int chapterId)
+	{
+		ChapterExplorerStaticInfo explorer = GetAllExplorers().Find(x => x.chapterID == chapterId && !string.IsNullOrEmpty(x.endDate));
+		return explorer != null ? new UIExplorerData(explorer) : null;
+	}
+
+	/// <summary>Makes ready the banners of the chapters of these numbers, then calls back (false: the download screen shows itself).</summary>
+	public virtual bool DownloadBanner(List<int> chapterNoList, AssetBundleController.AssetBundleCallback callback)
+	{
+		foreach (ChapterStaticInfo chapter in GetAllChapters())
+		{
+			if (chapterNoList.Contains(chapter.chapterNo) && !string.IsNullOrEmpty(chapter.banner))
+			{
+				AssetBundleController.GetInstance().LoadBanner(chapter.banner);
+			}
+		}
+		AssetBundleController.GetInstance().StartDownload(false, callback);
+		return false;
+	}
+
+	/// <summary>Binds the account to Facebook: the sign-in answers not signed in, so the binding fails.</summary>
+	public virtual void WebCallFBLinkage()
+	{
+		ServerEvent opEvent = new ServerEvent(ServerEvent.FB_LINKAGE, ServerEvent.ServerResultCode.ERROR);
+		opEvent.error = ErrorHandler.ErrorHandling(3001);
+		EventManager.GetInstance().dispatchEvent(opEvent);
+	}
+
+	/// <summary>Binds the account to Google: the sign-in answers not signed in, so the binding fails (told as the Facebook one is).</summary>
+	public virtual void WebCallGoogleLinkage()
+	{
+		WebCallFBLinkage();
+	}
+
+	/// <summary>The account the game is bound to: a guest's unless the server has synced one.</summary>
+	public virtual UserAccountData GetUserAccount()
+	{
+		UserAccountData account = DB.GetInstance().GetList<UserAccountData>("userAccount").Find(x => x.type != UserAccountData.UserAccountType.GUEST);
+		return account ?? new UserAccountData { type = UserAccountData.UserAccountType.GUEST, accountID = GlobalData.GetInstance().playerProfile.userId + string.Empty };
+	}
+
+	/// <summary>The titles the player holds.</summary>
+	public virtual List<TitleData> GetTitleList()
+	{
+		return DB.GetInstance().GetList<TitleData>("userTitle");
+	}
+
+	/// <summary>Renames the player (and sets the title shown with the nickname); the profile takes the new name.</summary>
+	public virtual void Rename(string name, int titleID)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "rename";
+		data["name"] = name;
+		data["titleID"] = titleID;
+		SendRequest("acc", data, ServerRequest.Create(r =>
+		{
+			if (r.jsonObj != null && (r.jsonObj.error == null || r.jsonObj.error.code == 0))
+			{
+				GlobalData.GetInstance().playerProfile.username = name;
+			}
+			OldPageRequestHandler(r, ServerEvent.RENAME, null);
+		}));
+	}
+
+	/// <summary>Redeems a bonus code; the event's result holds what it gives.</summary>
+	public virtual void Redeem(string code)
+	{
+		SendOldPageRequest("acc", "redeem", "code", code, ServerEvent.REDEEM, r => new MatchResultReturnServerData(r));
+	}
+
+	/// <summary>Asks the server for the whole list of downloadable content (synced into the DB).</summary>
+	public virtual void DownloadAll()
+	{
+		SendOldPageRequest("dlc", "all", null, null, ServerEvent.DOWNLOAD_ALL, null);
+	}
+
+	/// <summary>The rewards a stage may drop.</summary>
+	public virtual List<StageDropData> GetDropItemlistByStage(int stageId)
+	{
+		return DB.GetInstance().GetList<StageDropData>("stageDrop").FindAll(x => x.stageID == stageId);
+	}
+
+	/// <summary>An item of the shops by its id (null: none).</summary>
+	public virtual ShopItemData GetShopItem(int shopItemId)
+	{
+		return GetShopItems().Find(x => x.shopItemID == shopItemId);
+	}
+
+	/// <summary>Makes ready the story scripts of these names, then calls back.</summary>
+	public virtual void DownloadStoryChapter(List<string> storyNames, AssetBundleController.AssetBundleCallback callback)
+	{
+		DLC.Controller.AddAsset(storyNames.ConvertAll<DLC.Asset>(x => new DLC.JsonAsset(x)));
+		DLC.Controller.StartDownload((List<DLC.Asset> assets) => callback(true), DLC.DownloadType.SHORT_DOWNLOAD);
 	}
 
 	#endregion

@@ -38,6 +38,13 @@ public partial class ServerConnection
 		return GetAllStages().Find(x => x.stageID == stageId);
 	}
 
+	/// <summary>Whether the player's record of the stage is as asked: cleared (rated) or not.</summary>
+	public virtual bool UserFinishedStage(int stageId, bool isCleared)
+	{
+		StageStaticInfo stage = GetStage(stageId);
+		return (stage != null && stage.rating > 0) == isCleared;
+	}
+
 	/// <summary>A shop of this type, with its items.</summary>
 	public virtual ShopData GetShopByType(ShopData.ShopType type)
 	{
@@ -77,7 +84,7 @@ public partial class ServerConnection
 	#region Battle requests
 
 	/// <summary>Buys a shop item (in a battle: a continue, with the play's userStageID); answered as ServerEvent.SHOP_BUY.</summary>
-	public virtual void BuyShopItem(int shopID, int shopItemID, int userStageID)
+	public virtual void BuyShopItem(int shopID, int shopItemID, int userStageID = 0)
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data["action"] = "buy";

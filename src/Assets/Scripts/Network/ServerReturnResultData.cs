@@ -71,6 +71,8 @@ public class ServerReturnResultData
 	public List<BaseData> bases;
 	public List<TitleData> titles;
 	public FriendData friend;
+	/// <summary>The heroes a gacha draw gave.</summary>
+	public List<GachaData> gacha;
 
 	// a stage's result
 	public int rating;
@@ -80,4 +82,8 @@ public class ServerReturnResultData
 	public RankPoint rankPoint;
 	public HuntingPoint huntingPoint;
 	public List<Member> members;
+	// a power up's result: how well it went, the hero's level before and after
+	public int type;
+	public int fromLevel;
+	public int toLevel;
 }

@@ -9,4 +9,10 @@ public class ServerUserMatchResultData
 	public int toLevel;
 	public int fromExp;
 	public int toExp;
+	// what the level up raised (0: nothing)
+	public int newEnergy;
+	public int newCost;
+	public int newFriendSlot;
+	public int newBagSlot;
+	public int newEquipSlot;
 }

@@ -8,5 +8,6 @@ public class UserReturnData
 {
 	public int userID;
 	public string name;
+	public int level;
 	public string secret;
 }

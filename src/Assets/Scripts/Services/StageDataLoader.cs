@@ -1212,6 +1212,12 @@ public class StageDataLoader : MonoBehaviour
 
 	private List<AutoRewardPopupData> mAchievement = new List<AutoRewardPopupData>();
 
+	/// <summary>The achievements the last battle earned, still to be shown (the result page takes them off one by one).</summary>
+	public List<AutoRewardPopupData> GetAchievement()
+	{
+		return mAchievement;
+	}
+
 	private List<AutoRewardPopupData> mAllDayReward = new List<AutoRewardPopupData>();
 
 	public List<AutoRewardPopupData> GetRatingReward()

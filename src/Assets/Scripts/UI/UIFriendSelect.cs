@@ -227,7 +227,7 @@ public class UIFriendSelect : MainUI
                 {
                     foreach(SkillServerData data in hero.skills)
                     {
-                        if (data.type == SkillServerData.SkillType.leader)
+                        if (data.type == SkillServerType.CAPTAIN)
                         {
                             skilName = data.name;
                             break;
@@ -295,7 +295,7 @@ public class UIFriendSelect : MainUI
     public void onClickSetTeam()
     {
         AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_general_select_button");
-        uIController.OnClickMenuButton(UIButtonControl.CONTROL_TYPE.TEAM);
+        uIController.PageShow(MainUIController.MainUIPage.TEAMFORMATION);
     }
 
     public void OnClickOrder()

@@ -93,7 +93,7 @@ public class UIHeroFav : UIPopup
                 List<SkillServerData> passiveSkillList = new List<SkillServerData>();
                 foreach (SkillServerData skillData in bagHero.skills)
                 {
-                    if (skillData.type == (int)BattleDefine.SKILL_TYPE.PASSIVE_SKILL)
+                    if (skillData.type == SkillServerType.PASSIVE)
                     {
                         passiveSkillList.Add(skillData);
                     }

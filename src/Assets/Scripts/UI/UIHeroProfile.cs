@@ -349,14 +349,14 @@ public class UIHeroProfile : UIPopup {
 		if (bagHero.skills != null) {
 			foreach (SkillServerData skill in bagHero.skills) {
 				switch (skill.type) {
-				case SkillServerData.Type.LEADER:
+				case SkillServerType.CAPTAIN:
 					leaderSkillData = skill;
 					break;
-				case SkillServerData.Type.PASSIVE_SELF:
+				case SkillServerType.PASSIVE:
 					passiveSkillData.Add(skill);
 					selfPassiveSkillCount++;
 					break;
-				case SkillServerData.Type.SUPER:
+				case SkillServerType.SUPER:
 					superSkillData = skill;
 					break;
 				}
@@ -890,7 +890,7 @@ public class UIHeroProfile : UIPopup {
 		float superSkillDesHeight = superSkillDesLabel.preferredHeight;
 		float leaderSkillDesHeight = leaderSkillDesLabel.preferredHeight;
 		
-		superSkillIcon.sprite = UIResource.GetSuperSkillRangeType(SuperSkillDefine.GetSuperSkillData((int)superSkillData.skillID).rangeType);
+		superSkillIcon.sprite = UIResource.GetSuperSkillRangeType(SuperSkillDefine.GetSuperSkillDataBySkillId((int)superSkillData.skillID).rangeType);
 		superSkillNameLabel.text = superSkillData.name + " / Lv " + ((int)superSkillData.level == bagHero.maxSkillLevel ? "MAX" : superSkillData.level.ToString());
 		superSkillDesLabel.text = superSkillData.description;
 		

@@ -179,7 +179,7 @@ public partial class UIShop : MainUI
 
             if (toBuyDiamond)
             {
-                uIController.uIShopBuyDiamond.setIAPData(returnList);
+                uIController.uIShopBuyDiamond.setIAPData(returnList.ConvertAll(x => new UIIAPData(x)));
                 uIController.PageShow(MainUIController.MainUIPage.SHOPBUYDIAMOND, true);
             }
             else

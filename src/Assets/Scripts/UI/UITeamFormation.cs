@@ -292,7 +292,7 @@ public class UITeamFormation : MainUI
                 //キャラランク背景(★の数)
                 this.heroSlotList[i].bg.sprite = UIResource.GetRankBgSprite((int)chara.rarity);
 
-                this.heroSlotList[i].elementIcon.sprite = UIResource.GetElementIconSprite((int)chara.element);
+                this.heroSlotList[i].elementIcon.sprite = UIResource.GetElementIconSprite(chara.element);
                 //キャラレベル表示
                 this.heroSlotList[i].label.text = "Lv " + chara.level;
 

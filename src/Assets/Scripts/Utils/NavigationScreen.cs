@@ -16,4 +16,5 @@ public class ScreenId
 	public static string HUNTER = "hunter";
 	public static string MINI_GAME = "Minigame";
 	public static string NEWTUTORIAL = "NewTutorialScene";
+	public static string PRACTICE_MODE = "PracticeMode";
 }

@@ -34,6 +34,14 @@ public class StringDefine : MonoBehaviour {
 		public static string TITLE_HERO {
 			get { return GetString("TITLE_HERO", _TITLE_HERO); }
 		}
+    private static string _TITLE_TEAM_FROMATION = "隊伍編成";
+		public static string TITLE_TEAM_FROMATION {
+			get { return GetString("TITLE_TEAM_FROMATION", _TITLE_TEAM_FROMATION); }
+		}
+    private static string _TITLE_FORMATION = "編輯隊伍";
+		public static string TITLE_FORMATION {
+			get { return GetString("TITLE_FORMATION", _TITLE_FORMATION); }
+		}
     private static string _TITLE_EQUIP = "選擇裝備";
 		public static string TITLE_EQUIP {
 			get { return GetString("TITLE_EQUIP", _TITLE_EQUIP); }

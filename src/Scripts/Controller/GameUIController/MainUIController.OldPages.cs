@@ -116,8 +116,8 @@ public partial class MainUIController
 	UIShopLuckyBagPage mUIShopLuckyBagPage = null;
 	public UIShopLuckyBagPage uIShopLuckyBagPage { get { return OldPage(ref mUIShopLuckyBagPage); } }
 
-	UIShopScrollView mUIShopScrollView = null;
-	public UIShopScrollView uIShopScrollView { get { return OldPage(ref mUIShopScrollView); } }
+	UIStoreScrollView mUIShopScrollView = null;
+	public UIStoreScrollView uIShopScrollView { get { return OldPage(ref mUIShopScrollView); } }
 
 	UISpecialEvent mUISpecialEvent = null;
 	public UISpecialEvent uISpecialEvent { get { return OldPage(ref mUISpecialEvent); } }
@@ -492,6 +492,23 @@ public partial class MainUIController
 	public void hideMenuScroll()
 	{
 		OldPage(ref mUIMenuScroll).Hide();
+	}
+
+	//the menu's news: the announcement popup with the first announcement's banner (isAvailableOnly: those that have one)
+	public void GetAnnouncement(bool isAvailableOnly)
+	{
+		List<AnnouncementData> announcements = ServerConnection.GetInstance().GetAnnouncement(isAvailableOnly);
+		if (announcements.Count == 0)
+		{
+			return;
+		}
+		MainUIPopUp popup = iMono.InstantiateAtStaging<MainUIPopUp>(MainUIConfig.GetInstance().mainUIAnnouncementPopup_GO);
+		UnityEngine.UI.Image banner = popup.GetComponentInChildren<UnityEngine.UI.Image>();
+		if (banner != null)
+		{
+			banner.sprite = DLC.Loader.GetSprite(announcements[0].banner, 100);
+		}
+		popup.Register();
 	}
 	#endregion
 }

@@ -5,6 +5,9 @@ using UnityEngine;
 /// </summary>
 public class Analytics
 {
+	public const string TUTORIAL_PAL_GACHA = "tutorial_pal_gacha";
+	public const string TUTORIAL_DIAMOND_GACHA = "tutorial_diamond_gacha";
+
 	private static Analytics mInstance = null;
 
 	public static Analytics GetInstance()
@@ -19,6 +22,12 @@ public class Analytics
 	void Track(string eventName)
 	{
 		Debug.Log("Analytics: " + eventName);
+	}
+
+	/// <summary>A step the player reached (one of the constants above).</summary>
+	public void Log(string eventName)
+	{
+		Track(eventName);
 	}
 
 	/// <summary>The first login of this device, tracked once.</summary>

@@ -7,6 +7,13 @@ public class RewardServerData
 	public Stage.RewardType reward;
 	public int value;
 	public Stage.GetType getType = Stage.GetType.ALL;
+	/// <summary>The reward's parameters (the level of a hero or an equipment).</summary>
+	public Param param = new Param();
+
+	public class Param
+	{
+		public int level = 1;
+	}
 
 	public static List<RewardServerData> Parse(List<object> list)
 	{
@@ -19,6 +26,12 @@ public class RewardServerData
 			r.reward = (Stage.RewardType)Common.getIntByKey(d, "rewardType");
 			r.value = Common.getIntByKey(d, "value");
 			r.getType = (Stage.GetType)Common.getIntByKey(d, "getType", (int)Stage.GetType.ALL);
+			object param = d.ContainsKey("param") ? d["param"] : null;
+			if (param is string)
+			{
+				param = MiniJSON.Json.Deserialize((string)param);
+			}
+			r.param.level = Common.getIntByKey(param as Dictionary<string, object>, "level", 1);
 			result.Add(r);
 		}
 		return result;

@@ -23,8 +23,8 @@ public class MainCamp : MonoBehaviour {
             setScrollEnable(false);
         }
 
-		JSONObject jsonData = DB.GetInstance().getUser();
-		System.DateTime dateTime = Parser.JsonParse<System.DateTime>(jsonData["specialDate"]); 
+		UserSyncData jsonData = DB.GetInstance().getUser();
+		System.DateTime dateTime = Parser.JsonParse<System.DateTime>(jsonData.specialDate); 
 		if (TimerController.getInstance().getCurrentTime() < dateTime)
 		{
 			fox.gameObject.SetActive(true);

@@ -8,7 +8,12 @@ using System.Collections.Generic;
 /// </summary>
 public class AssetBundleController : MonoBehaviour
 {
+    public delegate void AssetBundleCallback(bool isSuccess);
+
     private static AssetBundleController mInstance = null;
+
+    /// <summary>The content queued for the next StartDownload, until its download is over.</summary>
+    public List<DLC.Asset> assetStack = new List<DLC.Asset>();
 
     private List<string> loadedBundles = new List<string>();
 
@@ -36,6 +41,33 @@ public class AssetBundleController : MonoBehaviour
         {
             onLoaded();
         }
+    }
+
+    /// <summary>Queues a banner picture for the next StartDownload.</summary>
+    public void LoadBanner(string bannerName)
+    {
+        assetStack.Add(new DLC.RawAsset(bannerName));
+    }
+
+    /// <summary>
+    /// Downloads the queued content that is not on the device yet (the download screen shows when
+    /// showProgress), then calls back.
+    /// </summary>
+    public void StartDownload(bool showProgress, AssetBundleCallback callback)
+    {
+        List<DLC.Asset> assets = new List<DLC.Asset>(assetStack);
+        DLC.Controller.AddAsset(assets);
+        DLC.Controller.StartDownload((downloaded) =>
+        {
+            assetStack.RemoveAll(x => assets.Contains(x));
+            callback(true);
+        }, showProgress ? DLC.DownloadType.LONG_DOWNLOAD : DLC.DownloadType.SHORT_DOWNLOAD);
+    }
+
+    /// <summary>The text of a downloaded JSON file of the game's content, in the player's language.</summary>
+    public string GetJSText(string fileName)
+    {
+        return DLC.Loader.GetJsonText(fileName + ServerConnection.GetInstance().GetSuffix());
     }
 
     public T GetAsset<T>(string bundleName, string assetName) where T : UnityEngine.Object

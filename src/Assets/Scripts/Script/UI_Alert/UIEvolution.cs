@@ -130,7 +130,7 @@ public class UIEvolution : MainUI
         fromPassiveSkillList = new List<SkillServerData>();
         foreach (SkillServerData skill in fromHero.skills)
         {
-            if (skill.type == SkillDefine.Type.PASSIVE)
+            if (skill.type == SkillServerType.PASSIVE)
             {
                 fromPassiveSkillList.Add(skill);
             }
@@ -176,7 +176,7 @@ public class UIEvolution : MainUI
         toPassiveSkillList = new List<SkillServerData>();
         foreach (SkillServerData skill in toHero.skills)
         {
-            if (skill.type == SkillDefine.Type.PASSIVE)
+            if (skill.type == SkillServerType.PASSIVE)
             {
                 toPassiveSkillList.Add(skill);
             }

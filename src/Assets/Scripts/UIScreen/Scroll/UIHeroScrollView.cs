@@ -461,9 +461,9 @@ public class UIHeroScrollView : UITeamScrollView
                     || (filterLight && bh.element == Nature.Element.LIGHT)
                     || (filterDark && bh.element == Nature.Element.DARK))
                     {
-                        if ((filterMelee && filterRange && filterMage) || (!filterMelee && !filterRange && !filterMage) || (filterMelee && bh.aoeType == Coins.AttackType.MEELE) || (filterRange && bh.aoeType == Coins.AttackType.RANGE) || (filterMage && bh.aoeType == Coins.AttackType.MAGE))
+                        if ((filterMelee && filterRange && filterMage) || (!filterMelee && !filterRange && !filterMage) || (filterMelee && bh.aoeType == Coins.AttackType.MELEE) || (filterRange && bh.aoeType == Coins.AttackType.RANGE) || (filterMage && bh.aoeType == Coins.AttackType.MAGE))
                         {
-                            if ((filterMythical && filterLegend && filterHero && filterChaos && filterGroup && filterWild) || (!filterMythical && !filterLegend && !filterHero && !filterChaos && !filterGroup && !filterWild) || (filterMythical && bh.race == 1) || (filterLegend && bh.race == 2) || (filterHero && bh.race == 3) || (filterChaos && bh.race == 4) || (filterGroup && bh.race == 5) || (filterWild && bh.race == 6))
+                            if ((filterMythical && filterLegend && filterHero && filterChaos && filterGroup && filterWild) || (!filterMythical && !filterLegend && !filterHero && !filterChaos && !filterGroup && !filterWild) || (filterMythical && (int)bh.race == 1) || (filterLegend && (int)bh.race == 2) || (filterHero && (int)bh.race == 3) || (filterChaos && (int)bh.race == 4) || (filterGroup && (int)bh.race == 5) || (filterWild && (int)bh.race == 6))
                             {
                                 heroes.Add(bh);
                                 continue;

@@ -196,6 +196,21 @@ public class UIController : iMono
         uIDownloading.gameObject.SetActive(false);
         RemovePopupList();
     }
+    /// <summary>Queues the downloadable content that is not on the device yet; true when there is any.</summary>
+    public bool HandleDLC()
+    {
+        bool newAssetFound = false;
+        foreach (DlContentSyncData dlc in DB.GetInstance().GetAllDLContent())
+        {
+            if (!Game.runtimeData.db.downloadRecordCollection.IsMatchRecord(dlc))
+            {
+                AssetBundleController.GetInstance().LoadBanner(dlc.file);
+                newAssetFound = true;
+            }
+        }
+        return newAssetFound;
+    }
+
     public bool isDownloadPopupShown()
     {
         return uIDownloading.gameObject.activeSelf;

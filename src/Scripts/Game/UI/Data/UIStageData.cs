@@ -19,6 +19,7 @@ public class UIStageData
     public int chapterId { get { return stageServerData.chapterID; } }
 
     public string stageName { get { return stageServerData.translatedName; } }
+    public int requiredAp { get { return stageServerData.requiredAp; } }
 
     public List<StageObjectiveSyncData> objectives
     {

@@ -58,17 +58,17 @@ public class UISpecialEvent : MainUI
 				if (stage.type == Stage.StageType.DAILYPERIOD)
 				{
 					DateTime currentDate = new DateTime(now.Year, 1, 1, now.Hour, now.Minute, now.Second);
-					DateTime startDate = new DateTime(now.Year, 1, 1, stage.startDate.Hour, stage.startDate.Minute, stage.startDate.Second);
-					DateTime endDate = new DateTime(now.Year, 1, 1, stage.endDate.Hour, stage.endDate.Minute, stage.endDate.Second);
+					DateTime startDate = new DateTime(now.Year, 1, 1, stage.startDateTime.Hour, stage.startDateTime.Minute, stage.startDateTime.Second);
+					DateTime endDate = new DateTime(now.Year, 1, 1, stage.endDateTime.Hour, stage.endDateTime.Minute, stage.endDateTime.Second);
 					
-					if (stage.status == Stage.StageStatus.OPEN && stage.weekday.Contains(day.ToString()) && now >= stage.startDate && now < stage.endDate && currentDate >= startDate && currentDate < endDate)
+					if (stage.status == Stage.StageStatus.OPEN && stage.weekday.Contains(day.ToString()) && now >= stage.startDateTime && now < stage.endDateTime && currentDate >= startDate && currentDate < endDate)
 					{
 						activeList.Add(stage);	
 					}
 				}
 				else if (stage.type == Stage.StageType.PERIOD)
 				{
-					if (stage.status == Stage.StageStatus.OPEN && now >= stage.startDate && now < stage.endDate)
+					if (stage.status == Stage.StageStatus.OPEN && now >= stage.startDateTime && now < stage.endDateTime)
 					{
 						activeList.Add(stage);	
 					}

@@ -508,12 +508,12 @@ public class UIIslandSelect : MainUI
 
 	void setup()
 	{
-		chaptersInfo = ServerConnection.GetInstance().GetWorld((int)World.Rage).chapters;
+		chaptersInfo = ServerConnection.GetInstance().GetWorld((int)World.WorldID.STORY_MODE).chapters;
 
 		// Temporary fix to force tutorial island 0
 		if(GlobalData.GetInstance().playerProfile.passTutorial == 0)
 		{
-			chaptersInfo = ServerConnection.GetInstance().GetWorld((int)World.Tutorial).chapters;
+			chaptersInfo = ServerConnection.GetInstance().GetWorld((int)World.WorldID.TUTORIAL_MODE).chapters;
 		}
 
 		removeNoStageIsland();
@@ -1252,7 +1252,7 @@ public class UIIslandSelect : MainUI
 
 	public void showFriendSelect()
 	{
-		mainUIController.selectedWorldId = (int)World.Rage;
+		mainUIController.selectedWorldId = (int)World.WorldID.STORY_MODE;
 		mainUIController.uIFriendSelect.gameObject.SetActive(true);
 
 		mainUIController.uIStageSelect.button.gameObject.SetActive(false);

@@ -31,9 +31,9 @@ public class SpecialEventSlot : MonoBehaviour {
         DateTime startTime = TimerController.getInstance().getCurrentTime();
         DateTime endTime = startTime;
         if (chapterStaticInfo.stage[0].type == Stage.StageType.PERIOD) {
-            endTime = chapterStaticInfo.stage[0].endDate;
+            endTime = chapterStaticInfo.stage[0].endDateTime;
         } else if (chapterStaticInfo.stage[0].type == Stage.StageType.DAILY || chapterStaticInfo.stage[0].type == Stage.StageType.DAILYPERIOD) {
-            endTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, chapterStaticInfo.stage[0].endDate.Hour, chapterStaticInfo.stage[0].endDate.Minute, chapterStaticInfo.stage[0].endDate.Second);
+            endTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, chapterStaticInfo.stage[0].endDateTime.Hour, chapterStaticInfo.stage[0].endDateTime.Minute, chapterStaticInfo.stage[0].endDateTime.Second);
         }
         timer.addTimer(setTimerLabel, endTime, TimerController.TimeStringType.CHINESE, timerEnd);
     }
