@@ -90,7 +90,7 @@ public class UIBattleResult_MainUICanvas : MainUICanvas
         huntingPopup = huntingPopup_Prefab.InstantiateAt<UIBattleResult_Hunting_Popup>(at: content_RT, groundOnly: true);
         AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_menu_slide_back");
 
-        huntingPopup.Show(resultData, onComplete: () =>
+        huntingPopup.Show(resultData, onAfterDismiss: () =>
         {
             AdvancePopups();
         });
@@ -103,7 +103,7 @@ public class UIBattleResult_MainUICanvas : MainUICanvas
         lootPopUp = lootPopup_Prefab.InstantiateAt<UIBattleResult_Loot_Popup>(at: content_RT, groundOnly: true);
         AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_menu_slide_back");
 
-        lootPopUp.Show(resultData, onComplete: () =>
+        lootPopUp.Show(resultData, onAfterDismiss: () =>
         {
             if (resultData.isHuntingMode)
             {
@@ -123,7 +123,7 @@ public class UIBattleResult_MainUICanvas : MainUICanvas
         rankPopup = rankPopup_Prefab.InstantiateAt<UIBattleResult_Ranking_Popup>(at: content_RT, groundOnly: true);
         AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_menu_slide_back");
 
-        rankPopup.Show(resultData, onComplete: () =>
+        rankPopup.Show(resultData, onAfterDismiss: () =>
         {
             ShowTeamPopup();
         });
@@ -138,7 +138,7 @@ public class UIBattleResult_MainUICanvas : MainUICanvas
             teamPopup = teamPopup_Prefab.InstantiateAt<UIBattleResult_Team_Popup>(at: content_RT, groundOnly: true);
             AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_menu_slide_back");
 
-            teamPopup.Show(resultData, onComplete: () =>
+            teamPopup.Show(resultData, onAfterDismiss: () =>
             {
                 AdvancePopups();
             });
@@ -201,12 +201,12 @@ public class UIBattleResult_MainUICanvas : MainUICanvas
                 };
 
                 AutoFade.LoadLevelAsync(screenId,
-                               delay: delay,
-                               transitionDuration: transitionDuration,
-                               transitionColor: transitionColor,
-                               isProcessingScreen: isProcessingScreen,
-                               arg: args,
-                               useDefaultLoading: true);
+                               delay,
+                               transitionDuration,
+                               transitionColor,
+                               isProcessingScreen,
+                               args,
+                               true);
             }
             else
             {

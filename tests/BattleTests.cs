@@ -21,7 +21,7 @@ public class BattleTests : PlayerTest
 	}
 
 	/// <summary>Runs frames until done (the server answers in real time: up to 30 s).</summary>
-	static void StepUntil(Func<bool> done, Func<string> state = null)
+	internal static void StepUntil(Func<bool> done, Func<string> state = null)
 	{
 		var clock = System.Diagnostics.Stopwatch.StartNew();
 		while (!done() && clock.ElapsedMilliseconds < 30000) Engine.Step();
@@ -58,7 +58,7 @@ public class BattleTests : PlayerTest
 	/// A unit prefab of BattleResources: a round body with the unit and its display on one object, its attack animator
 	/// serving it; the references the battle sets at run time (other units) are empty in the prefab.
 	/// </summary>
-	static TUnit BuildUnit<TUnit, TDisplay>(Transform prefab) where TUnit : Coins where TDisplay : CoinsDisplayControl
+	internal static TUnit BuildUnit<TUnit, TDisplay>(Transform prefab) where TUnit : Coins where TDisplay : CoinsDisplayControl
 	{
 		prefab.gameObject.AddComponent<CircleCollider2D>();
 		TDisplay display = prefab.gameObject.AddComponent<TDisplay>();
@@ -78,7 +78,7 @@ public class BattleTests : PlayerTest
 	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
 	/// comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop.
 	/// </summary>
-	TempSceneController StartStage(int stageID = 1)
+	internal static TempSceneController StartStage(int stageID = 1)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
@@ -101,7 +101,7 @@ public class BattleTests : PlayerTest
 	}
 
 	/// <summary>The player's finger on the battle field: pressed at from, dragged to to, released (world positions).</summary>
-	static void Flick(TempSceneController battle, Vector3 from, Vector3 to)
+	internal static void Flick(TempSceneController battle, Vector3 from, Vector3 to)
 	{
 		Vector3 a = battle.mCamera.WorldToScreenPoint(from), b = battle.mCamera.WorldToScreenPoint(to);
 		Input.SimulateMouse(a, true);
@@ -119,13 +119,13 @@ public class BattleTests : PlayerTest
 		return (int)(Mathf.Min(atk * atk / (5 * def), atk) * elementFactor);
 	}
 
-	static bool Ended(TempSceneController battle)
+	internal static bool Ended(TempSceneController battle)
 	{
 		return battle.battleState == BattleProcess.BattleStates.WINGAME || battle.battleState == BattleProcess.BattleStates.LOSTGAME;
 	}
 
 	/// <summary>Waits for the current hero's turn to take input (or the battle's end).</summary>
-	static void WaitHeroTurn(TempSceneController battle)
+	internal static void WaitHeroTurn(TempSceneController battle)
 	{
 		StepUntil(() => Ended(battle) || (battle.battleState == BattleProcess.BattleStates.ROUNDLOOP && battle.roundState == BattleProcess.RoundStates.HEROSTART && battle.userInputController.isEnable()),
 			() => battle.battleState + " " + battle.roundState);

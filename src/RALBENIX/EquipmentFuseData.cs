@@ -5,4 +5,6 @@ using System.Collections.Generic;
 public class EquipmentFuseData
 {
     public int equipmentFuseID;
+    /// <summary>The equipment this recipe merges.</summary>
+    public int equipmentID;
 }

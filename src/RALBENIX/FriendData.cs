@@ -17,6 +17,9 @@ public class FriendData
     public int buffCount;
     public int beBuffCount;
     public BagHeroes card;
+    /// <summary>The title the player shows with the name, and the friend points a play with this partner gives.</summary>
+    public string nickname;
+    public int friendPoint;
 
     [NonSerialized]
     public bool buffed;
@@ -52,6 +55,8 @@ public class FriendData
         this.buffCount = cloneData.buffCount;
         this.beBuffCount = cloneData.beBuffCount;
         this.card = cloneData.card;
+        this.nickname = cloneData.nickname;
+        this.friendPoint = cloneData.friendPoint;
         this.buffed = cloneData.buffed;
         this.beingBuffed = cloneData.beingBuffed;
     }

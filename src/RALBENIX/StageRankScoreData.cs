@@ -5,4 +5,7 @@ using System.Collections.Generic;
 public class StageRankScoreData
 {
     public int stageRankScoreID;
+    public int stageRankID;
+    public int type;
+    public string description;
 }

@@ -24,6 +24,12 @@ public class StageStaticInfo
     public string story = string.Empty;
     /// <summary>The stage's features (magic circles, towers...), shown as icons before a battle.</summary>
     public List<UIDefine.StageFeatureType> features;
+    /// <summary>What the stage asks of a team (none: any team).</summary>
+    public List<StageRestrictSyncData> restrictions;
+    /// <summary>A stage that may be played so many times a day (0: any number), the plays of today, and the ticket a play beyond costs.</summary>
+    public int timesLimit;
+    public int playTimes;
+    public RewardSyncData ticket;
 
     public StageStaticInfo()
     {
@@ -46,6 +52,10 @@ public class StageStaticInfo
         this.weekday = cloneData.weekday;
         this.story = cloneData.story;
         this.features = cloneData.features;
+        this.restrictions = cloneData.restrictions;
+        this.timesLimit = cloneData.timesLimit;
+        this.playTimes = cloneData.playTimes;
+        this.ticket = cloneData.ticket;
     }
 
     // as the older pages read a stage

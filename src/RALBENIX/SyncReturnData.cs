@@ -34,6 +34,7 @@ public class SyncReturnData
     public MessageSyncList message;
     public FriendRequestSyncList friendRequest;
     public IapSyncList iap;
+    public IapRecordSyncList iapRecord;
     public StageMissionSyncList stageMission;
     public StageDropSyncList stageDrop;
     public FriendSyncList friend;

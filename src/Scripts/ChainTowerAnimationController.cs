@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class ChainTowerAnimationController : CoinsAnimationController {
 
+	protected List<AnimationClip> duringAttack;
+
 	public ChainTowerAnimationController(){		
 	}
 
@@ -32,13 +34,13 @@ public class ChainTowerAnimationController : CoinsAnimationController {
 		case Coins.AttackType.RANGE:
 			float animTime = 0f;
 			foreach (BattleObject target in targetList) {
-				animTime = attackEffectController.PlayRangeNormalAttackEffect(from, target);
+				animTime = attackEffectController.PlayRangeNormalAttackEffect(from, target, 1, false);
 				yield return new WaitForSeconds(0.15f);
 			}
 			yield return new WaitForSeconds(animTime - 0.15f);
 			break;
 		case Coins.AttackType.MAGE:
-			yield return new WaitForSeconds(attackEffectController.PlayMageNormalAttackEffect(from, targetList));
+			yield return StartCoroutine(attackEffectController.PlayMageNormalAttackEffect(from, targetList));
 			break;
 		default:
 			break;

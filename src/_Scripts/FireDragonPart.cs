@@ -16,10 +16,10 @@ public class FireDragonPart : HunterBossPart
         collider.enabled = true;
     }
 
-    public override void Attacked(Coins from, ObscuredFloat attackPoint, SuperSkills theSkill, ObscuredBool fixDamage)
+    public override int Attacked_SuperSkill(Nature.Element element, Coins from, float attackPoint, bool isCri, bool isBlock, bool countCombo, bool fixDamage, bool reaction)
     {
         attackPoint = 0;
-        base.Attacked(from, attackPoint, theSkill, fixDamage);
+        return base.Attacked_SuperSkill(element, from, attackPoint, isCri, isBlock, countCombo, fixDamage, reaction);
     }
 
     public override void Attacked(Nature.Element element, ObscuredFloat attackPoint, bool isCri = false, bool isBlock = false, bool countCombo = true)
@@ -28,7 +28,7 @@ public class FireDragonPart : HunterBossPart
         base.Attacked(element, attackPoint, isCri, isBlock, countCombo);
     }
 
-    public override ObscuredInt _Damage(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NONE, Nature.Element fromElement = Nature.Element.Earth, Coins from = null, bool countCombo = true, bool ignoreStatus = false)
+    public override ObscuredInt _Damage(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NONE, Nature.Element fromElement = Nature.Element.NO, Coins from = null, bool countCombo = true, bool ignoreStatus = false)
     {
         if (damageType == DamageText.DamageType.PROPS)
         {

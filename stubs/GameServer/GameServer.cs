@@ -260,6 +260,10 @@ public class GameServer : IDisposable
 				["code"] = 0,
 				["status"] = 1,
 				["moneyGain"] = moneyGain,
+				["money"] = moneyGain,
+				["exp"] = Int(user["exp"]) - fromExp,
+				["cards"] = new JsonArray(),
+				["equipments"] = new JsonArray(),
 				["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = Int(user["level"], 1), ["toLevel"] = Int(user["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(user["exp"]) },
 			},
 		};

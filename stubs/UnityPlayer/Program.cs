@@ -43,6 +43,9 @@ public static class Program
 		["BattleCutScene.skillNameText2List"] = 5,
 		["MainUIController.menuButtons"] = 6, // the bottom bar: world, hero, equipment, gacha, shop, social
 		["MainUIController.menuSprites"] = 6,
+		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
+		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
+		["SlotIconEquipmentControl.thinPanels"] = 4,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

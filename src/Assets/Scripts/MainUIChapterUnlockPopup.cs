@@ -14,7 +14,7 @@ public class MainUIChapterUnlockPopup : MainUIPopUp
 
     public static MainUIChapterUnlockPopup Get()
     {
-        var popup = iMono.Instantiate<GameObject>(MainUIConfig.GetInstance().mainUIChapterUnlockPopup_GO).GetComponent<MainUIChapterUnlockPopup>();
+        var popup = UnityEngine.Object.Instantiate<GameObject>(MainUIConfig.GetInstance().mainUIChapterUnlockPopup_GO).GetComponent<MainUIChapterUnlockPopup>();
         popup.transform.SetParent(Game.mainUIController.mainContentStagingLayer_RT);
         popup.transform.localPosition = Vector3.zero;
 

@@ -11,6 +11,13 @@ public class RuntimeData : MonoBehaviour
     public HeroManager _heroManager;
     public UserSaveData userSave = new UserSaveData();
 
+    /// <summary>From when the daily gift can be collected again.</summary>
+    public System.DateTime dailyGiftTime = System.DateTime.MinValue;
+    public HeroBagMode heroBagMode;
+    public EquipmentBagMode equipmentBagMode;
+    /// <summary>The partner selection lists every partner, not only the friends.</summary>
+    public bool isShowMorePartner;
+
     /// <summary>How much a hero's attributes grow at each limit break (a share of them).</summary>
     public float breakAttritebuteIncrement
     {

@@ -86,7 +86,7 @@ public class MagicCircleController : MonoBehaviour
 		return circle;
 	}
 
-	public MonsterMagicCircle addMonsterMagicCircle(Stage.FunctionalAreaType type, Vector2 position, bool needToSaveLoad)
+	public MonsterMagicCircle addMonsterMagicCircle(Stage.FunctionalAreaType type, Vector2 position, bool needToSaveLoad = false)
 	{
 		GameObject go = new GameObject(type.ToString());
 		go.transform.SetParent(transform);

@@ -376,6 +376,7 @@ public class GlobalData : MonoBehaviour
 
     #endregion
 
+    [NonSerialized]
     public ServerReturnResultData hunterMatchResultData;
 
     public static GlobalData GetInstance()

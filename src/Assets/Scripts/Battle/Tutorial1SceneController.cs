@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
+using RoundStates = BattleProcess.RoundStates;
 
 public class Tutorial1SceneController : TempSceneController
 {
@@ -247,7 +248,7 @@ public class Tutorial1SceneController : TempSceneController
         }
         flickTex3.SetActive(false);
 
-        StartCoroutine(SteadyCheckThread());
+        StartCoroutine(SteadyCheckThread(0));
 	}
 
     public ObscuredBool CheckInTouchCircle(List<Transform> touchCircleList)

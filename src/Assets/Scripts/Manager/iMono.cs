@@ -204,9 +204,9 @@ public class iMono : MonoBehaviour
         return InstantiateAt<T>(prefab, rectTransform);
     }
 
-    public static T InstantiateAt<T>(GameObject prefab, RectTransform parentRT, bool shouldFixRectOffset = false) where T : Component
+    public static T InstantiateAt<T>(GameObject prefab, RectTransform parentRT, bool forceSetSize = false) where T : Component
     {
-        return InstantiateAt(prefab, parentRT, shouldFixRectOffset).GetComponent<T>();
+        return InstantiateAt(prefab, parentRT, forceSetSize).GetComponent<T>();
     }
 
     public static GameObject InstantiateAt(GameObject prefab, RectTransform parentRT, bool shouldFixRectOffset = false)

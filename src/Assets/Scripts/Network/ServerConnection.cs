@@ -520,6 +520,12 @@ public partial class ServerConnection : MonoBehaviour
 		}
 	}
 
+	/// <summary>The player's purchases (synced with the player's data).</summary>
+	public virtual List<IapRecordData> GetIAPPurchaseHistory()
+	{
+		return DB.GetInstance().GetList<IapRecordData>("iapRecord");
+	}
+
 	#endregion
 
 	#region Red dots
@@ -1073,6 +1079,21 @@ public partial class ServerConnection : MonoBehaviour
 	public virtual void DownloadAll()
 	{
 		SendOldPageRequest("dlc", "all", null, null, ServerEvent.DOWNLOAD_ALL, null);
+	}
+
+	/// <summary>Syncs the partners a stage may be played with: the friends, and the other players too when includeForeigners.</summary>
+	public virtual void SyncFriends(bool includeForeigners)
+	{
+		SendOldPageRequest("friend", "sync", "all", includeForeigners, ServerEvent.FRIEND_SYNC, null);
+	}
+
+	/// <summary>Sends an error log of the game (escaped) to the server.</summary>
+	public virtual void Logger(string logMessage)
+	{
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "log";
+		data["log"] = logMessage;
+		SendRequest("acc", data, ServerRequest.Create(null, "log"), true, false);
 	}
 
 	/// <summary>The rewards a stage may drop.</summary>

@@ -79,6 +79,14 @@ public partial class ServerConnection
 		Debug.LogWarning("No rewarded video for continue");
 	}
 
+	/// <summary>Claims the extra coins of a watched stage-clear video; answered as ServerEvent.STAGE_COMPLETE_VIDEO with what it gave.</summary>
+	public virtual void StageCompleteVideoReward()
+	{
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "video";
+		SendRequest("stage", data, ServerRequest.Create(r => ExplorerHandler(r, ServerEvent.STAGE_COMPLETE_VIDEO)));
+	}
+
 	#endregion
 
 	#region Battle requests

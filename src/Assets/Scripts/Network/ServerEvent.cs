@@ -35,6 +35,7 @@ public class ServerEvent : CustomEvent
 	public const string FRIEND_BUFF = "FRIEND_BUFF";
 	public const string FRIEND_CANCEL = "FRIEND_CANCEL";
 	public const string FRIEND_SEARCH = "FRIEND_SEARCH";
+	public const string FRIEND_SYNC = "FRIEND_SYNC";
 	public const string LIKE_USER = "LIKE_USER";
 	// Teams
 	public const string FORMATION = "FORMATION";
@@ -69,6 +70,7 @@ public class ServerEvent : CustomEvent
 	public const string END_GAME = "END_GAME";
 	public const string USE_BOMB_TICKET = "USE_BOMB_TICKET";
 	public const string USE_REBIRTH_TICKET = "USE_REBIRTH_TICKET";
+	public const string STAGE_COMPLETE_VIDEO = "STAGE_COMPLETE_VIDEO";
 	public const string EXPLORER_START = "EXPLORER_START";
 	public const string EXPLORER_END = "EXPLORER_END";
 	public const string RANKING_SYNC = "RANKING_SYNC";

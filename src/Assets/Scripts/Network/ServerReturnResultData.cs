@@ -11,7 +11,17 @@ public class ServerReturnResultData
 	[Serializable]
 	public class RankPoint
 	{
+		/// <summary>One scoring rule's points.</summary>
+		[Serializable]
+		public class Score
+		{
+			public int type;
+			public int point;
+		}
+
+		public int stageRankID;
 		public int total;
+		public List<Score> score;
 	}
 
 	/// <summary>A hunting (co-op) battle's points.</summary>
@@ -82,6 +92,8 @@ public class ServerReturnResultData
 	public RankPoint rankPoint;
 	public HuntingPoint huntingPoint;
 	public List<Member> members;
+	public List<AutoRewardData> autoRewards;
+	public List<StageRewardData> stageRewards;
 	// a power up's result: how well it went, the hero's level before and after
 	public int type;
 	public int fromLevel;

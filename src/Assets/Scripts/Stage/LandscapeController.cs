@@ -90,11 +90,11 @@ public class LandscapeController : MonoBehaviour
 
             switch (item.type)
             {
-                case Stage.PropsType.PEACE:
+                case Stage.PropsType.peace:
                     peaceObstacleList.Add(item.gameObject);
                     break;
 
-                case Stage.PropsType.CRATE:
+                case Stage.PropsType.HP_OBJECT:
                     battleObstacleList.Add(item.gameObject);
                     break;
             }

@@ -59,4 +59,9 @@ public class Analytics
 	{
 		Track("player_level_up " + level);
 	}
+
+	public void TrackError(string message)
+	{
+		Track("error " + message);
+	}
 }

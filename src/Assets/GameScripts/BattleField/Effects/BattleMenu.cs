@@ -17,7 +17,7 @@ public class BattleMenu : MonoBehaviour
 
 	public void SetUp()
 	{
-		List<StageObjectiveServerData> stageObjective				= StageDataLoader.GetInstance().GetGameData().Objectives;
+		List<StageObjectiveServerData> stageObjective				= StageDataLoader.GetInstance().GetGameData().objectives;
 		string chapterName											= StageDataLoader.GetInstance().GetGameData().stageInfo.chapterName;
 		string stageName											= StageDataLoader.GetInstance().GetGameData().stageInfo.stageName;
 
@@ -95,7 +95,7 @@ public class BattleMenu : MonoBehaviour
 		BattleFieldCamera.getInstance().disableOnce					= true;
 		GiveUpButton.enabled										= false;
 		AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_back_button");
-		BattleUIController.getInstance().GiveUp();
+		BattleUIController.getInstance().giveUp();
 	}
 
 	public void UpdateMenu(int wave, int totalWave)

@@ -15,5 +15,11 @@ namespace DLC
         public int resourceID { get { return dlcServerData.resourceID; } }
         public int packID { get { return dlcServerData.packID; } }
         public string fileName { get { return dlcServerData.file; } }
+
+        /// <summary>The file to download, as it is.</summary>
+        public Asset ToAsset()
+        {
+            return new RawAsset(fileName);
+        }
     }
 }

@@ -19,11 +19,11 @@ public class Trap : ResponseObstacleBase
 		}
     }
 
-    protected override void SetUp()
+    public override void setup()
     {
-        Vector3 _p = mT.position;
+        Vector3 _p = transform.position;
         _p.z += 0.8f;
-        mT.position = _p;
+        transform.position = _p;
     }
 
 

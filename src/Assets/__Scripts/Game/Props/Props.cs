@@ -93,10 +93,7 @@ public class Props : BattleObject
 	protected Dictionary<string, object> paramData = new Dictionary<string, object>();
 	protected TempSceneController tempSceneController;
 	protected PropsController propsController;
-	protected BattleFieldCamera battleFieldCamera
-	{
-		get { return BattleFieldCamera.getInstance(); }
-	}
+	protected BattleFieldCamera battleFieldCamera;
 	protected PropsAttackType propsAttackType = PropsAttackType.DIRECT;
 	protected PropsDetectRangeType propsDetectRangeType = PropsDetectRangeType.COLLIDER;
 
@@ -120,6 +117,7 @@ public class Props : BattleObject
 		tempSceneController = TempSceneController.GetInstance();
 		mBattleScene = tempSceneController;
 		propsController = PropsController.getInstance();
+		battleFieldCamera = BattleFieldCamera.getInstance();
 		spawned = true;
 		gameObject.SetActive(true);
 	}

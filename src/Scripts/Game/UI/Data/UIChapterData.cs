@@ -88,4 +88,10 @@ public class UIChapterData
     {
         return stages;
     }
+
+    /// <summary>The stages open now.</summary>
+    public List<UIStageData> GetAvailableStage()
+    {
+        return stages.FindAll(x => x.isAvailable);
+    }
 }

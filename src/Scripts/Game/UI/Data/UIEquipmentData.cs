@@ -51,7 +51,46 @@ public class UIEquipmentData
     /// <summary>Two of the same equipment at the same level fuse into the next level.</summary>
     public bool CanFuseWith(UIEquipmentData other)
     {
-        return other != null && other.bagID != bagID && other.equipmentID == equipmentID && other.level == level && !isMaxLevel;
+        return other != null && other.bagID != bagID && (other.equipmentID == equipmentID || other.isWildCard) && other.level == level && !isMaxLevel;
+    }
+
+    public bool CanFuseWith(List<UIEquipmentData> others)
+    {
+        return others.Exists(x => CanFuseWith(x));
+    }
+
+    /// <summary>Fuses with any equipment of its level (param {"wildcard":1}).</summary>
+    public bool isWildCard
+    {
+        get
+        {
+            Dictionary<string, object> param = string.IsNullOrEmpty(equipmentServerData.param) ? null : MiniJSON.Json.Deserialize(equipmentServerData.param) as Dictionary<string, object>;
+            return param != null && param.ContainsKey("wildcard") && Convert.ToInt32(param["wildcard"]) == 1;
+        }
+    }
+
+    /// <summary>A merge recipe starts from this equipment.</summary>
+    public bool haveMerge
+    {
+        get { return Game.runtimeData.db.equipmentFuseTable.IsExists(x => x.equipmentID == equipmentID); }
+    }
+
+    /// <summary>The favourite mark was changed here and is not sent yet.</summary>
+    public bool isModifiedFavourited { get; private set; }
+
+    public void SetFavourite(bool isFavourited)
+    {
+        if (isFavourited != equipmentServerData.favourite)
+        {
+            equipmentServerData.favourite = isFavourited;
+            isModifiedFavourited = !isModifiedFavourited;
+        }
+    }
+
+    /// <summary>The favourite mark was sent.</summary>
+    public void ClearModifiedFavourite()
+    {
+        isModifiedFavourited = false;
     }
 
     public int sellPrice { get { return equipmentServerData.sellPrice; } }

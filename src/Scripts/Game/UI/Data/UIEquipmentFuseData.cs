@@ -13,4 +13,5 @@ public class UIEquipmentFuseData
     public List<EquipmentFuseItemsData> fuseItems { get; private set; }
 
     public int fuseID { get { return fuseServerData.equipmentFuseID; } }
+    public int equipmentID { get { return fuseServerData.equipmentID; } }
 }

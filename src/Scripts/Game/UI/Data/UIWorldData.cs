@@ -38,4 +38,9 @@ public class UIWorldData
     {
         return chapters.FindAll(x => x.GetAllStage().Count > 0);
     }
+
+    public bool haveAvailableChapters { get { return GetAvailableChapters().Count > 0; } }
+
+    /// <summary>A playable chapter of which no stage is won yet.</summary>
+    public bool haveNewChapter { get { return GetAvailableChapters().Exists(x => x.currentRating == 0); } }
 }

@@ -9,7 +9,7 @@ public class Boss_Island13 : Boss
 
 	protected override IEnumerator MonsterAction(bool isActionAgain = false)
 	{
-		BattleUIController.getInstance().setMonsterTurn(turn: true);
+		BattleUIController.getInstance().setMonsterTurn(true);
 		yield return new WaitForSeconds(0.5f);
 		ResetRemainSkillCD();
 		BossSkillCharge.gameObject.SetActive(false);
@@ -48,7 +48,7 @@ public class Boss_Island13 : Boss
 	protected override ObscuredFloat MonsterSkillSetUp()
 	{
 		SetUpRangeDisplay(SuperSkillRangeType.CIRCLE, 0f, 0f);
-		base.showSkillRange(value: false);
+		base.showSkillRange(false);
 		skillLockHero = true;
 		skillInCharge = true;
 		chargeScale = 0f;
@@ -56,7 +56,7 @@ public class Boss_Island13 : Boss
 		BossSkillCharge.gameObject.SetActive(true);
 		AudioController.Play("Sounds/SFX Master/ogg/GamePlay/Special Skills/Boss Babu Skills/boss_skill_babo_charge");
 		BossSkillCharge.transform.localScale = new Vector3(0f, 0f, 1f);
-		base.showSkillRange(value: true);
+		base.showSkillRange(true);
 		StartCoroutine(SkillCDAction());
 		return 2.2f;
 	}
@@ -127,7 +127,7 @@ public class Boss_Island13 : Boss
 		BossSkillAction.gameObject.SetActive(true);
 		AudioController.Play("Sounds/SFX Master/ogg/GamePlay/Special Skills/Boss_Yeti_ATK");
 		yield return new WaitForSeconds(0.5f);
-		base.showSkillRange(value: false);
+		base.showSkillRange(false);
 		List<BattleObject> targetList = FindHeroInSkillRange();
 		StartCoroutine(DamageHero(0.1f, targetList));
 		StartCoroutine(PushHero(0.1f, this.mBattleScene.heroesList));

@@ -18,7 +18,7 @@ public class Boss_Island15 : Rafflesia
 
 	protected override IEnumerator MonsterAction(bool isActionAgain = false)
 	{
-		BattleUIController.getInstance().setMonsterTurn(turn: true);
+		BattleUIController.getInstance().setMonsterTurn(true);
 		yield return new WaitForSeconds(BattleFieldCamera.getInstance().monsterUseSkill(this));
 		int count = MagicCircleController.getInstance().checkInMagicCircleCount(this, Stage.FunctionalAreaType.FLOWER_POWDER);
 		for (int i = 0; i < count; i++)
@@ -27,7 +27,7 @@ public class Boss_Island15 : Rafflesia
 			showStatusIcon(CoinsStatus.status.AtkUp);
 			mMagicCircleBuffAtk = (ObscuredFloat)((float)coin.origAttack * atkFactor);
 			yield return new WaitForSeconds(0.5f);
-			ApplyHeal(recover, ignoreResistance: true);
+			ApplyHeal(recover, true);
 		}
 		yield return StartCoroutine(base.MonsterAction(isActionAgain));
 	}

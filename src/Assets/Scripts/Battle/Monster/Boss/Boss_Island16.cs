@@ -7,12 +7,12 @@ public class Boss_Island16 : Boss
 {
 	protected override IEnumerator MonsterAction(bool isActionAgain = false)
 	{
-		BattleUIController.getInstance().setMonsterTurn(turn: true);
+		BattleUIController.getInstance().setMonsterTurn(true);
 		yield return new WaitForSeconds(0.5f);
 		SearchCloestHero();
 		if ((Object)lockon != (Object)null)
 		{
-			BattleUIController.getInstance().setMonsterTurn(turn: true);
+			BattleUIController.getInstance().setMonsterTurn(true);
 			mDisplayController.DisplayCanAttack();
 			yield return new WaitForSeconds(0.2f);
 			Vector3 v = lockon.transform.position - base.transform.position;
@@ -74,7 +74,7 @@ public class Boss_Island16 : Boss
 			{
 				if (!((Object)monsterList[i] == (Object)this) && monsterList[i].isDie() && monsterList[i].paramData != null && monsterList[i].paramData.ContainsKey("Boss_Island16"))
 				{
-					monsterList[i].Revive();
+					monsterList[i].Revive(0);
 					Vector3 vector = mBattleScene.monsterSpawnPosition[mBattleScene.wave - 1][i];
 					BattleFieldCamera.getInstance().addTarget(monsterList[i]);
 					monsterList[i].setPosition(vector.x, vector.y);

@@ -17,7 +17,7 @@ public class Boss_Island17 : Boss
 
 	protected override IEnumerator MonsterAction(bool isActionAgain = false)
 	{
-		BattleUIController.getInstance().setMonsterTurn(turn: true);
+		BattleUIController.getInstance().setMonsterTurn(true);
 		yield return new WaitForSeconds(0.5f);
 		if (_skillHp < skillHp)
 		{
@@ -30,7 +30,7 @@ public class Boss_Island17 : Boss
 			SearchCloestHero();
 			if ((Object)lockon != (Object)null)
 			{
-				BattleUIController.getInstance().setMonsterTurn(turn: true);
+				BattleUIController.getInstance().setMonsterTurn(true);
 				mDisplayController.DisplayCanAttack();
 				yield return new WaitForSeconds(0.2f);
 				Vector3 v = lockon.transform.position - base.transform.position;

@@ -28,7 +28,7 @@ public class Boss_Random : Boss
 	protected override IEnumerator MonsterAction(bool isActionAgain = false)
 	{
 		remain--;
-		BattleUIController.getInstance().setMonsterTurn(turn: true);
+		BattleUIController.getInstance().setMonsterTurn(true);
 		yield return new WaitForSeconds(0.5f);
 		if (remain == 0 || skillRemain == 0)
 		{
@@ -41,7 +41,7 @@ public class Boss_Random : Boss
 		SearchCloestHero();
 		if ((Object)lockon != (Object)null)
 		{
-			BattleUIController.getInstance().setMonsterTurn(turn: true);
+			BattleUIController.getInstance().setMonsterTurn(true);
 			mDisplayController.DisplayCanAttack();
 			yield return new WaitForSeconds(0.2f);
 			Vector3 v = lockon.transform.position - base.transform.position;

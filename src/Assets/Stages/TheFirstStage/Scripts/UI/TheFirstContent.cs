@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -8,14 +7,16 @@ using System.Collections.Generic;
 /// </summary>
 public class TheFirstContent : UIPopup
 {
+	public delegate void ExitCallback();
+
 	public GameObject Dialogue;
 
 	protected List<Sprite> resources = new List<Sprite>();
 	protected List<TutorialData> tutorials = new List<TutorialData>();
-	protected Action callback;
+	protected ExitCallback callback;
 	protected bool isSkipable;
 
-	public void SetTutorials(List<Sprite> resources, Action callback = null, bool isSkipable = false)
+	public void SetTutorials(List<Sprite> resources, ExitCallback callback = null, bool isSkipable = false)
 	{
 		this.resources = resources;
 		this.callback = callback;
@@ -28,8 +29,13 @@ public class TheFirstContent : UIPopup
 		tutorials.Clear();
 	}
 
-	public void AddTutorial(TutorialData tutorial)
+	/// <summary>Adds a page; with isReset the pages added before are dropped first.</summary>
+	public void AddTutorial(TutorialData tutorial, bool isReset = false)
 	{
+		if (isReset)
+		{
+			ResetTutorial();
+		}
 		tutorials.Add(tutorial);
 		if (tutorials.Count == 1 && callback != null)
 		{
@@ -58,7 +64,7 @@ public class TheFirstContent : UIPopup
 	private void finish()
 	{
 		Dialogue.SetActive(false);
-		Action cb = callback;
+		ExitCallback cb = callback;
 		callback = null;
 		if (cb != null)
 		{

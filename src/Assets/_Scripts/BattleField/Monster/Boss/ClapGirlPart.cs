@@ -15,9 +15,9 @@ public class ClapGirlPart : HunterBossPart {
     }
 
     // remove damage from parts	
-    public override void Attacked (Coins from, ObscuredFloat attackPoint, SuperSkills theSkill, ObscuredBool fixDamage) {
+    public override int Attacked_SuperSkill(Nature.Element element, Coins from, float attackPoint, bool isCri, bool isBlock, bool countCombo, bool fixDamage, bool reaction) {
         attackPoint = 0;
-        base.Attacked(from, attackPoint, theSkill, fixDamage);
+        return base.Attacked_SuperSkill(element, from, attackPoint, isCri, isBlock, countCombo, fixDamage, reaction);
     }
     public override void Attacked(Nature.Element element, ObscuredFloat attackPoint, bool isCri=false, bool isBlock=false, bool countCombo=true) {
         attackPoint = 0;

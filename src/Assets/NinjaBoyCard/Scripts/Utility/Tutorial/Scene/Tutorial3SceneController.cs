@@ -69,7 +69,7 @@ public class Tutorial3SceneController : TempSceneController {
 			mHeroesList[4].objectDisplay.GetComponent<SpriteRenderer>().sprite = UIResource.GetBaseSprite(mHeroesList[4].baseData);
 		}
 
-		UpdateBattleStates (mBattleState + 1);
+		UpdateBattleStates ((int)mBattleState + 1);
 	}
 
 	// tutorial magic circle

@@ -94,7 +94,7 @@ public class UIBattleResult_Ranking_Popup : UIBattleResult_PopupBase
                 var scale = Easing.easeOutBack(0.01f, 1f, offset);
                 dialog_T.localScale = new Vector3(scale, scale, scale);
             },
-            onDone: () =>
+            onComplete: () =>
             {
                 StartCoroutine(StartAutoPlay());
             }

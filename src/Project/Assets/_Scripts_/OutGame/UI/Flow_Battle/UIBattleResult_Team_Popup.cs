@@ -71,7 +71,7 @@ public class UIBattleResult_Team_Popup : UIBattleResult_PopupBase
             var scale = Easing.easeOutBack(0f, 1f, offset);
             dialog_T.localScale = new Vector3(scale, scale, scale);
         },
-        onDone: () =>
+        onComplete: () =>
         {
             StartCoroutine(AutoPlay());
         }

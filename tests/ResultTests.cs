@@ -1,0 +1,60 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ResultTests : PlayerTest
+{
+	readonly GameServer server = new GameServer();
+
+	public ResultTests()
+	{
+		server.Start();
+		ServerConnection.serverAddress = server.Address;
+	}
+
+	public override void Dispose()
+	{
+		server.Dispose();
+		base.Dispose();
+	}
+
+	/// <summary>
+	/// A won battle goes back to the main screen, whose start opens the battle-result page: it submits the match result,
+	/// the saved battle is dropped, the loot popup shows the coins and experience the server gave, then the team popup.
+	/// </summary>
+	[Fact]
+	public void WonBattleOpensTheResultPageWithTheServersRewards()
+	{
+		TempSceneController battle = BattleTests.StartStage();
+		// the result page's loot popup prefab holds the loot panel (a prefab named after its class)
+		var page = (UIBattleResult_MainUICanvas)MainUIConfig.GetInstance().canvasSetting.GetSetting(MainUIController.MainUIPage.BATTLERESULT).mainUICanvas_Prefab;
+		page.lootPopup_Prefab.GetComponent<UIBattleResult_Loot_Popup>().componentPrefabs = new[] { Resources.Load<GameObject>("UIBattleResult_Loot") };
+
+		for (int turn = 0; turn < 40 && !BattleTests.Ended(battle); turn++)
+		{
+			BattleTests.WaitHeroTurn(battle);
+			if (BattleTests.Ended(battle)) break;
+			Heros hero = battle.heroesList[(int)battle.currentHeroID];
+			Monster target = battle.getActiveMonsterList().OrderBy(m => Vector3.Distance(m.transform.position, hero.transform.position)).First();
+			BattleTests.Flick(battle, hero.transform.position, hero.transform.position + (target.transform.position - hero.transform.position).normalized * 3);
+			BattleTests.StepUntil(() => battle.roundState != BattleProcess.RoundStates.HEROSTART || BattleTests.Ended(battle));
+		}
+		Assert.Equal(BattleProcess.BattleStates.WINGAME, battle.battleState);
+
+		// the main screen's start opens the result page (its popups open in its content)
+		UIBattleResult_MainUICanvas shown = null;
+		UIBattleResult_Loot_Popup loot = null;
+		BattleTests.StepUntil(() => (shown = Game.mainUIController?.currentMainUICanvas as UIBattleResult_MainUICanvas) != null
+			&& (loot = shown.content_RT.GetComponentInChildren<UIBattleResult_Loot_Popup>()) != null);
+		Assert.Equal(1, server.Received.Count(r => r.endpoint == "stage" && r.action == "result"));
+		Assert.False(LevelSerializer.HasStageData()); // nothing left to recover
+		UIBattleResult_Loot panel = loot.GetComponentInChildren<UIBattleResult_Loot>();
+		Assert.Equal("100", panel.rewardCoin_Label.text);
+		Assert.Equal("40", panel.rewardExp_Label.text);
+
+		// OK (once the loot has played): the team popup, as the stage gave experience
+		BattleTests.StepUntil(() => loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().localScale >= 1f);
+		loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		BattleTests.StepUntil(() => shown.content_RT.GetComponentInChildren<UIBattleResult_Team_Popup>() != null);
+	}
+}
