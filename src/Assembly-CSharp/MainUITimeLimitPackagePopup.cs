@@ -30,7 +30,7 @@ public class MainUITimeLimitPackagePopup : MainUIPopUp
     {
         this.shopData = shopData;
         this.endTime = endTime;
-        this.shopItemData = shopData.shopItemDatas[0];
+        this.shopItemData = shopData.shopItems[0];
         this.onAfterPurchased = onAfterPurchased;
 
         packageName_Label.text = shopItemData.name;

@@ -23,6 +23,7 @@ public class SyncReturnData
     public UserBaseSyncList userBase;
     public ShopSyncList shop;
     public ShopItemSyncList shopItem;
+    public ExchangeSyncList exchange;
     public UserExplorerSyncList userExplorer;
     public UserLoginRewardSyncList userLoginReward;
     public RewardSyncList reward;

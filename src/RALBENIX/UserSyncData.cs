@@ -24,6 +24,9 @@ public class UserSyncData
     public int heroSlot;
     public int equipSlot;
     public int friendSlot;
+    /// <summary>The coin base the player's heroes stand on in battle.</summary>
+    public int ingameBase;
+    public int likeCount;
     /// <summary>Today's free explorer is still to be used.</summary>
     public bool freeExplorer;
     /// <summary>When the stamina was last counted (it recovers from then).</summary>

@@ -51,6 +51,11 @@ public class SuperSkillsController : MonoBehaviour
 
     //BattleProcess 直接呼叫的 function 藉此使用 技能
     //SuperSkillController 負責技能的輸入和範圍
+    public bool UseSkill(int heroID)
+    {
+        return UseSkill(heroID, tempSceneController.heroesList[heroID].mSuperSkillControl);
+    }
+
     public bool UseSkill(int heroID, SuperSkills superSkill)
     {
         bool check = CanUseSkill(heroID, superSkill);

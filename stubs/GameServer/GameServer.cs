@@ -96,6 +96,7 @@ public class GameServer : IDisposable
 			{
 				answer = Error(1003, "bad request");
 			}
+			answer["serverTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			byte[] bytes = Encoding.UTF8.GetBytes(answer.ToJsonString());
 			context.Response.ContentType = "application/json; charset=utf-8";
 			context.Response.ContentLength64 = bytes.Length;

@@ -31,4 +31,6 @@ public class PlayerProfile
     public int passTutorial;
     /// <summary>The coin base the player's heroes stand on in battle.</summary>
     public int ingameBase;
+    /// <summary>How many likes other players gave the player.</summary>
+    public int likeCount;
 }

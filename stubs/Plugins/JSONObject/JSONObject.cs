@@ -1,6 +1,7 @@
 // Stands in for JSONObject (Defective Studios' JSON tree for Unity, the variant with INTEGER and FLOAT types):
-// a parsed value with its type, the items of an array or object (keys beside them), its string and its
-// whole number. Parsing is handed on to System.Text.Json; text that is not JSON gives a NULL object.
+// a parsed value with its type, the items of an array or object (keys beside them), its string, its number
+// (whole and as a float) and its truth value; ToString prints it back as JSON. Parsing is handed on to
+// System.Text.Json; text that is not JSON gives a NULL object.
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -13,6 +14,8 @@ public class JSONObject
 	public List<string> keys;
 	public string str;
 	public long i;
+	public float n;
+	public bool b;
 
 	public JSONObject(Type t)
 	{
@@ -52,6 +55,23 @@ public class JSONObject
 		return type == Type.OBJECT && keys.Contains(name);
 	}
 
+	public override string ToString()
+	{
+		switch (type)
+		{
+			case Type.STRING: return JsonSerializer.Serialize(str);
+			case Type.INTEGER: return i.ToString();
+			case Type.FLOAT: return n.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+			case Type.BOOL: return b ? "true" : "false";
+			case Type.ARRAY: return "[" + string.Join(",", list) + "]";
+			case Type.OBJECT:
+				List<string> fields = new List<string>();
+				for (int at = 0; at < list.Count; at++) fields.Add(JsonSerializer.Serialize(keys[at]) + ":" + list[at]);
+				return "{" + string.Join(",", fields) + "}";
+			default: return "null";
+		}
+	}
+
 	void Read(JsonElement e)
 	{
 		switch (e.ValueKind)
@@ -76,6 +96,7 @@ public class JSONObject
 				str = e.GetString();
 				break;
 			case JsonValueKind.Number:
+				n = (float)e.GetDouble();
 				if (e.TryGetInt64(out i)) type = Type.INTEGER;
 				else
 				{
@@ -86,6 +107,7 @@ public class JSONObject
 			case JsonValueKind.True:
 			case JsonValueKind.False:
 				type = Type.BOOL;
+				b = e.GetBoolean();
 				break;
 			default:
 				type = Type.NULL;

@@ -444,6 +444,20 @@ public class DB : MonoBehaviour
 		return GetList<DlContentSyncData>("dlContent");
 	}
 
+	/// <summary>Records content files copied onto the device (the older index: file, and its filePath in the data folder) so that the loader reads them.</summary>
+	public void WriteDLC(JSONObject dlcFiles)
+	{
+		DownloadRecordCollection records = DLC.Controller.instance.downloadRecordCollection;
+		foreach (JSONObject entry in dlcFiles.list)
+		{
+			DownloadRecordData record = new DownloadRecordData(entry["file"].str);
+			record.diskFullpath = System.IO.Path.Combine(Application.persistentDataPath, entry["filePath"].str);
+			record.type = DownloadRecordData.Type.DLC;
+			records.AddRecord(record, false);
+		}
+		records.Save();
+	}
+
 	public List<ConfigSyncData> getConfig(string name)
 	{
 		return GetList<ConfigSyncData>("config").FindAll(x => x.name == name);

@@ -246,6 +246,8 @@ public partial class ServerConnection : MonoBehaviour
 		profile.heroSlot = user.heroSlot;
 		profile.equipSlot = user.equipSlot;
 		profile.friendSlot = user.friendSlot;
+		profile.ingameBase = user.ingameBase;
+		profile.likeCount = user.likeCount;
 	}
 
 	/// <summary>How many heroes the player's bag holds.</summary>
@@ -333,6 +335,11 @@ public partial class ServerConnection : MonoBehaviour
 	public virtual List<ShopItemData> GetShopItems()
 	{
 		return DB.GetInstance().GetList<ShopItemData>("shopItem");
+	}
+
+	public virtual List<ExchangeSyncData> GetAllExchanges()
+	{
+		return DB.GetInstance().GetList<ExchangeSyncData>("exchange");
 	}
 
 	public virtual List<MessageData> GetMessageList()
@@ -947,6 +954,18 @@ public partial class ServerConnection : MonoBehaviour
 		SendOldPageRequest("shop", "mysteryBag", null, null, ServerEvent.MYSTERY_BAG, r => new MatchResultReturnServerData(r));
 	}
 
+	/// <summary>Trades for an exchange, giving these heroes and equipments (by bag ID); answered as ServerEvent.EXCHANGE.</summary>
+	public virtual void Exchange(int exchangeID, List<int> heroBagIDs, List<int> equipBagIDs)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "exchange";
+		data["exchangeID"] = exchangeID;
+		data["heroes"] = heroBagIDs;
+		data["equips"] = equipBagIDs;
+		SendRequest("shop", data, ServerRequest.Create(r => OldPageRequestHandler(r, ServerEvent.EXCHANGE, null)));
+	}
+
 	//sends {action, key: value} to the endpoint; the answer is dispatched as the event, with getResult's result
 	void SendOldPageRequest(string endpoint, string action, string key, object value, string eventType, Func<ServerReturnResultData, object> getResult)
 	{
@@ -1069,6 +1088,23 @@ public partial class ServerConnection : MonoBehaviour
 		}));
 	}
 
+	/// <summary>Sets the coin base the player's heroes stand on in battle; the profile takes it.</summary>
+	public virtual void ChangeBase(int baseID)
+	{
+		UIController.getInstance().showLoading();
+		Dictionary<string, object> data = new Dictionary<string, object>();
+		data["action"] = "base";
+		data["baseID"] = baseID;
+		SendRequest("acc", data, ServerRequest.Create(r =>
+		{
+			if (r.jsonObj != null && (r.jsonObj.error == null || r.jsonObj.error.code == 0))
+			{
+				GlobalData.GetInstance().playerProfile.ingameBase = baseID;
+			}
+			OldPageRequestHandler(r, ServerEvent.CHANGE_BASE, null);
+		}));
+	}
+
 	/// <summary>Redeems a bonus code; the event's result holds what it gives.</summary>
 	public virtual void Redeem(string code)
 	{
@@ -1165,6 +1201,11 @@ public partial class ServerConnection : MonoBehaviour
 		else
 		{
 			Debug.LogError("No answer from " + request.endpoint + ": " + www.error);
+		}
+
+		if (request.jsonObj != null && !string.IsNullOrEmpty(request.jsonObj.serverTime))
+		{
+			TimerController.getInstance().updateCurrentTime(request.jsonObj.serverTime);
 		}
 
 		if (request.jsonObj != null && request.jsonObj.sync != null)

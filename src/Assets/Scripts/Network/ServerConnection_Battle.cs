@@ -128,6 +128,10 @@ public partial class ServerConnection
 		{
 			evt = new ServerEvent(eventId, ServerEvent.ServerResultCode.ERROR);
 			evt.error = ErrorHandler.ErrorHandling(r == null ? 1005 : r.error.code);
+			if (r != null)
+			{
+				evt.error.message = r.error.message;
+			}
 		}
 		else
 		{

@@ -17,6 +17,7 @@ public class ServerEvent : CustomEvent
 	public const string GOOGLE_LINKAGE = "GOOGLE_LINKAGE";
 	public const string SINA_LINKAGE = "SINA_LINKAGE";
 	public const string RENAME = "RENAME";
+	public const string CHANGE_BASE = "CHANGE_BASE";
 	// Heroes and equipment
 	public const string EVOLUTION = "EVOLUTION";
 	public const string POWERUP = "POWERUP";
@@ -65,6 +66,7 @@ public class ServerEvent : CustomEvent
 	public const string IAP_LIST = "IAP_LIST";
 	public const string GACHA = "GACHA";
 	public const string MYSTERY_BAG = "MYSTERY_BAG";
+	public const string EXCHANGE = "EXCHANGE";
 	// Battle and explorer
 	public const string START_GAME = "START_GAME";
 	public const string END_GAME = "END_GAME";

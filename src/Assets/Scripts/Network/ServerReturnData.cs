@@ -10,6 +10,8 @@ public class ServerReturnData
 	public ErrorReturnData error;
 	public ServerReturnResultData result;
 	public string message;
+	/// <summary>The server's clock when it answered; the game's clock follows it.</summary>
+	public string serverTime;
 
 	public string token;
 	public string expire;

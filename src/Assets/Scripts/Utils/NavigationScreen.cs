@@ -12,6 +12,7 @@ public class ScreenId
 	public static string LOADING_SCREEN = "Loading";
 	public static string MAIN_SCREEN = "man2";
 	public static string COVER_PAGE = "CoverPage";
+	public static string REGISTER_SCREEN = COVER_PAGE; //the older register screen: the cover page registers the player now
 	public static string BATTLE_SCREEN = "MAN";
 	public static string HUNTER = "hunter";
 	public static string MINI_GAME = "Minigame";

@@ -22,6 +22,11 @@ public class DialogueEffectPositionServerData
 		get { return mY; }
 	}
 	
+	public static DialogueEffectPositionServerData Parse(JSONObject obj)
+	{
+		return Parse(obj == null ? null : MiniJSON.Json.Deserialize(obj.ToString()) as Dictionary<string,object>);
+	}
+
 	public static DialogueEffectPositionServerData Parse(Dictionary<string,object> obj)
 	{
 		float _x = 0f;
@@ -55,6 +60,11 @@ public class ProfilePositionServerData
 		get { return mY; }
 	}
 	
+	public static ProfilePositionServerData Parse(JSONObject obj)
+	{
+		return Parse(obj == null ? null : MiniJSON.Json.Deserialize(obj.ToString()) as Dictionary<string,object>);
+	}
+
 	public static ProfilePositionServerData Parse(Dictionary<string,object> obj)
 	{
 		float _x = 0f;
@@ -102,6 +112,13 @@ public class InBattlePositionServerData
 		get { return mY_hurt; }
 	}
 
+	//the older data: one in-battle position, for the normal and the hurt pose alike
+	public static InBattlePositionServerData Parse(JSONObject obj)
+	{
+		Dictionary<string,object> position = obj == null ? null : MiniJSON.Json.Deserialize(obj.ToString()) as Dictionary<string,object>;
+		return Parse(position, position);
+	}
+
 	public static InBattlePositionServerData Parse(Dictionary<string,object> obj, Dictionary<string,object> obj2 )
 	{
 		float _x_normal = 0f;
@@ -141,6 +158,11 @@ public class DialoguePositionServerData
 		get { return mY; }
 	}
 	
+	public static DialoguePositionServerData Parse(JSONObject obj)
+	{
+		return Parse(obj == null ? null : MiniJSON.Json.Deserialize(obj.ToString()) as Dictionary<string,object>);
+	}
+
 	public static DialoguePositionServerData Parse(Dictionary<string,object> obj)
 	{
 		float _x = 0f;

@@ -10,6 +10,9 @@ public class AssetBundleController : MonoBehaviour
 {
     public delegate void AssetBundleCallback(bool isSuccess);
 
+    /// <summary>The kinds of content file (the older DLC index keeps them by number).</summary>
+    public enum AssetType { ASSET_BUNDLE, IMAGE, TEXT, JSON }
+
     private static AssetBundleController mInstance = null;
 
     /// <summary>The content queued for the next StartDownload, until its download is over.</summary>

@@ -1135,6 +1135,15 @@ public class BattleUIController : UIController {
         mBattleUIFlow = battleUIFlow;
     }
 
+    //the older skill panel's layers: a layer is a flow laid over the current one; removing it gives back the flow beneath
+    public enum BattleUILayer { WAITTING = (int)BattleUIFlow.WAITING, USESKILL = (int)BattleUIFlow.SKILL }
+    Stack<BattleUIFlow> mLowerFlows = new Stack<BattleUIFlow>();
+    public void AddBattleUILayer(BattleUILayer layer) { mLowerFlows.Push(mBattleUIFlow); setBattleUIFlow((BattleUIFlow)layer, true); }
+    public BattleUILayer GetUpperLayer() { return (BattleUILayer)mBattleUIFlow; }
+    public void RemoveUpperLayer() { if (mLowerFlows.Count > 0) setBattleUIFlow(mLowerFlows.Pop(), true); }
+    public Camera UICamera { get { return mCamera; } }
+    public BattleHeroIcon battleHeroIcon { get { return battleHeroIconList[0]; } }
+
     public bool heroCanMove() {
         return battleUIFlow == BattleUIFlow.NORMAL;
     }

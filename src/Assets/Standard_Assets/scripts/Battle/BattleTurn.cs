@@ -12,6 +12,13 @@ public class BattleTurn : MonoBehaviour
     private bool isShowingBigTurn;
     private bool isShowingHero;
 
+    //the older battle display's calls: the turn display the battle UI holds, shown and hidden as the current calls do
+    public static BattleTurn getInstance() { return BattleUIController.getInstance().battleTurn; }
+    public void showPlayerTurn() { setHeroTurn(true); }
+    public void hidePlayerTurn() { setHeroTurn(false); }
+    public void showMonsterTurn() { setMonsterTurn(true); }
+    public void hideMonsterTurn() { setMonsterTurn(false); }
+
     public void setHeroTurn(bool active)
     {
         if (active)

@@ -54,6 +54,11 @@ public class UserAsset
         this.values = values ?? new long[0];
     }
 
+    /// <summary>An asset of this kind with no values (as the player's holding of it is shown).</summary>
+    public UserAsset(Type type) : this(type, null)
+    {
+    }
+
     public UserAsset(UserAsset userAsset) : this(userAsset.type, (long[])userAsset.values.Clone())
     {
         __hero = userAsset.__hero;
@@ -232,7 +237,7 @@ public class UserAsset
         get { return quantity > 1 ? title + " x" + quantity : title; }
     }
 
-    /// <summary>How many of this kind the player holds (coins and diamonds; battle items are not held yet).</summary>
+    /// <summary>How many of this kind the player holds (the currencies of the profile; battle items are not held yet).</summary>
     public long userHoldingCount
     {
         get
@@ -246,6 +251,8 @@ public class UserAsset
             {
                 case Type.COIN: return profile.coin;
                 case Type.DIAMOND: return profile.diamond;
+                case Type.CANDY: return profile.candy;
+                case Type.EXPLORER_TICKET: return profile.explorerKey;
                 default: return 0;
             }
         }

@@ -1,0 +1,5 @@
+public enum ExchangeCatagory {
+	NONE,
+	HERO,
+	EQUIP
+}
