@@ -76,6 +76,8 @@ public class StartFlowTests : PlayerTest
 		Assert.Null(UnityEngine.Object.FindObjectOfType<UICreateAccount>());
 		StepUntil(() => Engine.LoadedScenes.Contains(ScreenId.MAIN_SCREEN));
 		Assert.Equal(new[] { "auth login", "sync " }, Requests());
+		Engine.Step(3); // the game's clock follows the server's, frame after frame
+		Assert.InRange(TimerController.getInstance().getCurrentTime(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
 	}
 
 	[Fact]
