@@ -202,37 +202,42 @@ public class MagicCircleController : MonoBehaviour
 	#endregion
 
 	#region hooks
-	public void onHeroMoveEnd(Coins coin)
+	//calls the action on each showing circle (a copy of the list: an action may remove circles)
+	void eachShowing(System.Action<MagicCircle> action)
 	{
 		foreach (MagicCircle circle in magicCircleList.ToArray())
 		{
 			if (circle.showing)
 			{
-				circle.beforeAttack(coin);
+				action(circle);
 			}
 		}
+	}
+
+	void eachShowingMonsterCircle(System.Action<MonsterMagicCircle> action)
+	{
+		foreach (MonsterMagicCircle circle in monsterMagicCircleList.ToArray())
+		{
+			if (circle.showing)
+			{
+				action(circle);
+			}
+		}
+	}
+
+	public void onHeroMoveEnd(Coins coin)
+	{
+		eachShowing(circle => circle.beforeAttack(coin));
 	}
 
 	public void onHeroMoveEnd_monster(Monster monster)
 	{
-		foreach (MagicCircle circle in magicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.beforeAttack_monster(monster);
-			}
-		}
+		eachShowing(circle => circle.beforeAttack_monster(monster));
 	}
 
 	public void onHeroEndAction(Coins coin)
 	{
-		foreach (MagicCircle circle in magicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.endAction(coin);
-			}
-		}
+		eachShowing(circle => circle.endAction(coin));
 	}
 
 	public float onHeroBeforeDamage(Coins coin, float damage, Nature.Element element)
@@ -249,42 +254,18 @@ public class MagicCircleController : MonoBehaviour
 
 	public void onMonsterBeforeAttack(Coins coin)
 	{
-		foreach (MagicCircle circle in magicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.beforeMonsterAttack(coin);
-			}
-		}
-		foreach (MonsterMagicCircle circle in monsterMagicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.beforeMonsterAttack(coin);
-			}
-		}
+		eachShowing(circle => circle.beforeMonsterAttack(coin));
+		eachShowingMonsterCircle(circle => circle.beforeMonsterAttack(coin));
 	}
 
 	public void onMonsterStartSelfRoundButNoAttack(Coins coin)
 	{
-		foreach (MonsterMagicCircle circle in monsterMagicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.onMonsterStartSelfRoundButNoAttack(coin);
-			}
-		}
+		eachShowingMonsterCircle(circle => circle.onMonsterStartSelfRoundButNoAttack(coin));
 	}
 
 	public void beforeBossUseSkill(Coins coin)
 	{
-		foreach (MonsterMagicCircle circle in monsterMagicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.beforeBossUseSkill(coin);
-			}
-		}
+		eachShowingMonsterCircle(circle => circle.beforeBossUseSkill(coin));
 	}
 
 	/// <summary>How many showing circles of this kind the coin stands in.</summary>
@@ -303,13 +284,7 @@ public class MagicCircleController : MonoBehaviour
 
 	public void onHeroEnd()
 	{
-		foreach (MagicCircle circle in magicCircleList.ToArray())
-		{
-			if (circle.showing)
-			{
-				circle.onHeroEnd();
-			}
-		}
+		eachShowing(circle => circle.onHeroEnd());
 	}
 
 	/// <summary>The round is over: the circles' turns count down; the spent ones hide.</summary>

@@ -102,22 +102,11 @@ public partial class ServerConnection : MonoBehaviour
 	/// <summary>The new account's user is saved on the device, then it logs in.</summary>
 	protected virtual void MemberRegisterHandler(ServerRequest request)
 	{
+		if (DispatchedError(request, ServerEvent.LOGIN))
+		{
+			return;
+		}
 		ServerReturnData r = request.jsonObj;
-		if (r == null)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.LOGIN, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(1005);
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
-		if (r.error != null && r.error.code != 0)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.LOGIN, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
-			opEvent.error.message = r.error.message;
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
 		if (r.user == null || r.user.userID == 0 || string.IsNullOrEmpty(r.user.secret))
 		{
 			ServerEvent opEvent = new ServerEvent(ServerEvent.LOGIN, ServerEvent.ServerResultCode.ERROR);
@@ -427,23 +416,11 @@ public partial class ServerConnection : MonoBehaviour
 
 	void ExplorerHandler(ServerRequest request, string eventType)
 	{
+		if (DispatchedError(request, eventType))
+		{
+			return;
+		}
 		ServerReturnData r = request.jsonObj;
-		if (r == null)
-		{
-			ServerEvent opEvent = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(1005);
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
-		if (r.error != null && r.error.code != 0)
-		{
-			ServerEvent opEvent = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
-			opEvent.error.message = r.error.message;
-			opEvent.request = request;
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
 		if (r.result != null)
 		{
 			ServerEvent evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.SUCCESS);
@@ -494,23 +471,11 @@ public partial class ServerConnection : MonoBehaviour
 
 	protected virtual void MakeAPurchaseHandler(ServerRequest request)
 	{
+		if (DispatchedError(request, ServerEvent.IAP))
+		{
+			return;
+		}
 		ServerReturnData r = request.jsonObj;
-		if (r == null)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(1005);
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
-		if (r.error != null && r.error.code != 0)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.IAP, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
-			opEvent.error.message = r.error.message;
-			opEvent.request = request;
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
 		if (r.result != null)
 		{
 			SA_Singleton<AndroidInAppPurchaseManager>.instance.consume((string)request.body["productID"]);
@@ -579,22 +544,11 @@ public partial class ServerConnection : MonoBehaviour
 
 	protected virtual void LoadStageHandler(ServerRequest request)
 	{
+		if (DispatchedError(request, ServerEvent.START_GAME))
+		{
+			return;
+		}
 		ServerReturnData r = request.jsonObj;
-		if (r == null)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.START_GAME, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(1005);
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
-		if (r.error != null && r.error.code != 0)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.START_GAME, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
-			opEvent.error.message = r.error.message;
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
 		Dictionary<string, object> stage = MiniJSON.Json.Deserialize(request.text) as Dictionary<string, object>;
 		if (stage != null && stage.ContainsKey("stage") && StageDataLoader.GetInstance().Parse(stage, false) != null)
 		{
@@ -963,7 +917,7 @@ public partial class ServerConnection : MonoBehaviour
 		data["exchangeID"] = exchangeID;
 		data["heroes"] = heroBagIDs;
 		data["equips"] = equipBagIDs;
-		SendRequest("shop", data, ServerRequest.Create(r => OldPageRequestHandler(r, ServerEvent.EXCHANGE, null)));
+		SendRequest("shop", data, ServerRequest.Create(r => EventRequestHandler(r, ServerEvent.EXCHANGE, null)));
 	}
 
 	//sends {action, key: value} to the endpoint; the answer is dispatched as the event, with getResult's result
@@ -976,31 +930,20 @@ public partial class ServerConnection : MonoBehaviour
 		{
 			data[key] = value;
 		}
-		SendRequest(endpoint, data, ServerRequest.Create(r => OldPageRequestHandler(r, eventType, getResult)));
+		SendRequest(endpoint, data, ServerRequest.Create(r => EventRequestHandler(r, eventType, getResult)));
 	}
 
-	void OldPageRequestHandler(ServerRequest request, string eventType, Func<ServerReturnResultData, object> getResult)
+	void EventRequestHandler(ServerRequest request, string eventType, Func<ServerReturnResultData, object> getResult)
 	{
-		ServerReturnData r = request.jsonObj;
-		ServerEvent evt;
-		if (r == null || (r.error != null && r.error.code != 0))
+		if (DispatchedError(request, eventType))
 		{
-			evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
-			evt.error = ErrorHandler.ErrorHandling(r == null ? 1005 : r.error.code);
-			if (r != null)
-			{
-				evt.error.message = r.error.message;
-			}
-			evt.request = request;
+			return;
 		}
-		else
+		DestroyRequest(request);
+		ServerEvent evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.SUCCESS);
+		if (getResult != null)
 		{
-			DestroyRequest(request);
-			evt = new ServerEvent(eventType, ServerEvent.ServerResultCode.SUCCESS);
-			if (getResult != null)
-			{
-				evt.arguments["result"] = getResult(r.result ?? new ServerReturnResultData());
-			}
+			evt.arguments["result"] = getResult(request.jsonObj.result ?? new ServerReturnResultData());
 		}
 		EventManager.GetInstance().dispatchEvent(evt);
 	}
@@ -1084,7 +1027,7 @@ public partial class ServerConnection : MonoBehaviour
 			{
 				GlobalData.GetInstance().playerProfile.username = name;
 			}
-			OldPageRequestHandler(r, ServerEvent.RENAME, null);
+			EventRequestHandler(r, ServerEvent.RENAME, null);
 		}));
 	}
 
@@ -1101,7 +1044,7 @@ public partial class ServerConnection : MonoBehaviour
 			{
 				GlobalData.GetInstance().playerProfile.ingameBase = baseID;
 			}
-			OldPageRequestHandler(r, ServerEvent.CHANGE_BASE, null);
+			EventRequestHandler(r, ServerEvent.CHANGE_BASE, null);
 		}));
 	}
 
@@ -1170,6 +1113,25 @@ public partial class ServerConnection : MonoBehaviour
 			mRequests.Add(request);
 		}
 		StartCoroutine(Post(request));
+	}
+
+	/// <summary>The event as an error when the server gave no answer (1005) or an error (its code and message); true if so.</summary>
+	bool DispatchedError(ServerRequest request, string eventType)
+	{
+		ServerReturnData r = request.jsonObj;
+		if (r != null && (r.error == null || r.error.code == 0))
+		{
+			return false;
+		}
+		ServerEvent opEvent = new ServerEvent(eventType, ServerEvent.ServerResultCode.ERROR);
+		opEvent.error = ErrorHandler.ErrorHandling(r == null ? 1005 : r.error.code);
+		if (r != null)
+		{
+			opEvent.error.message = r.error.message;
+			opEvent.request = request;
+		}
+		EventManager.GetInstance().dispatchEvent(opEvent);
+		return true;
 	}
 
 	IEnumerator Post(ServerRequest request)

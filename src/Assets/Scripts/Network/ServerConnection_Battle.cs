@@ -99,7 +99,7 @@ public partial class ServerConnection
 		data["shopID"] = shopID;
 		data["shopItemID"] = shopItemID;
 		data["userStageID"] = userStageID;
-		SendRequest("shop", data, ServerRequest.Create(r => BattleRequestHandler(r, ServerEvent.SHOP_BUY)));
+		SendRequest("shop", data, ServerRequest.Create(r => EventRequestHandler(r, ServerEvent.SHOP_BUY, null)));
 	}
 
 	/// <summary>Spends a rebirth ticket to revive a hero; answered as ServerEvent.USE_REBIRTH_TICKET.</summary>
@@ -107,7 +107,7 @@ public partial class ServerConnection
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data["action"] = "rebirth";
-		SendRequest("stage", data, ServerRequest.Create(r => BattleRequestHandler(r, ServerEvent.USE_REBIRTH_TICKET)));
+		SendRequest("stage", data, ServerRequest.Create(r => EventRequestHandler(r, ServerEvent.USE_REBIRTH_TICKET, null)));
 	}
 
 	/// <summary>Tells the server a battle item was used (nothing waits for the answer).</summary>
@@ -118,27 +118,6 @@ public partial class ServerConnection
 		data["type"] = (int)type;
 		PlayerPrefs.SetString("BATTLE_ITEM_USED_" + (int)type, DateTime.Now.ToString("yyyy-MM-dd"));
 		SendRequest("stage", data, ServerRequest.Create(r => DestroyRequest(r)), true, false);
-	}
-
-	void BattleRequestHandler(ServerRequest request, string eventId)
-	{
-		ServerReturnData r = request.jsonObj;
-		ServerEvent evt;
-		if (r == null || (r.error != null && r.error.code != 0))
-		{
-			evt = new ServerEvent(eventId, ServerEvent.ServerResultCode.ERROR);
-			evt.error = ErrorHandler.ErrorHandling(r == null ? 1005 : r.error.code);
-			if (r != null)
-			{
-				evt.error.message = r.error.message;
-			}
-		}
-		else
-		{
-			DestroyRequest(request);
-			evt = new ServerEvent(eventId, ServerEvent.ServerResultCode.SUCCESS);
-		}
-		EventManager.GetInstance().dispatchEvent(evt);
 	}
 
 	#endregion
@@ -201,26 +180,14 @@ public partial class ServerConnection
 
 	protected virtual void SubmitMatchResultHandler(ServerRequest request)
 	{
-		ServerReturnData r = request.jsonObj;
-		ServerEvent evt;
-		if (r == null)
+		if (DispatchedError(request, ServerEvent.END_GAME))
 		{
-			evt = new ServerEvent(ServerEvent.END_GAME, ServerEvent.ServerResultCode.ERROR);
-			evt.error = ErrorHandler.ErrorHandling(1005);
+			return;
 		}
-		else if (r.error != null && r.error.code != 0)
-		{
-			evt = new ServerEvent(ServerEvent.END_GAME, ServerEvent.ServerResultCode.ERROR);
-			evt.error = ErrorHandler.ErrorHandling(r.error.code);
-			evt.error.message = r.error.message;
-		}
-		else
-		{
-			StageDataLoader.GetInstance().ParseMatchResult(r.result);
-			DestroyRequest(request);
-			evt = new ServerEvent(ServerEvent.END_GAME, ServerEvent.ServerResultCode.SUCCESS);
-			evt.arguments["result"] = StageDataLoader.GetInstance().GetMatchResult();
-		}
+		StageDataLoader.GetInstance().ParseMatchResult(request.jsonObj.result);
+		DestroyRequest(request);
+		ServerEvent evt = new ServerEvent(ServerEvent.END_GAME, ServerEvent.ServerResultCode.SUCCESS);
+		evt.arguments["result"] = StageDataLoader.GetInstance().GetMatchResult();
 		EventManager.GetInstance().dispatchEvent(evt);
 	}
 

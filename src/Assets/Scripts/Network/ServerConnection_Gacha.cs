@@ -26,23 +26,11 @@ public partial class ServerConnection
 
 	protected virtual void GachaHandler(ServerRequest request)
 	{
+		if (DispatchedError(request, ServerEvent.GACHA))
+		{
+			return;
+		}
 		ServerReturnData r = request.jsonObj;
-		if (r == null)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.GACHA, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(1005);
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
-		if (r.error != null && r.error.code != 0)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.GACHA, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
-			opEvent.error.message = r.error.message;
-			opEvent.request = request;
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
 		if (r.result != null && r.result.gacha != null && r.result.gacha.Count > 0)
 		{
 			ServerEvent evt = new ServerEvent(ServerEvent.GACHA, ServerEvent.ServerResultCode.SUCCESS);

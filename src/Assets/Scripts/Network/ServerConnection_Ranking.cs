@@ -38,23 +38,11 @@ public partial class ServerConnection
 
 	protected virtual void SyncRankingHandler(ServerRequest request)
 	{
+		if (DispatchedError(request, ServerEvent.RANKING_SYNC))
+		{
+			return;
+		}
 		ServerReturnData r = request.jsonObj;
-		if (r == null)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.RANKING_SYNC, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(1005);
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
-		if (r.error != null && r.error.code != 0)
-		{
-			ServerEvent opEvent = new ServerEvent(ServerEvent.RANKING_SYNC, ServerEvent.ServerResultCode.ERROR);
-			opEvent.error = ErrorHandler.ErrorHandling(r.error.code);
-			opEvent.error.message = r.error.message;
-			opEvent.request = request;
-			EventManager.GetInstance().dispatchEvent(opEvent);
-			return;
-		}
 		Dictionary<string, object> answer = MiniJSON.Json.Deserialize(request.text) as Dictionary<string, object>;
 		if (answer != null && answer.ContainsKey("ranking") && answer["ranking"] is Dictionary<string, object>)
 		{
