@@ -1,23 +1,6 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
-public class StageDropSyncList : SyncActionData
+public class StageDropSyncList : SyncList<StageDropData>
 {
-    public List<StageDropData> data;
-    public List<StageDropData> insertData;
-    public List<StageDropData> updateData;
-    public List<StageDropData> deleteData;
-
-    public override string GetSyncDB()
-    {
-        return JsonUtility.ToJson(this);
-    }
-
-    public override SyncActionData GetSyncDBUpdate(string oldDataString)
-    {
-        StageDropSyncList newData = JsonUtility.FromJson<StageDropSyncList>(oldDataString);
-        return newData;
-    }
 }

@@ -1,23 +1,6 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
-public class UserBaseSyncList : SyncActionData
+public class UserBaseSyncList : SyncList<BaseData>
 {
-    public List<BaseData> data;
-    public List<BaseData> insertData;
-    public List<BaseData> updateData;
-    public List<BaseData> deleteData;
-
-    public override string GetSyncDB()
-    {
-        return JsonUtility.ToJson(this);
-    }
-
-    public override SyncActionData GetSyncDBUpdate(string oldDataString)
-    {
-        UserBaseSyncList newData = JsonUtility.FromJson<UserBaseSyncList>(oldDataString);
-        return newData;
-    }
 }

@@ -1,23 +1,6 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
-public class UserExplorerSyncList : SyncActionData
+public class UserExplorerSyncList : SyncList<ChapterExplorerStaticInfo>
 {
-    public List<ChapterExplorerStaticInfo> data;
-    public List<ChapterExplorerStaticInfo> insertData;
-    public List<ChapterExplorerStaticInfo> updateData;
-    public List<ChapterExplorerStaticInfo> deleteData;
-
-    public override string GetSyncDB()
-    {
-        return JsonUtility.ToJson(this);
-    }
-
-    public override SyncActionData GetSyncDBUpdate(string oldDataString)
-    {
-        UserExplorerSyncList newData = JsonUtility.FromJson<UserExplorerSyncList>(oldDataString);
-        return newData;
-    }
 }

@@ -1,23 +1,6 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 [Serializable]
-public class UserSkillUpSyncList : SyncActionData
+public class UserSkillUpSyncList : SyncList<HeroSkillUpData>
 {
-    public List<HeroSkillUpData> data;
-    public List<HeroSkillUpData> insertData;
-    public List<HeroSkillUpData> updateData;
-    public List<HeroSkillUpData> deleteData;
-
-    public override string GetSyncDB()
-    {
-        return JsonUtility.ToJson(this);
-    }
-
-    public override SyncActionData GetSyncDBUpdate(string oldDataString)
-    {
-        UserSkillUpSyncList newData = JsonUtility.FromJson<UserSkillUpSyncList>(oldDataString);
-        return newData;
-    }
 }
