@@ -28,51 +28,6 @@ public class BattleTests : PlayerTest
 		Assert.True(done(), "timed out" + (state == null ? "" : ": " + state()));
 	}
 
-	/// <summary>The stage's map (asset bundle Stage_1_1): 20 x 20 tiles of grass inside a wall.</summary>
-	static void BuildMap()
-	{
-		GameObject map = Resources.Load<GameObject>("Stage_1_1");
-		var tiles = new GameObject("TileMap").AddComponent<tk2dTileMap>();
-		tiles.transform.SetParent(map.transform);
-		tiles.width = 20;
-		tiles.height = 20;
-		tiles.tiles = new int[400];
-		tiles.tileInfo = new[] { new tk2dRuntime.TileMap.TileInfo { type = Stage.TileType.GRASS } };
-		var wall = new GameObject("Wall").AddComponent<EdgeCollider2D>();
-		wall.transform.SetParent(map.transform);
-		wall.points = new[] { new Vector2(0, 0), new Vector2(20, 0), new Vector2(20, 20), new Vector2(0, 20), new Vector2(0, 0) };
-	}
-
-	/// <summary>A resource prefab holds its art: each list or array of sprites gets blank ones (the game indexes them).</summary>
-	static void FillArt(Component holder)
-	{
-		foreach (var f in holder.GetType().GetFields())
-		{
-			var sprites = Enumerable.Range(0, 40).Select(i => Resources.Load<Sprite>(f.Name + i)).ToList();
-			if (f.FieldType == typeof(List<Sprite>)) f.SetValue(holder, sprites);
-			else if (f.FieldType == typeof(Sprite[])) f.SetValue(holder, sprites.ToArray());
-		}
-	}
-
-	/// <summary>
-	/// A unit prefab of BattleResources: a round body with the unit and its display on one object, its attack animator
-	/// serving it; the references the battle sets at run time (other units) are empty in the prefab.
-	/// </summary>
-	internal static TUnit BuildUnit<TUnit, TDisplay>(Transform prefab) where TUnit : Coins where TDisplay : CoinsDisplayControl
-	{
-		prefab.gameObject.AddComponent<CircleCollider2D>();
-		TDisplay display = prefab.gameObject.AddComponent<TDisplay>();
-		TUnit unit = prefab.gameObject.AddComponent<TUnit>();
-		unit.displayController = display;
-		unit.tempAttackAnimator.mMaster = unit;
-		foreach (BattleObject other in prefab.GetComponentsInChildren<BattleObject>(true).Where(o => o != unit).ToList())
-		{
-			foreach (var f in typeof(TUnit).GetFields().Where(f => f.GetValue(unit) == (object)other)) f.SetValue(unit, null);
-			UnityEngine.Object.DestroyImmediate(other.gameObject);
-		}
-		return unit;
-	}
-
 	/// <summary>
 	/// The seeded player starts the game (cover page: log in, sync, main screen), picks the stage with team 2 as the
 	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
@@ -84,12 +39,6 @@ public class BattleTests : PlayerTest
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
 		Engine.Start(ScreenId.COVER_PAGE);
 		StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
-
-		BuildMap();
-		FillArt(UIResource.GetInstance());
-		BuildUnit<Heros, HeroDisplayControl>(BattleResources.instance.hero).hyperCharSprite =
-			new List<SpriteRenderer> { new GameObject("hyper1").AddComponent<SpriteRenderer>(), new GameObject("hyper2").AddComponent<SpriteRenderer>() };
-		BuildUnit<Monster, MonsterDisplayControl>(BattleResources.instance.monster);
 
 		MainUIController main = (MainUIController)UIController.getInstance();
 		main.selectedWorldId = 1;

@@ -44,7 +44,7 @@ public class BossTests : PlayerTest
 	public void Island16BossTakesOneDamageWhileItsGuardLives()
 	{
 		// the boss prefab (AttackEffectController.GetBoss loads Prefabs/Boss/<prefab>)
-		BattleTests.BuildUnit<Boss_Island16, MonsterDisplayControl>(Resources.Load<GameObject>("Prefabs/Boss/Boss_Island16").transform);
+		BattlePrefabs.BuildUnit<Boss_Island16, MonsterDisplayControl>(Resources.Load<GameObject>("Prefabs/Boss/Boss_Island16").transform);
 		TempSceneController battle = BattleTests.StartStage(2);
 		Heros sage = battle.heroesList[0]; // wood
 		sage.statusCriFactor = -100;

@@ -1,7 +1,8 @@
 // The stand-in for the game server: HTTP on this machine only (localhost), one player's state in memory seeded
 // from gameserver-seed.json beside it, answering the client's JSON posts (`<address>/<endpoint>`, {"action": ...})
 // in the shape ServerConnection's handlers read: {"error": {"code", "message"}} or the answer's fields
-// (token, expire, user, sync...). It keeps what it received, for tests.
+// (token, expire, user, sync...). It keeps what it received, for tests. Each area's actions are in a file of their
+// own (GameServer.<Area>.cs), registered by name in the actions table.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
-public class GameServer : IDisposable
+public partial class GameServer : IDisposable
 {
 	public const int DefaultPort = 7350;
 
@@ -29,6 +30,8 @@ public class GameServer : IDisposable
 	readonly JsonObject user;
 	readonly JsonObject tables;
 	readonly List<Request> received = new List<Request>();
+	/// <summary>The answer of each request this server knows, by "endpoint action".</summary>
+	readonly Dictionary<string, Func<JsonObject, JsonObject>> actions = new Dictionary<string, Func<JsonObject, JsonObject>>();
 	HttpListener listener;
 	string token;
 	int lastUserStageID;
@@ -43,7 +46,31 @@ public class GameServer : IDisposable
 		JsonObject seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
 		user = seed["user"].AsObject();
 		tables = seed["tables"].AsObject();
+		actions["auth register"] = body => Register((string)body["name"]);
+		actions["auth login"] = body => Login(body["userID"]?.GetValue<int>() ?? 0, (string)body["secret"]);
+		actions["stage new"] = NewStage;
+		actions["stage result"] = StageResult;
+		AddHeroActions();
+		AddTeamActions();
+		AddEquipActions();
+		AddShopActions();
+		AddRewardActions();
+		AddSocialActions();
+		AddAccountActions();
+		AddBattleActions();
+		AddDlcActions();
 	}
+
+	// each area's file registers its actions
+	partial void AddHeroActions();
+	partial void AddTeamActions();
+	partial void AddEquipActions();
+	partial void AddShopActions();
+	partial void AddRewardActions();
+	partial void AddSocialActions();
+	partial void AddAccountActions();
+	partial void AddBattleActions();
+	partial void AddDlcActions();
 
 	/// <summary>What the server has received so far.</summary>
 	public List<Request> Received
@@ -108,13 +135,15 @@ public class GameServer : IDisposable
 	JsonObject Answer(string endpoint, JsonObject body)
 	{
 		string action = (string)body["action"];
-		if (endpoint == "auth" && action == "register") return Register((string)body["name"]);
-		if (endpoint == "auth" && action == "login") return Login(body["userID"]?.GetValue<int>() ?? 0, (string)body["secret"]);
 		if (endpoint == "sync") return Sync(body);
-		if (endpoint == "stage" && action == "new") return NewStage(body);
-		if (endpoint == "stage" && action == "result") return StageResult(body);
-		return Error(1003, "unknown request " + endpoint + " " + action);
+		if (!actions.TryGetValue(endpoint + " " + action, out Func<JsonObject, JsonObject> answer))
+			return Error(1003, "unknown request " + endpoint + " " + action);
+		if (endpoint != "auth" && !Authorized(body)) return Error(1001, "token expired");
+		return answer(body);
 	}
+
+	/// <summary>Whether the request carries the token of the last login.</summary>
+	bool Authorized(JsonObject body) { return token != null && (string)body["token"] == token; }
 
 	static JsonObject Error(int code, string message)
 	{
@@ -154,24 +183,44 @@ public class GameServer : IDisposable
 	/// <summary>The asked tables of the player's state, each sent whole ("replace").</summary>
 	JsonObject Sync(JsonObject body)
 	{
-		if (token == null || (string)body["token"] != token) return Error(1001, "token expired");
+		if (!Authorized(body)) return Error(1001, "token expired");
 		var sync = new JsonObject();
 		foreach (JsonNode item in body["items"]?.AsArray() ?? new JsonArray())
 		{
 			string name = (string)item;
-			if (name == null || !tables.ContainsKey(name)) continue;
-			JsonObject table = tables[name].AsObject();
-			sync[name] = new JsonObject
-			{
-				["tableName"] = name,
-				["key"] = table["key"]?.DeepClone(),
-				["action"] = "replace",
-				["store"] = "db",
-				["data"] = table["data"].DeepClone(),
-			};
+			if (name != null && tables.ContainsKey(name)) sync[name] = Whole(name);
 		}
 		return new JsonObject { ["sync"] = sync };
 	}
+
+	/// <summary>A table as the sync sends it whole ("replace").</summary>
+	JsonObject Whole(string name)
+	{
+		JsonObject table = tables[name].AsObject();
+		return new JsonObject
+		{
+			["tableName"] = name,
+			["key"] = table["key"]?.DeepClone(),
+			["action"] = "replace",
+			["store"] = "db",
+			["data"] = table["data"].DeepClone(),
+		};
+	}
+
+	/// <summary>The answer with these tables of the player's state sent whole in its sync block, as an action that changed them answers.</summary>
+	JsonObject WithSync(JsonObject answer, params string[] names)
+	{
+		var sync = answer["sync"] as JsonObject ?? new JsonObject();
+		foreach (string name in names) sync[name] = Whole(name);
+		answer["sync"] = sync;
+		return answer;
+	}
+
+	/// <summary>The rows of a table.</summary>
+	JsonArray Table(string name) { return tables[name]["data"].AsArray(); }
+
+	/// <summary>The player's row of the user table (money, diamonds, slots...).</summary>
+	JsonObject Player { get { return Row("user", Int(user["userID"])); } }
 
 	static int Int(JsonNode n, int otherwise = 0) { return n == null ? otherwise : n.GetValue<int>(); }
 
@@ -188,7 +237,6 @@ public class GameServer : IDisposable
 	/// </summary>
 	JsonObject NewStage(JsonObject body)
 	{
-		if (token == null || (string)body["token"] != token) return Error(1001, "token expired");
 		int stageID = Int(body["stageID"]);
 		JsonObject stage = Row("stage", stageID);
 		JsonObject team = Row("team", Int(body["teamID"]));
@@ -238,7 +286,6 @@ public class GameServer : IDisposable
 	/// </summary>
 	JsonObject StageResult(JsonObject body)
 	{
-		if (token == null || (string)body["token"] != token) return Error(1001, "token expired");
 		if (playing == null || Int(body["userStageID"]) != Int(playing["userStageID"])) return Error(1003, "no such play");
 		JsonArray objectives = body["objectives"]?.AsArray() ?? new JsonArray();
 		bool win = objectives.Count > 0 && objectives.Where(o => (bool)o["isMain"]).All(o => Int(o["status"]) == 1);

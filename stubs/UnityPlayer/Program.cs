@@ -4,11 +4,15 @@
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name
 //   click NAME        invokes that button
+//   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
+//                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
 //   type NAME TEXT    fills that input field
+//   drag X1 Y1 X2 Y2  the finger pressed at that screen point, moved to the second and released
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,7 +62,11 @@ public static class Program
 		Engine.SceneRoots = name => Scenes.TryGetValue(name, out Type[] roots) ? roots : null;
 		Engine.SceneNames = () => Scenes.Keys.ToList();
 		Engine.SceneArrayLength = field => SceneArrays.TryGetValue(field, out int length) ? length : 0;
+		Engine.SceneLoaded -= OnSceneLoaded;
+		Engine.SceneLoaded += OnSceneLoaded;
 	}
+
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -74,9 +82,10 @@ public static class Program
 			{
 				case "frames": Engine.Step(words.Length > 1 ? int.Parse(words[1]) : 1); break;
 				case "look": Look(); break;
-				case "click": Click(words.Length > 1 ? words[1] : ""); break;
+				case "click": Click(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
 				case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
-				default: Console.WriteLine("? frames N | look | click NAME | type NAME TEXT"); break;
+				case "drag": Drag(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(float.Parse).ToArray()); break;
+				default: Console.WriteLine("? frames N | look | click NAME | click Type.Method [ARG] | type NAME TEXT | drag X1 Y1 X2 Y2"); break;
 			}
 		}
 	}
@@ -99,20 +108,113 @@ public static class Program
 	static void Look()
 	{
 		Console.WriteLine("scenes " + string.Join(", ", Engine.LoadedScenes));
-		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>()) Console.WriteLine("  label " + t.name + ": " + t.text);
+		MainUIController menu = UnityEngine.Object.FindObjectOfType<MainUIController>();
+		if (menu != null) Console.WriteLine("  page " + menu.currentPage);
+		var items = new List<Component>();
+		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon) })
+			foreach (var group in UnityEngine.Object.FindObjectsOfType(listed).Cast<Component>().Where(c => !(c is SlotIcon icon) || icon.slotIconData != null).GroupBy(c => c.GetType()))
+				items.AddRange(group.Where(c => !items.Any(i => Within(c, i))));
+		Func<Component, bool> inItem = c => items.Any(i => Within(c, i));
+		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
-		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>()) Console.WriteLine("  button " + b.name);
+		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
 		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) Console.WriteLine("  button " + b.name);
+		foreach (Component item in items)
+		{
+			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
+				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
+			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown));
+		}
+		TempSceneController battle = TempSceneController.GetInstance();
+		if (battle == null || battle.mCamera == null) return;
+		foreach (Coins unit in battle.heroesList.Where(h => h != null).Concat<Coins>(battle.monstersList.Where(m => m != null && !m.isDie())))
+		{
+			Vector3 at = battle.mCamera.WorldToScreenPoint(unit.transform.position);
+			string name = unit is Heros hero ? "hero " + ServerConnection.GetInstance().GetHeroById(hero.bagID)?.translatedName + " (bag " + (int)hero.bagID + ")" : "monster " + (int)unit.characterID;
+			Console.WriteLine("  " + name + " at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y)
+				+ " hp " + Mathf.CeilToInt(unit.hP) + "/" + Mathf.CeilToInt(unit.maxHP) + (unit.isDie() ? " dead" : "")
+				+ (battle.heroesList.IndexOf(unit as Heros) == (int)battle.currentHeroID ? " (its turn)" : ""));
+		}
 	}
 
-	static void Click(string name)
+	static bool Within(Component c, Component item)
+	{
+		for (Transform t = c.transform; t != null; t = t.parent) if (t == item.transform) return true;
+		return false;
+	}
+
+	/// <summary>What a slot shows: the hero's or equipment's name and bag id and its level, or the item and its count.</summary>
+	static string Describe(SlotIconData data)
+	{
+		switch (data.type)
+		{
+			case SlotIconData.Type.HERO: return "hero " + data.heroData.name + " (bag " + data.heroData.bagID + ") Lv " + data.heroData.level;
+			case SlotIconData.Type.EQUIPMENT: return "equipment " + data.equipmentData.equipmentID + " (bag " + data.equipmentData.bagID + ") Lv " + data.equipmentData.level;
+			default: return data.userAsset == null ? data.type.ToString() : data.userAsset.type + " x" + data.userAsset.value1;
+		}
+	}
+
+	/// <summary>The active components of a type by its name, in the scene's order.</summary>
+	static Component[] Active(System.Type type) { return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToArray(); }
+
+	static void Click(string name, string arg)
 	{
 		Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
 		tk2dButton touchButton = UnityEngine.Object.FindObjectsOfType<tk2dButton>().FirstOrDefault(b => b.name == name);
 		if (button != null) button.onClick.Invoke();
 		else if (touchButton != null) touchButton.OnPointerClick(null);
+		else if (name.Contains('.')) Call(name, arg);
 		else Console.WriteLine("no button " + name);
+	}
+
+	/// <summary>Calls Type.Method (or Type[i].Method) on that active component with at most one argument, as a scene's button does.</summary>
+	static void Call(string target, string arg)
+	{
+		int dot = target.LastIndexOf('.'), bracket = target.IndexOf('[');
+		string typeName = target.Substring(0, bracket > 0 && bracket < dot ? bracket : dot), methodName = target.Substring(dot + 1);
+		int index = bracket > 0 && bracket < dot ? int.Parse(target.Substring(bracket + 1, target.IndexOf(']') - bracket - 1)) : 0;
+		System.Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+		Component[] found = type == null ? new Component[0] : Active(type);
+		if (index >= found.Length) { Console.WriteLine("no active " + typeName + (index > 0 ? "[" + index + "]" : "")); return; }
+		object[] args = null;
+		var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+			.Where(m => m.Name == methodName).FirstOrDefault(m => (args = Arguments(m.GetParameters(), arg)) != null);
+		if (method == null) { Console.WriteLine("no method " + typeName + "." + methodName + (arg == null ? "()" : "(" + arg + ")")); return; }
+		try
+		{
+			object result = method.Invoke(method.IsStatic ? null : found[index], args);
+			if (result is System.Collections.IEnumerator routine && found[index] is MonoBehaviour owner) owner.StartCoroutine(routine);
+		}
+		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+	}
+
+	/// <summary>The call's arguments: the typed one (an int, or a string) for the first parameter, the defaults for the rest; null if they don't fit.</summary>
+	static object[] Arguments(ParameterInfo[] parameters, string arg)
+	{
+		int given = arg == null ? 0 : 1;
+		if (parameters.Length < given || parameters.Skip(given).Any(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute), false))) return null;
+		var args = parameters.Select(p => p.IsDefined(typeof(ParamArrayAttribute), false) ? Array.CreateInstance(p.ParameterType.GetElementType(), 0) : p.DefaultValue).ToArray();
+		if (given == 0) return args;
+		System.Type first = parameters[0].ParameterType;
+		bool number = int.TryParse(arg, out int value);
+		if (first == typeof(string)) args[0] = arg;
+		else if (number && first.IsEnum) args[0] = Enum.ToObject(first, value);
+		else if (number && (first.IsPrimitive || first == typeof(decimal))) args[0] = Convert.ChangeType(value, first);
+		else return null;
+		return args;
+	}
+
+	/// <summary>The finger pressed at a screen point, moved to another and released, a frame each.</summary>
+	static void Drag(float[] points)
+	{
+		if (points.Length != 4) { Console.WriteLine("? drag X1 Y1 X2 Y2"); return; }
+		Input.SimulateMouse(new Vector2(points[0], points[1]), true);
+		Engine.Step();
+		Input.SimulateMouse(new Vector2(points[2], points[3]), true);
+		Engine.Step();
+		Input.SimulateMouse(new Vector2(points[2], points[3]), false);
+		Engine.Step();
 	}
 
 	static void Type(string name, string text)
