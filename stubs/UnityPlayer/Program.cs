@@ -71,7 +71,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Setup(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityPlayer"));
-		StartGameServer();
+		StartGameServer(args.Length > 0 ? int.Parse(args[0]) : GameServer.DefaultPort);
 		Engine.Start(FirstScene);
 		string line;
 		while ((line = Console.ReadLine()) != null && !UnityEngine.Application.quitRequested)
@@ -90,13 +90,13 @@ public static class Program
 		}
 	}
 
-	/// <summary>Starts the game server stand-in in this process, unless one already listens at its port.</summary>
-	static void StartGameServer()
+	/// <summary>Starts the game server stand-in in this process at this port, unless one already listens there.</summary>
+	static void StartGameServer(int port)
 	{
-		ServerConnection.serverAddress = "http://localhost:" + GameServer.DefaultPort;
+		ServerConnection.serverAddress = "http://localhost:" + port;
 		try
 		{
-			new GameServer().Start(GameServer.DefaultPort);
+			new GameServer().Start(port);
 			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress);
 		}
 		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
