@@ -63,6 +63,8 @@ public class StartFlowTests : PlayerTest
 		Assert.Equal(new[] { "auth register", "auth login", "sync " }, Requests());
 		Assert.Equal(new[] { "Aqua Knight", "Flame Archer", "Forest Sage" }, Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name));
 		Assert.Equal(1001, PlayerPrefs.GetInt("UserId"));
+		Engine.Step();
+		Assert.Equal("英雄", UnityEngine.Object.FindObjectOfType<MainUIController>().menuButtons[1].title_Label.text); // the synced text table's, not the key MAINUI_BUTTON_HERO
 	}
 
 	[Fact]
