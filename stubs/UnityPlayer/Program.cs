@@ -50,6 +50,8 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["UISocial.iconList"] = 4, // the social menu's icons: friends, requests, referral, search
+		["UIMenuScroll.menuButtonList"] = 1, // the old menu's button, copied for each entry
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -66,7 +68,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -220,7 +222,9 @@ public static class Program
 	static void Type(string name, string text)
 	{
 		InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == name);
-		if (field == null) { Console.WriteLine("no input field " + name); return; }
-		field.text = text;
+		Text typed = UnityEngine.Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.name == name); // a field's text the page reads as a label
+		if (field != null) field.text = text;
+		else if (typed != null) typed.text = text;
+		else Console.WriteLine("no input field " + name);
 	}
 }

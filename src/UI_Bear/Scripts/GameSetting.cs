@@ -23,7 +23,7 @@ public class GameSetting
     public string equipFilter = string.Empty;
     public string equipOrder = string.Empty;
     public string friendFilter = string.Empty;
-    public string friendOrder = string.Empty;
+    public string friendOrder = "0";
     public string partnerFilter = string.Empty;
     public string partnerOrder = string.Empty;
     public string currentLanguage = "EN";

@@ -5,8 +5,11 @@ public class SearchFriendResultDataServerData
 {
 	public enum FriendType
 	{
+		//a player found who is none of the below: the page offers to send a request
+		Other,
+		//no player has the id: the search names it NoThisUser, the page NotFound
 		NotFound,
-		NoThisUser,
+		NoThisUser = NotFound,
 		Myself,
 		AlreadyFriend,
 		HeRequestedMe,
@@ -15,7 +18,7 @@ public class SearchFriendResultDataServerData
 
 	public UserReturnData user;
 	public BagHeroes card;
-	public FriendType type = FriendType.NotFound;
+	public FriendType type;
 
 	/// <summary>The hero shown, as the older search page names it.</summary>
 	public BagHeroes hero

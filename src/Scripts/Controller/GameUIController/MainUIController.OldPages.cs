@@ -183,6 +183,8 @@ public partial class MainUIController
 	UIShopCandy mUIShopCandy = null;
 	UIShopStore mUIShopStore = null;
 	UIShopSpecial mUIShopSpecial = null;
+	UISocial mUISocial = null;
+	UIFriendSearch mUIFriendSearch = null;
 
 	//a page id with no canvas setting is an old page: it is shown as the current page object
 	partial void ShowOldPage(MainUIPage toPage)
@@ -230,6 +232,9 @@ public partial class MainUIController
 			case MainUIPage.SHOPCANDY: return OldPage(ref mUIShopCandy);
 			case MainUIPage.SHOPSTORE: return OldPage(ref mUIShopStore);
 			case MainUIPage.SHOPSPECIAL: return OldPage(ref mUIShopSpecial);
+			case MainUIPage.SOCIAL: return OldPage(ref mUISocial);
+			case MainUIPage.FRIENDLIST: return uIFriendList;
+			case MainUIPage.FRIENDSEARCH: return OldPage(ref mUIFriendSearch);
 		}
 		return null;
 	}
