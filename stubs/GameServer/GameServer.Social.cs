@@ -195,7 +195,7 @@ public partial class GameServer
 	JsonObject RankSync()
 	{
 		JsonObject ranking = StageRank;
-		if (ranking == null) return Error(3002, "no ranking event");
+		if (ranking == null) return new JsonObject { ["ranking"] = new JsonObject() };
 		int rankID = Int(ranking["stageRankID"]);
 		JsonObject mine = Rows("userStageRank").First(r => Int(r["stageRankID"]) == rankID);
 		var board = Rows("rankBoard").Where(r => Int(r["stageRankID"]) == rankID).Append(new JsonObject { ["userID"] = Me, ["name"] = user["name"]?.DeepClone(), ["point"] = Int(mine["point"]) })

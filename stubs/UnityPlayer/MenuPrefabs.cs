@@ -1,14 +1,30 @@
-// What the older menu pages' prefabs wire in their inspector (prefabs are not written; the player builds them once
-// the assets are loaded, as BattlePrefabs does): a friend list slot's touch button sends its touches to its scroll
-// view (OnTouchSlot), which opens the friend's popup on a tap; the prefab names that button friendButton.
+// What the menu's prefabs hold and wire in their inspector (prefabs are not written; the player builds them once the
+// assets are loaded, as BattlePrefabs does): a friend list slot's touch button sends its touches to its scroll view
+// (OnTouchSlot), which opens the friend's popup on a tap (the prefab names that button friendButton); the ranking
+// home canvas holds its four sections; a list's scroll view (the vertical scroll core) is a page tall.
+using UnityEngine;
+
 public static class MenuPrefabs
 {
 	public static void Build()
 	{
 		UIFriendScrollView friends = Common.GetResources("Prefabs/UI/MainUI/UIFriendScrollView").GetComponent<UIFriendScrollView>();
-		tk2dButton touch = friends.icon.GetComponent<FriendSlot>().button;
+		FriendSlot slot = friends.icon.GetComponent<FriendSlot>();
+		tk2dButton touch = slot.button;
+		touch.transform.SetParent(slot.transform, false); // the slot's own child: a tap finds the slot as its parent
 		touch.targetObject = friends.gameObject;
 		touch.messageName = "OnTouchSlot";
 		touch.name = "friendButton";
+
+		MainUIConfig.GetInstance().verticalScrollCore_GO.GetComponent<VerticalScrollCore>().maskRectT.sizeDelta = new Vector2(640f, 900f);
+
+		var ranking = (UIRankingHome_MainUICanvas)Resources.Load<MainUICanvas>("MainUI/Canvases/UIRankingHome_MainUICanvas");
+		ranking.components = new UIRankingHome_ComponentBase[]
+		{
+			ranking.mainContent_RT.Find("stageInfo").GetComponent<UIRankingHome_Component_StageInfo>(),
+			ranking.mainContent_RT.Find("personalRank").GetComponent<UIRankingHome_Component_PersonalRank>(),
+			ranking.mainContent_RT.Find("todayScore").GetComponent<UIRankingHome_Component_TodayScore>(),
+			ranking.mainContent_RT.Find("cooperationRank").GetComponent<UIRankingHome_Component_CooperationRank>(),
+		};
 	}
 }

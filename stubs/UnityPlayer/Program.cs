@@ -50,8 +50,13 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["SlotIconHeroControl.avatarImages"] = 1, // the hero icon's avatar
+		["SlotIconHeroControl.panels"] = 4, // the hero icon's panel of each rarity
 		["UISocial.iconList"] = 4, // the social menu's icons: friends, requests, referral, search
 		["UIMenuScroll.menuButtonList"] = 1, // the old menu's button, copied for each entry
+		["RankingSlot.rankBgSprite"] = 2, // a leaderboard row's rank badge: top ten, others
+		["RankingSlot.heroSlotList"] = 1, // a ranking row's reward icons, copied for each reward
+		["RankingSlot.eqSlotList"] = 1,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

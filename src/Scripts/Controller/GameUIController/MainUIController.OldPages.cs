@@ -235,6 +235,8 @@ public partial class MainUIController
 			case MainUIPage.SOCIAL: return OldPage(ref mUISocial);
 			case MainUIPage.FRIENDLIST: return uIFriendList;
 			case MainUIPage.FRIENDSEARCH: return OldPage(ref mUIFriendSearch);
+			case MainUIPage.RANKING_REWARD: return OldPage(ref mUIRankingPrize);
+			case MainUIPage.RANKING_LEADERBOARD: return OldPage(ref mUIRankingLeaderboard);
 		}
 		return null;
 	}

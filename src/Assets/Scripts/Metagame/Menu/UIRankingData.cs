@@ -18,7 +18,7 @@ public class UIRankingData
 	{
 		stageRankData = Game.runtimeData.db.rankingData;
 		if (stageRankData != null) {
-			userStageRankData = Game.runtimeData.db.userStageRankTable.FindByKey (stageRankData.stageRankID);
+			userStageRankData = Game.runtimeData.db.userStageRankTable.Find (x => x.stageRankID == stageRankData.stageRankID);
 		}
 
 		RankingData ranking = ServerConnection.GetInstance ().GetRanking ();

@@ -33,7 +33,10 @@ public class UIRankingHome_MainUICanvas : MainUICanvas
 		rankingData = GetParameter<UIRankingData> (0);
 
 		if (rankingData == null) {
-			rankingData = new UIRankingData ();
+			// the event's leaderboards and rewards come with the ranking sync
+			EventManager.GetInstance ().addEventListener (ServerEvent.RANKING_SYNC, gameObject, "OnRankingSynced");
+			serverConnection.SyncRanking ();
+			return;
 		}
 
 		if (rankingData.isEventAvailable) {
@@ -50,6 +53,16 @@ public class UIRankingHome_MainUICanvas : MainUICanvas
 
 			base.Setup ();
 		}
+	}
+
+	void OnRankingSynced (ServerEvent e)
+	{
+		EventManager.GetInstance ().removeEventListener (ServerEvent.RANKING_SYNC, gameObject);
+		if (e.result != ServerEvent.ServerResultCode.SUCCESS) {
+			Game.mainUIController.showErrorPopup (e.error);
+		}
+		parameters = new object[] { new UIRankingData () };
+		Setup ();
 	}
 
 	public override void OnAfterShow ()
