@@ -185,6 +185,20 @@ public class SocialTests : PlayerTest
 		Assert.DoesNotContain(ServerConnection.GetInstance().GetFriendList(), f => f.userID == int.Parse(typed));
 	}
 
+	[Theory]
+	[InlineData(false, new[] { "Sora", "Kai", "Mika" })]
+	[InlineData(true, new[] { "Sora", "Kai", "Mika", "Rook" })] // and the players met
+	public void PartnerSyncHandsOnTheFriendsOrEveryone(bool all, string[] names)
+	{
+		StartMenu();
+		List<FriendData> got = null;
+		if (all) new API.Social.FriendSyncAll(list => got = list, false);
+		else new API.Social.FriendSync(list => got = list, false);
+		BattleTests.StepUntil(() => got != null);
+		Assert.Equal(names, got.Select(f => f.name));
+		Assert.Equal(all, (bool)server.Received.Last().body["all"]);
+	}
+
 	[Fact]
 	public void FullFriendListRefusesRequestAndAcceptWithItsCode()
 	{

@@ -1,7 +1,8 @@
 // What the menu's prefabs hold and wire in their inspector (prefabs are not written; the player builds them once the
-// assets are loaded, as BattlePrefabs does): a friend list slot's touch button sends its touches to its scroll view
-// (OnTouchSlot), which opens the friend's popup on a tap (the prefab names that button friendButton); the ranking
-// home canvas holds its four sections; a list's scroll view (the vertical scroll core) is a page tall.
+// assets are loaded, as BattlePrefabs does): a friend list slot's touch button, the slot's child, sends its touches
+// to its scroll view (OnTouchSlot), which opens the friend's popup on a tap (the prefab names that button
+// friendButton); the old menu scroll's buttons sit in its content, which its Hide hides; a list's scroll view (the
+// vertical scroll core) is a page tall; the ranking home canvas holds its four sections.
 using UnityEngine;
 
 public static class MenuPrefabs
@@ -15,6 +16,10 @@ public static class MenuPrefabs
 		touch.targetObject = friends.gameObject;
 		touch.messageName = "OnTouchSlot";
 		touch.name = "friendButton";
+
+		UIMenuScroll menu = Common.GetResources("Prefabs/UI/MainUI/UIMenuScroll").GetComponent<UIMenuScroll>();
+		menu.scrollContent.SetParent(menu.content.transform, false);
+		menu.menuButtonList[0].transform.SetParent(menu.scrollContent, false);
 
 		MainUIConfig.GetInstance().verticalScrollCore_GO.GetComponent<VerticalScrollCore>().maskRectT.sizeDelta = new Vector2(640f, 900f);
 

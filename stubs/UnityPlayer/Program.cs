@@ -54,6 +54,7 @@ public static class Program
 		["SlotIconHeroControl.panels"] = 4, // the hero icon's panel of each rarity
 		["UISocial.iconList"] = 4, // the social menu's icons: friends, requests, referral, search
 		["UIMenuScroll.menuButtonList"] = 1, // the old menu's button, copied for each entry
+		["UISortingPopup.orderButtonList"] = 1, // the sorting popup's order button, copied for each order
 		["RankingSlot.rankBgSprite"] = 2, // a leaderboard row's rank badge: top ten, others
 		["RankingSlot.heroSlotList"] = 1, // a ranking row's reward icons, copied for each reward
 		["RankingSlot.eqSlotList"] = 1,
