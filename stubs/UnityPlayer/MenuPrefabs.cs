@@ -2,7 +2,8 @@
 // assets are loaded, as BattlePrefabs does): a friend list slot's touch button, the slot's child, sends its touches
 // to its scroll view (OnTouchSlot), which opens the friend's popup on a tap (the prefab names that button
 // friendButton); the old menu scroll's buttons sit in its content, which its Hide hides; a list's scroll view (the
-// vertical scroll core) is a page tall; the ranking home canvas holds its four sections.
+// vertical scroll core) is a page tall; a ranking row's rank label sits on its rank badge; the ranking home canvas
+// holds its four sections.
 using UnityEngine;
 
 public static class MenuPrefabs
@@ -20,6 +21,9 @@ public static class MenuPrefabs
 		UIMenuScroll menu = Common.GetResources("Prefabs/UI/MainUI/UIMenuScroll").GetComponent<UIMenuScroll>();
 		menu.scrollContent.SetParent(menu.content.transform, false);
 		menu.menuButtonList[0].transform.SetParent(menu.scrollContent, false);
+
+		RankingSlot row = Common.GetResources("Prefabs/UI/MainUI/UIRankingScrollView").GetComponent<UIRankingScrollView>().icon.GetComponent<RankingSlot>();
+		row.rankLabel.transform.SetParent(row.rankBg.transform, false);
 
 		MainUIConfig.GetInstance().verticalScrollCore_GO.GetComponent<VerticalScrollCore>().maskRectT.sizeDelta = new Vector2(640f, 900f);
 
