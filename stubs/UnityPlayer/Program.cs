@@ -50,6 +50,34 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["UIShop.iconList"] = 6, // the shop menu's six doors
+		["UIMenuScroll.menuButtonList"] = 1, // copied for each door
+		["UIShopBuyCoin.diamondLabel"] = 2, // a label and its shadow
+		["UIShopBuyCoin.coinLabel"] = 2,
+		["UIShopBuySlot.desLabel"] = 2, // hero slots, equipment slots
+		["ShopSlot.nameLabel"] = 2, // a label and its shadow
+		["ShopSlot.price"] = 2,
+		["BuyDiamondSlot.nameLabel"] = 2,
+		["BuyDiamondSlot.price"] = 2,
+		["UIShopLuckyBagPage.heroSlotList"] = 1, // copied for each hero and equipment the bag gives
+		["UIShopLuckyBagPage.eqSlotList"] = 1,
+		["UIShopLuckyBagPage.iconList"] = 10,
+		["UIGacha.gachaSlotList"] = 1, // copied for each kind of draw
+		["GachaController.heroSlotList"] = 1, // copied for each hero drawn
+		["GachaController.pattern"] = 2, // friend-point draw, diamond draw
+		["GachaController.eyes2"] = 2,
+		["GachaController.nutBreakParticleList"] = 3, // up to 5, up to 10, more
+		["GachaController.resultSprite"] = 3, // 1-2 stars, 3 stars, 4-5 stars
+		["GachaController.nutTexture"] = 3,
+		["GachaController.beanSprite"] = 2, // friend-point draw, diamond draw
+		["GachaController.bg1Sprite"] = 2,
+		["GachaController.bg2Sprite"] = 2,
+		["GachaController.leaf1Sprite"] = 2,
+		["GachaController.leaf2Sprite"] = 2,
+		["GachaController.leaf3Sprite"] = 2,
+		["GachaController.mouthSprite"] = 2,
+		["GachaController.treeSprite"] = 2,
+		["GachaController.bottomLeafSprite"] = 2,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

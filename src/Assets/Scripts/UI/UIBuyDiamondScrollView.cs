@@ -20,7 +20,7 @@ public class UIBuyDiamondScrollView : UIShopScrollView
 	{
 	    this.isPopup = isPopup;
 		this.callback = callback;
-		iapDatas = UIController.getInstance().uIShopBuyDiamondPopup.iapData;
+		iapDatas = isPopup ? UIController.getInstance().uIShopBuyDiamondPopup.iapData : ((MainUIController)UIController.getInstance()).uIShopBuyDiamond.iapData;
 		SetUpUI(iapDatas.Count, marginTop, marginBottom, scrollBarH, scrollBarY, slotPadding);
 		for (int i=0; i<IconList.Count; ++i) {
 			BuyDiamondSlot tempIcon = IconList[i].GetComponent<BuyDiamondSlot>();

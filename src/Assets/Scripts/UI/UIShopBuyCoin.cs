@@ -49,10 +49,9 @@ public partial class UIShopBuyCoin : MainUI
 
     public void setupContent()
     {
+        updateShop();
         if (withDialogue)
         {
-            updateShop();
-            
             List<string> contents = new List<string>();
             contents.Add(StringDefine.SHOP_BUY_COIN_DIALOGUE1);
             contents.Add(StringDefine.SHOP_BUY_COIN_DIALOGUE2);

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The older menu's pages and popups (the MainUI pages), loaded when one of them first asks for another, and
-/// the members those pages call to show and hide each other. Only the old pages call these: no menu, route or
-/// button of the current menu opens an old page.
+/// the members those pages call to show and hide each other. The current menu opens the old shop and gacha pages
+/// (their page ids have no canvas setting); the other old pages are opened only by old pages.
 /// </summary>
 public partial class MainUIController
 {
@@ -184,9 +184,16 @@ public partial class MainUIController
 	UIShopStore mUIShopStore = null;
 	UIShopSpecial mUIShopSpecial = null;
 
+	UIShopBuyCoin mUIShopBuyCoin = null;
+
 	//a page id with no canvas setting is an old page: it is shown as the current page object
-	partial void ShowOldPage(MainUIPage toPage)
+	//(the general shop is the old page of the shop type it is given, and that page is the current one)
+	partial void ShowOldPage(MainUIPage toPage, object[] parameters)
 	{
+		if (toPage == MainUIPage.SHOP_GENERAL)
+		{
+			currentPage = toPage = GetShopPage(parameters.Length > 0 && parameters[0] is ShopData.ShopType ? (ShopData.ShopType)parameters[0] : ShopData.ShopType.NORMAL);
+		}
 		currentPageObject = GetOldPage(toPage);
 		currentPageObject.gameObject.SetActive(true);
 		currentPageObject.Show();
@@ -224,7 +231,12 @@ public partial class MainUIController
 			case MainUIPage.STORYSELECTISLAND: return uIStorySelectIsland;
 			case MainUIPage.RANKINGLEADERBOARD: return OldPage(ref mUIRankingLeaderboard);
 			case MainUIPage.RANKINGPRIZE: return OldPage(ref mUIRankingPrize);
-			case MainUIPage.SHOP: return OldPage(ref mUIShop);
+			case MainUIPage.SHOP:
+			case MainUIPage.SHOP_MENU: return OldPage(ref mUIShop);
+			case MainUIPage.SHOPBUYCOIN: return OldPage(ref mUIShopBuyCoin);
+			case MainUIPage.SHOPLUCKYBAG: return uIShopLuckyBag;
+			case MainUIPage.GACHA: return uIGacha;
+			case MainUIPage.GACHAPAGE: return gachaPrefab;
 			case MainUIPage.SHOPBUYDIAMOND: return uIShopBuyDiamond;
 			case MainUIPage.SHOPBUYSLOT: return OldPage(ref mUIShopBuySlot);
 			case MainUIPage.SHOPCANDY: return OldPage(ref mUIShopCandy);
@@ -232,6 +244,18 @@ public partial class MainUIController
 			case MainUIPage.SHOPSPECIAL: return OldPage(ref mUIShopSpecial);
 		}
 		return null;
+	}
+
+	static MainUIPage GetShopPage(ShopData.ShopType shopType)
+	{
+		switch (shopType)
+		{
+			case ShopData.ShopType.CANDY: return MainUIPage.SHOPCANDY;
+			case ShopData.ShopType.SLOT: return MainUIPage.SHOPBUYSLOT;
+			case ShopData.ShopType.SPECIAL: return MainUIPage.SHOPSPECIAL;
+			case ShopData.ShopType.MONEY: return MainUIPage.SHOPBUYCOIN;
+			default: return MainUIPage.SHOPSTORE;
+		}
 	}
 	#endregion
 

@@ -557,7 +557,7 @@ public partial class MainUIController : UIController
 	}
 
 	partial void OnSwitchStart(MainUIPage toPage);
-	partial void ShowOldPage(MainUIPage toPage);
+	partial void ShowOldPage(MainUIPage toPage, object[] parameters);
 
 	void SwitchFlow(MainUIPage toPageId, params object[] parameters)
 	{
@@ -670,7 +670,7 @@ public partial class MainUIController : UIController
 			//Register the current Canvas object
 			currentPage = toPageId;
 
-			SwitchPage(toPageId);
+			SwitchPage(toPageId, parameters);
 
 			currentPageObject.PlayBackgroundMusic();
 
@@ -835,9 +835,9 @@ public partial class MainUIController : UIController
 		}
 	}
 
-	private void SwitchPage(MainUIPage toPage)
+	private void SwitchPage(MainUIPage toPage, object[] parameters)
 	{
-		ShowOldPage(toPage);
+		ShowOldPage(toPage, parameters);
 		UpdateDisplayData(null);
 
 		clickedMenuButton = MainUIPage.NONE;

@@ -259,7 +259,7 @@ public class GachaController : MainUI
         }
     }
 
-    public void Show()
+    public override void Show()
     {
         AudioController.PlayBGM("Sounds/SFX Master/ogg/Music/Heroes Flick Tree Lottery Music", true, 0f, 0);
         AudioController.PlayBGM("Sounds/SFX Master/ogg/UI/Gacha/background_bird_ambience", true, 0f, 1);
@@ -313,7 +313,7 @@ public class GachaController : MainUI
         okButton.gameObject.SetActive(false);
     }
 
-    public void Hide()
+    public override void Hide()
     {
         mainUIController.ShowPlayerInfo(true, true ,true);
         content.SetActive(false);

@@ -26,6 +26,11 @@ public class UIShopBuyDiamond : MainUI
 
 	}
 
+	public override void Show()
+	{
+		Show(false);
+	}
+
 	public void Show(bool isPopup)
 	{
 		this.isPopup = isPopup;
