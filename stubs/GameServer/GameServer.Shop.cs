@@ -13,7 +13,7 @@ public partial class GameServer
 	public Random Random = new Random();
 
 	// the server's own error codes of these actions (the client shows them in its error popup)
-	public const int NotEnoughCurrency = 3101, SoldOut = 3102, HeroSlotsFull = 3103, EquipSlotsFull = 3104, NoSuchItem = 3105, RequirementNotMet = 3106;
+	public const int NotEnoughCurrency = 3101, SoldOut = 3102, HeroSlotsFull = 3103, EquipSlotsFull = 3104, NoSuchItem = 3105, RequirementNotMet = 3106, AlreadyOwned = 3007;
 
 	/// <summary>How long a shop's stock lasts until it is refreshed by itself.</summary>
 	static readonly TimeSpan ShopRefreshPeriod = TimeSpan.FromHours(6);
@@ -171,15 +171,20 @@ public partial class GameServer
 		return WithSync(new JsonObject { ["result"] = new JsonObject { ["gacha"] = drawn } }, "user", "bag");
 	}
 
-	/// <summary>Delivers a paid purchase of a product of the iap table: its diamonds go to the player, and it is recorded.</summary>
+	/// <summary>
+	/// Delivers a paid purchase of a product of the iap table: its diamonds go to the player, and it is recorded. The starter
+	/// kit is sold once: bought again, the store's purchase is answered as already owned (3007, the client consumes it).
+	/// </summary>
 	JsonObject IapPurchase(JsonObject body)
 	{
 		JsonObject product = Table("iap").Select(r => r.AsObject()).FirstOrDefault(r => (string)r["productID"] == (string)body["productID"]);
 		if (product == null) return Error(NoSuchItem, "no such product");
-		JsonObject player = Player;
-		player["diamond"] = Int(player["diamond"]) + Int(product["diamond"]);
 		if (!tables.ContainsKey("iapRecord")) tables["iapRecord"] = new JsonObject { ["key"] = "iapRecordID", ["data"] = new JsonArray() };
 		JsonArray records = Table("iapRecord");
+		if (product["starterKit"] != null && (bool)product["starterKit"] && records.Any(r => Int(r["iapPackageID"]) == Int(product["iapPackageID"])))
+			return Error(AlreadyOwned, "the starter kit is sold once");
+		JsonObject player = Player;
+		player["diamond"] = Int(player["diamond"]) + Int(product["diamond"]);
 		records.Add(new JsonObject
 		{
 			["iapRecordID"] = records.Count + 1, ["iapPackageID"] = Int(product["iapPackageID"]), ["type"] = Int(product["type"]),

@@ -6,6 +6,7 @@
 //   click NAME        invokes that button
 //   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
+//                     (an int for a component parameter: the i-th active one of its type; a tk2d button comes as tapped)
 //   type NAME TEXT    fills that input field
 //   drag X1 Y1 X2 Y2  the finger pressed at that screen point, moved to the second and released
 using System;
@@ -147,7 +148,8 @@ public static class Program
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
-		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) Console.WriteLine("  button " + b.name);
+		tk2dButton[] touchButtons = UnityEngine.Object.FindObjectsOfType<tk2dButton>();
+		for (int i = 0; i < touchButtons.Length; i++) Console.WriteLine("  button " + touchButtons[i].name + " (tk2dButton[" + i + "])");
 		foreach (Component item in items)
 		{
 			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
@@ -229,8 +231,16 @@ public static class Program
 		if (first == typeof(string)) args[0] = arg;
 		else if (number && first.IsEnum) args[0] = Enum.ToObject(first, value);
 		else if (number && (first.IsPrimitive || first == typeof(decimal))) args[0] = Convert.ChangeType(value, first);
+		else if (number && typeof(Component).IsAssignableFrom(first) && value >= 0 && value < Active(first).Length) args[0] = Touched(Active(first)[value]);
 		else return null;
 		return args;
+	}
+
+	/// <summary>A component handed to a button's method (Type[i] as look numbers them); a tk2d button is handed as a finished tap.</summary>
+	static Component Touched(Component c)
+	{
+		if (c is tk2dButton button) { button.touchEvent = tk2dButton.TouchEvent.UP; button.holdTime = 0f; button.touchOutside = false; }
+		return c;
 	}
 
 	/// <summary>The finger pressed at a screen point, moved to another and released, a frame each.</summary>
