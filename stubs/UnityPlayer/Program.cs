@@ -51,6 +51,8 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["SlotIconHeroControl.avatarImages"] = 1, // the hero icon's avatar
+		["SlotIconHeroControl.panels"] = 4, // the hero icon's panel of each rarity
 		["UIShop.iconList"] = 6, // the shop menu's six doors
 		["UIMenuScroll.menuButtonList"] = 1, // copied for each door
 		["UIShopBuyCoin.diamondLabel"] = 2, // a label and its shadow

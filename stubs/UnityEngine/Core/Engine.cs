@@ -427,9 +427,12 @@ namespace UnityEngine
 				&& ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null && depth < 4)
 			{
 				object o = Activator.CreateInstance(ft, true);
+				// the parts it names (a layout's labels and buttons) are parts of the owner's prefab
 				foreach (FieldInfo f in Fields(ft))
 					if (IsSerialized(f) && f.GetValue(o) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
 						f.SetValue(o, Placeholder(f.FieldType, f.Name, null, depth + 1));
+					else if (IsSerialized(f) && f.GetValue(o) == null && owner != null && typeof(Object).IsAssignableFrom(f.FieldType))
+						f.SetValue(o, Placeholder(f.FieldType, f.Name, owner, depth + 1));
 				return o;
 			}
 			return null;
