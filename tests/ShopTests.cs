@@ -99,6 +99,10 @@ public class ShopTests : PlayerTest
 	{
 		MainUIController menu = StartMenu();
 		UIShopStore store = OpenShop<UIShopStore>(menu, Page.SHOPSTORE, shop => shop.onClickStore);
+		// the countdown to the store's own refresh runs; the shop menu synced the shops once
+		Engine.Step(100);
+		Assert.Matches(@"^\d\d:\d\d:\d\d$", store.timerLabel.text);
+		Assert.Equal(1, Requests("shop", "sync"));
 		Func<ShopItemData> archer = () => ServerConnection.GetInstance().GetShopItems(ShopData.ShopType.NORMAL).Single(x => x.shopItemID == 1);
 
 		store.OnClickListIcon(null, archer());

@@ -37,7 +37,7 @@ public partial class GameServer
 	{
 		foreach (JsonObject shop in Table("shop").Select(r => r.AsObject()))
 		{
-			string next = (string)shop["nextAutoRefreshDate"];
+			string next = (string)shop["refreshDate"];
 			if (next != null && DateTime.Parse(next) <= DateTime.Now) Restock(shop);
 		}
 		return WithSync(new JsonObject { ["result"] = new JsonObject() }, "shop", "shopItem");
@@ -47,7 +47,7 @@ public partial class GameServer
 	{
 		foreach (JsonObject item in Table("shopItem").Select(r => r.AsObject()).Where(r => Int(r["shopID"]) == Int(shop["shopID"])))
 			item["hasStock"] = true;
-		shop["nextAutoRefreshDate"] = DateTime.Now.Add(ShopRefreshPeriod).ToString("yyyy-MM-dd HH:mm:ss");
+		shop["refreshDate"] = DateTime.Now.Add(ShopRefreshPeriod).ToString("yyyy-MM-dd HH:mm:ss");
 	}
 
 	/// <summary>
