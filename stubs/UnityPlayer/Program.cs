@@ -58,6 +58,7 @@ public static class Program
 		["UIShopBuyCoin.diamondLabel"] = 2, // a label and its shadow
 		["UIShopBuyCoin.coinLabel"] = 2,
 		["UIShopBuySlot.desLabel"] = 2, // hero slots, equipment slots
+		["UIShopBuySlot.btn"] = 2,
 		["ShopSlot.nameLabel"] = 2, // a label and its shadow
 		["ShopSlot.price"] = 2,
 		["BuyDiamondSlot.nameLabel"] = 2,
