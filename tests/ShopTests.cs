@@ -11,10 +11,12 @@ using Page = MainUIController.MainUIPage;
 public class ShopTests : PlayerTest
 {
 	GameServer server;
+	string changedSeed;
 
 	public override void Dispose()
 	{
 		server?.Dispose();
+		if (changedSeed != null) File.Delete(changedSeed);
 		base.Dispose();
 	}
 
@@ -28,7 +30,7 @@ public class ShopTests : PlayerTest
 		{
 			JsonObject json = JsonNode.Parse(File.ReadAllText(seed)).AsObject();
 			changeTables(json["tables"].AsObject());
-			seed = Path.Combine(Path.GetTempPath(), "shop-seed-" + Guid.NewGuid().ToString("N") + ".json");
+			seed = changedSeed = Path.Combine(Path.GetTempPath(), "shop-seed-" + Guid.NewGuid().ToString("N") + ".json");
 			File.WriteAllText(seed, json.ToJsonString());
 		}
 		server = new GameServer(seed) { Random = new System.Random(14) };
