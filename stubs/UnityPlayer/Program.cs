@@ -6,6 +6,7 @@
 //   click NAME        invokes that button
 //   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
+//                     (an int for a component parameter: the i-th active one of its type; a tk2d button comes as tapped)
 //   type NAME TEXT    fills that input field
 //   drag X1 Y1 X2 Y2  the finger pressed at that screen point, moved to the second and released
 using System;
@@ -58,6 +59,34 @@ public static class Program
 		["RankingSlot.rankBgSprite"] = 2, // a leaderboard row's rank badge: top ten, others
 		["RankingSlot.heroSlotList"] = 1, // a ranking row's reward icons, copied for each reward
 		["RankingSlot.eqSlotList"] = 1,
+		["UIShop.iconList"] = 6, // the shop menu's six doors
+		["UIShopBuyCoin.diamondLabel"] = 2, // a label and its shadow
+		["UIShopBuyCoin.coinLabel"] = 2,
+		["UIShopBuySlot.desLabel"] = 2, // hero slots, equipment slots
+		["UIShopBuySlot.btn"] = 2,
+		["ShopSlot.nameLabel"] = 2, // a label and its shadow
+		["ShopSlot.price"] = 2,
+		["BuyDiamondSlot.nameLabel"] = 2,
+		["BuyDiamondSlot.price"] = 2,
+		["UIShopLuckyBagPage.heroSlotList"] = 1, // copied for each hero and equipment the bag gives
+		["UIShopLuckyBagPage.eqSlotList"] = 1,
+		["UIShopLuckyBagPage.iconList"] = 10,
+		["UIGacha.gachaSlotList"] = 1, // copied for each kind of draw
+		["GachaController.heroSlotList"] = 1, // copied for each hero drawn
+		["GachaController.pattern"] = 2, // friend-point draw, diamond draw
+		["GachaController.eyes2"] = 2,
+		["GachaController.nutBreakParticleList"] = 3, // up to 5, up to 10, more
+		["GachaController.resultSprite"] = 3, // 1-2 stars, 3 stars, 4-5 stars
+		["GachaController.nutTexture"] = 3,
+		["GachaController.beanSprite"] = 2, // friend-point draw, diamond draw
+		["GachaController.bg1Sprite"] = 2,
+		["GachaController.bg2Sprite"] = 2,
+		["GachaController.leaf1Sprite"] = 2,
+		["GachaController.leaf2Sprite"] = 2,
+		["GachaController.leaf3Sprite"] = 2,
+		["GachaController.mouthSprite"] = 2,
+		["GachaController.treeSprite"] = 2,
+		["GachaController.bottomLeafSprite"] = 2,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -127,7 +156,8 @@ public static class Program
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
-		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) Console.WriteLine("  button " + b.name);
+		tk2dButton[] touchButtons = UnityEngine.Object.FindObjectsOfType<tk2dButton>();
+		for (int i = 0; i < touchButtons.Length; i++) Console.WriteLine("  button " + touchButtons[i].name + " (tk2dButton[" + i + "])");
 		foreach (Component item in items)
 		{
 			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
@@ -209,8 +239,16 @@ public static class Program
 		if (first == typeof(string)) args[0] = arg;
 		else if (number && first.IsEnum) args[0] = Enum.ToObject(first, value);
 		else if (number && (first.IsPrimitive || first == typeof(decimal))) args[0] = Convert.ChangeType(value, first);
+		else if (number && typeof(Component).IsAssignableFrom(first) && value >= 0 && value < Active(first).Length) args[0] = Touched(Active(first)[value]);
 		else return null;
 		return args;
+	}
+
+	/// <summary>A component handed to a button's method (Type[i] as look numbers them); a tk2d button is handed as a finished tap.</summary>
+	static Component Touched(Component c)
+	{
+		if (c is tk2dButton button) { button.touchEvent = tk2dButton.TouchEvent.UP; button.holdTime = 0f; button.touchOutside = false; }
+		return c;
 	}
 
 	/// <summary>The finger pressed at a screen point, moved to another and released, a frame each.</summary>
