@@ -1,6 +1,4 @@
 using System;
-using UnityEngine;
-using System.Collections.Generic;
 
 [Serializable]
 public class GiftData
@@ -9,6 +7,11 @@ public class GiftData
     public string name;
     public string description;
     public int rewardID;
-    [SerializeField]
-    public DateTime expireDate;
+    /// <summary>When the gift leaves the gift box (the server's time, "yyyy-MM-dd HH:mm:ss").</summary>
+    public string expire;
+
+    public DateTime expireDate
+    {
+        get { return expire.ToDateTime(); }
+    }
 }

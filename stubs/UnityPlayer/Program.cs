@@ -50,6 +50,8 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["SlotIconHeroControl.avatarImages"] = 1, // the hero icon's avatar
+		["SlotIconHeroControl.panels"] = 4, // the hero icon's panel of each rarity
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

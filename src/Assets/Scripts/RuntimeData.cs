@@ -37,10 +37,10 @@ public class RuntimeData : MonoBehaviour
         db = iMono.CreateGameObject<RuntimeDB>("RuntimeDB", transform);
     }
 
-    /// <summary>The gift box changed: its red dot is shown again.</summary>
+    /// <summary>The gift box changed: the red dots (the gift box's among them) are counted again.</summary>
     public void OnGiftDataUpdated()
     {
-        EventManager.GetInstance().dispatchEvent(new SyncEvent(SyncEvent.SYNC_RED_DOT_MAIL));
+        EventManager.GetInstance().dispatchEvent(new SyncEvent(SyncEvent.SYNC_RED_DOT_DISPLAY));
     }
 
     /// <summary>Forgets the session's data (the game restarts from the cover page).</summary>

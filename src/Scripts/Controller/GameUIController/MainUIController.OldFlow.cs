@@ -142,8 +142,10 @@ public partial class MainUIController
 	}
 	#endregion
 
+	//what the player got, and the player's info with it (the answer has synced the player's data)
 	public void showGetAllRewardPopup(MatchResultReturnServerData result)
 	{
 		MainUIConfig.GetInstance().GetRewardPopup().SetupAndShow(new UserAssetCollection(result));
+		uIPlayerInfo.UpdateData();
 	}
 }

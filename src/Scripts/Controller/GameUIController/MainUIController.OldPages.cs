@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The older menu's pages and popups (the MainUI pages), loaded when one of them first asks for another, and
-/// the members those pages call to show and hide each other. Only the old pages call these: no menu, route or
-/// button of the current menu opens an old page.
+/// the members those pages call to show and hide each other. The current menu opens an old page only for a page id
+/// that has no canvas setting (the gift box, the achievements, the bonus code).
 /// </summary>
 public partial class MainUIController
 {
@@ -183,6 +183,7 @@ public partial class MainUIController
 	UIShopCandy mUIShopCandy = null;
 	UIShopStore mUIShopStore = null;
 	UIShopSpecial mUIShopSpecial = null;
+	UICoupon mUICoupon = null;
 
 	//a page id with no canvas setting is an old page: it is shown as the current page object
 	partial void ShowOldPage(MainUIPage toPage)
@@ -230,6 +231,9 @@ public partial class MainUIController
 			case MainUIPage.SHOPCANDY: return OldPage(ref mUIShopCandy);
 			case MainUIPage.SHOPSTORE: return OldPage(ref mUIShopStore);
 			case MainUIPage.SHOPSPECIAL: return OldPage(ref mUIShopSpecial);
+			case MainUIPage.GIFTBOX: return uIGiftBox;
+			case MainUIPage.ACHIEVEMENT: return uIAchievement;
+			case MainUIPage.COUPON: return OldPage(ref mUICoupon);
 		}
 		return null;
 	}
