@@ -20,7 +20,8 @@ public class ResultTests : PlayerTest
 
 	/// <summary>
 	/// A won battle goes back to the main screen, whose start opens the battle-result page: it submits the match result,
-	/// the saved battle is dropped, the loot popup shows the coins and experience the server gave, then the team popup.
+	/// the saved battle is dropped, the loot popup shows the coins and experience the server gave, then the team popup,
+	/// then the stage's first-clear auto rewards.
 	/// </summary>
 	[Fact]
 	public void WonBattleOpensTheResultPageWithTheServersRewards()
@@ -55,6 +56,15 @@ public class ResultTests : PlayerTest
 		// OK (once the loot has played): the team popup, as the stage gave experience
 		BattleTests.StepUntil(() => loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().localScale >= 1f);
 		loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
-		BattleTests.StepUntil(() => shown.content_RT.GetComponentInChildren<UIBattleResult_Team_Popup>() != null);
+		UIBattleResult_Team_Popup team = null;
+		BattleTests.StepUntil(() => (team = shown.content_RT.GetComponentInChildren<UIBattleResult_Team_Popup>()) != null);
+
+		// next (once the team popup has played): the first clear's auto rewards (seed: 250 coins, 2 diamonds), given by the server
+		BattleTests.StepUntil(() => team.nextButton_T.localScale.x >= 1f);
+		team.OnClickedNext();
+		MainUIRewardVideoPopup autoRewards = null;
+		BattleTests.StepUntil(() => (autoRewards = Object.FindObjectOfType<MainUIRewardVideoPopup>()) != null);
+		Assert.Equal(new[] { "x250", "x2" }, autoRewards.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.quantity_Label.text));
+		Assert.Equal(5000 + 250, DB.GetInstance().getUser().money);
 	}
 }
