@@ -272,7 +272,8 @@ public class RewardTests : PlayerTest
 		ServerConnection connection = ServerConnection.GetInstance();
 		RuntimeFriendMessageTable messages = Game.runtimeData.db.friendMessageTable;
 		Assert.Equal(2, messages.Count(m => !m.isSentFromMe && !m.serverIsRead));
-		Assert.Equal("2", menu.menuButtons[5].redDot.number_Label.text); // the social button's unread messages
+		int requests = Game.runtimeData.db.friendRequestTable.GetAllIncomingRequest().Count;
+		Assert.Equal((requests + 2).ToString(), menu.menuButtons[5].redDot.number_Label.text); // the social button: friend requests and unread messages
 
 		Assert.Null(Answer(ServerEvent.READ_MESSAGE, () => connection.ReadMessage(new List<int> { 1501 })).error);
 		Assert.True(messages.FindByKey(1501).serverIsRead);
@@ -281,8 +282,8 @@ public class RewardTests : PlayerTest
 		Assert.Null(Answer(ServerEvent.SEND_MESSAGE, () => connection.SendMessageToFriend(2001, "See you at the gate")).error);
 		Assert.Contains(server.Received, r => r.action == "send" && (string)r.body["message"] == "See you at the gate");
 		Assert.Equal(2, messages.GetOutgoingMessageCount());
-		Open(menu, MainUIController.MainUIPage.HERO_BAG); // a page switch counts the red dots again
-		Assert.Equal("0", menu.menuButtons[5].redDot.number_Label.text);
+		Open(menu, MainUIController.MainUIPage.GIFTBOX); // a page switch counts the red dots again
+		Assert.Equal(requests.ToString(), menu.menuButtons[5].redDot.number_Label.text);
 	}
 
 	/// <summary>Refused: reading a message that is not to the player, removing an unknown one, sending to a player who is not a friend, an empty message.</summary>
