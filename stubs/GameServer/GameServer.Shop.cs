@@ -30,7 +30,6 @@ public partial class GameServer
 		actions["iap purchase"] = IapPurchase;
 	}
 
-	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	/// <summary>The shops and their items; a shop whose refresh time has passed is restocked first.</summary>
 	JsonObject ShopSync(JsonObject body)
@@ -194,7 +193,7 @@ public partial class GameServer
 	}
 
 	// Stage.RewardType, ShopData.ShopType and UserAsset.Type values the actions read
-	const int RewardHero = 3, RewardEquipment = 4, ShopNormal = 0, ShopSpecial = 5, AssetHero = 5, AssetEquip = 6;
+	const int ShopNormal = 0, ShopSpecial = 5, AssetHero = 5, AssetEquip = 6;
 
 	/// <summary>A row drawn from these by their weights (a missing weight counts 1).</summary>
 	JsonObject Draw(List<JsonObject> rows)
@@ -256,47 +255,5 @@ public partial class GameServer
 		if (Int(player[column]) < amount) return false;
 		player[column] = Int(player[column]) - amount;
 		return true;
-	}
-
-	/// <summary>Gives the player a reward (Stage.RewardType); a hero or an equipment is a new row of its bag, returned.</summary>
-	JsonObject GiveReward(int rewardType, int value, int level)
-	{
-		JsonObject player = Player;
-		string column = null;
-		switch (rewardType)
-		{
-			case RewardHero:
-			{
-				var hero = (JsonObject)(Row("card", value)?.DeepClone() ?? new JsonObject { ["cardID"] = value });
-				hero["bagID"] = Table("bag").Select(r => Int(r["bagID"])).DefaultIfEmpty(0).Max() + 1;
-				hero["level"] = level;
-				hero["exp"] = 0;
-				hero["hasTeam"] = false;
-				hero["getDate"] = Now();
-				Table("bag").Add(hero);
-				return hero;
-			}
-			case RewardEquipment:
-			{
-				var equip = (JsonObject)(Row("equipment", value)?.DeepClone() ?? new JsonObject { ["equipmentID"] = value });
-				equip["equipBagID"] = Table("equipBag").Select(r => Int(r["equipBagID"])).DefaultIfEmpty(0).Max() + 1;
-				equip["level"] = level;
-				equip["getDate"] = Now();
-				Table("equipBag").Add(equip);
-				return equip;
-			}
-			case 1: column = "money"; break;
-			case 5: column = "diamond"; break;
-			case 6: column = "stamina"; break;
-			case 7: column = "friendPoint"; break;
-			case 8: column = "candy"; break;
-			case 11: column = "explorerKey"; break;
-			case 12: column = "mysteryBagTicket"; break;
-			case 18: column = "heroSlot"; break;
-			case 19: column = "equipSlot"; break;
-			case 20: column = "friendSlot"; break;
-		}
-		if (column != null) player[column] = Int(player[column]) + value;
-		return null;
 	}
 }

@@ -316,4 +316,52 @@ public partial class GameServer : IDisposable
 			},
 		};
 	}
+
+	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
+
+	// the Stage.RewardType values of a hero and an equipment
+	const int RewardHero = 3, RewardEquipment = 4;
+
+	/// <summary>Gives the player a reward (Stage.RewardType); a hero or an equipment is a new row of its bag, returned.</summary>
+	JsonObject GiveReward(int rewardType, int value, int level)
+	{
+		JsonObject player = Player;
+		string column = null;
+		switch (rewardType)
+		{
+			case RewardHero:
+			{
+				var hero = (JsonObject)(Row("card", value)?.DeepClone() ?? new JsonObject { ["cardID"] = value });
+				hero["bagID"] = Table("bag").Select(r => Int(r["bagID"])).DefaultIfEmpty(0).Max() + 1;
+				hero["level"] = level;
+				hero["exp"] = 0;
+				hero["hasTeam"] = false;
+				hero["getDate"] = Now();
+				Table("bag").Add(hero);
+				return hero;
+			}
+			case RewardEquipment:
+			{
+				var equip = (JsonObject)(Row("equipment", value)?.DeepClone() ?? new JsonObject { ["equipmentID"] = value });
+				equip["equipBagID"] = Table("equipBag").Select(r => Int(r["equipBagID"])).DefaultIfEmpty(0).Max() + 1;
+				equip["level"] = level;
+				equip["getDate"] = Now();
+				Table("equipBag").Add(equip);
+				return equip;
+			}
+			case 1: column = "money"; break;
+			case 2: column = "exp"; break;
+			case 5: column = "diamond"; break;
+			case 6: column = "stamina"; break;
+			case 7: column = "friendPoint"; break;
+			case 8: column = "candy"; break;
+			case 11: column = "explorerKey"; break;
+			case 12: column = "mysteryBagTicket"; break;
+			case 18: column = "heroSlot"; break;
+			case 19: column = "equipSlot"; break;
+			case 20: column = "friendSlot"; break;
+		}
+		if (column != null) player[column] = Int(player[column]) + value;
+		return null;
+	}
 }

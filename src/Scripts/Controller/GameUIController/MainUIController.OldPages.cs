@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The older menu's pages and popups (the MainUI pages), loaded when one of them first asks for another, and
-/// the members those pages call to show and hide each other. The current menu opens the old shop and gacha pages
-/// (their page ids have no canvas setting); the other old pages are opened only by old pages.
+/// the members those pages call to show and hide each other. The current menu opens an old page for a page id that
+/// has no canvas setting (ShowOldPage: the shop, gacha, friends, ranking, gift box, achievement and bonus code pages);
+/// the other old pages are opened only by old pages.
 /// </summary>
 public partial class MainUIController
 {
@@ -187,6 +188,7 @@ public partial class MainUIController
 	UIFriendSearch mUIFriendSearch = null;
 
 	UIShopBuyCoin mUIShopBuyCoin = null;
+	UICoupon mUICoupon = null;
 
 	//a page id with no canvas setting is an old page: it is shown as the current page object
 	//(the general shop is the old page of the shop type it is given, and that page is the current one)
@@ -249,6 +251,9 @@ public partial class MainUIController
 			case MainUIPage.FRIENDSEARCH: return OldPage(ref mUIFriendSearch);
 			case MainUIPage.RANKING_REWARD: return OldPage(ref mUIRankingPrize);
 			case MainUIPage.RANKING_LEADERBOARD: return OldPage(ref mUIRankingLeaderboard);
+			case MainUIPage.GIFTBOX: return uIGiftBox;
+			case MainUIPage.ACHIEVEMENT: return uIAchievement;
+			case MainUIPage.COUPON: return OldPage(ref mUICoupon);
 		}
 		return null;
 	}
