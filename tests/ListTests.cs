@@ -1,5 +1,7 @@
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -29,8 +31,10 @@ public class ListTests : PlayerTest
 			Engine.Step(60);
 
 			UIEquipmentBag_MainUICanvas bag = Assert.IsType<UIEquipmentBag_MainUICanvas>(menu.currentMainUICanvas);
-			Assert.Equal(new[] { 11, 12 }, bag.gridView.GetCurrentDatas().Select(d => d.equipmentData.bagID).OrderBy(id => id));
-			Assert.Equal("2/50", bag.equipmentListContainer_RT.GetComponentInChildren<EquipmentListContainer>().countPanel.label.text);
+			JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "gameserver-seed.json")))["tables"];
+			int[] seeded = seed["equipBag"]["data"].AsArray().Select(r => (int)r["equipBagID"]).OrderBy(id => id).ToArray();
+			Assert.Equal(seeded, bag.gridView.GetCurrentDatas().Select(d => d.equipmentData.bagID).OrderBy(id => id));
+			Assert.Equal(seeded.Length + "/" + (int)seed["user"]["data"][0]["equipSlot"], bag.equipmentListContainer_RT.GetComponentInChildren<EquipmentListContainer>().countPanel.label.text);
 		}
 	}
 }

@@ -21,7 +21,7 @@ public class GameSetting
     public string heroFilter = string.Empty;
     public string heroOrder = string.Empty;
     public string equipFilter = string.Empty;
-    public string equipOrder = string.Empty;
+    public string equipOrder = "0";
     public string friendFilter = string.Empty;
     public string friendOrder = string.Empty;
     public string partnerFilter = string.Empty;

@@ -58,6 +58,12 @@ public class DB : MonoBehaviour
 		{
 			Game.runtimeData.db.OnSyncDone(sync);
 		}
+
+		//the player's record changed (an answer's sync): the player info and the profile take it
+		if (sync.user != null)
+		{
+			EventManager.GetInstance().dispatchEvent(new SyncEvent(SyncEvent.SYNC_USER_INFO));
+		}
 	}
 
 	static IList Rows(SyncActionData table, string listName)

@@ -17,14 +17,14 @@ public class MainUICanvas : iMono
 
 	private Action onSetupComplete;
 
-	//the scroll position of each kind of page is kept for the next time it is shown
+	//the scroll position of each kind of page is kept for the next time it is shown (at first: the top)
 	private static Dictionary<Type, float> storedScrollPositions = new Dictionary<Type, float>();
 	public float storedScrollPosition
 	{
 		get
 		{
 			float position;
-			return storedScrollPositions.TryGetValue(GetType(), out position) ? position : 0f;
+			return storedScrollPositions.TryGetValue(GetType(), out position) ? position : 1f;
 		}
 		set { storedScrollPositions[GetType()] = value; }
 	}

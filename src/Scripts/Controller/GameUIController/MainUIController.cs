@@ -130,10 +130,8 @@ public partial class MainUIController : UIController
 		EVOLUTIONSELECT,
 		FORMATION,
 		TEAMFORMATION,
-		EQUIPGALLERY,
 		EQUIPSELECTEQ,
 		INVENTORYEQ,
-		FUSEEQUIP,
 		SELLEQUIP,
 		FRIENDSELECT,
 		FRIENDSELECTCONFIRM,
@@ -156,6 +154,10 @@ public partial class MainUIController : UIController
 
 		/* Note: a page parameter left out */
 		DEFAULT = NONE,
+
+		/* Note: the older menu's pages that the current menu's equipment pages open (they have no canvas) */
+		EQUIPGALLERY = EQUIPMENT_GALLERY,
+		FUSEEQUIP = EQUIPMENT_FUSE,
 	}
 	public enum BgId
 	{

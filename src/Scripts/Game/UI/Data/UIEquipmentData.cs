@@ -33,7 +33,8 @@ public class UIEquipmentData
     public int maxLevel { get { return equipmentServerData.maxLevel; } }
     public bool isMaxLevel { get { return level >= maxLevel; } }
     public bool isFavourited { get { return equipmentServerData.favourite; } }
-    public bool isEquipped { get { return owner != null; } }
+    /// <summary>Worn: by its owner, or by a hero of the bag.</summary>
+    public bool isEquipped { get { return owner != null || equipmentServerData.isEquipped; } }
 
     /// <summary>An equipment of the catalogue at this level.</summary>
     public static UIEquipmentData Create(int equipmentID, int level)
