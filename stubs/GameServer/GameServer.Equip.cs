@@ -111,6 +111,6 @@ public partial class GameServer
 		}
 		Table("equipBag").RemoveAll(r => gone.Contains(Int(r["equipBagID"])));
 		var result = new JsonObject { ["code"] = 0, ["fromLevel"] = fromLevel, ["toLevel"] = Int(steps[steps.Count - 1].target["level"]) };
-		return unequipped ? WithSync(new JsonObject { ["result"] = result }, "equipBag", "user", "bag") : WithSync(new JsonObject { ["result"] = result }, "equipBag", "user");
+		return WithSync(new JsonObject { ["result"] = result }, unequipped ? new[] { "equipBag", "user", "bag" } : new[] { "equipBag", "user" });
 	}
 }
