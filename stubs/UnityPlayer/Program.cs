@@ -28,6 +28,7 @@ public static class Program
 		[ScreenId.MAIN_SCREEN] = new[] { typeof(MainUIController), typeof(MainUILoadingController) }, // the main menu; the loading sign of its server calls
 		[ScreenId.LOADING_SCREEN] = new[] { typeof(UILoadingController) }, // between scenes: downloads what the next one needs
 		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
+		[ScreenId.HUNTER] = new[] { typeof(TempSceneController_Hunter), typeof(BattleUIController), typeof(BattleUIController_Hunter), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) }, // the co-op battle
 	};
 
 	/// <summary>How many elements a scene gives a root component's serialized array ("Class.field"), where the code needs them.</summary>
@@ -90,14 +91,17 @@ public static class Program
 		}
 	}
 
-	/// <summary>Starts the game server stand-in in this process at this port, unless one already listens there.</summary>
+	/// <summary>Starts the game server stand-in in this process at this port (and the co-op server at port + 100), unless one already listens there.</summary>
 	static void StartGameServer(int port)
 	{
 		ServerConnection.serverAddress = "http://localhost:" + port;
+		SocketController.serverAddress = "ws://localhost:" + (port + 100);
 		try
 		{
-			new GameServer().Start(port);
-			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress);
+			var server = new GameServer();
+			server.Start(port);
+			new CoopServer(server).Start(port + 100);
+			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress + ", co-op server at " + SocketController.serverAddress);
 		}
 		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
 		{

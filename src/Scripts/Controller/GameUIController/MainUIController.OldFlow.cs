@@ -12,6 +12,11 @@ public partial class MainUIController
 	partial void OnSwitchStart(MainUIPage toPage)
 	{
 		nextPage = toPage;
+		//the hunting pages' lobby runs on the co-op socket
+		if (toPage == MainUIPage.HUNTING_CHAPTER_SELECTION && !TempSocket.GetInstance().connected)
+		{
+			TempSocket.GetInstance().connect();
+		}
 	}
 
 	#region Tutorial
