@@ -172,4 +172,104 @@ public class CoopTests : PlayerTest
 		room = nia.WaitFor("roomInfo", m => (int)m["room"]["users"][0]["teamID"] == 2) is JsonObject r ? JsonUtility.FromJson<RoomInfo>(r.ToJsonString()).room : null;
 		Assert.Equal(new[] { 3, 1 }, room.users[0].stageHero.Select(h => h.bagID));
 	}
+
+	/// <summary>The player leads a room of this hunt with Nia in it, ready; the player starts the hunt and the game loads the battle.</summary>
+	TempSceneController_Hunter StartHunt(out CoopClient nia, int stageID = 2200)
+	{
+		TempSocket socket = OpenHunting();
+		socket.getLobby(stageID);
+		Hear<LobbyInfo>(TempSocket.SOCKET_KEY.GET_LOBBY);
+		socket.newRoom(true, false, 1);
+		Room room = Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_ROOM).room;
+		nia = Player(22001);
+		nia.Send("joinRoom", new JsonObject { ["roomID"] = room.roomID, ["teamID"] = 1 });
+		nia.WaitFor("roomInfo");
+		nia.Send("ready");
+		Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_PLAYER, r => r.room.users.Count == 2 && r.room.users[1].ready);
+		socket.startBattle();
+		nia.WaitFor("nextUserTurn");
+		BattleTests.StepUntil(() => TempSceneController_Hunter.hunterInstance != null && TempSceneController_Hunter.hunterInstance.battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		return TempSceneController_Hunter.hunterInstance;
+	}
+
+	/// <summary>
+	/// Another player's game at a new turn (nextUserTurn): it has played the turn out (ready) and checks that it has seen
+	/// every message and action of the battle (checkSync); the room's answer tells whose turn it is.
+	/// </summary>
+	internal static JsonObject NextTurn(CoopClient c)
+	{
+		JsonObject room = c.WaitFor("nextUserTurn")["room"].AsObject();
+		c.Send("ready", new JsonObject { ["userList"] = new JsonArray() });
+		c.WaitFor("readyOK");
+		c.Send("checkSync", new JsonObject { ["messageID"] = (int)room["messageID"], ["actionID"] = (int)room["actionID"] });
+		JsonObject sync = c.WaitFor("checkSync");
+		Assert.True((bool)sync["synced"]);
+		return sync["room"].AsObject();
+	}
+
+	/// <summary>Another player's flick as their game sends it: the action, then the move with the flick and their points.</summary>
+	internal static void FlickOf(CoopClient c, Vector2 dir, int point)
+	{
+		c.Send("action", new JsonObject { ["action"] = "flick" });
+		c.WaitFor("actioned");
+		c.Send("move", new JsonObject
+		{
+			["moveData"] = new JsonObject { ["dirX"] = dir.x, ["dirY"] = dir.y, ["speed"] = 12f, ["flickTime"] = 0.06f, ["leftUp"] = true, ["holdFlick"] = false, ["teamId"] = 0 },
+			["user"] = new JsonArray(new JsonObject { ["userID"] = c.userID, ["point"] = point, ["kill"] = 0, ["damage"] = 0, ["hurt"] = 0, ["die"] = 0 }),
+			["currentMap"] = 1,
+		});
+		c.WaitFor("move");
+	}
+
+	[Fact]
+	public void HuntStartsInBothGamesAMoveShowsOnTheOthersFieldAndTheHuntEndsForBoth()
+	{
+		TempSceneController_Hunter battle = StartHunt(out CoopClient nia);
+		Assert.Equal(new[] { 1001, 22001 }, battle.hunterGameData.users.Where(u => u != null).Select(u => u.userID));
+		Assert.Equal(new[] { 2, 1 }, battle.GetHunterHeroList().Select(l => l.Count)); // the player's team 1, Nia's one hero
+
+		// the player's turn first (the leader's seat): the flick goes to Nia's game with what it did
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(battle.isSelfRound);
+		Heros hero = battle.heroesList[0];
+		Monster boss = battle.getActiveMonsterList()[0];
+		Vector3 start = hero.transform.position;
+		BattleTests.Flick(battle, start, start + (boss.transform.position - start).normalized * 3);
+		JsonObject move = nia.WaitFor("move")["room"]["lastAction"].AsObject();
+		Vector2 flicked = new Vector2((float)move["moveData"]["dirX"], (float)move["moveData"]["dirY"]);
+		Vector2 aim = ((Vector2)(boss.transform.position - start)).normalized;
+		Assert.True(flicked.normalized.x * aim.x + flicked.normalized.y * aim.y > 0.999f);
+		JsonObject beforeEnd = move["sync_beforeHeroEnd"]["hero"][0].AsObject();
+
+		// the turn passes to Nia: the game waits, and replays her flick on its field
+		JsonObject room = NextTurn(nia);
+		Assert.Equal(1, (int)room["userMove"]);
+		BattleTests.StepUntil(() => !battle.isSelfRound && battle.roundState == BattleProcess.RoundStates.HEROSTART);
+		Assert.Equal(new Vector2((float)beforeEnd["x"], (float)beforeEnd["y"]), (Vector2)hero.transform.position);
+		Heros niaHero = battle.heroesList[1];
+		Vector3 niaStart = niaHero.transform.position;
+		FlickOf(nia, new Vector2(-1, 0), 5);
+		BattleTests.StepUntil(() => niaHero.transform.position.x < niaStart.x - 1 && niaHero.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
+		Assert.Equal(niaStart.y, niaHero.transform.position.y, 2);
+		nia.Send("monster", new JsonObject { ["user"] = new JsonArray(new JsonObject { ["userID"] = 22001, ["point"] = 5, ["kill"] = 0, ["damage"] = 0, ["hurt"] = 0, ["die"] = 0 }) });
+
+		// the player's turn again: a flick at the boss, which falls; then the hunt is over for both, with its result
+		Assert.Equal(0, (int)NextTurn(nia)["userMove"]);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(battle.isSelfRound);
+		int money = DB.GetInstance().getUser().money;
+		start = hero.transform.position;
+		BattleTests.Flick(battle, start, start + (boss.transform.position - start).normalized * 3);
+		nia.WaitFor("quited");
+		JsonObject result = nia.WaitFor("result")["result"].AsObject();
+		Assert.True(boss.isDie());
+		Assert.Equal(300, (int)result["money"]);
+		Assert.Equal(5, (int)result["huntingPoint"]["point"]);
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController menu && menu.currentPage == MainUIController.MainUIPage.BATTLERESULT);
+		ServerReturnResultData mine = GlobalData.GetInstance().hunterMatchResultData;
+		Assert.Equal(300, mine.money);
+		Assert.Equal(battle.getCurrentScore(), mine.huntingPoint.point);
+		Assert.Equal(mine.huntingPoint.point + 5, mine.huntingPoint.totalPoint);
+		Assert.Equal(money + 300, DB.GetInstance().getUser().money); // the reward synced into the local DB
+	}
 }

@@ -795,9 +795,10 @@ public class CoopServer : IDisposable
 		if (r == null || !r.started) return Fail(s, 8006, "not in a battle");
 		if (r.gameOver && r.leader == s.userID) { Finish(r, false); return true; }
 		Member m = r.seats[r.IndexOf(s)];
-		s.Push("result", game.CoopResult(m.userID, r.stageID, Point(r, m), false));
+		JsonObject point = Point(r, m);
 		Leave(s, false);
 		s.Push("quited", new JsonObject());
+		s.Push("result", game.CoopResult(m.userID, r.stageID, point, false));
 		return true;
 	}
 
@@ -806,15 +807,15 @@ public class CoopServer : IDisposable
 		return new JsonObject { ["point"] = m.point, ["totalPoint"] = r.members.Sum(x => x.point), ["kill"] = m.kill, ["die"] = m.die, ["damage"] = m.damage, ["hurt"] = m.hurt };
 	}
 
-	/// <summary>The hunt is over: each player gets their result (the rewards when the monsters were all killed), and leaves.</summary>
+	/// <summary>The hunt is over: each player leaves the room (quited: their game waits for the result), then gets their result (the rewards when the monsters were all killed).</summary>
 	void Finish(Room r, bool win)
 	{
 		r.closed = true;
 		foreach (Member m in r.members.ToList())
 		{
-			m.session.Push("result", game.CoopResult(m.userID, r.stageID, Point(r, m), win));
 			m.session.room = null;
 			m.session.Push("quited", new JsonObject());
+			m.session.Push("result", game.CoopResult(m.userID, r.stageID, Point(r, m), win));
 		}
 	}
 }

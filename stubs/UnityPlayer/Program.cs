@@ -51,6 +51,11 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["BattleUIController_Hunter.teammateSlots"] = 4, // the co-op battle's teammates panel: a slot a player
+		["BattleUIController_Hunter.messages"] = 4, // a chat bubble and an emoji a player
+		["BattleUIController_Hunter.emojis"] = 4,
+		["BattleUIHunterTeammatePopupSlot.iconList"] = 1, // a player's hero, copied for each hero
+		["BattleUIHunterTeammatePopupIcon.statusIconList"] = 1,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

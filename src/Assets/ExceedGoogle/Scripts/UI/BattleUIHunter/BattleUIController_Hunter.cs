@@ -4,15 +4,17 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The co-op (hunting) part of the battle screen, beside BattleUIController: the turn timer with its pass and
-/// chat buttons, the teammates' messages and emojis, the progress text and the chat log.
+/// chat buttons, the teammates' panel (a slot a player), their messages and emojis, the progress text and the chat log.
 /// </summary>
 public class BattleUIController_Hunter : MonoBehaviour
 {
 	static BattleUIController_Hunter mInstance;
 
 	public BattleUIHunterTimer timer;
-	public List<BattleUIHunterTeammate_Message> messages = new List<BattleUIHunterTeammate_Message>();
-	public List<BattleUIHunterTeammate_Emoji> emojis = new List<BattleUIHunterTeammate_Emoji>();
+	public BattleUIHunterTeammatePopup teammatePopup;
+	public List<BattleUIHunterTeammatePopupSlot> teammateSlots;
+	public List<BattleUIHunterTeammate_Message> messages;
+	public List<BattleUIHunterTeammate_Emoji> emojis;
 	public Text progressText;
 	public GameObject hunterUIRoot;
 
@@ -47,18 +49,26 @@ public class BattleUIController_Hunter : MonoBehaviour
 		}
 	}
 
+	/// <summary>The battle screen in hunting mode (the player's own heroes on the team bar), then the co-op part.</summary>
 	public void setup(HunterGameData data)
 	{
 		hunterGameData = data;
+		BattleUIController.getInstance().setup(data, true);
 		setupHunterUI(data);
 	}
 
+	/// <summary>The co-op part shown, with a teammates' slot for each player (an empty one for a free seat).</summary>
 	public void setupHunterUI(HunterGameData data)
 	{
 		hunterGameData = data;
 		if (hunterUIRoot != null)
 		{
 			hunterUIRoot.SetActive(true);
+		}
+		for (int i = 0; i < data.users.Count && i < teammateSlots.Count; i++)
+		{
+			HunterUserData user = data.users[i];
+			teammateSlots[i].setup(i, teammatePopup, user == null ? null : user.stageHero, user);
 		}
 	}
 
@@ -164,22 +174,36 @@ public class BattleUIController_Hunter : MonoBehaviour
 		}
 	}
 
+	/// <summary>Each player's slot shows their heroes now (SP, HP, hits, statuses), marking the one out (heroes: each player's).</summary>
 	public void updateBattleUIHunterTeammate(List<Heros> heroes)
 	{
-		BattleUIController battleUI = BattleUIController.getInstance();
-		if (battleUI != null && heroes != null && currentTeammate >= 0 && currentTeammate < heroes.Count && heroes[currentTeammate] != null)
+		for (int i = 0; i < teammateSlots.Count; i++)
 		{
-			battleUI.updateSp(heroes[currentTeammate]);
+			updateTeammate(i, heroes != null && i < heroes.Count ? heroes[i] : null);
 		}
 	}
 
+	/// <summary>A hero's SP changed: its player's slot shows it.</summary>
 	public void UpdateSP(Heros hero)
 	{
-		BattleUIController battleUI = BattleUIController.getInstance();
-		if (battleUI != null && hero != null)
+		updateTeammate(hero.hunterPlayerIndex, null);
+	}
+
+	void updateTeammate(int playerIndex, Heros current)
+	{
+		TempSceneController_Hunter battle = TempSceneController_Hunter.hunterInstance;
+		if (battle == null || hunterGameData == null || playerIndex < 0 || playerIndex >= teammateSlots.Count || playerIndex >= hunterGameData.users.Count)
 		{
-			battleUI.updateSp(hero);
+			return;
 		}
+		List<List<Heros>> players = battle.GetHunterHeroList();
+		if (hunterGameData.users[playerIndex] == null || playerIndex >= players.Count)
+		{
+			teammateSlots[playerIndex].update(-1, null);
+			return;
+		}
+		int index = current != null ? players[playerIndex].IndexOf(current) : -1;
+		teammateSlots[playerIndex].update(index >= 0 ? index : battle.playerCurrentHeroIndex[playerIndex], players[playerIndex]);
 	}
 
 	public void showMessage(int playerIndex, string text)
