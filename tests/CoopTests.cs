@@ -207,6 +207,12 @@ public class CoopTests : PlayerTest
 		return sync["room"].AsObject();
 	}
 
+	/// <summary>Waits for the game's player's turn (the game's check of the turn says it is theirs) to take their flick.</summary>
+	static void OwnTurn(TempSceneController_Hunter battle)
+	{
+		BattleTests.StepUntil(() => battle.isSelfRound && battle.roundState == BattleProcess.RoundStates.HEROSTART && battle.userInputController.isEnable());
+	}
+
 	/// <summary>Another player's flick as their game sends it: the action, then the move with the flick and their points.</summary>
 	internal static void FlickOf(CoopClient c, Vector2 dir, int point)
 	{
@@ -229,8 +235,7 @@ public class CoopTests : PlayerTest
 		Assert.Equal(new[] { 2, 1 }, battle.GetHunterHeroList().Select(l => l.Count)); // the player's team 1, Nia's one hero
 
 		// the player's turn first (the leader's seat): the flick goes to Nia's game with what it did
-		BattleTests.WaitHeroTurn(battle);
-		Assert.True(battle.isSelfRound);
+		OwnTurn(battle);
 		Heros hero = battle.heroesList[0];
 		Monster boss = battle.getActiveMonsterList()[0];
 		Vector3 start = hero.transform.position;
@@ -255,8 +260,7 @@ public class CoopTests : PlayerTest
 
 		// the player's turn again: a flick at the boss, which falls; then the hunt is over for both, with its result
 		Assert.Equal(0, (int)NextTurn(nia)["userMove"]);
-		BattleTests.WaitHeroTurn(battle);
-		Assert.True(battle.isSelfRound);
+		OwnTurn(battle);
 		int money = DB.GetInstance().getUser().money;
 		start = hero.transform.position;
 		BattleTests.Flick(battle, start, start + (boss.transform.position - start).normalized * 3);
@@ -271,5 +275,129 @@ public class CoopTests : PlayerTest
 		Assert.Equal(battle.getCurrentScore(), mine.huntingPoint.point);
 		Assert.Equal(mine.huntingPoint.point + 5, mine.huntingPoint.totalPoint);
 		Assert.Equal(money + 300, DB.GetInstance().getUser().money); // the reward synced into the local DB
+	}
+
+	/// <summary>
+	/// The game asks to join a room the co-op server refuses: a full room (4 seats taken), a closed one (its leader
+	/// left), one whose battle has started without mid-battle joins. The game's lobby hears the server's error.
+	/// </summary>
+	[Theory]
+	[InlineData("full", 8002)]
+	[InlineData("closed", 8001)]
+	[InlineData("started", 8003)]
+	public void JoiningARoomThatIsFullClosedOrStartedIsRefused(string room, int code)
+	{
+		TempSocket socket = OpenHunting();
+		CoopClient nia = Player(22001);
+		nia.Send("getLobby", new JsonObject { ["stageID"] = 2200 });
+		nia.WaitFor("lobbyInfo");
+		nia.Send("newRoom", new JsonObject { ["canJoin"] = true, ["midJoin"] = false, ["teamID"] = 1 });
+		string roomID = (string)nia.WaitFor("roomInfo")["room"]["roomID"];
+		if (room == "full")
+		{
+			foreach (int other in new[] { 22002, 22003, 22004 })
+			{
+				Player(other).Send("joinRoom", new JsonObject { ["roomID"] = roomID, ["teamID"] = 1 });
+				nia.WaitFor("roomInfo", m => m["room"]["users"].AsArray().Any(u => (int)u["userID"] == other));
+			}
+		}
+		else if (room == "closed")
+		{
+			nia.Send("quitRoom");
+			nia.WaitFor("roomClosed");
+		}
+		else
+		{
+			nia.Send("startBattle");
+			nia.WaitFor("nextUserTurn");
+		}
+
+		socket.joinRoom(roomID, 1);
+		string error = Hear<string>(TempSocket.SOCKET_KEY.ERROR_HANDLE);
+		Assert.Equal(code, (int)JsonNode.Parse(error)["error"]["code"]);
+		Assert.False(socket.connected);
+		Assert.DoesNotContain(heard, h => h.Key == TempSocket.SOCKET_KEY.JOIN_ROOM);
+	}
+
+	/// <summary>
+	/// Turns: out of turn the game's flick does nothing and sends nothing; the player whose turn it is passes it to the
+	/// next seat (the pass button takes only on the player's own turn, with another player there); a player who gives
+	/// up leaves the battle, and the others are told.
+	/// </summary>
+	[Fact]
+	public void OnlyThePlayerWhoseTurnItIsActsAndPassesTheTurn()
+	{
+		TempSceneController_Hunter battle = StartHunt(out CoopClient nia);
+		OwnTurn(battle);
+		BattleUIHunterTimer timer = BattleUIController_Hunter.instance.timer;
+		Assert.True(timer.g1.activeSelf && timer.passButton.interactable); // the pass button shown, and it takes
+
+		// the player passes: Nia's turn
+		timer.onClickPass();
+		Assert.Equal(1, (int)NextTurn(nia)["userMove"]);
+		BattleTests.StepUntil(() => !battle.isSelfRound && battle.roundState == BattleProcess.RoundStates.HEROSTART);
+		Assert.False(timer.g1.activeSelf);
+
+		// out of turn: the flick moves nothing and nothing goes to the server
+		Heros hero = battle.heroesList[0];
+		Vector3 at = hero.transform.position;
+		int sent = coop.Received.Count(m => m.userID == 1001);
+		BattleTests.Flick(battle, at, at + new Vector3(0, 3, 0));
+		Engine.Step(60);
+		Assert.Equal(at, hero.transform.position);
+		Assert.Equal(sent, coop.Received.Count(m => m.userID == 1001));
+
+		// Nia passes back, then gives up: the game is told she left
+		nia.Send("pass");
+		Assert.Equal(0, (int)NextTurn(nia)["userMove"]);
+		OwnTurn(battle);
+		nia.Send("endBattle");
+		nia.WaitFor("quited");
+		Assert.Equal(0, (int)nia.WaitFor("result")["result"]["money"]); // given up: no rewards
+		BattleTests.StepUntil(() => !battle.hunterGameData.canPass);
+		Engine.Step(30);
+		Assert.True(timer.g1.activeSelf);
+		Assert.False(timer.passButton.interactable); // no one left to pass to
+	}
+
+	/// <summary>
+	/// Kicks: in the battle only the leader, on their own turn before their hero moves, may kick another player still
+	/// there (the teammates panel's slot asks to confirm); the kicked player is sent out and their heroes leave the field.
+	/// </summary>
+	[Fact]
+	public void OnlyTheLeaderOnTheirTurnKicksAnotherPlayer()
+	{
+		TempSceneController_Hunter battle = StartHunt(out CoopClient nia);
+		List<BattleUIHunterTeammatePopupSlot> slots = BattleUIController_Hunter.instance.teammateSlots;
+		UIAlertPopup alert = UIController.getInstance().uIAlertPopup;
+		alert.gameObject.SetActive(false);
+		OwnTurn(battle);
+
+		slots[0].onClickSlot(); // the player's own slot
+		Assert.False(alert.gameObject.activeSelf);
+		battle.pass(); // Nia's turn: not the player's
+		NextTurn(nia);
+		BattleTests.StepUntil(() => !battle.isSelfRound && battle.roundState == BattleProcess.RoundStates.HEROSTART);
+		slots[1].onClickSlot();
+		Assert.False(alert.gameObject.activeSelf);
+		nia.Send("pass");
+		NextTurn(nia);
+		OwnTurn(battle);
+
+		slots[1].onClickSlot(); // Nia's slot on the player's turn: asked, confirmed
+		Assert.True(alert.gameObject.activeSelf);
+		alert.rightButton.onClick.Invoke();
+		nia.WaitFor("isKicked");
+		Assert.True(battle.hunterGameData.users[1].isKicked);
+		slots[1].onClickSlot(); // already kicked
+		Assert.False(alert.gameObject.activeSelf);
+
+		// the player's turn goes on; at the next turn (the player's again) Nia's hero is gone
+		Heros hero = battle.heroesList[0];
+		OwnTurn(battle);
+		BattleTests.Flick(battle, hero.transform.position, hero.transform.position + new Vector3(0, 2, 0));
+		BattleTests.StepUntil(() => battle.hunterGameData.users[1] == null && battle.isSelfRound && battle.roundState == BattleProcess.RoundStates.HEROSTART);
+		Assert.Null(battle.heroesList[1]);
+		Assert.Empty(battle.GetHunterHeroList()[1]);
 	}
 }
