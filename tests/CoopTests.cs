@@ -275,6 +275,46 @@ public class CoopTests : PlayerTest
 		Assert.Equal(battle.getCurrentScore(), mine.huntingPoint.point);
 		Assert.Equal(mine.huntingPoint.point + 5, mine.huntingPoint.totalPoint);
 		Assert.Equal(money + 300, DB.GetInstance().getUser().money); // the reward synced into the local DB
+		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectOfType<UIBattleResult_Hunting_Popup>() != null); // the hunting result popup
+	}
+
+	/// <summary>In the battle the players talk: a chat message, an emoji and a mark on the field reach the other players' games.</summary>
+	[Fact]
+	public void ChatEmojiAndMarksReachTheOtherPlayer()
+	{
+		TempSceneController_Hunter battle = StartHunt(out CoopClient nia);
+		BattleUIController_Hunter ui = BattleUIController_Hunter.instance;
+		OwnTurn(battle);
+
+		battle.sendMessage("Go left");
+		JsonObject message = nia.WaitFor("msg")["message"].AsObject();
+		Assert.Equal("Go left", (string)message["text"]);
+		Assert.Equal(0, (int)message["playerIndex"]);
+		BattleTests.StepUntil(() => ui.chatLog.Count == 1);
+		Assert.Equal("Go left", ui.messages[0].msg.text);
+
+		nia.Send("emoji", new JsonObject { ["emoji"] = 3 });
+		BattleTests.StepUntil(() => ui.emojis[1].showing);
+		HunterChatData said = ui.chatLog.Last();
+		Assert.True(said.isEmoji);
+		Assert.Equal(3, said.emoji);
+		Assert.Equal("Nia", said.userName);
+
+		// the player marks a spot (the mark button, then a tap): Nia's game gets it; Nia's mark shows on the field
+		Vector3 spot = new Vector3(14, 14, 0), tap = BattleFieldCamera.getInstance().battleFieldCamera.WorldToScreenPoint(spot);
+		battle.onClickMark();
+		Input.SimulateMouse(tap, true);
+		Engine.Step();
+		Input.SimulateMouse(tap, false);
+		Engine.Step();
+		JsonObject mark = nia.WaitFor("mark")["mark"].AsObject();
+		Assert.Equal(0, (int)mark["playerIndex"]);
+		Assert.Equal(spot.x, (float)mark["x"], 1);
+		Assert.Equal(spot.y, (float)mark["y"], 1);
+		nia.Send("mark", new JsonObject { ["x"] = 3f, ["y"] = 5f });
+		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectsOfType<HunterMark>().Any(m => m.text.text == "2"));
+		HunterMark hers = UnityEngine.Object.FindObjectsOfType<HunterMark>().Single(m => m.text.text == "2");
+		Assert.Equal(new Vector2(3, 5), (Vector2)hers.transform.position);
 	}
 
 	/// <summary>
