@@ -128,7 +128,7 @@ public class CoopTests : PlayerTest
 	}
 
 	[Fact]
-	public void PlayersMeetInARoomOfAHuntInviteAndGetReady()
+	public void PlayersMeetInARoomOfAHuntInviteGetReadyAndLeave()
 	{
 		TempSocket socket = OpenHunting();
 
@@ -171,6 +171,21 @@ public class CoopTests : PlayerTest
 		socket.changeTeam(2);
 		room = nia.WaitFor("roomInfo", m => (int)m["room"]["users"][0]["teamID"] == 2) is JsonObject r ? JsonUtility.FromJson<RoomInfo>(r.ToJsonString()).room : null;
 		Assert.Equal(new[] { 3, 1 }, room.users[0].stageHero.Select(h => h.bagID));
+
+		// Oskar takes the invite (the lobby hears the roster again, newPlayer); the leader kicks him out (Nia may not),
+		// then leaves: the room closes for Nia
+		socket.newPlayer();
+		oskar.Send("joinRoom", new JsonObject { ["roomID"] = room.roomID, ["teamID"] = 1 });
+		Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_PLAYER, x => x.room.users.Count == 3);
+		nia.Send("kickPlayer", new JsonObject { ["userID"] = 22002 });
+		Assert.Equal(8004, (int)nia.WaitFor("error")["error"]["code"]);
+		socket.kickPlayer(22002);
+		oskar.WaitFor("isKicked");
+		Assert.Equal(new[] { 1001, 22001 }, Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_PLAYER).room.users.Select(u => u.userID));
+		socket.quitRoom();
+		Hear<RoomInfo>(TempSocket.SOCKET_KEY.QUIT_ROOM);
+		Hear<WaitReady>(TempSocket.SOCKET_KEY.ROOM_CLOSED);
+		nia.WaitFor("roomClosed");
 	}
 
 	/// <summary>The player leads a room of this hunt with Nia in it, ready; the player starts the hunt and the game loads the battle.</summary>

@@ -101,16 +101,25 @@ public static class Program
 	{
 		ServerConnection.serverAddress = "http://localhost:" + port;
 		SocketController.serverAddress = "ws://localhost:" + (port + 100);
+		var server = new GameServer();
 		try
 		{
-			var server = new GameServer();
 			server.Start(port);
-			new CoopServer(server).Start(port + 100);
-			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress + ", co-op server at " + SocketController.serverAddress);
+			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress);
 		}
 		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
 		{
 			Console.WriteLine("using the game server already at " + ServerConnection.serverAddress);
+			return;
+		}
+		try
+		{
+			new CoopServer(server).Start(port + 100);
+			Console.WriteLine("co-op server stand-in started at " + SocketController.serverAddress);
+		}
+		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
+		{
+			Console.WriteLine("using the co-op server already at " + SocketController.serverAddress);
 		}
 	}
 
