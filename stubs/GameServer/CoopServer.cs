@@ -367,8 +367,9 @@ public class CoopServer : IDisposable
 		if (r.started)
 		{
 			r.newPlayer.Add(seat);
-			foreach (Member m in r.members)
-				m.session.Push(m.session == s ? "roomInfo" : "newPlayer", m.session == s ? BattleRoom(r, s) : new JsonObject { ["playerIndex"] = seat });
+			s.Push("roomInfo", RoomInfo(r));
+			s.Push("nextUserTurn", BattleRoom(r));
+			foreach (Member m in r.members) if (m.session != s) m.session.Push("newPlayer", new JsonObject { ["playerIndex"] = seat });
 			return true;
 		}
 		s.Push("roomInfo", RoomInfo(r));
@@ -491,7 +492,7 @@ public class CoopServer : IDisposable
 		}
 		r.leavePlayer.Add(seat);
 		r.timeOut = DateTime.Now.AddSeconds(TurnSeconds);
-		Broadcast(r, "kickPlayer", m => BattleMessage(r, m.session));
+		Broadcast(r, "kickPlayer", m => BattleMessage(r));
 		return true;
 	}
 
@@ -508,7 +509,7 @@ public class CoopServer : IDisposable
 			return true;
 		}
 		m.ready = true;
-		s.Push("readyOK", BattleMessage(r, s));
+		s.Push("readyOK", BattleMessage(r));
 		if (r.members.All(x => x.ready)) Broadcast(r, "allReady", x => new JsonObject());
 		return true;
 	}
@@ -531,7 +532,7 @@ public class CoopServer : IDisposable
 		r.userMove = Array.FindIndex(r.seats, m => m != null && !m.left);
 		r.timeOut = DateTime.Now.AddSeconds(TurnSeconds);
 		PushRoomCount(r.stageID);
-		Broadcast(r, "nextUserTurn", m => BattleRoom(r, m.session));
+		Broadcast(r, "nextUserTurn", m => BattleRoom(r));
 		return true;
 	}
 
@@ -548,7 +549,7 @@ public class CoopServer : IDisposable
 	}
 
 	/// <summary>The battle's room as the players' games read it (HunterGameData), with the serverTime and the turn's time out.</summary>
-	JsonObject BattleMessage(Room r, Session to, bool whole = false)
+	JsonObject BattleMessage(Room r, bool whole = false)
 	{
 		var users = new JsonArray();
 		for (int i = 0; i < Seats; i++)
@@ -587,9 +588,9 @@ public class CoopServer : IDisposable
 	}
 
 	/// <summary>The room with the hunt's stage and every player's heroes: what a game needs to load the battle.</summary>
-	JsonObject BattleRoom(Room r, Session to)
+	JsonObject BattleRoom(Room r)
 	{
-		JsonObject message = BattleMessage(r, to, true);
+		JsonObject message = BattleMessage(r, true);
 		JsonObject room = message["room"].AsObject();
 		foreach (var part in r.stage) room[part.Key] = part.Value.DeepClone();
 		return message;
@@ -631,7 +632,7 @@ public class CoopServer : IDisposable
 		Room r = s.room;
 		r.oldActionID = r.actionID++;
 		if (keep) r.lastAction = body;
-		Broadcast(r, name, m => BattleMessage(r, m.session));
+		Broadcast(r, name, m => BattleMessage(r));
 		return true;
 	}
 
@@ -707,7 +708,7 @@ public class CoopServer : IDisposable
 		r.seed = Seeds();
 		r.timeOut = DateTime.Now.AddSeconds(TurnSeconds);
 		foreach (Member m in r.members) m.ready = false;
-		Broadcast(r, "nextUserTurn", m => BattleMessage(r, m.session));
+		Broadcast(r, "nextUserTurn", m => BattleMessage(r));
 		r.newPlayer.Clear();
 		foreach (int seat in r.leavePlayer) if (r.seats[seat] != null && r.seats[seat].left) r.seats[seat] = null;
 		r.leavePlayer.Clear();
@@ -761,7 +762,7 @@ public class CoopServer : IDisposable
 	{
 		Room r = s.room;
 		if (r == null || !r.started) return Fail(s, 8006, "not in a battle");
-		JsonObject message = BattleMessage(r, s);
+		JsonObject message = BattleMessage(r);
 		message["synced"] = Int(body["messageID"]) == r.messageID && Int(body["actionID"]) == r.actionID;
 		s.Push("checkSync", message);
 		return true;
@@ -771,7 +772,7 @@ public class CoopServer : IDisposable
 	{
 		Room r = s.room;
 		if (r == null || !r.started) return Fail(s, 8006, "not in a battle");
-		s.Push("syncSave", r.save == null ? new JsonObject() : BattleMessage(r, s));
+		s.Push("syncSave", r.save == null ? new JsonObject() : BattleMessage(r));
 		return true;
 	}
 
