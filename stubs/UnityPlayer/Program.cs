@@ -29,6 +29,7 @@ public static class Program
 		[ScreenId.MAIN_SCREEN] = new[] { typeof(MainUIController), typeof(MainUILoadingController) }, // the main menu; the loading sign of its server calls
 		[ScreenId.LOADING_SCREEN] = new[] { typeof(UILoadingController) }, // between scenes: downloads what the next one needs
 		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
+		[ScreenId.HUNTER] = new[] { typeof(TempSceneController_Hunter), typeof(BattleUIController), typeof(BattleUIController_Hunter), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) }, // the co-op battle
 	};
 
 	/// <summary>How many elements a scene gives a root component's serialized array ("Class.field"), where the code needs them.</summary>
@@ -87,6 +88,11 @@ public static class Program
 		["GachaController.mouthSprite"] = 2,
 		["GachaController.treeSprite"] = 2,
 		["GachaController.bottomLeafSprite"] = 2,
+		["BattleUIController_Hunter.teammateSlots"] = 4, // the co-op battle's teammates panel: a slot a player
+		["BattleUIController_Hunter.messages"] = 4, // a chat bubble and an emoji a player
+		["BattleUIController_Hunter.emojis"] = 4,
+		["BattleUIHunterTeammatePopupSlot.iconList"] = 1, // a player's hero, copied for each hero
+		["BattleUIHunterTeammatePopupIcon.statusIconList"] = 1,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -127,18 +133,30 @@ public static class Program
 		}
 	}
 
-	/// <summary>Starts the game server stand-in in this process at this port, unless one already listens there.</summary>
+	/// <summary>Starts the game server stand-in in this process at this port (and the co-op server at port + 100), unless one already listens there.</summary>
 	static void StartGameServer(int port)
 	{
 		ServerConnection.serverAddress = "http://localhost:" + port;
+		SocketController.serverAddress = "ws://localhost:" + (port + 100);
+		var server = new GameServer();
 		try
 		{
-			new GameServer().Start(port);
+			server.Start(port);
 			Console.WriteLine("game server stand-in started at " + ServerConnection.serverAddress);
 		}
 		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
 		{
 			Console.WriteLine("using the game server already at " + ServerConnection.serverAddress);
+			return;
+		}
+		try
+		{
+			new CoopServer(server).Start(port + 100);
+			Console.WriteLine("co-op server stand-in started at " + SocketController.serverAddress);
+		}
+		catch (Exception e) when (e is System.Net.HttpListenerException || e is System.Net.Sockets.SocketException)
+		{
+			Console.WriteLine("using the co-op server already at " + SocketController.serverAddress);
 		}
 	}
 
