@@ -21,6 +21,8 @@ public class SyncReturnData
     public StageSyncList stage;
     public BaseSyncList @base;
     public UserBaseSyncList userBase;
+    public UserAccountSyncList userAccount;
+    public UserTitleSyncList userTitle;
     public ShopSyncList shop;
     public ShopItemSyncList shopItem;
     public ExchangeSyncList exchange;

@@ -50,6 +50,8 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["UIMenu.iconList"] = 7, // the game menu's icons: news, profile, linkage, setting, bonus code, terms, tutorial
+		["UIMenuScroll.menuButtonList"] = 1, // the old menu's button, copied for each entry
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

@@ -183,6 +183,8 @@ public partial class MainUIController
 	UIShopCandy mUIShopCandy = null;
 	UIShopStore mUIShopStore = null;
 	UIShopSpecial mUIShopSpecial = null;
+	UISetting mUISetting = null;
+	UILinkage mUILinkage = null;
 
 	//a page id with no canvas setting is an old page: it is shown as the current page object
 	partial void ShowOldPage(MainUIPage toPage)
@@ -196,7 +198,10 @@ public partial class MainUIController
 	{
 		switch (page)
 		{
-			case MainUIPage.MENU: return OldPage(ref mUIMenu);
+			case MainUIPage.MENU:
+			case MainUIPage.GAME_MENU: return OldPage(ref mUIMenu);
+			case MainUIPage.SETTING: return OldPage(ref mUISetting);
+			case MainUIPage.LINKAGE: return OldPage(ref mUILinkage);
 			case MainUIPage.HERO: return OldPage(ref mUIHero);
 			case MainUIPage.HEROGALLERY: return OldPage(ref mUIHeroGallery);
 			case MainUIPage.HEROLEVELUP: return uIHeroLevelUp;
@@ -220,8 +225,11 @@ public partial class MainUIController
 			case MainUIPage.SELECTSTAGE: return uIStageSelect;
 			case MainUIPage.SPECIALEVENT: return uISpecialEvent;
 			case MainUIPage.SPECIALEVENTSTAGE: return uISpecialEventStage;
-			case MainUIPage.STORY: return uIStorySelect;
-			case MainUIPage.STORYSELECTISLAND: return uIStorySelectIsland;
+			case MainUIPage.STORY:
+			case MainUIPage.STORYBOOK_CHAPTER_SELECTION: return uIStorySelect;
+			case MainUIPage.STORYSELECTISLAND:
+			case MainUIPage.STORYBOOK_BOOK_SELECTION:
+			case MainUIPage.STORY_SELECTION: return uIStorySelectIsland;
 			case MainUIPage.RANKINGLEADERBOARD: return OldPage(ref mUIRankingLeaderboard);
 			case MainUIPage.RANKINGPRIZE: return OldPage(ref mUIRankingPrize);
 			case MainUIPage.SHOP: return OldPage(ref mUIShop);
