@@ -68,7 +68,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); AccountPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{

@@ -986,18 +986,43 @@ public partial class ServerConnection : MonoBehaviour
 		return false;
 	}
 
-	/// <summary>Binds the account to Facebook: the sign-in answers not signed in, so the binding fails.</summary>
+	/// <summary>Binds the account to Facebook: the player signs in to Facebook, then the server binds the game to that sign-in (not signed in: the binding failed).</summary>
 	public virtual void WebCallFBLinkage()
+	{
+		FB.Login("email", result =>
+		{
+			if (FB.IsLoggedIn && string.IsNullOrEmpty(result.Error))
+			{
+				FBAccountLinkage(FB.AccessToken);
+			}
+			else
+			{
+				LinkageFailed();
+			}
+		});
+	}
+
+	/// <summary>Binds the account to Google: the player signs in to Google, then the server binds the game to that sign-in (not signed in: the binding failed, told as the Facebook one is).</summary>
+	public virtual void WebCallGoogleLinkage()
+	{
+		Social.localUser.Authenticate(success =>
+		{
+			if (success)
+			{
+				GoogleAccountLinkage(Social.localUser.id);
+			}
+			else
+			{
+				LinkageFailed();
+			}
+		});
+	}
+
+	void LinkageFailed()
 	{
 		ServerEvent opEvent = new ServerEvent(ServerEvent.FB_LINKAGE, ServerEvent.ServerResultCode.ERROR);
 		opEvent.error = ErrorHandler.ErrorHandling(3001);
 		EventManager.GetInstance().dispatchEvent(opEvent);
-	}
-
-	/// <summary>Binds the account to Google: the sign-in answers not signed in, so the binding fails (told as the Facebook one is).</summary>
-	public virtual void WebCallGoogleLinkage()
-	{
-		WebCallFBLinkage();
 	}
 
 	/// <summary>The account the game is bound to: a guest's unless the server has synced one.</summary>
