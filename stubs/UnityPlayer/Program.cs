@@ -27,6 +27,7 @@ public static class Program
 		[ScreenId.COVER_PAGE] = new[] { typeof(CoverPageController), typeof(CoverPageScene) },
 		[ScreenId.MAIN_SCREEN] = new[] { typeof(MainUIController), typeof(MainUILoadingController) }, // the main menu; the loading sign of its server calls
 		[ScreenId.LOADING_SCREEN] = new[] { typeof(UILoadingController) }, // between scenes: downloads what the next one needs
+		[ScreenId.STORY_SCENE] = new[] { typeof(StoryScene), typeof(StoryDialogueHandler) }, // the story's dialogue, its black screen, history and buttons
 		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
 	};
 
@@ -50,6 +51,8 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["UIStorySelectIsland.islandList"] = 1, // the story book's chapter button, copied for each chapter
+		["UIStorySelect.storySlotList"] = 1, // a chapter's story row, copied for each stage that has a story
 		["UIMenu.iconList"] = 7, // the game menu's icons: news, profile, linkage, setting, bonus code, terms, tutorial
 		["UIMenuScroll.menuButtonList"] = 1, // the old menu's button, copied for each entry
 	};

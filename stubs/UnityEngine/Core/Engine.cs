@@ -378,6 +378,8 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
 				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+				// a part hidden from the inspector is one the code finds itself: the scene wires none
+				if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
 				object value = (f.FieldType.IsArray || IsObjectList(f.FieldType)) && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
 					? ArrayPlaceholder(f, owner, depth) : Placeholder(f.FieldType, f.Name, target as Component, depth);
 				if (value != null) f.SetValue(target, value);

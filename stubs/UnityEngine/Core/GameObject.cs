@@ -66,7 +66,7 @@ namespace UnityEngine
 		internal Component AddComponentInternal(Type type, bool bare)
 		{
 			if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) && !(transform is RectTransform)) UseRectTransform();
-			var c = (Component)Activator.CreateInstance(type, true);
+			var c = (Component)NewComponent(type);
 			c.m_GameObject = this;
 			c.name = name;
 			m_Components.Add(c);
@@ -78,6 +78,21 @@ namespace UnityEngine
 				Engine.FillSerializedFields(c, m_PlaceholderDepth);
 				if (activeInHierarchy) Engine.Awaken(c);
 			}
+			return c;
+		}
+
+		/// <summary>
+		/// A new component: a class with no parameterless constructor is made as the engine makes it, without running one
+		/// of its own (its bases' are run).
+		/// </summary>
+		static object NewComponent(Type type)
+		{
+			const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			if (type.GetConstructor(any, null, Type.EmptyTypes, null) != null) return Activator.CreateInstance(type, true);
+			object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			Type basis = type.BaseType;
+			while (basis.GetConstructor(any, null, Type.EmptyTypes, null) == null) basis = basis.BaseType;
+			basis.GetConstructor(any, null, Type.EmptyTypes, null).Invoke(c, null);
 			return c;
 		}
 
