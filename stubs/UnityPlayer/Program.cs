@@ -28,6 +28,7 @@ public static class Program
 		[ScreenId.COVER_PAGE] = new[] { typeof(CoverPageController), typeof(CoverPageScene) },
 		[ScreenId.MAIN_SCREEN] = new[] { typeof(MainUIController), typeof(MainUILoadingController) }, // the main menu; the loading sign of its server calls
 		[ScreenId.LOADING_SCREEN] = new[] { typeof(UILoadingController) }, // between scenes: downloads what the next one needs
+		[ScreenId.STORY_SCENE] = new[] { typeof(StoryScene), typeof(StoryDialogueHandler) }, // the story's dialogue, its black screen, history and buttons
 		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
 		[ScreenId.HUNTER] = new[] { typeof(TempSceneController_Hunter), typeof(BattleUIController), typeof(BattleUIController_Hunter), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) }, // the co-op battle
 	};
@@ -93,6 +94,9 @@ public static class Program
 		["BattleUIController_Hunter.emojis"] = 4,
 		["BattleUIHunterTeammatePopupSlot.iconList"] = 1, // a player's hero, copied for each hero
 		["BattleUIHunterTeammatePopupIcon.statusIconList"] = 1,
+		["UIStorySelectIsland.islandList"] = 1, // the story book's chapter button, copied for each chapter
+		["UIStorySelect.storySlotList"] = 1, // a chapter's story row, copied for each stage that has a story
+		["UIMenu.iconList"] = 7, // the game menu's icons: news, profile, linkage, setting, bonus code, terms, tutorial
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -109,7 +113,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); EquipmentPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); EquipmentPrefabs.Build(); AccountPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
