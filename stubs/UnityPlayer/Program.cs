@@ -61,12 +61,12 @@ public static class Program
 		UnityEngine.Application.persistentDataPath = persistentDataPath;
 		Engine.SceneRoots = name => Scenes.TryGetValue(name, out Type[] roots) ? roots : null;
 		Engine.SceneNames = () => Scenes.Keys.ToList();
-		Engine.SceneArrayLength = field => SceneArrays.TryGetValue(field, out int length) ? length : 0;
+		Engine.SceneArrayLength = field => SceneArrays.TryGetValue(field, out int length) ? length : MenuPrefabs.ArrayLength(field);
 		Engine.SceneLoaded -= OnSceneLoaded;
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -111,19 +111,20 @@ public static class Program
 		MainUIController menu = UnityEngine.Object.FindObjectOfType<MainUIController>();
 		if (menu != null) Console.WriteLine("  page " + menu.currentPage);
 		var items = new List<Component>();
-		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon) })
+		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(HeroSlot) })
 			foreach (var group in UnityEngine.Object.FindObjectsOfType(listed).Cast<Component>().Where(c => !(c is SlotIcon icon) || icon.slotIconData != null).GroupBy(c => c.GetType()))
 				items.AddRange(group.Where(c => !items.Any(i => Within(c, i))));
 		Func<Component, bool> inItem = c => items.Any(i => Within(c, i));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
-		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) Console.WriteLine("  label " + t.name + ": " + t.text);
+		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
-		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) Console.WriteLine("  button " + b.name);
+		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
 		foreach (Component item in items)
 		{
 			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
-				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
+				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text))
+				.Concat(item.GetComponentsInChildren<tk2dTextMesh>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
 			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown));
 		}
 		TempSceneController battle = TempSceneController.GetInstance();
@@ -165,7 +166,20 @@ public static class Program
 		if (button != null) button.onClick.Invoke();
 		else if (touchButton != null) touchButton.OnPointerClick(null);
 		else if (name.Contains('.')) Call(name, arg);
+		else if (name.IndexOf('[') > 0 && name.EndsWith("]")) Tap(name);
 		else Console.WriteLine("no button " + name);
+	}
+
+	/// <summary>The finger taps item Type[i] as look numbers the items: the first thing in it that takes a tap.</summary>
+	static void Tap(string item)
+	{
+		int bracket = item.IndexOf('[');
+		System.Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == item.Substring(0, bracket) && typeof(Component).IsAssignableFrom(t));
+		Component[] found = type == null ? new Component[0] : Active(type);
+		int index = int.TryParse(item.Substring(bracket + 1, item.Length - bracket - 2), out int i) ? i : -1;
+		UnityEngine.EventSystems.IPointerClickHandler handler = index >= 0 && index < found.Length ? found[index].GetComponentsInChildren<UnityEngine.EventSystems.IPointerClickHandler>().FirstOrDefault() : null;
+		if (handler == null) { Console.WriteLine("no item " + item); return; }
+		handler.OnPointerClick(null);
 	}
 
 	/// <summary>Calls Type.Method (or Type[i].Method) on that active component with at most one argument, as a scene's button does.</summary>

@@ -154,8 +154,8 @@ public class UIHeroLevelUpPage : MainUI
         reset();
 
         elementIcon.sprite = UIResource.GetElementIconSprite(fromBagHero.element);
-        nameLabel[0].text = fromBagHero.name;
-        nameLabel[1].text = fromBagHero.name;
+        nameLabel[0].text = fromBagHero.translatedName;
+        nameLabel[1].text = fromBagHero.translatedName;
         noLabel.text = "No. " + fromBagHero.cardNo.ToString("D4");
         if (resultData.fromLevel == 0 && resultData.toLevel == 0) {
             fromLv = fromBagHero.level;

@@ -19,7 +19,7 @@ public class GameSetting
     public bool isSpeedUp = false;
     public int lastTeam = 0;
     public string heroFilter = string.Empty;
-    public string heroOrder = string.Empty;
+    public string heroOrder = "0";
     public string equipFilter = string.Empty;
     public string equipOrder = string.Empty;
     public string friendFilter = string.Empty;

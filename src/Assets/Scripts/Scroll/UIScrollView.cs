@@ -84,6 +84,20 @@ public class UIScrollView :  MonoBehaviour {
 				dragged = true;
 			}
 		}
+
+		switch(sender.touchEvent){
+		case tk2dButton.TouchEvent.HOLD:
+			if(!sender.touchOutside && !dragged && sender.holdTime > 0.5f)
+				OnHoldIcon(sender);
+			break;
+		case tk2dButton.TouchEvent.UP:
+			if(!sender.touchOutside && !dragged && sender.holdTime < 0.5f)
+				OnClickIcon(sender);
+			draggedDis = -0.01f;
+			lastTouchY = -0.01f;
+			dragged = false;
+			break;
+		}
 	}
 
 	protected virtual void OnHoldIcon (tk2dButton sender) {

@@ -67,7 +67,7 @@ public class UIHeroFav : UIPopup
         {
             UIController.getInstance().hideLoading();
 
-            nameLabel.text = bagHero.name;
+            nameLabel.text = bagHero.translatedName;
             favIcon.SetActive(bagHero.isFavourite);
 
             string rarityStar = string.Empty;

@@ -57,7 +57,7 @@ public class UIHeroLevelUp : MainUI
 
 		uIHeroScrollView.SetUp (OnClickListIcon, 368, 464, 562.8f, -118.6f);
 
-        heroNameLabel.text = bagHero.name;
+        heroNameLabel.text = bagHero.translatedName;
 
         checkCanFuse();
         updateExp();

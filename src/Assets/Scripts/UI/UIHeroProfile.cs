@@ -176,7 +176,7 @@ public class UIHeroProfile : UIPopup {
 		Show(toHero, true, false, false);
 
         elementIcon.sprite = UIResource.GetElementIconSprite(fromHero.element);
-        nameLabel.text = fromHero.name;
+        nameLabel.text = fromHero.translatedName;
         string star = string.Empty;
         for (int i = 0; i < fromHero.rarity; i++) {
             star += "*";
@@ -245,7 +245,7 @@ public class UIHeroProfile : UIPopup {
         yield return new WaitForSeconds(1);
 
         elementIcon.sprite = UIResource.GetElementIconSprite(bagHero.element);
-        nameLabel.text = bagHero.name;
+        nameLabel.text = bagHero.translatedName;
         string star = string.Empty;
         for (int i = 0; i < bagHero.rarity; i++) {
             star += "*";
@@ -391,7 +391,7 @@ public class UIHeroProfile : UIPopup {
 		
 		elementIcon.sprite = UIResource.GetElementIconSprite(bagHero.element);
 		noLabel.text = "No. " + bagHero.cardID.ToString("D4");
-		nameLabel.text = bagHero.name;
+		nameLabel.text = bagHero.translatedName;
 		racialLabel.text = UIResource.GetHeroRaceName(bagHero.race);
 		levelLabel.text = bagHero.level.ToString();
 		maxLevelLabel.text = string.Format(StringDefine.LABEL_MAX_LEVEL, bagHero.maxLevel.ToString());
@@ -480,7 +480,7 @@ public class UIHeroProfile : UIPopup {
 
 		// Add height to popup
 		float popupHeight = storyLabel.preferredHeight;
-		storyLabel.text = bagHero.description;
+		storyLabel.text = bagHero.translatedDescription;
 		popupHeight = storyLabel.preferredHeight - popupHeight;
 		storyPopup.GetComponent<RectTransform>().sizeDelta = new Vector2(storyPopup.GetComponent<RectTransform>().sizeDelta.x, storyPopup.GetComponent<RectTransform>().sizeDelta.y + popupHeight);
 
@@ -717,12 +717,12 @@ public class UIHeroProfile : UIPopup {
 		AudioController.Play ("Sounds/SFX Master/ogg/UI/General/character_detail_hold_and_pop_button_press", 0f, false);
 		passiveDesIconBg.sprite = UIResource.getPassiveBg(index < selfPassiveSkillCount);
 		passiveDesIcon.sprite = UIResource.GetPassiveSkillIconSprite((int)passiveSkillData[index].skillID);
-		passiveNameLabel.text = passiveSkillData[index].name;
+		passiveNameLabel.text = StringDefine.Translate(passiveSkillData[index].name);
 		float popupHeight = passiveDesLabel.preferredHeight;
 		if (popupHeight == 32) { // Set default height
 			passiveDesBg.GetComponent<RectTransform>().sizeDelta = new Vector2(passiveDesBg.GetComponent<RectTransform>().sizeDelta.x, 132.3f);
 		}
-		passiveDesLabel.text = passiveSkillData[index].description;
+		passiveDesLabel.text = StringDefine.Translate(passiveSkillData[index].description);
 		popupHeight = passiveDesLabel.preferredHeight - popupHeight + passiveDesBg.GetComponent<RectTransform>().sizeDelta.y;
 		popupHeight = popupHeight < 164.3f?164.3f:popupHeight;
 		passiveDesBg.GetComponent<RectTransform>().sizeDelta = new Vector2(passiveDesBg.GetComponent<RectTransform>().sizeDelta.x, popupHeight);
@@ -891,10 +891,10 @@ public class UIHeroProfile : UIPopup {
 		float leaderSkillDesHeight = leaderSkillDesLabel.preferredHeight;
 		
 		superSkillIcon.sprite = UIResource.GetSuperSkillRangeType(SuperSkillDefine.GetSuperSkillDataBySkillId((int)superSkillData.skillID).rangeType);
-		superSkillNameLabel.text = superSkillData.name + " / Lv " + ((int)superSkillData.level == bagHero.maxSkillLevel ? "MAX" : superSkillData.level.ToString());
-		superSkillDesLabel.text = superSkillData.description;
+		superSkillNameLabel.text = StringDefine.Translate(superSkillData.name) + " / Lv " + ((int)superSkillData.level == bagHero.maxSkillLevel ? "MAX" : superSkillData.level.ToString());
+		superSkillDesLabel.text = StringDefine.Translate(superSkillData.description);
 		
-		leaderSkillNameLabel.text = leaderSkillData.name;
-		leaderSkillDesLabel.text = leaderSkillData.description;
+		leaderSkillNameLabel.text = StringDefine.Translate(leaderSkillData.name);
+		leaderSkillDesLabel.text = StringDefine.Translate(leaderSkillData.description);
 	}
 }

@@ -197,6 +197,7 @@ public partial class MainUIController
 		switch (page)
 		{
 			case MainUIPage.MENU: return OldPage(ref mUIMenu);
+			case MainUIPage.HERO_BAG:
 			case MainUIPage.HERO: return OldPage(ref mUIHero);
 			case MainUIPage.HEROGALLERY: return OldPage(ref mUIHeroGallery);
 			case MainUIPage.HEROLEVELUP: return uIHeroLevelUp;

@@ -105,7 +105,7 @@ public class UIEvolution : MainUI
 
     private void setupFormHero()
     {
-        fromNameLabel.text = fromHero.name;
+        fromNameLabel.text = fromHero.translatedName;
 
         string tempString = string.Empty;
         for (int i = 0; i < fromHero.rarity; i++)
@@ -152,7 +152,7 @@ public class UIEvolution : MainUI
 
     private void setupToHero()
     {
-        toNameLabel.text = toHero.name;
+        toNameLabel.text = toHero.translatedName;
         string tempString = string.Empty;
         for (int i = 0; i < toHero.rarity; i++)
         {
