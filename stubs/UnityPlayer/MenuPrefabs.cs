@@ -1,6 +1,7 @@
-// What the older menu's page prefabs hold that the code does not set (prefabs are not written; the player builds
-// them once the main scene is loaded, as Unity would find them in the build): the hierarchy under each list's
-// content, and the tk2d buttons of its icons, which tell the list of each touch.
+// What the menu's page prefabs hold that the code does not set (prefabs are not written; the player builds them
+// once a scene is loaded, as Unity would find them in the build): the elements of their arrays, and for the older
+// pages' lists the hierarchy under each list's content and the tk2d buttons of its icons, which tell the list of
+// each touch.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,6 +42,16 @@ public static class MenuPrefabs
 		["UIEvolution.needHeroSlotList"] = 5, // the materials
 		["UISortingPopup.filterButtonList"] = 14, // 5 elements, 6 races, 3 attack types
 		["UISortingPopup.orderButtonList"] = 1, // copied for each order
+		["SlotIconHeroControl.avatarImages"] = 1, // the hero icon of the current lists' slot
+		["SlotIconHeroControl.panels"] = 4, // its panel of each rarity
+		["UIHeroProfilePopup_Attribute.starImages"] = 6, // the rarity's stars
+		["UIHeroProfilePopup_Attribute.breakThroughImages"] = 5, // the breaks
+		["UIHeroProfilePopup_Attribute.skillIconContainer_RTs"] = 4, // two passive skills, two equipment skills
+		["UIHeroProfilePopup_Attribute.equipmentContainer_RTs"] = 2,
+		["UIHeroProfilePopup_MoreInfo.boost_Labels"] = 4, // HP, ATK, DEF, RCV
+		["UIHeroProfilePopup_MoreInfo.owned_Labels"] = 4, // the favourite equipment
+		["UIHeroProfilePopup_MoreInfo.equipmentContainer_RTs"] = 4,
+		["UIHeroProfilePopup_MoreInfo.sections"] = 5,
 	};
 
 	public static int ArrayLength(string field)
@@ -58,13 +69,19 @@ public static class MenuPrefabs
 		UIMenuScroll menu = Resources.Load<GameObject>("Prefabs/UI/MainUI/UIMenuScroll").GetComponent<UIMenuScroll>();
 		menu.scrollContent.SetParent(menu.content.transform);
 		menu.menuButtonList[0].transform.SetParent(menu.scrollContent);
+		// a current list's viewport: the list area of the screen (640 x 1136), some six rows of icons
+		MainUIConfig.GetInstance().verticalScrollCore_GO.GetComponent<VerticalScrollCore>().maskRectT.sizeDelta = new Vector2(640, 800);
 	}
 
-	/// <summary>A list: its icons in its scrolled content, under the content it shows and hides; each icon's button tells it of a touch.</summary>
+	/// <summary>
+	/// A list: its icons in its scrolled content, under the content it shows and hides; each icon's button, on the icon
+	/// itself, tells it of a touch.
+	/// </summary>
 	static void BuildScroll(UIScrollView scroll, tk2dButton iconButton)
 	{
 		scroll.scrollContent.SetParent(scroll.content.transform);
 		scroll.icon.SetParent(scroll.scrollContent);
+		iconButton.transform.SetParent(scroll.icon);
 		iconButton.targetObject = scroll.gameObject;
 		iconButton.messageName = "OnTouchIcon";
 	}

@@ -118,7 +118,7 @@ public static class Program
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
-		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
+		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name + (b.interactable ? "" : " (disabled)"));
 		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
 		foreach (Component item in items)
 		{
@@ -150,7 +150,7 @@ public static class Program
 	{
 		switch (data.type)
 		{
-			case SlotIconData.Type.HERO: return "hero " + data.heroData.name + " (bag " + data.heroData.bagID + ") Lv " + data.heroData.level;
+			case SlotIconData.Type.HERO: return "hero " + data.heroData.name + " (bag " + data.heroData.bagID + ") Lv " + data.heroData.level + (data.isShowQuestionMark ? " ?" : "");
 			case SlotIconData.Type.EQUIPMENT: return "equipment " + data.equipmentData.equipmentID + " (bag " + data.equipmentData.bagID + ") Lv " + data.equipmentData.level;
 			default: return data.userAsset == null ? data.type.ToString() : data.userAsset.type + " x" + data.userAsset.value1;
 		}

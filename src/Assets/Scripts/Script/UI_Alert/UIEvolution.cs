@@ -297,6 +297,8 @@ public class UIEvolution : MainUI
     {
         if (e.result == ServerEvent.ServerResultCode.SUCCESS)
         {
+            ServerConnection.GetInstance().LoadPlayerInfo();
+            uIController.uIPlayerInfo.UpdateCoin();
             uIController.ShowEvo(fromHero, ServerConnection.GetInstance().GetHeroById(fromHero.bagID), requireHeroes);
         }
         else
