@@ -46,13 +46,21 @@ public class HeroTests : PlayerTest
 		BattleTests.StepUntil(() => Menu.currentPage == page && !Menu.fading, () => Menu.currentPage.ToString());
 	}
 
-	/// <summary>The finger taps the hero list's icon of this hero of the bag.</summary>
-	static void Tap(int bagID)
+	/// <summary>The heroes the hero list shows, in its order.</summary>
+	static List<BagHeroes> Listed()
 	{
-		var shown = (List<BagHeroes>)typeof(UIHeroScrollView).GetField("bagHeros", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.uIHeroScrollView);
-		int index = shown.FindIndex(h => h.bagID == bagID);
-		Object.FindObjectsOfType<HeroSlot>().First(s => s.transform.parent == Menu.uIHeroScrollView.scrollContent && s.button.buttonTag == index).button.OnPointerClick(null);
+		return (List<BagHeroes>)typeof(UIHeroScrollView).GetField("bagHeros", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.uIHeroScrollView);
 	}
+
+	/// <summary>The button of the hero list's icon of this hero of the bag.</summary>
+	static tk2dButton Icon(int bagID)
+	{
+		int index = Listed().FindIndex(h => h.bagID == bagID);
+		return Object.FindObjectsOfType<HeroSlot>().First(s => s.transform.parent == Menu.uIHeroScrollView.scrollContent && s.button.buttonTag == index).button;
+	}
+
+	/// <summary>The finger taps the hero list's icon of this hero of the bag.</summary>
+	static void Tap(int bagID) { Icon(bagID).OnPointerClick(null); }
 
 	static BagHeroes Hero(int bagID) { return ServerConnection.GetInstance().GetHeroById(bagID); }
 
@@ -67,8 +75,7 @@ public class HeroTests : PlayerTest
 		UISortingPopup sorting = Object.FindObjectOfType<UISortingPopup>();
 		sorting.orderButtonList.First(b => b.label.text == UIResource.getOrderText(UIDefine.ListOrder.LEVEL)).onClickButton();
 		sorting.onClickOK();
-		var shown = (List<BagHeroes>)typeof(UIHeroScrollView).GetField("bagHeros", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Menu.uIHeroScrollView);
-		Assert.Equal(shown.Select(h => h.level).OrderByDescending(l => l), shown.Select(h => h.level));
+		Assert.Equal(Listed().Select(h => h.level).OrderByDescending(l => l), Listed().Select(h => h.level));
 
 		Tap(1112);
 		UIHeroFav fav = Object.FindObjectOfType<UIHeroFav>();
@@ -86,17 +93,16 @@ public class HeroTests : PlayerTest
 	}
 
 	[Fact]
-	public void ProfileShowsTheHeroesStatsAndSkills()
+	public void ProfileOfAHeldIconShowsTheHeroesStatsAndSkills()
 	{
 		OpenHeroPage().OnClickInventoryHero();
 		WaitPage(MainUIController.MainUIPage.INVENTORYHERO);
-		Tap(1101);
-		UIHeroFav fav = Object.FindObjectOfType<UIHeroFav>();
-		BattleTests.StepUntil(() => fav.nameLabel.text != "");
-		fav.onClickDetail();
-
-		UIHeroProfile profile = Object.FindObjectOfType<UIHeroProfile>();
-		BattleTests.StepUntil(() => profile.nameLabel.text == "Ember Pup");
+		tk2dButton icon = Icon(1101);
+		icon.OnPointerDown(null); // the finger held on the icon
+		UIHeroProfile profile = null;
+		BattleTests.StepUntil(() => (profile = Object.FindObjectOfType<UIHeroProfile>()) != null && profile.nameLabel.text == "Ember Pup");
+		icon.OnPointerUp(null);
+		Assert.Null(Object.FindObjectOfType<UIHeroFav>()); // a hold is no tap
 		BagHeroes pup = Hero(1101);
 		Assert.Equal(new[] { "No. 1101", "10", pup.hp.ToString(), pup.atk.ToString(), "0" },
 			new[] { profile.noLabel.text, profile.levelLabel.text, profile.hpLabel.text, profile.atkLabel.text, profile.nextExpLabel.text });

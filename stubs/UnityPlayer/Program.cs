@@ -125,7 +125,7 @@ public static class Program
 			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
 				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text))
 				.Concat(item.GetComponentsInChildren<tk2dTextMesh>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
-			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown));
+			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown) + (item is HeroSlot slot && slot.selected ? " (dimmed)" : ""));
 		}
 		TempSceneController battle = TempSceneController.GetInstance();
 		if (battle == null || battle.mCamera == null) return;
