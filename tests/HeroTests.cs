@@ -173,6 +173,11 @@ public class HeroTests : PlayerTest
 		Assert.Null(Hero(1103));
 		Assert.Contains(1102, Game.runtimeData.db.cardHistoryTable.dataList);
 		Assert.Equal("4,000", Menu.uIPlayerInfo.coinLabel.text);
+
+		Engine.Step(200); // the animation's end
+		profile.onClickBack();
+		WaitPage(MainUIController.MainUIPage.EVOLUTIONSELECT);
+		Assert.Equal(new[] { 1102, 1111, 1112 }, Listed().Select(h => h.bagID)); // the heroes that still evolve, after the bag's sync
 	}
 
 	[Fact]

@@ -52,6 +52,17 @@ public class DB : MonoBehaviour
 			}
 			Merge(stored, change);
 			mTables[change.tableName] = stored;
+			if (change.action == "replace")
+			{
+				// the runtime DB gets the rows kept here, as at the start: what it sets on them (a hero's evolution) the DB's readers see
+				foreach (FieldInfo field in sync.GetType().GetFields())
+				{
+					if (field.GetValue(sync) == change)
+					{
+						field.SetValue(sync, stored);
+					}
+				}
+			}
 		}
 
 		if (Game.runtimeData != null && Game.runtimeData.db != null)
