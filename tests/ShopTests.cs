@@ -293,7 +293,7 @@ public class ShopTests : PlayerTest
 	[Fact]
 	public void ExchangeTakesTheListedHeroAndGivesTheReward()
 	{
-		MainUIController menu = StartMenu(tables => tables["bag"]["data"].AsArray().Add(JsonNode.Parse("{ \"bagID\": 99, \"cardID\": 102, \"cardNo\": 2, \"name\": \"{\\\"EN\\\":\\\"Flame Archer\\\"}\", \"rarity\": 3, \"level\": 1, \"hasTeam\": false }")));
+		MainUIController menu = StartMenu(tables => tables["bag"]["data"].AsArray().Add(JsonNode.Parse("{ \"bagID\": 99, \"cardID\": 102, \"cardNo\": 102, \"name\": \"{\\\"EN\\\":\\\"Flame Archer\\\"}\", \"rarity\": 3, \"level\": 1, \"hasTeam\": false }")));
 		menu.PageShow(Page.EXCHANGE);
 		BattleTests.StepUntil(() => menu.currentPage == Page.EXCHANGE && !menu.fading);
 		UIExchange_MainUICanvas exchange = Assert.IsType<UIExchange_MainUICanvas>(menu.currentMainUICanvas);

@@ -1,15 +1,26 @@
-// What the menu's prefabs hold and wire in their inspector (prefabs are not written; the player builds them once the
-// assets are loaded, as BattlePrefabs does): a friend list slot's touch button, the slot's child, sends its touches
-// to its scroll view (OnTouchSlot), which opens the friend's popup on a tap (the prefab names that button
-// friendButton); the old menu scroll's buttons sit in its content, which its Hide hides; a list's scroll view (the
-// vertical scroll core) is a page tall; a ranking row's rank label sits on its rank badge; the ranking home canvas
-// holds its four sections.
+// What the menu's page prefabs hold and wire in their inspector that the code does not set (prefabs are not written;
+// the player builds them once a scene is loaded, as Unity would find them in the build): the elements of their
+// arrays; for the older pages' lists (heroes, equipment) the hierarchy under each list's content and the tk2d buttons
+// of its icons, which tell the list of each touch; a friend list slot's touch button, the slot's child, which sends
+// its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
+// the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
+// on its rank badge; the ranking home canvas's four sections.
 using UnityEngine;
 
 public static class MenuPrefabs
 {
+	static GameObject builtFor;
+
+	/// <summary>Builds the prefabs, unless the loaded assets already hold them.</summary>
 	public static void Build()
 	{
+		GameObject heroList = Resources.Load<GameObject>("Prefabs/UI/MainUI/UIHeroScrollView");
+		if (builtFor == heroList) return;
+		builtFor = heroList;
+		BuildScroll(heroList.GetComponent<UIHeroScrollView>(), heroList.GetComponent<UIHeroScrollView>().icon.GetComponent<HeroSlot>().button);
+		UIEQScrollView equipList = Resources.Load<GameObject>("Prefabs/UI/MainUI/UIEQScrollView").GetComponent<UIEQScrollView>();
+		BuildScroll(equipList, equipList.icon.GetComponent<EQSlot>().button);
+
 		UIFriendScrollView friends = Common.GetResources("Prefabs/UI/MainUI/UIFriendScrollView").GetComponent<UIFriendScrollView>();
 		FriendSlot slot = friends.icon.GetComponent<FriendSlot>();
 		tk2dButton touch = slot.button;
@@ -35,5 +46,18 @@ public static class MenuPrefabs
 			ranking.mainContent_RT.Find("todayScore").GetComponent<UIRankingHome_Component_TodayScore>(),
 			ranking.mainContent_RT.Find("cooperationRank").GetComponent<UIRankingHome_Component_CooperationRank>(),
 		};
+	}
+
+	/// <summary>
+	/// A list: its icons in its scrolled content, under the content it shows and hides; each icon's button, on the icon
+	/// itself, tells it of a touch.
+	/// </summary>
+	static void BuildScroll(UIScrollView scroll, tk2dButton iconButton)
+	{
+		scroll.scrollContent.SetParent(scroll.content.transform);
+		scroll.icon.SetParent(scroll.scrollContent);
+		iconButton.transform.SetParent(scroll.icon);
+		iconButton.targetObject = scroll.gameObject;
+		iconButton.messageName = "OnTouchIcon";
 	}
 }

@@ -97,6 +97,42 @@ public static class Program
 		["UIStorySelectIsland.islandList"] = 1, // the story book's chapter button, copied for each chapter
 		["UIStorySelect.storySlotList"] = 1, // a chapter's story row, copied for each stage that has a story
 		["UIMenu.iconList"] = 7, // the game menu's icons: news, profile, linkage, setting, bonus code, terms, tutorial
+		["UIHero.iconList"] = 8, // the hero page's menu icons
+		["UIHeroFav.passiveSkillBg"] = 2, // two passive skills
+		["UIHeroFav.passiveSkillIcon"] = 2,
+		["UIHeroProfile.passiveSkillIconList"] = 4, // two passive skills, two equipment skills
+		["UIHeroProfile.passiveSkillIconBgList"] = 4,
+		["UIHeroProfile.eqSlotList"] = 2,
+		["UIHeroProfile.evoBallBall"] = 5, // the evolution's materials
+		["UIHeroProfile.rareSprite"] = 4,
+		["UIHeroProfile.starList"] = 6,
+		["UIHeroLevelUp.selectedHeroSlotList"] = 5, // the heroes fed
+		["UIHeroConfirm.heroSlotList"] = 1, // copied for each hero
+		["UIHeroConfirm.slotBg"] = 2, // the first and the second row
+		["UIHeroLevelUpPage.content"] = 2,
+		["UIHeroLevelUpPage.successList"] = 3, // the result's success type
+		["UIHeroLevelUpPage.nameLabel"] = 2,
+		["UIHeroLevelUpPage.hpLabel"] = 2, // the value and the gain
+		["UIHeroLevelUpPage.atkLabel"] = 2,
+		["UIHeroLevelUpPage.defLabel"] = 2,
+		["UIHeroLevelUpPage.rcvLabel"] = 2,
+		["UIHeroLevelUpPage.boostLabel"] = 3, // the value, the max and the gain
+		["UIHeroLevelUpPage.skillLabel"] = 2,
+		["UIHeroLevelUpPage.heroSlotList"] = 5,
+		["UIEvolution.fromPassiveBg"] = 2,
+		["UIEvolution.fromPassiveIcon"] = 2,
+		["UIEvolution.toPassiveBg"] = 2,
+		["UIEvolution.toPassiveIcon"] = 2,
+		["UIEvolution.needHeroSlotList"] = 5, // the materials
+		["UISortingPopup.filterButtonList"] = 14, // 5 elements, 6 races, 3 attack types
+		["UIHeroProfilePopup_Attribute.starImages"] = 6, // the rarity's stars
+		["UIHeroProfilePopup_Attribute.breakThroughImages"] = 5, // the breaks
+		["UIHeroProfilePopup_Attribute.skillIconContainer_RTs"] = 4, // two passive skills, two equipment skills
+		["UIHeroProfilePopup_Attribute.equipmentContainer_RTs"] = 2,
+		["UIHeroProfilePopup_MoreInfo.boost_Labels"] = 4, // HP, ATK, DEF, RCV
+		["UIHeroProfilePopup_MoreInfo.owned_Labels"] = 4, // the favourite equipment
+		["UIHeroProfilePopup_MoreInfo.equipmentContainer_RTs"] = 4,
+		["UIHeroProfilePopup_MoreInfo.sections"] = 5,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -113,7 +149,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); EquipmentPrefabs.Build(); AccountPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); AccountPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -170,7 +206,7 @@ public static class Program
 		MainUIController menu = UnityEngine.Object.FindObjectOfType<MainUIController>();
 		if (menu != null) Console.WriteLine("  page " + menu.currentPage);
 		var items = new List<Component>();
-		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(EQSlot) })
+		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(EQSlot), typeof(HeroSlot) })
 			foreach (var group in UnityEngine.Object.FindObjectsOfType(listed).Cast<Component>().Where(c => !(c is SlotIcon icon) || icon.slotIconData != null).GroupBy(c => c.GetType()))
 				items.AddRange(group.Where(c => !items.Any(i => Within(c, i))));
 		Func<Component, bool> inItem = c => items.Any(i => Within(c, i));
@@ -186,7 +222,7 @@ public static class Program
 				.Concat(item is EQSlot slot ? new[] { Describe(slot) } : new string[0])
 				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text))
 				.Concat(item.GetComponentsInChildren<tk2dTextMesh>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
-			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown));
+			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown) + (item is HeroSlot heroSlot && heroSlot.selected ? " (dimmed)" : ""));
 		}
 		TempSceneController battle = TempSceneController.GetInstance();
 		if (battle == null || battle.mCamera == null) return;
@@ -211,7 +247,7 @@ public static class Program
 	{
 		switch (data.type)
 		{
-			case SlotIconData.Type.HERO: return "hero " + data.heroData.name + " (bag " + data.heroData.bagID + ") Lv " + data.heroData.level;
+			case SlotIconData.Type.HERO: return "hero " + data.heroData.name + " (bag " + data.heroData.bagID + ") Lv " + data.heroData.level + (data.isShowQuestionMark ? " ?" : "");
 			case SlotIconData.Type.EQUIPMENT: return "equipment " + data.equipmentData.equipmentID + " (bag " + data.equipmentData.bagID + ") Lv " + data.equipmentData.level
 				+ (data.equipmentData.isFavourited ? " favourite" : "") + (data.equipmentData.isEquipped ? " worn" : "");
 			default: return data.userAsset == null ? data.type.ToString() : data.userAsset.type + " x" + data.userAsset.value1;

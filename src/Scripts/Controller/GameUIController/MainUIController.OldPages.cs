@@ -213,6 +213,7 @@ public partial class MainUIController
 			case MainUIPage.GAME_MENU: return OldPage(ref mUIMenu);
 			case MainUIPage.SETTING: return OldPage(ref mUISetting);
 			case MainUIPage.LINKAGE: return OldPage(ref mUILinkage);
+			case MainUIPage.HERO_BAG:
 			case MainUIPage.HERO: return OldPage(ref mUIHero);
 			case MainUIPage.HEROGALLERY: return OldPage(ref mUIHeroGallery);
 			case MainUIPage.HEROLEVELUP: return uIHeroLevelUp;
