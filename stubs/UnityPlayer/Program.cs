@@ -219,7 +219,7 @@ public static class Program
 		foreach (Component item in items)
 		{
 			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
-				.Concat(item is EQSlot slot ? new[] { Describe(slot) } : new string[0])
+				.Concat(item is EQSlot slot ? new[] { Describe(slot) } : item is HeroSlot hero ? new[] { Describe(hero) } : new string[0])
 				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text))
 				.Concat(item.GetComponentsInChildren<tk2dTextMesh>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
 			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown) + (item is HeroSlot heroSlot && heroSlot.selected ? " (dimmed)" : ""));
@@ -256,6 +256,15 @@ public static class Program
 
 	/// <summary>What an older list's equipment slot shows: the equipment of its list at the slot's place (its button's tag),
 	/// dimmed (greyed out) or shut (its button off: a gallery's unknown equipment).</summary>
+	static string Describe(HeroSlot slot)
+	{
+		UIHeroScrollView list = slot.GetComponentInParent<UIHeroScrollView>();
+		var heroes = list == null ? null : typeof(UIHeroScrollView).GetField("bagHeros", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list) as List<BagHeroes>;
+		if (heroes == null || slot.button.buttonTag >= heroes.Count) return "hero";
+		BagHeroes h = heroes[slot.button.buttonTag];
+		return "hero " + h.translatedName + " (bag " + h.bagID + ")";
+	}
+
 	static string Describe(EQSlot slot)
 	{
 		UIEQScrollView list = slot.GetComponentInParent<UIEQScrollView>();
