@@ -29,22 +29,55 @@ public class BattleTests : PlayerTest
 	}
 
 	/// <summary>
-	/// The seeded player starts the game (cover page: log in, sync, main screen), picks the stage with team 2 as the
-	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
-	/// comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop.
+	/// The seeded player starts the game (cover page: log in, sync, main screen) and enters the stage as a user does: the
+	/// adventure's islands (the stage's island tapped to the front, then again to open it), the stage tapped on its
+	/// island, then on the team select this team (its place among the five) and the first partner, and the stage
+	/// review's start (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage comes back
+	/// (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner's hero is the
+	/// battle's fifth (heroesList[4]).
 	/// </summary>
-	internal static TempSceneController StartStage(int stageID = 1)
+	internal static TempSceneController StartStage(int stageID = 1, int team = 2)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
 		Engine.Start(ScreenId.COVER_PAGE);
-		StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
+		StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN && !Game.mainUIController.fading);
 
-		MainUIController main = (MainUIController)UIController.getInstance();
-		main.selectedWorldId = 1;
-		main.selectedStageId = stageID;
-		GlobalData.GetInstance().currentTeamId = 2;
-		main.GoBattleScene();
+		MainUIController main = Game.mainUIController;
+		main.PageShow(MainUIController.MainUIPage.ADVENTURE);
+		UIStageData stage = UIStageData.Get(stageID);
+		UIIsland island = null;
+		StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == stage.chapterData.chapterName)) != null && !main.fading);
+		UIStage row = null;
+		StepUntil(() =>
+		{
+			island.onClickButton(); // to the front, then open
+			Engine.Step(20);
+			return (row = UnityEngine.Object.FindObjectsOfType<UIStage>().FirstOrDefault(s => s.stageId == stageID)) != null;
+		});
+		StepUntil(() =>
+		{
+			row.onClickButton(); // to the front, then chosen
+			Engine.Step(20);
+			return main.currentMainUICanvas is UISelectTeam_MainUICanvas && !main.fading;
+		});
+
+		UISelectTeam_MainUICanvas select = (UISelectTeam_MainUICanvas)main.currentMainUICanvas;
+		int place = ServerConnection.GetInstance().GetTeamList().FindIndex(t => t.teamId == team);
+		StepUntil(() =>
+		{
+			if (GlobalData.GetInstance().gameSetting.lastTeam == place) return true;
+			select.SwitchTeamNext();
+			Engine.Step(20);
+			return false;
+		});
+		UISelectTeam_FriendList_ListViewObject partner = null;
+		StepUntil(() => (partner = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
+			o => ((UISelectTeam_FriendList_ListViewData)o.getListViewData()).mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND)) != null);
+		partner.OnClick();
+		UIStageInfo_PopUp review = null;
+		StepUntil(() => (review = UnityEngine.Object.FindObjectOfType<UIStageInfo_PopUp>()) != null && !review.isBusy);
+		review.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke(); // start
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
 		return TempSceneController.GetInstance();
 	}
@@ -84,7 +117,8 @@ public class BattleTests : PlayerTest
 	public void BattleFromTheServersStageIsWonByFlickingTheTeamAtTheMonsters()
 	{
 		TempSceneController battle = StartStage();
-		Assert.Equal(2, battle.heroesList.Count(h => h != null));
+		Assert.Equal(2, battle.heroesList.Take(4).Count(h => h != null)); // team 2, and the partner's hero
+		Assert.NotNull(battle.heroesList[4]);
 		Assert.Equal(new[] { 501, 502 }, battle.getActiveMonsterList().Select(m => (int)m.characterID).OrderBy(n => n));
 
 		// the leader (Forest Sage, wood, mage) is flicked at the water monster: it moves and hits it by the formula
@@ -119,7 +153,7 @@ public class BattleTests : PlayerTest
 			StepUntil(() => battle.roundState != BattleProcess.RoundStates.HEROSTART || Ended(battle));
 		}
 		Assert.True(teamHit);
-		Assert.Equal(2, flicked.Count);
+		Assert.Equal(3, flicked.Count); // the team and the partner
 		Assert.Equal(BattleProcess.BattleStates.WINGAME, battle.battleState);
 		Assert.Equal(2, (int)battle.wave);
 

@@ -203,7 +203,7 @@ public partial class GameServer : IDisposable
 			["key"] = table["key"]?.DeepClone(),
 			["action"] = "replace",
 			["store"] = "db",
-			["data"] = table["data"].DeepClone(),
+			["data"] = name == "team" ? TeamRows() : table["data"].DeepClone(),
 		};
 	}
 
@@ -232,8 +232,8 @@ public partial class GameServer : IDisposable
 	}
 
 	/// <summary>
-	/// A new play of a stage: the stage with its world, the team's heroes as the bag holds them, the stage's monsters
-	/// wave by wave and its objectives, in the shape StageDataLoader.Parse reads. The play gets a new userStageID.
+	/// A new play of a stage: the stage with its world, the team's heroes as the bag holds them (and the partner's hero),
+	/// the stage's monsters wave by wave and its objectives, in the shape StageDataLoader.Parse reads. The play gets a new userStageID.
 	/// </summary>
 	JsonObject NewStage(JsonObject body)
 	{
@@ -269,6 +269,8 @@ public partial class GameServer : IDisposable
 			hero["skill"] = skills;
 			heroes.Add(hero);
 		}
+		JsonObject partner = StageFriend(Int(body["partnerUserID"]), heroes.Count);
+		if (Int(body["partnerUserID"]) != 0 && partner == null) return Error(3010, "no such partner");
 		var monsters = new JsonArray();
 		foreach (JsonNode m in tables["stageMonster"]["data"].AsArray())
 			if (Int(m["stageID"]) == stageID) monsters.Add(m.DeepClone());
@@ -277,7 +279,9 @@ public partial class GameServer : IDisposable
 			if (Int(o["stageID"]) == stageID) objectives.Add(o.DeepClone());
 
 		playing = info;
-		return new JsonObject { ["stage"] = info, ["stageHero"] = heroes, ["stageMonster"] = monsters, ["stageObjective"] = objectives };
+		var answer = new JsonObject { ["stage"] = info, ["stageHero"] = heroes, ["stageMonster"] = monsters, ["stageObjective"] = objectives };
+		if (partner != null) answer["stageFriend"] = partner;
+		return answer;
 	}
 
 	/// <summary>

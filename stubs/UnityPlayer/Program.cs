@@ -50,6 +50,11 @@ public static class Program
 		["UIPlayerInfo.menuButton"] = 6, // the player info bar's menu buttons, as the bottom bar's
 		["SlotIconEquipmentControl.panels"] = 4, // the equipment icon's panel of each rarity
 		["SlotIconEquipmentControl.thinPanels"] = 4,
+		["SlotIconHeroControl.avatarImages"] = 1, // the hero icon's avatar
+		["SlotIconHeroControl.panels"] = 4, // the hero icon's panel of each rarity
+		["UIStage.star"] = 3, // a stage's rating stars
+		["UIStage.heroSlotList"] = 1, // the stage's drop icons, copied for each drop
+		["UIStage.eqSlotList"] = 1,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>

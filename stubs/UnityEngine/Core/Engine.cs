@@ -377,19 +377,22 @@ namespace UnityEngine
 			if (target.GetType().Assembly == typeof(Engine).Assembly) return;
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+				// an array of objects that the code sizes and leaves empty is filled by the prefab, as one it leaves null
+				int sized = f.GetValue(target) is Array current && typeof(Object).IsAssignableFrom(current.GetType().GetElementType())
+					&& current.Length > 0 && current.Cast<object>().All(e => e == null) ? current.Length : 0;
+				if (!IsSerialized(f) || f.GetValue(target) != null && sized == 0) continue;
 				object value = (f.FieldType.IsArray || IsObjectList(f.FieldType)) && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
-					? ArrayPlaceholder(f, owner, depth) : Placeholder(f.FieldType, f.Name, target as Component, depth);
+					? ArrayPlaceholder(f, owner, depth, sized) : Placeholder(f.FieldType, f.Name, target as Component, depth);
 				if (value != null) f.SetValue(target, value);
 			}
 		}
 
 		/// <summary>An array the scene would have filled (SceneArrayLength): its elements are placeholders named field[i].</summary>
-		static object ArrayPlaceholder(FieldInfo f, Component owner, int depth)
+		static object ArrayPlaceholder(FieldInfo f, Component owner, int depth, int sized = 0)
 		{
 			bool isList = !f.FieldType.IsArray;
 			Type element = isList ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
-			int length = Math.Max(0, SceneArrayLength(f.DeclaringType.Name + "." + f.Name));
+			int length = Math.Max(sized, SceneArrayLength(f.DeclaringType.Name + "." + f.Name));
 			Array array = Array.CreateInstance(element, length);
 			for (int i = 0; i < length; i++) array.SetValue(Placeholder(element, f.Name + "[" + i + "]", owner, depth), i);
 			return isList ? Activator.CreateInstance(f.FieldType, array) : array;

@@ -202,9 +202,10 @@ public class DB : MonoBehaviour
 		return hero != null && GetAllEvolutions().Exists(x => x.cardID == hero.cardID);
 	}
 
+	/// <summary>The player's teams as last synced, a copy each time: a page edits its own until it saves them.</summary>
 	public List<Team> getTeam()
 	{
-		return GetList<Team>("team");
+		return GetList<Team>("team").ConvertAll(x => JsonUtility.FromJson<Team>(JsonUtility.ToJson(x)));
 	}
 
 	/// <summary>The IDs of the teams the hero is in.</summary>

@@ -237,6 +237,7 @@ public partial class ServerConnection : MonoBehaviour
 		profile.friendSlot = user.friendSlot;
 		profile.ingameBase = user.ingameBase;
 		profile.likeCount = user.likeCount;
+		profile.passTutorial = user.passTutorial;
 	}
 
 	/// <summary>How many heroes the player's bag holds.</summary>
@@ -845,13 +846,14 @@ public partial class ServerConnection : MonoBehaviour
 		SendRequest("equip", data, ServerRequest.Create(EquipmentProgressionHandler), false, false);
 	}
 
-	/// <summary>Saves the teams: each team's id and its heroes' bag ids.</summary>
+	/// <summary>Saves the teams: each team's id, its heroes' bag ids and the equipment bag ids each hero wears.</summary>
 	public virtual void SetTeam(List<Team> teams)
 	{
 		SetTeam(teams.ConvertAll<object>(team => new Dictionary<string, object>
 		{
 			{ "teamID", team.teamId },
-			{ "heroes", team.heroes.ConvertAll<object>(x => x != null ? x.bagID : 0) }
+			{ "heroes", team.heroes.ConvertAll<object>(x => x != null ? x.bagID : 0) },
+			{ "equips", team.heroes.ConvertAll<object>(x => x != null && x.equips != null ? x.equips.FindAll(e => e != null).ConvertAll<object>(e => (int)e.equipBagID) : new List<object>()) }
 		}));
 	}
 

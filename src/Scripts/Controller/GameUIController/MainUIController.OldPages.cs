@@ -230,6 +230,16 @@ public partial class MainUIController
 			case MainUIPage.SHOPCANDY: return OldPage(ref mUIShopCandy);
 			case MainUIPage.SHOPSTORE: return OldPage(ref mUIShopStore);
 			case MainUIPage.SHOPSPECIAL: return OldPage(ref mUIShopSpecial);
+			case MainUIPage.TEAM_OVERVIEW:
+				//opened from the menu it shows the saved teams (the old hero menu set it up so); back from a hero's equipment it goes on with the teams being edited
+				if (lastPage != MainUIPage.EQUIPSELECTEQ)
+				{
+					uITeamFormation.setup();
+				}
+				return uITeamFormation;
+			case MainUIPage.ADVENTURE:
+			case MainUIPage.STAGE_SELECTION: return uIIslandSelect;
+			case MainUIPage.BATTLE_ENTRY: return uISpecialEvent;
 		}
 		return null;
 	}
@@ -419,10 +429,10 @@ public partial class MainUIController
 		HideOldPopup(OldPage(ref mUIBattleResultLevelUp));
 	}
 
+	//the island's search button opens the explorers' popup (the current one, whose server calls answer as the game's explorer API reads them); the island then shows its explorer
 	public void showIslandSearchPopup(ChapterStaticInfo info, UIIsland uIIsland, int hardRating)
 	{
-		ShowOldPopup(uISearchIsland);
-		uISearchIsland.Show(info, hardRating, uIIsland);
+		MainUIConfig.GetInstance().GetExplorerPopup().SetupAndShow(() => uIIsland.setupSearch(ServerConnection.GetInstance().GetChapterStages(info.id)));
 	}
 
 	public void hideIslandSearchPopup()

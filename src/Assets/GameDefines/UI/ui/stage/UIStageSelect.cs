@@ -862,7 +862,7 @@ public class UIStageSelect : MainUI
 		
 		stageParent.gameObject.SetActive(false);
 
-		mainUIController.uIIslandSelect.showFriendSelect();
+		mainUIController.PageShow(MainUIController.MainUIPage.PARTNER_SELECTION, true, UIStageData.Get(mainUIController.selectedStageId));
 	}
 
 

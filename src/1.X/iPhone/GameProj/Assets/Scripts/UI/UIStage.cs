@@ -42,12 +42,12 @@ public class UIStage : MonoBehaviour
 		{
 			titleStageId = string.Empty;
 			
-			stageNameText.text = stageStaticInfo.name;
+			stageNameText.text = stageStaticInfo.translatedName;
 		}
 		else
 		{
 			titleStageId = (((UIController.getInstance() as MainUIController).uIIslandSelect.currentIsland+1) + "-" + (stageIndex+1));
-			stageNameText.text = titleStageId + "  " + stageStaticInfo.name;
+			stageNameText.text = titleStageId + "  " + stageStaticInfo.translatedName;
 		}
 		
 		apText.text = stageStaticInfo.requiredAp + " AP";

@@ -26,7 +26,7 @@ public class UIIsland : MonoBehaviour
 		this.hardChapter = hardChapter;
 
 		island.image.sprite = UIResource.GetIslandSprite(chapter.chapterNo);
-		nameLabel.text = chapter.name;
+		nameLabel.text = StringDefine.Translate(chapter.name);
 		updateRatingLabel();
 		setupSearch(chapter);
 	}
