@@ -53,6 +53,29 @@ public static class Program
 		["SlotIconHeroControl.avatarImages"] = 1, // the hero icon's avatar
 		["SlotIconHeroControl.panels"] = 4, // the hero icon's panel of each rarity
 		["UIStage.star"] = 3, // a stage's rating stars
+		["UISpecialEvent.specialSlotList"] = 1, // the special events' banner, copied for each event
+		["UISpecialEventStage.stageSlotList"] = 1, // an event's stage row, copied for each stage
+		["UITeamFormation.heroSlotList"] = 4, // the team page: each member's slot, stats and two equipment slots
+		["UITeamFormation.hpLabelList"] = 4,
+		["UITeamFormation.atkLabelList"] = 4,
+		["UITeamFormation.defLabelList"] = 4,
+		["UITeamFormation.revLabelList"] = 4,
+		["UITeamFormation.costLabelList"] = 4,
+		["UITeamFormation.heroEmptyList"] = 4,
+		["UITeamFormation.eqSlotList"] = 8,
+		["UITeamFormation.passiveIcon1"] = 4, // each member's two skills and two equipment skills
+		["UITeamFormation.passiveIcon2"] = 4,
+		["UITeamFormation.passiveIcon3"] = 4,
+		["UITeamFormation.passiveIcon4"] = 4,
+		["UITeamFormation.buttonList"] = 5, // a button and a dot a team
+		["UITeamFormation.dotList"] = 5,
+		["UIFormation.heroSlotList"] = 4, // the members being chosen
+		["UIHero.iconList"] = 8, // the older hero menu (where the team page returns): an icon a button
+		["UIMenuScroll.menuButtonList"] = 1, // the older menu's button, copied for each entry
+		["UIEquipSelectEQ.eqSlotList"] = 2, // the hero's two equipment slots
+		["UIEquipSelectEQ.arrowSpriteList"] = 2, // same, up
+		["UIEquipSelectEQ.passiveSkillBgList"] = 4,
+		["UIEquipSelectEQ.passiveSkillIconList"] = 4,
 		["UIStage.heroSlotList"] = 1, // the stage's drop icons, copied for each drop
 		["UIStage.eqSlotList"] = 1,
 	};
@@ -71,7 +94,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -116,7 +139,7 @@ public static class Program
 		MainUIController menu = UnityEngine.Object.FindObjectOfType<MainUIController>();
 		if (menu != null) Console.WriteLine("  page " + menu.currentPage);
 		var items = new List<Component>();
-		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon) })
+		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(UIIsland), typeof(UIStage), typeof(SpecialEventSlot) })
 			foreach (var group in UnityEngine.Object.FindObjectsOfType(listed).Cast<Component>().Where(c => !(c is SlotIcon icon) || icon.slotIconData != null).GroupBy(c => c.GetType()))
 				items.AddRange(group.Where(c => !items.Any(i => Within(c, i))));
 		Func<Component, bool> inItem = c => items.Any(i => Within(c, i));

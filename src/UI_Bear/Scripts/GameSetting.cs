@@ -19,9 +19,9 @@ public class GameSetting
     public bool isSpeedUp = false;
     public int lastTeam = 0;
     public string heroFilter = string.Empty;
-    public string heroOrder = string.Empty;
+    public string heroOrder = "0";
     public string equipFilter = string.Empty;
-    public string equipOrder = string.Empty;
+    public string equipOrder = "0";
     public string friendFilter = string.Empty;
     public string friendOrder = string.Empty;
     public string partnerFilter = string.Empty;

@@ -84,6 +84,17 @@ public class UIScrollView :  MonoBehaviour {
 				dragged = true;
 			}
 		}
+
+		//the touch's end: a tap that did not drag the list clicks the icon, a long press holds it
+		if(sender.touchEvent == tk2dButton.TouchEvent.UP){
+			lastTouchY = -0.01f;
+			if(!dragged && !sender.touchOutside && sender.holdTime < 0.5f){
+				OnClickIcon(sender);
+			}
+		}else if(sender.touchEvent == tk2dButton.TouchEvent.HOLD && !dragged && !sender.touchOutside && sender.holdTime > 0.5f){
+			lastTouchY = -0.01f;
+			OnHoldIcon(sender);
+		}
 	}
 
 	protected virtual void OnHoldIcon (tk2dButton sender) {

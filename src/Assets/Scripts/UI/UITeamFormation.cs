@@ -312,8 +312,8 @@ public class UITeamFormation : MainUI
                         if ((int)item.type == 1)
                         {
                             found = true;
-                            this.SkillNameLabel.text = item.name;
-                            this.SkillDesLabel.text = item.description;
+                            this.SkillNameLabel.text = StringDefine.Translate(item.name);
+                            this.SkillDesLabel.text = StringDefine.Translate(item.description);
                             break;
                         }
                     }

@@ -86,7 +86,7 @@ public class UISpecialEventStage : MainUI
 		
 		AudioController.Play("Sounds/SFX Master/ogg/UI/General/stage_island_select");
 		
-		uIController.PageShow(MainUIController.MainUIPage.FRIENDSELECT, true);
+		uIController.PageShow(MainUIController.MainUIPage.PARTNER_SELECTION, true, UIStageData.Get(stageId));
 	}
 	
 	public void onClickDetail(int stageId, int stageIndex)
