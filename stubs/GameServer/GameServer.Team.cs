@@ -175,7 +175,8 @@ public partial class GameServer
 			int stars = Stars(Int(chapter["chapterID"])) + Stars(Int(chapter["hardModeID"]));
 			foreach (JsonNode item in Table("explorerItem").Where(i => Int(i["chapterID"]) == Int(chapter["chapterID"]) && Int(i["rating"]) <= stars))
 			{
-				int level = Math.Max(1, Int(JsonNode.Parse((string)item["param"] ?? "{}")?["level"]));
+				string param = (string)item["param"];
+				int level = Math.Max(1, string.IsNullOrEmpty(param) ? 1 : Int(JsonNode.Parse(param)["level"]));
 				switch (Int(item["type"]))
 				{
 					case RewardHero:

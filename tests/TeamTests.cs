@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Teams and stage entry: the team pages, entering a stage with a team and a partner, special events, explorers.</summary>
+public class TeamTests : PlayerTest
+{
+	GameServer server;
+	string seedPath;
+
+	public TeamTests()
+	{
+		StartServer(seed => { });
+	}
+
+	/// <summary>(Re)starts the server stand-in on the seed as this changes it.</summary>
+	void StartServer(Action<JsonObject> change)
+	{
+		Dispose(false);
+		JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"))).AsObject();
+		change(seed);
+		seedPath = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(seedPath, seed.ToJsonString());
+		server = new GameServer(seedPath);
+		server.Start();
+		ServerConnection.serverAddress = server.Address;
+	}
+
+	void Dispose(bool all)
+	{
+		server?.Dispose();
+		if (seedPath != null) File.Delete(seedPath);
+		if (all) base.Dispose();
+	}
+
+	public override void Dispose() { Dispose(true); }
+
+	static JsonObject Row(JsonObject seed, string table, string key, int id)
+	{
+		return seed["tables"][table]["data"].AsArray().Select(r => r.AsObject()).First(r => (int)r[key] == id);
+	}
+
+	/// <summary>The seeded player logs in from the cover page and reaches the main screen.</summary>
+	static MainUIController LogIn()
+	{
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(ScreenId.COVER_PAGE);
+		return Opened(MainUIController.MainUIPage.MAIN);
+	}
+
+	/// <summary>Waits for the menu to show this page.</summary>
+	static MainUIController Opened(MainUIController.MainUIPage page)
+	{
+		BattleTests.StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == page && !Game.mainUIController.fading,
+			() => Game.mainUIController?.currentPage.ToString());
+		return Game.mainUIController;
+	}
+
+	/// <summary>Presses a slot's tk2d button (the finger down and up), as the page's inspector wires it.</summary>
+	static void Press(Component slot)
+	{
+		slot.GetComponentInChildren<tk2dButton>().OnPointerClick(null);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void TeamPageSwitchesTeamsEditsMembersAndEquipmentAndSavesTheFormation()
+	{
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.CAMP);
+		((UICamp_MainUICanvas)Opened(MainUIController.MainUIPage.CAMP).currentMainUICanvas).teamButton.OnClicked();
+		UITeamFormation page = Opened(MainUIController.MainUIPage.TEAM_OVERVIEW).uITeamFormation;
+		Assert.Equal(StringDefine.TEAM + " 1", page.partyLabel.text);
+		Assert.Equal("10 / 15", page.costLabel.text); // Aqua Knight 5 + Flame Archer 5, the player's cost limit 15
+
+		page.OnClickNext(); // team 2: Forest Sage (leader) and Aqua Knight
+		Assert.Equal(StringDefine.TEAM + " 2", page.partyLabel.text);
+		Assert.Equal("13 / 15", page.costLabel.text);
+		Assert.Equal("Forest Leader", page.SkillNameLabel.text);
+		Assert.Equal("1", PlayerPrefs.GetString("lastTeamNo"));
+
+		// the members: the Aqua Knight out, the Flame Archer in
+		Press(page.heroSlotList[1]);
+		UIFormation members = Opened(MainUIController.MainUIPage.FORMATION).uIFormation;
+		Press(members.heroSlotList[1]);
+		Assert.Equal("8/15", members.costLabel.text);
+		Press(menu.uIHeroScrollView.GetComponentsInChildren<HeroSlot>().Single(s => s.label.text == "Lv 3"));
+		Assert.Equal("13/15", members.costLabel.text);
+		members.OnClickSet();
+		Opened(MainUIController.MainUIPage.TEAMFORMATION);
+		Assert.Equal("13 / 15", page.costLabel.text);
+
+		// the leader's first equipment slot: the first equipment of the bag
+		page.OnClickEquip(0);
+		UIEquipSelectEQ equip = Opened(MainUIController.MainUIPage.EQUIPSELECTEQ).uIEquipSelectEQ;
+		EQSlot first = menu.uIEQScrollView.GetComponentsInChildren<EQSlot>().First(s => s.gameObject.activeInHierarchy);
+		Press(first);
+		Assert.True(equip.eqSlotList[0].eqIcon.gameObject.activeSelf);
+		equip.onClickBack();
+		Opened(MainUIController.MainUIPage.TEAMFORMATION);
+		Assert.True(page.eqSlotList[0].eqIcon.gameObject.activeSelf);
+
+		// back: the changed teams are saved, and the synced teams hold them
+		page.onClickBack();
+		Opened(MainUIController.MainUIPage.HERO);
+		JsonNode sent = server.Received.Single(r => r.endpoint == "team" && r.action == "formation").body["teams"][1];
+		Assert.Equal(new[] { 3, 2 }, sent["heroes"].AsArray().Select(h => (int)h));
+		int equipped = (int)sent["equips"][0][0];
+		Team saved = ServerConnection.GetInstance().GetTeamList()[1];
+		Assert.Equal(new[] { 3, 2 }, saved.heroes.Select(h => h.bagID));
+		Assert.Equal(equipped, saved.heroes[0].equipment.Single().equipBagID);
+		Assert.True(ServerConnection.GetInstance().GetHeroById(2).hasTeam);
+	}
+
+	[Fact]
+	public void StageIsEnteredWithTheChosenTeamAndPartner()
+	{
+		TempSceneController battle = BattleTests.StartStage(1, team: 1);
+		JsonNode sent = server.Received.Single(r => r.endpoint == "stage" && r.action == "new").body;
+		Assert.Equal(1, (int)sent["stageID"]);
+		Assert.Equal(2, (int)sent["worldID"]); // the story world
+		Assert.Equal(1, (int)sent["teamID"]);
+		FriendData partner = DB.GetInstance().GetList<FriendData>("friend").Single(f => f.userID == (int)sent["partnerUserID"]);
+		Assert.True(partner.isFriend);
+		Assert.Equal(new[] { 1, 2 }, battle.heroesList.Take(4).Where(h => h != null).Select(h => (int)h.bagID));
+		Assert.Equal(partner.card.bagID, (int)battle.heroesList[4].bagID);
+	}
+
+	[Fact]
+	public void SpecialEventStageOpensTheTeamSelect()
+	{
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.BATTLE_ENTRY);
+		Opened(MainUIController.MainUIPage.BATTLE_ENTRY);
+		UnityEngine.Object.FindObjectsOfType<SpecialEventSlot>().Single().onClickSlot();
+		Opened(MainUIController.MainUIPage.SPECIALEVENTSTAGE);
+		Assert.Equal(new[] { "Daily Harvest", "Festival Night" }, UnityEngine.Object.FindObjectsOfType<UIStage>().Select(s => s.stageNameText.text).OrderBy(n => n));
+		UnityEngine.Object.FindObjectsOfType<UIStage>().Single(s => s.stageId == 1204).onClickButton();
+		Opened(MainUIController.MainUIPage.PARTNER_SELECTION);
+		Assert.Equal(1204, menu.currentMainUICanvas.GetParameter<UIStageData>().stageId);
+	}
+
+	[Fact]
+	public void ExplorerIsCollectedSentAndBroughtBackEarly()
+	{
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.ADVENTURE);
+		Opened(MainUIController.MainUIPage.ADVENTURE);
+		UIIsland island = UnityEngine.Object.FindObjectsOfType<UIIsland>().Single(i => i.nameLabel.text == "Ember Coast");
+		MainUIExplorerPopup popup = null;
+		BattleTests.StepUntil(() =>
+		{
+			island.onClickSearchButton(); // to the front, then its search
+			Engine.Step(20);
+			return (popup = UnityEngine.Object.FindObjectOfType<MainUIExplorerPopup>()) != null;
+		});
+		Func<string, MainUIExplorerPopup_ListViewObject> row = name => UnityEngine.Object.FindObjectsOfType<MainUIExplorerPopup_ListViewObject>().Single(o => o.islandName_Label.text == name);
+		Func<MainUIRewardPopup> reward = () =>
+		{
+			MainUIRewardPopup shown = null;
+			BattleTests.StepUntil(() => (shown = UnityEngine.Object.FindObjectOfType<MainUIRewardPopup>()) != null && !shown.isBusy);
+			return shown;
+		};
+		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectsOfType<MainUIExplorerPopup_ListViewObject>().Length == 2);
+
+		// Frost Bay's explorer is back: what its star unlocks is collected (an equipment)
+		Assert.True(row("Frost Bay").finishButton.activeSelf);
+		int equipments = ServerConnection.GetInstance().NumberOfEquips();
+		row("Frost Bay").OnClicked_Finish();
+		reward().GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		Assert.Equal(equipments + 1, ServerConnection.GetInstance().NumberOfEquips());
+
+		// Ember Coast: today's free explorer
+		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectsOfType<MainUIExplorerPopup_ListViewObject>().Any(o => o.islandName_Label.text == "Ember Coast" && o.freeExplorerButton.activeSelf));
+		row("Ember Coast").OnClicked_Explorer();
+		BattleTests.StepUntil(() => row("Ember Coast").finsihNowButton.activeSelf);
+		Assert.False(DB.GetInstance().getUser().freeExplorer);
+
+		// brought back now for a diamond (an hour left): a hero, an equipment and coins its three stars unlock
+		int heroes = ServerConnection.GetInstance().NumberOfHeroes(), diamonds = DB.GetInstance().getUser().diamond;
+		row("Ember Coast").OnClicked_FinishNow();
+		MainUIGeneralPopup confirm = null;
+		BattleTests.StepUntil(() => (confirm = UnityEngine.Object.FindObjectOfType<MainUIGeneralPopup>()) != null && !confirm.isBusy);
+		confirm.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke();
+		reward();
+		JsonNode found = server.Received.Last(r => r.endpoint == "explorer").body;
+		Assert.Equal(1201, (int)found["chapterID"]);
+		Assert.Equal(heroes + 1, ServerConnection.GetInstance().NumberOfHeroes());
+		Assert.Equal(diamonds - 1, DB.GetInstance().getUser().diamond);
+		Assert.Equal(5500, DB.GetInstance().getUser().money);
+		Assert.Empty(ServerConnection.GetInstance().GetAllExplorers().Where(e => e.chapterID == 1201));
+	}
+}
