@@ -194,4 +194,116 @@ public class TeamTests : PlayerTest
 		Assert.Equal(5500, DB.GetInstance().getUser().money);
 		Assert.Empty(ServerConnection.GetInstance().GetAllExplorers().Where(e => e.chapterID == 1201));
 	}
+
+	[Fact]
+	public void MembersStayWithinTheCostLimitAndTheTeamsGoRoundTheFive()
+	{
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.TEAM_OVERVIEW);
+		UITeamFormation page = Opened(MainUIController.MainUIPage.TEAM_OVERVIEW).uITeamFormation;
+		page.OnClickPre(); // before team 1: team 5, empty
+		Assert.Equal(StringDefine.TEAM + " 5", page.partyLabel.text);
+		Assert.Equal("0 / 15", page.costLabel.text);
+		Assert.Equal("-", page.SkillNameLabel.text);
+		page.OnClickQuickButton(1);
+		Assert.Equal("13 / 15", page.costLabel.text);
+
+		Press(page.heroSlotList[0]);
+		UIFormation members = Opened(MainUIController.MainUIPage.FORMATION).uIFormation;
+		Press(menu.uIHeroScrollView.GetComponentsInChildren<HeroSlot>().Single(s => s.label.text == "Lv 3")); // 5 more: over 15
+		Assert.Equal("13/15", members.costLabel.text);
+		members.OnClickReset();
+		Assert.Equal("0/15", members.costLabel.text);
+		members.OnClickSet(); // a team keeps at least one hero
+		Engine.Step(30);
+		Assert.Equal(MainUIController.MainUIPage.FORMATION, menu.currentPage);
+		members.onClickBack(); // the members as they were
+		Opened(MainUIController.MainUIPage.TEAMFORMATION);
+		Assert.Equal("13 / 15", page.costLabel.text);
+		Assert.Equal(new[] { 3, 1 }, ServerConnection.GetInstance().GetTeamList()[1].heroes.Select(h => h.bagID));
+	}
+
+	[Theory]
+	[InlineData(false, false)] // the normal chapter not cleared: its hard island does not open
+	[InlineData(true, true)]
+	public void HardIslandOpensOnceItsChapterIsCleared(bool cleared, bool opens)
+	{
+		StartServer(seed =>
+		{
+			foreach (int stage in new[] { 1, 2 }) Row(seed, "stage", "stageID", stage)["rating"] = cleared ? 1 : 0;
+		});
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.ADVENTURE);
+		UIIslandSelect islands = Opened(MainUIController.MainUIPage.ADVENTURE).uIIslandSelect;
+		islands.switchMode();
+		UIIsland meadow = UnityEngine.Object.FindObjectsOfType<UIIsland>().Single(i => i.nameLabel.text == "Green Meadow");
+		for (int tap = 0; tap < 3; tap++)
+		{
+			meadow.onClickButton();
+			Engine.Step(30);
+		}
+		Assert.Equal(opens, UnityEngine.Object.FindObjectsOfType<UIStage>().Any(s => s.stageId == 1001));
+	}
+
+	[Theory]
+	[InlineData(2, 1, "01234567", "2024-01-01 00:00:00", "2099-12-31 23:59:59", true)] // daily, open today
+	[InlineData(2, 1, "", "2024-01-01 00:00:00", "2099-12-31 23:59:59", false)] // daily, not on today
+	[InlineData(2, 2, "01234567", "2024-01-01 00:00:00", "2099-12-31 23:59:59", false)] // closed
+	[InlineData(3, 1, "", "2024-01-01 00:00:00", "2099-12-31 23:59:59", true)] // within its period
+	[InlineData(3, 1, "", "2024-01-01 00:00:00", "2024-02-01 00:00:00", false)] // its period over
+	[InlineData(3, 1, "", "2099-01-01 00:00:00", "2099-12-31 23:59:59", false)] // its period to come
+	public void SpecialEventsShowTheStagesOpenNow(int type, int status, string weekday, string start, string end, bool shown)
+	{
+		StartServer(seed =>
+		{
+			Row(seed, "stage", "stageID", 1203)["status"] = 2;
+			JsonObject stage = Row(seed, "stage", "stageID", 1204);
+			stage["type"] = type;
+			stage["status"] = status;
+			stage["weekday"] = weekday;
+			stage["startDate"] = start;
+			stage["endDate"] = end;
+		});
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.BATTLE_ENTRY);
+		Opened(MainUIController.MainUIPage.BATTLE_ENTRY);
+		Engine.Step(10);
+		Assert.Equal(shown ? 1 : 0, UnityEngine.Object.FindObjectsOfType<SpecialEventSlot>().Length);
+	}
+
+	[Theory]
+	[InlineData(true, 0, true)] // today's free explorer
+	[InlineData(false, 1, true)] // a ticket
+	[InlineData(false, 0, false)] // neither: told so, nothing sent
+	public void ExplorerGoesFreeOnceADayElseForATicket(bool free, int tickets, bool goes)
+	{
+		StartServer(seed =>
+		{
+			JsonObject user = Row(seed, "user", "userID", 1001);
+			user["freeExplorer"] = free;
+			user["explorerKey"] = tickets;
+		});
+		MainUIController menu = LogIn();
+		MainUIConfig.GetInstance().GetExplorerPopup().SetupAndShow(() => { });
+		MainUIExplorerPopup_ListViewObject ember = null;
+		BattleTests.StepUntil(() => (ember = UnityEngine.Object.FindObjectsOfType<MainUIExplorerPopup_ListViewObject>().SingleOrDefault(o => o.islandName_Label.text == "Ember Coast")) != null);
+		Assert.Equal(free, ember.freeExplorerButton.activeSelf);
+		Assert.Equal(!free && tickets > 0, ember.explorerButton.activeSelf);
+		Assert.Equal(!goes, ember.noTicketPanel.activeSelf);
+
+		ember.OnClicked_Explorer();
+		if (goes)
+		{
+			BattleTests.StepUntil(() => ServerConnection.GetInstance().GetExplorer(1201) != null);
+			Assert.False(DB.GetInstance().getUser().freeExplorer);
+			Assert.Equal(0, DB.GetInstance().getUser().explorerKey);
+		}
+		else
+		{
+			MainUIGeneralPopup told = null;
+			BattleTests.StepUntil(() => (told = UnityEngine.Object.FindObjectOfType<MainUIGeneralPopup>()) != null);
+			Assert.Equal(Translate.T(StringDefine.ALERT_INSUFFICIENT_EXPLORERKEY), told.message_Label.text);
+			Assert.DoesNotContain(server.Received, r => r.endpoint == "explorer");
+		}
+	}
 }
