@@ -3,7 +3,7 @@
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name
-//   click NAME        invokes that button (click Type[i]: the button of that item of a list, as look numbers them)
+//   click NAME        invokes that button (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
 //   type NAME TEXT    fills that input field
@@ -94,7 +94,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); TeamPrefabs.Build(); EquipmentPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -139,18 +139,20 @@ public static class Program
 		MainUIController menu = UnityEngine.Object.FindObjectOfType<MainUIController>();
 		if (menu != null) Console.WriteLine("  page " + menu.currentPage);
 		var items = new List<Component>();
-		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(UIIsland), typeof(UIStage), typeof(SpecialEventSlot), typeof(HeroSlot), typeof(EQSlot) })
+		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(EQSlot), typeof(HeroSlot), typeof(UIIsland), typeof(UIStage), typeof(SpecialEventSlot) })
 			foreach (var group in UnityEngine.Object.FindObjectsOfType(listed).Cast<Component>().Where(c => !(c is SlotIcon icon) || icon.slotIconData != null).GroupBy(c => c.GetType()))
 				items.AddRange(group.Where(c => !items.Any(i => Within(c, i))));
 		Func<Component, bool> inItem = c => items.Any(i => Within(c, i));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
-		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
-		foreach (tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name);
+		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name + (b.interactable ? "" : " (off)"));
+		tk2dButton[] touchButtons = UnityEngine.Object.FindObjectsOfType<tk2dButton>();
+		for (int i = 0; i < touchButtons.Length; i++) if (!inItem(touchButtons[i])) Console.WriteLine("  button " + touchButtons[i].name + " (tk2dButton[" + i + "])");
 		foreach (Component item in items)
 		{
 			var shown = item.GetComponentsInChildren<SlotIcon>().Where(i => i.slotIconData != null).Select(i => Describe(i.slotIconData))
+				.Concat(item is EQSlot slot ? new[] { Describe(slot) } : new string[0])
 				.Concat(item.GetComponentsInChildren<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text))
 				.Concat(item.GetComponentsInChildren<tk2dTextMesh>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + " " + t.text));
 			Console.WriteLine("  item " + item.GetType().Name + "[" + Array.IndexOf(Active(item.GetType()), item) + "]: " + string.Join(", ", shown));
@@ -184,6 +186,18 @@ public static class Program
 		}
 	}
 
+	/// <summary>What an older list's equipment slot shows: the equipment of its list at the slot's place (its button's tag),
+	/// dimmed (greyed out) or shut (its button off: a gallery's unknown equipment).</summary>
+	static string Describe(EQSlot slot)
+	{
+		UIEQScrollView list = slot.GetComponentInParent<UIEQScrollView>();
+		var equips = list == null ? null : typeof(UIEQScrollView).GetField("equipList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list) as List<EquipmentsServerData>;
+		if (equips == null || slot.button.buttonTag >= equips.Count) return "equipment";
+		EquipmentsServerData e = equips[slot.button.buttonTag];
+		return "equipment " + e.equipmentID + (e.equipBagID != 0 ? " (bag " + e.equipBagID + ")" : "") + " Lv " + e.level
+			+ (e.isFavourite ? " favourite" : "") + (e.isEquipped ? " worn" : "") + (slot.bg.color.r < 1f ? " dimmed" : "") + (slot.button.enabled ? "" : " shut");
+	}
+
 	/// <summary>The active components of a type by its name, in the scene's order.</summary>
 	static Component[] Active(System.Type type) { return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToArray(); }
 
@@ -194,22 +208,20 @@ public static class Program
 		if (button != null) button.onClick.Invoke();
 		else if (touchButton != null) touchButton.OnPointerClick(null);
 		else if (name.Contains('.')) Call(name, arg);
-		else if (name.EndsWith("]")) Press(name);
+		else if (name.IndexOf('[') > 0 && name.EndsWith("]")) Tap(name);
 		else Console.WriteLine("no button " + name);
 	}
 
-	/// <summary>Presses the button of an item (Type[i], as look numbers them): its tk2d button, else its button.</summary>
-	static void Press(string item)
+	/// <summary>The finger taps item Type[i] as look numbers the items: the first thing in it that takes a tap.</summary>
+	static void Tap(string item)
 	{
 		int bracket = item.IndexOf('[');
 		System.Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == item.Substring(0, bracket) && typeof(Component).IsAssignableFrom(t));
 		Component[] found = type == null ? new Component[0] : Active(type);
 		int index = int.TryParse(item.Substring(bracket + 1, item.Length - bracket - 2), out int i) ? i : -1;
-		tk2dButton touchButton = index >= 0 && index < found.Length ? found[index].GetComponentInChildren<tk2dButton>() : null;
-		Button button = index >= 0 && index < found.Length ? found[index].GetComponentInChildren<Button>() : null;
-		if (touchButton != null) touchButton.OnPointerClick(null);
-		else if (button != null) button.onClick.Invoke();
-		else Console.WriteLine("no button in " + item);
+		UnityEngine.EventSystems.IPointerClickHandler handler = index >= 0 && index < found.Length ? found[index].GetComponentsInChildren<UnityEngine.EventSystems.IPointerClickHandler>().FirstOrDefault() : null;
+		if (handler == null) { Console.WriteLine("no item " + item); return; }
+		handler.OnPointerClick(null);
 	}
 
 	/// <summary>Calls Type.Method (or Type[i].Method) on that active component with at most one argument, as a scene's button does.</summary>

@@ -85,15 +85,18 @@ public class UIScrollView :  MonoBehaviour {
 			}
 		}
 
-		//the touch's end: a tap that did not drag the list clicks the icon, a long press holds it
-		if(sender.touchEvent == tk2dButton.TouchEvent.UP){
-			lastTouchY = -0.01f;
-			if(!dragged && !sender.touchOutside && sender.holdTime < 0.5f){
+		switch(sender.touchEvent){
+		case tk2dButton.TouchEvent.HOLD:
+			if(!sender.touchOutside && !dragged && sender.holdTime > 0.5f)
+				OnHoldIcon(sender);
+			break;
+		case tk2dButton.TouchEvent.UP:
+			if(!sender.touchOutside && !dragged && sender.holdTime < 0.5f)
 				OnClickIcon(sender);
-			}
-		}else if(sender.touchEvent == tk2dButton.TouchEvent.HOLD && !dragged && !sender.touchOutside && sender.holdTime > 0.5f){
+			draggedDis = -0.01f;
 			lastTouchY = -0.01f;
-			OnHoldIcon(sender);
+			dragged = false;
+			break;
 		}
 	}
 

@@ -1,9 +1,10 @@
 // What the older menu pages' prefabs hold (prefabs are not written; the player builds them as Unity would find them
 // in the build): the tk2d buttons that the pages' inspector wires to the page, each sending the page its message
-// with the button (targetObject, messageName, buttonTag): the team pages' member slots and their lists' icons.
+// with the button (targetObject, messageName, buttonTag): the team pages' member slots and the hero list's icons (the
+// equipment list's are EquipmentPrefabs').
 using UnityEngine;
 
-public static class MenuPrefabs
+public static class TeamPrefabs
 {
 	static GameObject builtFor;
 
@@ -18,8 +19,6 @@ public static class MenuPrefabs
 		for (int i = 0; i < members.heroSlotList.Count; i++) Wire(members.heroSlotList[i].button, members, "OnClickHero", i);
 		UIHeroScrollView heroes = Page<UIHeroScrollView>();
 		Wire(heroes.icon.GetComponent<HeroSlot>().button, heroes, "OnTouchIcon", 0);
-		UIEQScrollView equipments = Page<UIEQScrollView>();
-		Wire(equipments.icon.GetComponent<EQSlot>().button, equipments, "OnTouchIcon", 0);
 	}
 
 	/// <summary>An older page's prefab (MainUIController.OldPage loads it) holding its page class.</summary>
