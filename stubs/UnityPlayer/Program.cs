@@ -3,7 +3,7 @@
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name
-//   click NAME        invokes that button
+//   click NAME        invokes that button (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
 //                     (an int for a component parameter: the i-th active one of its type; a tk2d button comes as tapped)
@@ -133,6 +133,30 @@ public static class Program
 		["UIHeroProfilePopup_MoreInfo.owned_Labels"] = 4, // the favourite equipment
 		["UIHeroProfilePopup_MoreInfo.equipmentContainer_RTs"] = 4,
 		["UIHeroProfilePopup_MoreInfo.sections"] = 5,
+		["UIStage.star"] = 3, // a stage's rating stars
+		["UISpecialEvent.specialSlotList"] = 1, // the special events' banner, copied for each event
+		["UISpecialEventStage.stageSlotList"] = 1, // an event's stage row, copied for each stage
+		["UITeamFormation.heroSlotList"] = 4, // the team page: each member's slot, stats and two equipment slots
+		["UITeamFormation.hpLabelList"] = 4,
+		["UITeamFormation.atkLabelList"] = 4,
+		["UITeamFormation.defLabelList"] = 4,
+		["UITeamFormation.revLabelList"] = 4,
+		["UITeamFormation.costLabelList"] = 4,
+		["UITeamFormation.heroEmptyList"] = 4,
+		["UITeamFormation.eqSlotList"] = 8,
+		["UITeamFormation.passiveIcon1"] = 4, // each member's two skills and two equipment skills
+		["UITeamFormation.passiveIcon2"] = 4,
+		["UITeamFormation.passiveIcon3"] = 4,
+		["UITeamFormation.passiveIcon4"] = 4,
+		["UITeamFormation.buttonList"] = 5, // a button and a dot a team
+		["UITeamFormation.dotList"] = 5,
+		["UIFormation.heroSlotList"] = 4, // the members being chosen
+		["UIEquipSelectEQ.eqSlotList"] = 2, // the hero's two equipment slots
+		["UIEquipSelectEQ.arrowSpriteList"] = 2, // same, up
+		["UIEquipSelectEQ.passiveSkillBgList"] = 4,
+		["UIEquipSelectEQ.passiveSkillIconList"] = 4,
+		["UIStage.heroSlotList"] = 1, // the stage's drop icons, copied for each drop
+		["UIStage.eqSlotList"] = 1,
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -149,7 +173,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); AccountPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); TeamPrefabs.Build(); AccountPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
@@ -206,7 +230,7 @@ public static class Program
 		MainUIController menu = UnityEngine.Object.FindObjectOfType<MainUIController>();
 		if (menu != null) Console.WriteLine("  page " + menu.currentPage);
 		var items = new List<Component>();
-		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(EQSlot), typeof(HeroSlot) })
+		foreach (System.Type listed in new[] { typeof(GridViewObject), typeof(ListViewObject), typeof(SlotIcon), typeof(EQSlot), typeof(HeroSlot), typeof(UIIsland), typeof(UIStage), typeof(SpecialEventSlot) })
 			foreach (var group in UnityEngine.Object.FindObjectsOfType(listed).Cast<Component>().Where(c => !(c is SlotIcon icon) || icon.slotIconData != null).GroupBy(c => c.GetType()))
 				items.AddRange(group.Where(c => !items.Any(i => Within(c, i))));
 		Func<Component, bool> inItem = c => items.Any(i => Within(c, i));
