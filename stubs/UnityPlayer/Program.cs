@@ -253,7 +253,7 @@ public static class Program
 		foreach (Coins unit in battle.heroesList.Where(h => h != null).Concat<Coins>(battle.monstersList.Where(m => m != null && !m.isDie())))
 		{
 			Vector3 at = battle.mCamera.WorldToScreenPoint(unit.transform.position);
-			string name = unit is Heros hero ? "hero " + ServerConnection.GetInstance().GetHeroById(hero.bagID)?.translatedName + " (bag " + (int)hero.bagID + ")" : "monster " + (int)unit.characterID;
+			string name = unit is Heros hero ? "hero " + (ServerConnection.GetInstance().GetHeroById(hero.bagID)?.translatedName ?? UIHeroData.Create(hero.characterID).name) + " (bag " + (int)hero.bagID + ")" : "monster " + (int)unit.characterID;
 			Console.WriteLine("  " + name + " at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y)
 				+ " hp " + Mathf.CeilToInt(unit.hP) + "/" + Mathf.CeilToInt(unit.maxHP) + (unit.isDie() ? " dead" : "")
 				+ (battle.heroesList.IndexOf(unit as Heros) == (int)battle.currentHeroID ? " (its turn)" : ""));
