@@ -59,6 +59,7 @@ public partial class GameServer : IDisposable
 		AddAccountActions();
 		AddBattleActions();
 		AddDlcActions();
+		AddModeActions();
 	}
 
 	// each area's file registers its actions
@@ -71,6 +72,7 @@ public partial class GameServer : IDisposable
 	partial void AddAccountActions();
 	partial void AddBattleActions();
 	partial void AddDlcActions();
+	partial void AddModeActions();
 
 	/// <summary>What the server has received so far.</summary>
 	public List<Request> Received

@@ -12,7 +12,7 @@ public class CoverPageScene : MonoBehaviour
 		AddButton(popup.transform, "Back").onClick.AddListener(popup.onClickBack);
 	}
 
-	static Button AddButton(Transform parent, string name)
+	internal static Button AddButton(Transform parent, string name)
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(parent, false);

@@ -29,6 +29,9 @@ public static class Program
 		[ScreenId.MAIN_SCREEN] = new[] { typeof(MainUIController), typeof(MainUILoadingController) }, // the main menu; the loading sign of its server calls
 		[ScreenId.LOADING_SCREEN] = new[] { typeof(UILoadingController) }, // between scenes: downloads what the next one needs
 		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
+		[ScreenId.MINI_GAME] = new[] { typeof(MinigameSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera), typeof(MinigameScene) },
+		[ScreenId.PRACTICE_MODE] = new[] { typeof(PracticeModeSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
+		[ScreenId.NEWTUTORIAL] = new[] { typeof(NewTutorialSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
 	};
 
 	/// <summary>How many elements a scene gives a root component's serialized array ("Class.field"), where the code needs them.</summary>
@@ -87,6 +90,22 @@ public static class Program
 		["GachaController.mouthSprite"] = 2,
 		["GachaController.treeSprite"] = 2,
 		["GachaController.bottomLeafSprite"] = 2,
+		["MinigameSceneController.moveCheck"] = 3, // the three circles of a round and their point labels
+		["MinigameSceneController.pointTextController"] = 3,
+		["UIBattle_HudMiniGame.scoreTextList"] = 3, // the points of each of the three throws
+		["MinigameRewardPopup.boxList"] = 10, // the reward of each point value, 0 to 9
+		["MinigameRewardPopup.rewardTitleList"] = 10,
+		["MinigameResultPopup.scoreList"] = 3, // each throw's points and reward, then the bonus's box
+		["MinigameResultPopup.rewardList"] = 3,
+		["MinigameResultPopup.boxList"] = 4,
+		["MinigameResultPopup.boxEffectList"] = 4,
+	};
+
+	/// <summary>The serialized references a scene leaves empty ("Class.field"): the code never reads them, and a placeholder would run.</summary>
+	public static readonly HashSet<string> SceneEmpty = new HashSet<string>
+	{
+		"MinigameSceneController.dialogue", // the minigame and practice scenes hold no story dialogue
+		"PracticeModeSceneController.dialogue",
 	};
 
 	/// <summary>Points the engine at the game's data folder and this scene table.</summary>
@@ -99,6 +118,7 @@ public static class Program
 		Engine.SceneRoots = name => Scenes.TryGetValue(name, out Type[] roots) ? roots : null;
 		Engine.SceneNames = () => Scenes.Keys.ToList();
 		Engine.SceneArrayLength = field => SceneArrays.TryGetValue(field, out int length) ? length : 0;
+		Engine.SceneLeavesEmpty = SceneEmpty.Contains;
 		Engine.SceneLoaded -= OnSceneLoaded;
 		Engine.SceneLoaded += OnSceneLoaded;
 	}

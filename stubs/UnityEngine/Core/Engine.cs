@@ -25,6 +25,8 @@ namespace UnityEngine
 		internal const int MaxPlaceholderDepth = 5;
 		/// <summary>Set by the host: how many elements a scene gives a serialized array (or List) field (by the field's class and name, "Class.field"); none when absent.</summary>
 		public static Func<string, int> SceneArrayLength = field => 0;
+		/// <summary>Set by the host: whether a scene leaves this serialized reference ("Class.field") empty, so it gets no placeholder.</summary>
+		public static Func<string, bool> SceneLeavesEmpty = field => false;
 		/// <summary>Set by the host: the names of the scenes in the build, in order.</summary>
 		public static Func<IList<string>> SceneNames = () => new string[0];
 		internal static string SceneNameAt(int index)
@@ -377,7 +379,7 @@ namespace UnityEngine
 			if (target.GetType().Assembly == typeof(Engine).Assembly) return;
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+				if (!IsSerialized(f) || f.GetValue(target) != null || SceneLeavesEmpty(f.DeclaringType.Name + "." + f.Name)) continue;
 				object value = (f.FieldType.IsArray || IsObjectList(f.FieldType)) && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
 					? ArrayPlaceholder(f, owner, depth) : Placeholder(f.FieldType, f.Name, target as Component, depth);
 				if (value != null) f.SetValue(target, value);

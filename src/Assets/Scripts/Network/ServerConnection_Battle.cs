@@ -175,6 +175,10 @@ public partial class ServerConnection
 			limits.Add(new Dictionary<string, object> { { "stageLimitID", l.stageLimitID }, { "type", (int)l.type }, { "value", l.value } });
 		}
 		data["limits"] = limits;
+		if (m.gamePoint != null)
+		{
+			data["gamePoint"] = m.gamePoint;
+		}
 		return data;
 	}
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class UIBattle_HudMiniGame : UIBattle_Hud
 {
 	public Text targetScoreText;
-	public List<Text> scoreTextList = new List<Text>();
+	public List<Text> scoreTextList;
 
 	public void InitScore(int targetScore)
 	{

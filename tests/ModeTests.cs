@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The game modes beside the stages' battles: the minigame, practice mode and the tutorials.</summary>
+public class ModeTests : PlayerTest
+{
+	readonly GameServer server = new GameServer();
+
+	public ModeTests()
+	{
+		server.Start();
+		ServerConnection.serverAddress = server.Address;
+	}
+
+	public override void Dispose()
+	{
+		server.Dispose();
+		base.Dispose();
+	}
+
+	/// <summary>
+	/// The finger flicks the hero to stop at this point: on this stage's grass a drag of length L carries the hero
+	/// about 1.4 L + 0.2 L² (measured), so the drag is the root of that for the distance.
+	/// </summary>
+	static void FlickTo(TempSceneController battle, Heros hero, Vector3 to)
+	{
+		Engine.Step(); // the turn's first frame takes no touch yet
+		Vector3 from = hero.transform.position;
+		to.z = from.z;
+		float distance = Vector3.Distance(from, to);
+		float drag = (-1.4f + Mathf.Sqrt(1.96f + 0.8f * distance)) / 0.4f;
+		BattleTests.Flick(battle, from, from + (to - from).normalized * drag);
+	}
+
+	static void Click(string name)
+	{
+		UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.name == name).onClick.Invoke();
+	}
+
+	/// <summary>Whether the hero at this point stands in the circle (its center x, y and its size z), as the minigame counts it.</summary>
+	static bool InCircle(Heros hero, Vector3 at, Vector3 circle, float margin = 0f)
+	{
+		return hero.mSize / 4f + circle.z / 2f + margin > Vector2.Distance(at, circle);
+	}
+
+	static void WaitThrowScored(MinigameSceneController game, int throws)
+	{
+		BattleTests.StepUntil(() => game.resultPopup.gameObject.activeSelf
+			|| (game.hud.scoreTextList[throws - 1].text != "" && game.roundState == BattleProcess.RoundStates.HEROSTART && game.userInputController.isEnable()));
+	}
+
+	[Fact]
+	public void MinigameScoresTheCircleTheHeroStopsInAndTheServerGivesTheRewards()
+	{
+		// the minigame world's stage, chosen as a stage is: the Minigame scene, the target total of the reward table
+		var game = Assert.IsType<MinigameSceneController>(BattleTests.StartStage(2101, 2101));
+		Assert.Equal(ScreenId.MINI_GAME, Engine.ActiveScene);
+		Assert.Equal("15", game.hud.targetScoreText.text);
+		BattleTests.StepUntil(() => game.rewardPopup.gameObject.activeSelf);
+		Assert.Equal("15", game.rewardPopup.bonusPoint.text);
+		Click("Back");
+		Engine.Step(60); // the hero appears (its spawn effect) and the camera frames the circles
+		Heros hero = game.heroesList[0];
+
+		// each round shows 3 circles with points 1 to 9; the hero stopped in one scores its points, else 0
+		var scores = new List<int>();
+		for (int round = 0; round < 3; round++)
+		{
+			BattleTests.WaitHeroTurn(game);
+			Vector3[] circles = game.moveCheck.Select(c => new Vector3(c.position.x, c.position.y, c.localScale.x)).ToArray();
+			int[] points = game.pointTextController.Select(p => (int)p.getPoint()).ToArray();
+			Assert.Equal(3, points.Distinct().Count());
+			Assert.All(points, p => Assert.InRange(p, 1, 9));
+			if (round == 1)
+			{
+				// the miss: a short flick to where no circle is
+				Vector3 at = hero.transform.position;
+				Vector3 miss = Enumerable.Range(0, 8).Select(i => at + Quaternion.Euler(0, 0, 45 * i) * new Vector3(1, 0, 0))
+					.First(p => p.x > 1 && p.x < 19 && p.y > 1 && p.y < 19 && !circles.Any(c => InCircle(hero, p, c, 0.5f)));
+				FlickTo(game, hero, miss);
+				WaitThrowScored(game, round + 1);
+				Assert.DoesNotContain(circles, c => InCircle(hero, hero.transform.position, c));
+				scores.Add(0);
+			}
+			else
+			{
+				// the circle of the most points
+				int best = Array.IndexOf(points, points.Max());
+				FlickTo(game, hero, new Vector3(circles[best].x, circles[best].y, 0));
+				WaitThrowScored(game, round + 1);
+				Assert.True(InCircle(hero, hero.transform.position, circles[best]));
+				scores.Add(points[best]);
+			}
+			Assert.Equal(scores.Select(s => s.ToString()), game.hud.scoreTextList.Take(round + 1).Select(t => t.text));
+		}
+
+		// after 3 throws the result: each throw's points, their total, the bonus told when they reach the target
+		BattleTests.StepUntil(() => game.resultPopup.gameObject.activeSelf);
+		int total = scores.Sum();
+		bool bonus = total == 15;
+		Assert.Equal(scores.Select(s => s.ToString()), game.resultPopup.scoreList.Select(t => t.text));
+		Assert.Equal(total.ToString(), game.resultPopup.totalScoreText.text);
+		Assert.Equal(Translate.T(bonus ? "MINIGAME_REWARD_POPUP_DESCRIPTION_BONUS" : "MINIGAME_REWARD_POPUP_DESCRIPTION", "15", total.ToString()), game.resultPopup.headerText.text);
+
+		// closing it ends the game: the points go to the server, which gives each point value's reward (100 coins a
+		// point, 10 for a miss) and the bonus (5 diamonds) when they add up to the target
+		int money = DB.GetInstance().getUser().money, diamond = DB.GetInstance().getUser().diamond;
+		Click("OK");
+		BattleTests.StepUntil(() => server.Received.Any(r => r.action == "result"));
+		Assert.Equal(scores, server.Received.Single(r => r.action == "result").body["gamePoint"].AsArray().Select(n => (int)n));
+		BattleTests.StepUntil(() => DB.GetInstance().getUser().money != money);
+		Assert.Equal(money + scores.Sum(s => s == 0 ? 10 : 100 * s), DB.GetInstance().getUser().money);
+		Assert.Equal(diamond + (bonus ? 5 : 0), DB.GetInstance().getUser().diamond);
+	}
+}
