@@ -115,4 +115,50 @@ public class ModeTests : PlayerTest
 		Assert.Equal(money + scores.Sum(s => s == 0 ? 10 : 100 * s), DB.GetInstance().getUser().money);
 		Assert.Equal(diamond + (bonus ? 5 : 0), DB.GetInstance().getUser().diamond);
 	}
+
+	[Fact]
+	public void PracticeModeMovesItsCircleWhenTheHeroStopsInItAndItsExitSendsNothing()
+	{
+		// the main page's practice button (the older main page's: no page of the running menu has one)
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(ScreenId.COVER_PAGE);
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
+		UIMainPage page = UnityEngine.Object.Instantiate(Common.GetResources("Prefabs/UI/MainUI/UIMainPage")).GetComponent<UIMainPage>();
+		page.onClickPracticeModeButton();
+		BattleTests.StepUntil(() => TempSceneController.GetInstance() is PracticeModeSceneController p && p.battleState == BattleProcess.BattleStates.ROUNDLOOP);
+
+		// the stage built in code: one hero (小植) and no monster, one circle on the field
+		var practice = (PracticeModeSceneController)TempSceneController.GetInstance();
+		Assert.Equal(ScreenId.PRACTICE_MODE, Engine.ActiveScene);
+		Heros hero = Assert.Single(practice.heroesList.Where(h => h != null));
+		Assert.Equal(1, (int)hero.characterID);
+		Assert.Empty(practice.monstersList);
+		Assert.True(practice.moveCheck1.gameObject.activeSelf);
+
+		// a short flick away from the circle: it stays where it is
+		BattleTests.WaitHeroTurn(practice);
+		Vector3 circle = practice.moveCheck1.position, at = hero.transform.position;
+		FlickTo(practice, hero, at + (at - circle).normalized * 0.5f);
+		BattleTests.StepUntil(() => practice.roundState == BattleProcess.RoundStates.HEROSTART && practice.userInputController.isEnable());
+		Assert.True(Vector2.Distance(hero.transform.position, circle) > hero.mSize / 4f + practice.moveCheck1.localScale.x / 2f);
+		Assert.Equal(circle, practice.moveCheck1.position);
+
+		// the hero flicked into it: the next round has a new circle elsewhere, again and again
+		for (int round = 0; round < 2; round++)
+		{
+			BattleTests.WaitHeroTurn(practice);
+			circle = practice.moveCheck1.position;
+			FlickTo(practice, hero, circle);
+			BattleTests.StepUntil(() => practice.roundState == BattleProcess.RoundStates.HEROSTART && practice.userInputController.isEnable());
+			Assert.True(Vector2.Distance(hero.transform.position, circle) < hero.mSize / 4f + practice.moveCheck1.localScale.x / 2f);
+			Assert.NotEqual(circle, practice.moveCheck1.position);
+			Assert.True(practice.moveCheck1.gameObject.activeSelf);
+		}
+
+		// its exit goes back to the main screen; the practice sent the server nothing
+		practice.battleUIController.onClickPracticeExit();
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN);
+		Assert.DoesNotContain(server.Received, r => r.endpoint == "stage");
+	}
 }

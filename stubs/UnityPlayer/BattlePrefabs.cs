@@ -23,7 +23,7 @@ public static class BattlePrefabs
 	}
 
 	/// <summary>The stage's map (asset bundle Stage_1_1): 20 x 20 tiles of grass inside a wall.</summary>
-	static void BuildMap(GameObject map)
+	internal static void BuildMap(GameObject map)
 	{
 		var tiles = new GameObject("TileMap").AddComponent<tk2dTileMap>();
 		tiles.transform.SetParent(map.transform);
