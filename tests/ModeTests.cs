@@ -161,4 +161,134 @@ public class ModeTests : PlayerTest
 		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN);
 		Assert.DoesNotContain(server.Received, r => r.endpoint == "stage");
 	}
+
+	/// <summary>The classroom's page turned: the next button, as the player's finger taps it.</summary>
+	static void NextPage(NewTutorialLivClassroom classroom)
+	{
+		classroom.nextButton.onClick.Invoke();
+	}
+
+	/// <summary>Waits for the hero's turn with each classroom shown on the way turned to its end.</summary>
+	static void WaitHeroTurnThroughClassroom(NewTutorialSceneController tutorial, List<string> pagesSeen)
+	{
+		BattleTests.StepUntil(() =>
+		{
+			if (tutorial.classRoom.gameObject.activeSelf)
+			{
+				pagesSeen.Add(tutorial.classRoom.pageText.text + " " + tutorial.classRoom.titleText.text);
+				NextPage(tutorial.classRoom);
+			}
+			return BattleTests.Ended(tutorial) || (tutorial.battleState == BattleProcess.BattleStates.ROUNDLOOP && tutorial.roundState == BattleProcess.RoundStates.HEROSTART && tutorial.userInputController.isEnable());
+		}, () => tutorial.battleState + " " + tutorial.roundState);
+	}
+
+	[Fact]
+	public void NewPlayerGoesToTheTutorialHomeAndTheTutorialStageTeachesWithItsClassroomPages()
+	{
+		// a new player registers: the server's new account has the tutorial ahead, so the home page is the tutorial's,
+		// its adventure button the tutorial world's first chapter
+		Engine.Start(Program.FirstScene);
+		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectOfType<UICreateAccount>() != null);
+		UnityEngine.Object.FindObjectOfType<UICreateAccount>().nameField.text = "Ann";
+		Click("OK");
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
+		MainUIController main = (MainUIController)UIController.getInstance();
+		BattleTests.StepUntil(() => main.currentMainUICanvas is UIHomeTutorial_MainUICanvas && !main.fading);
+		Assert.Equal(MainUIController.MainUIPage.HOME_TUTORIAL, main.currentPage);
+		Assert.Equal(TutorialState.BASIC_TUTORIAL, Game.tutorial.state);
+		var home = (UIHomeTutorial_MainUICanvas)main.currentMainUICanvas;
+		Assert.True(home.adventureButton.gameObject.activeSelf && home.adventureButton.button.interactable);
+		Assert.Equal(21, Game.runtimeData.db.tutorialWorld.worldId);
+		Assert.Equal(2100, Game.runtimeData.db.tutorialWorld.GetAvailableChapters()[0].chapterId);
+
+		// its first stage (a stage of the tutorial world) plays in the tutorial scene
+		main.selectedWorldId = 21;
+		main.selectedStageId = 2100;
+		GlobalData.GetInstance().currentTeamId = 2;
+		main.GoBattleScene();
+		BattleTests.StepUntil(() => TempSceneController.GetInstance() is NewTutorialSceneController);
+		var tutorial = (NewTutorialSceneController)TempSceneController.GetInstance();
+		Assert.Equal(ScreenId.NEWTUTORIAL, Engine.ActiveScene);
+
+		// Liv's classroom before the first wave: the stage's tutorial pages up to its second wave's (the first of 2);
+		// the battle waits for it to be closed
+		BattleTests.StepUntil(() => tutorial.classRoom.gameObject.activeSelf);
+		Assert.Equal("1/2", tutorial.classRoom.pageText.text);
+		Assert.Equal(TutorialTitle(2100), tutorial.classRoom.titleText.text);
+		Engine.Step(30);
+		Assert.Equal(BattleProcess.BattleStates.SHOWOBJECTIVE, tutorial.battleState);
+		NextPage(tutorial.classRoom);
+		Assert.False(tutorial.classRoom.gameObject.activeSelf);
+
+		// the battle: each hero flicked at the nearest monster; entering the second wave shows its page (2 of 2)
+		var pagesSeen = new List<string>();
+		for (int turn = 0; turn < 30 && !BattleTests.Ended(tutorial); turn++)
+		{
+			WaitHeroTurnThroughClassroom(tutorial, pagesSeen);
+			if (BattleTests.Ended(tutorial)) break;
+			Heros hero = tutorial.heroesList[(int)tutorial.currentHeroID];
+			Monster target = tutorial.getActiveMonsterList().OrderBy(m => Vector3.Distance(m.transform.position, hero.transform.position)).First();
+			BattleTests.Flick(tutorial, hero.transform.position, hero.transform.position + (target.transform.position - hero.transform.position).normalized * 3);
+			BattleTests.StepUntil(() => tutorial.roundState != BattleProcess.RoundStates.HEROSTART || BattleTests.Ended(tutorial));
+		}
+		Assert.Equal(BattleProcess.BattleStates.WINGAME, tutorial.battleState);
+		Assert.Equal(new[] { "2/2 " + TutorialTitle(2101) }, pagesSeen);
+
+		// the won tutorial stage goes to the server as any stage's result
+		BattleTests.StepUntil(() => server.Received.Any(r => r.action == "result"));
+		var result = server.Received.Single(r => r.action == "result").body;
+		Assert.Equal(2100, (int)result["stageID"]);
+		Assert.Equal((int)BattleDefine.BattleResultType.WIN, (int)result["objectives"][0]["status"]);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void ALostTutorialStageOffersToRetryItOrGiveUp(bool retry)
+	{
+		// a tutorial stage already cleared (rated): no classroom before the battle
+		var tutorial = Assert.IsType<NewTutorialSceneController>(BattleTests.StartStage(2102, 21));
+		Assert.False(tutorial.classRoom.gameObject.activeSelf);
+
+		// its giant fells every hero: the retry classroom shows the stage's tips
+		for (int turn = 0; turn < 20 && !BattleTests.Ended(tutorial); turn++)
+		{
+			BattleTests.WaitHeroTurn(tutorial);
+			if (BattleTests.Ended(tutorial)) break;
+			Heros hero = tutorial.heroesList[(int)tutorial.currentHeroID];
+			Vector3 giant = tutorial.monstersList[0].transform.position;
+			BattleTests.Flick(tutorial, hero.transform.position, hero.transform.position + (giant - hero.transform.position).normalized * 2);
+			BattleTests.StepUntil(() => tutorial.roundState != BattleProcess.RoundStates.HEROSTART || BattleTests.Ended(tutorial));
+		}
+		Assert.Equal(BattleProcess.BattleStates.LOSTGAME, tutorial.battleState);
+		BattleTests.StepUntil(() => tutorial.retryClassRoom.gameObject.activeSelf);
+		Assert.Equal(TutorialTitle(2102), tutorial.retryClassRoom.tipsText.text);
+
+		if (retry)
+		{
+			// retry: the same stage again in a new tutorial scene, its heroes whole, nothing sent to the server
+			tutorial.retryClassRoom.retryButton.onClick.Invoke();
+			BattleTests.StepUntil(() => TempSceneController.GetInstance() is NewTutorialSceneController again && again != tutorial
+				&& again.battleState == BattleProcess.BattleStates.ROUNDLOOP);
+			TempSceneController again2 = TempSceneController.GetInstance();
+			Assert.Equal(2102, again2.gameData.stageInfo.stageID);
+			Assert.All(again2.heroesList.Where(h => h != null), h => Assert.Equal(h.maxHP, h.hP));
+			Assert.Single(server.Received, r => r.action == "new");
+			Assert.DoesNotContain(server.Received, r => r.action == "result");
+		}
+		else
+		{
+			// give up: the lost match goes to the server
+			tutorial.retryClassRoom.giveupButton.onClick.Invoke();
+			BattleTests.StepUntil(() => server.Received.Any(r => r.action == "result"));
+			Assert.Equal((int)BattleDefine.BattleResultType.LOSE, (int)server.Received.Single(r => r.action == "result").body["objectives"][0]["status"]);
+		}
+	}
+
+	/// <summary>A tutorial page's title as the tutorial file has it, translated.</summary>
+	static string TutorialTitle(int id)
+	{
+		var pages = (List<object>)MiniJSON.Json.Deserialize(DLC.Loader.GetJsonText("tutorial" + ServerConnection.GetInstance().GetSuffix()));
+		return StringDefine.Translate(pages.Select(p => TutorialData.Parse((Dictionary<string, object>)p)).Single(t => t.id == id).title);
+	}
 }

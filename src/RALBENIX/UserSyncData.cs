@@ -27,6 +27,8 @@ public class UserSyncData
     /// <summary>The coin base the player's heroes stand on in battle.</summary>
     public int ingameBase;
     public int likeCount;
+    /// <summary>How far the player is through the tutorial (0: the basic tutorial, 1: drawing a card, 2: passed).</summary>
+    public int passTutorial;
     /// <summary>Today's free explorer is still to be used.</summary>
     public bool freeExplorer;
     /// <summary>When the stamina was last counted (it recovers from then).</summary>

@@ -1,4 +1,6 @@
-// The game server stand-in's game modes: a minigame stage (a stage of a GAME world) comes with its reward table
+// The game server stand-in's game modes: a new account starts the tutorial (its user row's passTutorial 0: the basic
+// tutorial, 1: drawing a card, 2: passed; the seeded player has passed it), whose world's stages the client plays in
+// its tutorial scene. A minigame stage (a stage of a GAME world) comes with its reward table
 // (stageGameReward: the reward of each point value, and the bonus for reaching the target total), and its result
 // gives the reward of each throw's points (the match result's gamePoint), plus the bonus when they add up to the
 // target.
@@ -11,10 +13,19 @@ public partial class GameServer
 {
 	partial void AddModeActions()
 	{
+		Func<JsonObject, JsonObject> register = actions["auth register"];
+		actions["auth register"] = body => NewAccountInTutorial(register(body));
 		Func<JsonObject, JsonObject> newStage = actions["stage new"];
 		actions["stage new"] = body => WithGameRewardTable(body, newStage);
 		Func<JsonObject, JsonObject> stageResult = actions["stage result"];
 		actions["stage result"] = body => WithGameRewards(body, stageResult);
+	}
+
+	/// <summary>The account registered starts with the tutorial ahead.</summary>
+	JsonObject NewAccountInTutorial(JsonObject answer)
+	{
+		if (answer["error"] == null) Player["passTutorial"] = 0;
+		return answer;
 	}
 
 	List<JsonNode> GameRewardRows(int stageID)

@@ -20,3 +20,14 @@ public class MinigameScene : MonoBehaviour
 		CoverPageScene.AddButton(game.resultPopup.transform, "OK").onClick.AddListener(game.EndMinigame);
 	}
 }
+
+/// <summary>The NewTutorialScene scene: Liv's classroom and the retry classroom wait hidden until the battle shows them.</summary>
+public class NewTutorialScene : MonoBehaviour
+{
+	void Awake()
+	{
+		NewTutorialSceneController tutorial = FindObjectOfType<NewTutorialSceneController>();
+		tutorial.classRoom.gameObject.SetActive(false);
+		tutorial.retryClassRoom.gameObject.SetActive(false);
+	}
+}

@@ -31,7 +31,7 @@ public static class Program
 		[ScreenId.BATTLE_SCREEN] = new[] { typeof(TempSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
 		[ScreenId.MINI_GAME] = new[] { typeof(MinigameSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera), typeof(MinigameScene) },
 		[ScreenId.PRACTICE_MODE] = new[] { typeof(PracticeModeSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
-		[ScreenId.NEWTUTORIAL] = new[] { typeof(NewTutorialSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera) },
+		[ScreenId.NEWTUTORIAL] = new[] { typeof(NewTutorialSceneController), typeof(BattleUIController), typeof(BattleFieldCamera), typeof(BattleFieldUICamera), typeof(NewTutorialScene) },
 	};
 
 	/// <summary>How many elements a scene gives a root component's serialized array ("Class.field"), where the code needs them.</summary>

@@ -548,6 +548,12 @@ public partial class MainUIController : UIController
 			return false;
 		}
 
+		//a player in the tutorial has the tutorial home as the home page
+		if (toPage == MainUIPage.MAIN && Game.tutorial.isTutorial)
+		{
+			toPage = MainUIPage.HOME_TUTORIAL;
+		}
+
 		if (currentPage == toPage && toPage != MainUIPage.CHAPTER_SELECTION && toPage != MainUIPage.SHOP_GENERAL)
 		{
 			return false;
