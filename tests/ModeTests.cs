@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The game modes beside the stages' battles: the minigame, practice mode and the tutorials.</summary>
 public class ModeTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
+	GameServer server = new GameServer();
 
 	public ModeTests()
 	{
@@ -131,7 +133,7 @@ public class ModeTests : PlayerTest
 		// the stage built in code: one hero (小植) and no monster, one circle on the field
 		var practice = (PracticeModeSceneController)TempSceneController.GetInstance();
 		Assert.Equal(ScreenId.PRACTICE_MODE, Engine.ActiveScene);
-		Heros hero = Assert.Single(practice.heroesList.Where(h => h != null));
+		Heros hero = Assert.Single(practice.heroesList, h => h != null);
 		Assert.Equal(1, (int)hero.characterID);
 		Assert.Empty(practice.monstersList);
 		Assert.True(practice.moveCheck1.gameObject.activeSelf);
@@ -239,6 +241,48 @@ public class ModeTests : PlayerTest
 		var result = server.Received.Single(r => r.action == "result").body;
 		Assert.Equal(2100, (int)result["stageID"]);
 		Assert.Equal((int)BattleDefine.BattleResultType.WIN, (int)result["objectives"][0]["status"]);
+
+		// every stage of the tutorial world cleared (the other was already): the player is to draw a card next
+		BattleTests.StepUntil(() => Game.tutorial.state == TutorialState.DRAW_CARD);
+		Assert.Equal(1, DB.GetInstance().getUser().passTutorial);
+	}
+
+	[Fact]
+	public void APlayerToDrawACardHasOnlyTheGachaOpenAndTheirFirstDrawPassesTheTutorial()
+	{
+		// the seeded player, with the tutorial world's stages behind them and the card to draw ahead
+		server.Dispose();
+		JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"))).AsObject();
+		seed["tables"]["user"]["data"][0]["passTutorial"] = 1;
+		string seedPath = Path.Combine(Path.GetTempPath(), "modes-seed-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(seedPath, seed.ToJsonString());
+		server = new GameServer(seedPath);
+		server.Start();
+		ServerConnection.serverAddress = server.Address;
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(ScreenId.COVER_PAGE);
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
+		MainUIController main = (MainUIController)UIController.getInstance();
+		BattleTests.StepUntil(() => main.currentMainUICanvas is UIHomeTutorial_MainUICanvas && !main.fading);
+		File.Delete(seedPath);
+
+		// the home page is the tutorial's; of the bottom bar only the gacha takes a tap, and it opens the gacha
+		Assert.Equal(TutorialState.DRAW_CARD, Game.tutorial.state);
+		Assert.Equal(new[] { false, false, false, true, false, false }, main.menuButtons.Select(b => b.GetComponent<UnityEngine.UI.Button>().interactable));
+		main.menuButtons[3].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		BattleTests.StepUntil(() => main.currentPage == MainUIController.MainUIPage.GACHA_TUTORIAL && !main.fading);
+		UIGacha gacha = Assert.IsType<UIGacha>(main.currentPageObject);
+
+		// the draw: the server's answer passes the tutorial, and the menu is the full one again
+		GachaSlot draw = null;
+		BattleTests.StepUntil(() => (draw = gacha.gachaSlotList.FirstOrDefault(s => s.gameObject.activeSelf)) != null);
+		draw.onClickBuy(1);
+		main.uIAlertPopup.OnClickRightButton();
+		BattleTests.StepUntil(() => server.Received.Any(r => r.action == "draw") && Game.tutorial.state == TutorialState.NONE);
+		Assert.Equal(2, DB.GetInstance().getUser().passTutorial);
+		BattleTests.StepUntil(() => main.currentPage == MainUIController.MainUIPage.GACHAPAGE && !main.fading); // the tree shows the card drawn
+		Assert.All(main.menuButtons, b => Assert.True(b.GetComponent<UnityEngine.UI.Button>().interactable));
 	}
 
 	[Theory]

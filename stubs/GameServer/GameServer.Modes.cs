@@ -1,6 +1,7 @@
 // The game server stand-in's game modes: a new account starts the tutorial (its user row's passTutorial 0: the basic
 // tutorial, 1: drawing a card, 2: passed; the seeded player has passed it), whose world's stages the client plays in
-// its tutorial scene. A minigame stage (a stage of a GAME world) comes with its reward table
+// its tutorial scene; once every stage of the tutorial world is cleared the player is to draw a card, and the first
+// draw passes the tutorial (the answers sync the user row). A minigame stage (a stage of a GAME world) comes with its reward table
 // (stageGameReward: the reward of each point value, and the bonus for reaching the target total), and its result
 // gives the reward of each throw's points (the match result's gamePoint), plus the bonus when they add up to the
 // target.
@@ -18,7 +19,27 @@ public partial class GameServer
 		Func<JsonObject, JsonObject> newStage = actions["stage new"];
 		actions["stage new"] = body => WithGameRewardTable(body, newStage);
 		Func<JsonObject, JsonObject> stageResult = actions["stage result"];
-		actions["stage result"] = body => WithGameRewards(body, stageResult);
+		actions["stage result"] = body => WithTutorialCleared(WithGameRewards(body, stageResult));
+		Func<JsonObject, JsonObject> gachaDraw = actions["gacha draw"];
+		actions["gacha draw"] = body => WithTutorialStep(gachaDraw(body), 1);
+	}
+
+	const int TutorialWorld = 4; // World.WorldType.TUTORIAL
+
+	/// <summary>After a stage's result: every stage of the tutorial world cleared, the basic tutorial is over.</summary>
+	JsonObject WithTutorialCleared(JsonObject answer)
+	{
+		var tutorialStages = Table("stage").Where(st => Int(Row("world", Int(Row("chapter", Int(st["chapterID"]))?["worldID"]))?["type"]) == TutorialWorld).ToList();
+		if (tutorialStages.Count > 0 && tutorialStages.All(st => Int(st["rating"]) > 0)) return WithTutorialStep(answer, 0);
+		return answer;
+	}
+
+	/// <summary>The player at this step of the tutorial goes on to the next; the answer syncs the user row.</summary>
+	JsonObject WithTutorialStep(JsonObject answer, int step)
+	{
+		if (answer["error"] != null || Int(Player["passTutorial"]) != step) return answer;
+		Player["passTutorial"] = step + 1;
+		return WithSync(answer, "user");
 	}
 
 	/// <summary>The account registered starts with the tutorial ahead.</summary>

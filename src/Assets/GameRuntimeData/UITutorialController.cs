@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Where the player is in the tutorials; the tutorial screens set the state as they run.
+/// Where the player is in the tutorials.
 /// </summary>
 public class UITutorialController : MonoBehaviour
 {
@@ -25,7 +25,17 @@ public class UITutorialController : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    public TutorialState state = TutorialState.NONE;
+    /// <summary>The player's step, as their synced record has it (passTutorial 0: the basic tutorial, 1: drawing a card, 2: passed).</summary>
+    public TutorialState state
+    {
+        get
+        {
+            UserSyncData user = DB.GetInstance().getUser();
+            if (user == null || user.passTutorial >= 2)
+                return TutorialState.NONE;
+            return user.passTutorial == 0 ? TutorialState.BASIC_TUTORIAL : TutorialState.DRAW_CARD;
+        }
+    }
 
     public bool isTutorial
     {

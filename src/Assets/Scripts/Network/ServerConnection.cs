@@ -238,7 +238,6 @@ public partial class ServerConnection : MonoBehaviour
 		profile.ingameBase = user.ingameBase;
 		profile.likeCount = user.likeCount;
 		profile.passTutorial = user.passTutorial;
-		Game.tutorial.state = user.passTutorial == 0 ? TutorialState.BASIC_TUTORIAL : user.passTutorial == 1 ? TutorialState.DRAW_CARD : TutorialState.NONE;
 	}
 
 	/// <summary>How many heroes the player's bag holds.</summary>

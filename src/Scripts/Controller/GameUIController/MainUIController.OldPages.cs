@@ -239,6 +239,7 @@ public partial class MainUIController
 			case MainUIPage.SHOP_MENU: return OldPage(ref mUIShop);
 			case MainUIPage.SHOPBUYCOIN: return OldPage(ref mUIShopBuyCoin);
 			case MainUIPage.SHOPLUCKYBAG: return uIShopLuckyBag;
+			case MainUIPage.GACHA_TUTORIAL:
 			case MainUIPage.GACHA: return uIGacha;
 			case MainUIPage.GACHAPAGE: return gachaPrefab;
 			case MainUIPage.SHOPBUYDIAMOND: return uIShopBuyDiamond;
