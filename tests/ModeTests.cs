@@ -118,6 +118,23 @@ public class ModeTests : PlayerTest
 		Assert.Equal(diamond + (bonus ? 5 : 0), DB.GetInstance().getUser().diamond);
 	}
 
+	[Theory]
+	[InlineData(new[] { 9, 6, 0 }, 900 + 600 + 10, 5)] // 15 points: the target, so the bonus too
+	[InlineData(new[] { 1, 2, 3 }, 100 + 200 + 300, 0)]
+	[InlineData(new[] { 0, 0, 0 }, 30, 0)]
+	public void MinigamePointsGiveTheirRewardsAndTheTargetTotalTheBonus(int[] points, int coins, int diamonds)
+	{
+		MinigameSceneController game = Assert.IsType<MinigameSceneController>(BattleTests.StartStage(2101, 2101));
+		int money = DB.GetInstance().getUser().money, diamond = DB.GetInstance().getUser().diamond;
+		game.submitToServer(true);
+		MatchResultServerData result = GlobalData.GetInstance().matchResultServerData;
+		result.gamePoint = points.ToList();
+		ServerConnection.GetInstance().SubmitMatchResult(result);
+		BattleTests.StepUntil(() => DB.GetInstance().getUser().money != money);
+		Assert.Equal(money + coins, DB.GetInstance().getUser().money);
+		Assert.Equal(diamond + diamonds, DB.GetInstance().getUser().diamond);
+	}
+
 	[Fact]
 	public void PracticeModeMovesItsCircleWhenTheHeroStopsInItAndItsExitSendsNothing()
 	{
