@@ -36,7 +36,7 @@ public class BattleTests : PlayerTest
 	/// (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner's hero is the
 	/// battle's fifth (heroesList[4]).
 	/// </summary>
-	internal static TempSceneController StartStage(int stageID = 1, int team = 2)
+	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
@@ -44,40 +44,51 @@ public class BattleTests : PlayerTest
 		StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN && !Game.mainUIController.fading);
 
 		MainUIController main = Game.mainUIController;
-		main.PageShow(MainUIController.MainUIPage.ADVENTURE);
-		UIStageData stage = UIStageData.Get(stageID);
-		UIIsland island = null;
-		StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == stage.chapterData.chapterName)) != null && !main.fading);
-		UIStage row = null;
-		StepUntil(() =>
+		if (worldID != 0)
 		{
-			island.onClickButton(); // to the front, then open
-			Engine.Step(20);
-			return (row = UnityEngine.Object.FindObjectsOfType<UIStage>().FirstOrDefault(s => s.stageId == stageID)) != null;
-		});
-		StepUntil(() =>
+			// a stage of a world whose stage page the first commit lacks (the minigame's, the tutorial's): chosen as that page would
+			main.selectedWorldId = worldID;
+			main.selectedStageId = stageID;
+			GlobalData.GetInstance().currentTeamId = team;
+			main.GoBattleScene();
+		}
+		else
 		{
-			row.onClickButton(); // to the front, then chosen
-			Engine.Step(20);
-			return main.currentMainUICanvas is UISelectTeam_MainUICanvas && !main.fading;
-		});
+			main.PageShow(MainUIController.MainUIPage.ADVENTURE);
+			UIStageData stage = UIStageData.Get(stageID);
+			UIIsland island = null;
+			StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == stage.chapterData.chapterName)) != null && !main.fading);
+			UIStage row = null;
+			StepUntil(() =>
+			{
+				island.onClickButton(); // to the front, then open
+				Engine.Step(20);
+				return (row = UnityEngine.Object.FindObjectsOfType<UIStage>().FirstOrDefault(s => s.stageId == stageID)) != null;
+			});
+			StepUntil(() =>
+			{
+				row.onClickButton(); // to the front, then chosen
+				Engine.Step(20);
+				return main.currentMainUICanvas is UISelectTeam_MainUICanvas && !main.fading;
+			});
 
-		UISelectTeam_MainUICanvas select = (UISelectTeam_MainUICanvas)main.currentMainUICanvas;
-		int place = ServerConnection.GetInstance().GetTeamList().FindIndex(t => t.teamId == team);
-		StepUntil(() =>
-		{
-			if (GlobalData.GetInstance().gameSetting.lastTeam == place) return true;
-			select.SwitchTeamNext();
-			Engine.Step(20);
-			return false;
-		});
-		UISelectTeam_FriendList_ListViewObject partner = null;
-		StepUntil(() => (partner = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
-			o => ((UISelectTeam_FriendList_ListViewData)o.getListViewData()).mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND)) != null);
-		partner.OnClick();
-		UIStageInfo_PopUp review = null;
-		StepUntil(() => (review = UnityEngine.Object.FindObjectOfType<UIStageInfo_PopUp>()) != null && !review.isBusy);
-		review.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke(); // start
+			UISelectTeam_MainUICanvas select = (UISelectTeam_MainUICanvas)main.currentMainUICanvas;
+			int place = ServerConnection.GetInstance().GetTeamList().FindIndex(t => t.teamId == team);
+			StepUntil(() =>
+			{
+				if (GlobalData.GetInstance().gameSetting.lastTeam == place) return true;
+				select.SwitchTeamNext();
+				Engine.Step(20);
+				return false;
+			});
+			UISelectTeam_FriendList_ListViewObject partner = null;
+			StepUntil(() => (partner = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
+				o => ((UISelectTeam_FriendList_ListViewData)o.getListViewData()).mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND)) != null);
+			partner.OnClick();
+			UIStageInfo_PopUp review = null;
+			StepUntil(() => (review = UnityEngine.Object.FindObjectOfType<UIStageInfo_PopUp>()) != null && !review.isBusy);
+			review.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke(); // start
+		}
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
 		return TempSceneController.GetInstance();
 	}

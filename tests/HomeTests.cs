@@ -8,8 +8,8 @@ using Xunit;
 /// <summary>
 /// The tutorial home (HOME_TUTORIAL) and its NPC dialogue popups (UIDialoguePopup, rows of
 /// Resources/Data/UIDialogueData.json), the classroom's tutorial pages (UILivClassroomPopup) and the camp's buttons,
-/// against the seed's tutorial world 1750 and tutorial rows. No page of the first commit opens HOME_TUTORIAL or CAMP
-/// and nothing sets the tutorial state: the tests open the pages with PageShow and set Game.tutorial.state as the
+/// against the seed's tutorial world (chapter 2100) and tutorial rows. No page of the first commit opens HOME_TUTORIAL or CAMP
+/// and nothing sets the tutorial state: the tests open the pages with PageShow and set the synced step (passTutorial) as the
 /// tutorial flow would.
 /// </summary>
 public class HomeTests : PlayerTest
@@ -55,7 +55,7 @@ public class HomeTests : PlayerTest
 	/// <summary>The tutorial home after it has shown (its OnAfterShow runs a frame later).</summary>
 	UIHomeTutorial_MainUICanvas OpenTutorialHome(MainUIController menu, TutorialState state)
 	{
-		Game.tutorial.state = state;
+		DB.GetInstance().getUser().passTutorial = state == TutorialState.BASIC_TUTORIAL ? 0 : state == TutorialState.DRAW_CARD ? 1 : 2; // the player's synced step
 		Open(menu, MainUIController.MainUIPage.HOME_TUTORIAL);
 		Engine.Step(5);
 		return Assert.IsType<UIHomeTutorial_MainUICanvas>(menu.currentMainUICanvas);
@@ -70,9 +70,9 @@ public class HomeTests : PlayerTest
 	[Fact]
 	public void TutorialHomeNpcTypesItsLinesATapAdvancesThenThePointerAndTheAdventure()
 	{
-		MainUIController menu = StartMenu();
+		MainUIController menu = StartMenu("{ \"stageID\": 2102, \"chapterID\": 2100,", "{ \"stageID\": 2102, \"chapterID\": 0,"); // one tutorial stage open
 		UIHomeTutorial_MainUICanvas home = OpenTutorialHome(menu, TutorialState.BASIC_TUTORIAL);
-		UIChapterData chapter = UIChapterData.Get(1750);
+		UIChapterData chapter = UIChapterData.Get(2100);
 		Assert.True(home.adventureButton.gameObject.activeSelf);
 		Assert.Equal(chapter.chapterName, home.adventureButton.GetComponentInChildren<UIHome_TitlePanel>().title_Text.text);
 		Assert.False(home.pointerGO.activeSelf);
@@ -110,8 +110,8 @@ public class HomeTests : PlayerTest
 	[InlineData(TutorialState.NONE, false, 0, false)]
 	public void TutorialHomeShowsTheDialogueOfItsState(TutorialState state, bool twoStages, int dialogID, bool pointer)
 	{
-		string stage = "{ \"stageID\": 1750, \"chapterID\": 1750,";
-		MainUIController menu = twoStages ? StartMenu(stage, "{ \"stageID\": 1751, \"chapterID\": 1750, \"type\": 1 },\n      " + stage) : StartMenu();
+		string stage = "{ \"stageID\": 2100, \"chapterID\": 2100,";
+		MainUIController menu = twoStages ? StartMenu(stage, "{ \"stageID\": 1751, \"chapterID\": 2100, \"type\": 1 },\n      " + stage) : StartMenu();
 		UIHomeTutorial_MainUICanvas home = OpenTutorialHome(menu, state);
 		Assert.Equal(state == TutorialState.BASIC_TUTORIAL, home.adventureButton.gameObject.activeSelf);
 		Engine.Step(10);

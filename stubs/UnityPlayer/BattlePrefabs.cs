@@ -1,6 +1,6 @@
 // What the battle's prefabs and asset bundles hold (prefabs are not written; the player builds them once the
 // assets are loaded, as Unity would find them in the build): the stage map, the hero and monster unit prefabs of
-// BattleResources, the art lists of the main scene's resources.
+// BattleResources, the art lists of the main scene's resources, practice mode's map (asset bundle PraticeStage).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +16,7 @@ public static class BattlePrefabs
 		if (builtFor == map) return;
 		builtFor = map;
 		BuildMap(map);
+		BuildMap(Resources.Load<GameObject>("PraticeStage")); // practice mode's map
 		FillArt(Common.GetResources("Prefabs/UI/MainUI/MainSceneResource").GetComponent<UIResource>());
 		BuildUnit<Heros, HeroDisplayControl>(BattleResources.instance.hero).hyperCharSprite =
 			new List<SpriteRenderer> { new GameObject("hyper1").AddComponent<SpriteRenderer>(), new GameObject("hyper2").AddComponent<SpriteRenderer>() };
@@ -23,7 +24,7 @@ public static class BattlePrefabs
 	}
 
 	/// <summary>The stage's map (asset bundle Stage_1_1): 20 x 20 tiles of grass inside a wall.</summary>
-	static void BuildMap(GameObject map)
+	internal static void BuildMap(GameObject map)
 	{
 		var tiles = new GameObject("TileMap").AddComponent<tk2dTileMap>();
 		tiles.transform.SetParent(map.transform);

@@ -25,6 +25,8 @@ namespace UnityEngine
 		internal const int MaxPlaceholderDepth = 5;
 		/// <summary>Set by the host: how many elements a scene gives a serialized array (or List) field (by the field's class and name, "Class.field"); none when absent.</summary>
 		public static Func<string, int> SceneArrayLength = field => 0;
+		/// <summary>Set by the host: whether a scene leaves this serialized reference ("Class.field") empty, so it gets no placeholder.</summary>
+		public static Func<string, bool> SceneLeavesEmpty = field => false;
 		/// <summary>Set by the host: the names of the scenes in the build, in order.</summary>
 		public static Func<IList<string>> SceneNames = () => new string[0];
 		internal static string SceneNameAt(int index)
@@ -380,7 +382,7 @@ namespace UnityEngine
 				// an array of objects that the code sizes and leaves empty is filled by the prefab, as one it leaves null
 				int sized = f.GetValue(target) is Array current && typeof(Object).IsAssignableFrom(current.GetType().GetElementType())
 					&& current.Length > 0 && current.Cast<object>().All(e => e == null) ? current.Length : 0;
-				if (!IsSerialized(f) || f.GetValue(target) != null && sized == 0) continue;
+				if (!IsSerialized(f) || f.GetValue(target) != null && sized == 0 || SceneLeavesEmpty(f.DeclaringType.Name + "." + f.Name)) continue;
 				// a part hidden from the inspector is one the code finds itself: the scene wires none
 				if (f.IsDefined(typeof(HideInInspector)) && typeof(Object).IsAssignableFrom(f.FieldType)) continue;
 				object value = (f.FieldType.IsArray || IsObjectList(f.FieldType)) && target is Component owner && owner.GetType().Assembly != typeof(Engine).Assembly
