@@ -51,7 +51,8 @@ public partial class GameServer
 		JsonObject player = Player;
 		player["money"] = Int(player["money"]) + moneyGain;
 		Table("equipBag").RemoveAll(r => ids.Contains(Int(r["equipBagID"])));
-		return WithSync(new JsonObject { ["result"] = new JsonObject { ["code"] = 0, ["moneyGain"] = moneyGain } }, "equipBag", "user");
+		JsonObject answer = new JsonObject { ["result"] = new JsonObject { ["code"] = 0, ["moneyGain"] = moneyGain } };
+		return WithRows(WithRows(answer, "equipBag", "delete", sold), "user", "update", new[] { player });
 	}
 
 	/// <summary>

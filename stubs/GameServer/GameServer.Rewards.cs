@@ -128,7 +128,7 @@ public partial class GameServer
 		List<JsonNode> messages = Table("message").Where(m => ids.Contains(Int(m["messageID"])) && Int(m["toUserID"]) == Int(user["userID"])).ToList();
 		if (ids.Count == 0 || messages.Count != ids.Distinct().Count()) return Error(3002, "no such message");
 		foreach (JsonNode message in messages) message["read"] = true;
-		return WithSync(new JsonObject { ["result"] = new JsonObject { ["read"] = messages.Count } }, "message");
+		return WithRows(new JsonObject { ["result"] = new JsonObject { ["read"] = messages.Count } }, "message", "update", messages);
 	}
 
 	/// <summary>A message of the player's (to or from them) removed.</summary>

@@ -161,13 +161,16 @@ public partial class GameServer
 		if (refusal != null) return refusal;
 		if (!Pay(Int(category["currency"]), Int(category["amount"]) * amount)) return Error(NotEnoughCurrency, "not enough currency");
 		var drawn = new JsonArray();
+		var heroes = new List<JsonNode>();
 		for (int i = 0; i < amount; i++)
 		{
 			int cardID = Int(Draw(pool)["cardID"]);
 			bool isNew = !Table("bag").Any(r => Int(r["cardID"]) == cardID);
-			drawn.Add(new JsonObject { ["heroInfo"] = GiveReward(RewardHero, cardID, 1).DeepClone(), ["isNew"] = isNew });
+			heroes.Add(GiveReward(RewardHero, cardID, 1));
+			drawn.Add(new JsonObject { ["heroInfo"] = heroes[i].DeepClone(), ["isNew"] = isNew });
 		}
-		return WithSync(new JsonObject { ["result"] = new JsonObject { ["gacha"] = drawn } }, "user", "bag");
+		JsonObject answer = new JsonObject { ["result"] = new JsonObject { ["gacha"] = drawn } };
+		return WithRows(WithRows(answer, "bag", "insert", heroes), "user", "update", new[] { Player });
 	}
 
 	/// <summary>

@@ -107,6 +107,7 @@ public partial class GameServer : IDisposable
 			HttpListenerContext context;
 			try { context = await listener.GetContextAsync(); }
 			catch (Exception) { return; }
+			if (ServeDlc(context)) continue;
 			JsonObject answer;
 			try
 			{
@@ -177,6 +178,7 @@ public partial class GameServer : IDisposable
 			["token"] = token,
 			["expire"] = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"),
 			["user"] = user.DeepClone(),
+			["dlc"] = DlcPacks(),
 		};
 	}
 
@@ -212,6 +214,19 @@ public partial class GameServer : IDisposable
 	{
 		var sync = answer["sync"] as JsonObject ?? new JsonObject();
 		foreach (string name in names) sync[name] = Whole(name);
+		answer["sync"] = sync;
+		return answer;
+	}
+
+	/// <summary>
+	/// The answer with these rows of a table in its sync block under an action that changes only them: "insert"
+	/// (new rows), "update" (changed rows) or "delete" (rows gone), sent in insertData, updateData or deleteData.
+	/// </summary>
+	JsonObject WithRows(JsonObject answer, string name, string action, IEnumerable<JsonNode> rows)
+	{
+		var sync = answer["sync"] as JsonObject ?? new JsonObject();
+		var list = new JsonArray(rows.Select(r => r.DeepClone()).ToArray());
+		sync[name] = new JsonObject { ["tableName"] = name, ["key"] = tables[name]["key"]?.DeepClone(), ["action"] = action, ["store"] = "db", [action + "Data"] = list };
 		answer["sync"] = sync;
 		return answer;
 	}
