@@ -55,7 +55,7 @@ public class DlcTests : PlayerTest
 	/// <summary>The stage with a story (2300), chosen with team 2 as the team select confirms it: the story comes first.</summary>
 	static void ChooseStoryStage(MainUIController menu)
 	{
-		menu.selectedWorldId = 1;
+		menu.selectedWorldId = 2;
 		menu.selectedStageId = 2300;
 		GlobalData.GetInstance().currentTeamId = 2;
 		menu.GoBattleScene();
