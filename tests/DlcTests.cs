@@ -68,7 +68,9 @@ public class DlcTests : PlayerTest
 
 		// to the battle: the stage's map bundle and the pictures of its heroes and monsters (none in the DLC index,
 		// nor in the folder: blank placeholders), saved under the DLC path and recorded as unmanaged files
-		foreach (string file in new[] { "Stage_1_1", "hero_ingame_normal_3", "hero_profile_1", "hero_ingame_hurt_501", "hero_ingame_normal_503" })
+		GameData stage = StageDataLoader.GetInstance().GetGameData();
+		int hero = stage.heroesList[0].cardNo, monster = stage.waves.Last().enermyList[0].monsterNo;
+		foreach (string file in new[] { stage.stageInfo.prefabName, "hero_ingame_normal_" + hero, "hero_profile_" + hero, "hero_ingame_hurt_" + monster })
 		{
 			Assert.True(Asked(file), file);
 			Assert.True(File.Exists(Saved(file)), file);
