@@ -50,6 +50,12 @@ public class DlcTests : PlayerTest
 		return Path.Combine(ServerConnection.GetInstance().dlcDiskPath, DB.GetInstance().getMd5Sum(file));
 	}
 
+	/// <summary>The DLC index of the server's seed (every file is in the android folder).</summary>
+	static JsonArray Index()
+	{
+		return JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json")))["tables"]["dlContent"]["data"].AsArray();
+	}
+
 	bool Asked(string path) { return server.Received.Any(r => r.endpoint == "resource/" + path); }
 
 	/// <summary>The stage with a story (2300), chosen with team 2 as the team select confirms it: the story comes first.</summary>
@@ -81,7 +87,7 @@ public class DlcTests : PlayerTest
 		// back to the menu (the battle given up): the loading scene gets the packs the login named, from the index
 		UnityEngine.Object.FindObjectOfType<BattleUIController>().giveUp();
 		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UnityEngine.Object.FindObjectOfType<MainUIController>() != null);
-		foreach (string file in new[] { "story_2300.json", "banner_gacha_1401.png", "banner_gacha_1402.png" })
+		foreach (string file in Index().Select(r => (string)r["file"]))
 		{
 			Assert.True(Asked("android/" + file), file);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(Folder, file)), File.ReadAllBytes(Saved(file)));
@@ -170,8 +176,7 @@ public class DlcTests : PlayerTest
 		Assert.Equal(StringDefine.DOWNLOAD_COMPLETED_POPUP, menu.uIAlertPopup.mainText.text);
 		Assert.True(settings.downloadingBtn.interactable);
 		Assert.Contains(server.Received, r => r.endpoint == "dlc" && r.action == "all");
-		JsonArray index = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json")))["tables"]["dlContent"]["data"].AsArray();
-		foreach (JsonNode row in index)
+		foreach (JsonNode row in Index())
 		{
 			string file = (string)row["file"];
 			Assert.Equal(1, server.Received.Count(r => r.endpoint == "resource/" + (string)row["platform"] + "/" + file));
@@ -200,6 +205,20 @@ public class DlcTests : PlayerTest
 		{
 			Assert.Equal(new[] { 8, 3 }, new[] { slot.banner.sprite.texture.width, slot.banner.sprite.texture.height }); // the folder's picture
 		}
+	}
+
+	[Fact]
+	public void AnIslandIsDrawnWithItsChaptersBannerFromTheDlcPath()
+	{
+		StartMenu();
+		Assert.Null(UIResource.GetIslandSprite(4)); // chapter 4's banner is not on the device yet
+		bool? done = null;
+		ServerConnection.GetInstance().DownloadBanner(new List<int> { 4 }, ok => done = ok); // as the island select page asks for its chapters
+		BattleTests.StepUntil(() => done == true);
+
+		Assert.True(Asked("android/banner_chapter_2300.png"));
+		Sprite island = UIResource.GetIslandSprite(4);
+		Assert.Equal(new[] { 8, 4 }, new[] { island.texture.width, island.texture.height });
 	}
 
 	// the runtime DB's table of each synced table (RuntimeDB.TableUpdated)
