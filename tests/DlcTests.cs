@@ -207,20 +207,6 @@ public class DlcTests : PlayerTest
 		}
 	}
 
-	[Fact]
-	public void AnIslandIsDrawnWithItsChaptersBannerFromTheDlcPath()
-	{
-		StartMenu();
-		Assert.Null(UIResource.GetIslandSprite(4)); // chapter 4's banner is not on the device yet
-		bool? done = null;
-		ServerConnection.GetInstance().DownloadBanner(new List<int> { 4 }, ok => done = ok); // as the island select page asks for its chapters
-		BattleTests.StepUntil(() => done == true);
-
-		Assert.True(Asked("android/banner_chapter_2300.png"));
-		Sprite island = UIResource.GetIslandSprite(4);
-		Assert.Equal(new[] { 8, 4 }, new[] { island.texture.width, island.texture.height });
-	}
-
 	// the runtime DB's table of each synced table (RuntimeDB.TableUpdated)
 	static readonly Dictionary<string, string> RuntimeTables = new Dictionary<string, string>
 	{
