@@ -1,8 +1,9 @@
 // The downloadable content (DLC) of the game server stand-in: the files of the dlc folder beside it, served over HTTP
 // at <address>/resource/<platform>/<file> (the client's ServerConnection.resourcePath follows the server address), and
 // the index of them the client syncs (the dlContent table: each file, its platform folder and pack; its size and
-// hash are those of the folder's file). A file the folder lacks is answered 404 (the client's download error), but
-// art: a picture or asset bundle the folder does not hold is a blank placeholder picture, as the engine's missing art is.
+// hash are those of the folder's file). A text file (.json, .txt) the folder lacks is answered 404 (the client's
+// download error); any other file it lacks is art (a hero's picture, a map's asset bundle: the battle asks for each of
+// its heroes' and monsters'), answered with a blank placeholder picture, as the engine's missing art is.
 using System;
 using System.IO;
 using System.Linq;
