@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -61,7 +63,9 @@ public class StartFlowTests : PlayerTest
 
 		StepUntil(() => Engine.LoadedScenes.Contains(ScreenId.MAIN_SCREEN));
 		Assert.Equal(new[] { "auth register", "auth login", "sync " }, Requests());
-		Assert.Equal(new[] { "Aqua Knight", "Flame Archer", "Forest Sage" }, Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name));
+		// the bag as the seed holds it (the heroes' English names)
+		JsonArray bag = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json")))["tables"]["bag"]["data"].AsArray();
+		Assert.Equal(bag.Select(h => (string)JsonNode.Parse((string)h["name"])["EN"]), Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name));
 		Assert.Equal(1001, PlayerPrefs.GetInt("UserId"));
 		Engine.Step();
 		Assert.Equal("英雄", UnityEngine.Object.FindObjectOfType<MainUIController>().menuButtons[1].title_Label.text); // the synced text table's, not the key MAINUI_BUTTON_HERO

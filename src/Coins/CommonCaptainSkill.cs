@@ -19,7 +19,7 @@ public class CommonCaptainSkill : CaptainSkills
 				continue;
 			}
 			mBuffList.Add(entry);
-			foreach (object id in Common.getListObjectByKey(entry, "passive"))
+			foreach (object id in Common.getListObjectByKey(entry, "passive") ?? new List<object>())
 			{
 				mPassiveID.Add(Parser.JsonParse<int>(id));
 			}

@@ -261,8 +261,8 @@ public partial class GameServer : IDisposable
 			hero["heroNo"] = i;
 			hero["isLeader"] = i == 0 ? 1 : 0;
 			hero["teamID"] = Int(body["teamID"]);
-			hero["x"] = 6 + 4 * i; // the team stands in a row near the bottom of the map
-			hero["y"] = 4;
+			hero["x"] = 6 + 4 * (i % 4); // the team stands in a row near the bottom of the map (a fifth below the first)
+			hero["y"] = 4 - 2 * (i / 4);
 			var skills = new JsonArray();
 			foreach (JsonNode skill in tables["skill"]["data"].AsArray())
 				if (Int(skill["cardID"]) == Int(bag["cardID"])) skills.Add(skill.DeepClone());

@@ -1,6 +1,6 @@
 // What the battle's prefabs and asset bundles hold (prefabs are not written; the player builds them once the
-// assets are loaded, as Unity would find them in the build): the stage map, the hero and monster unit prefabs of
-// BattleResources, the art lists of the main scene's resources.
+// assets are loaded, as Unity would find them in the build): the stage map, the hero, summon and monster unit
+// prefabs of BattleResources, the art lists of the main scene's resources.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -18,6 +18,8 @@ public static class BattlePrefabs
 		BuildMap(map);
 		FillArt(Common.GetResources("Prefabs/UI/MainUI/MainSceneResource").GetComponent<UIResource>());
 		BuildUnit<Heros, HeroDisplayControl>(BattleResources.instance.hero).hyperCharSprite =
+			new List<SpriteRenderer> { new GameObject("hyper1").AddComponent<SpriteRenderer>(), new GameObject("hyper2").AddComponent<SpriteRenderer>() };
+		BuildUnit<Summon, HeroDisplayControl>(BattleResources.instance.summon).hyperCharSprite =
 			new List<SpriteRenderer> { new GameObject("hyper1").AddComponent<SpriteRenderer>(), new GameObject("hyper2").AddComponent<SpriteRenderer>() };
 		BuildUnit<Monster, MonsterDisplayControl>(BattleResources.instance.monster);
 	}
