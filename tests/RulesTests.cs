@@ -9,8 +9,8 @@ using Xunit;
 /// <summary>
 /// The battle's rules on the seed's stage 1801 ("Rule Field", chapter 1800) with team 3: Tide Warden (water, melee,
 /// the leader), Ember Scout (fire, ranger), Grove Oracle (wood, mage), Dawn Blade (light, melee) and Dusk Ranger
-/// (dark, ranger, in the partner's place); three monsters: a fire one that poisons whom it hits (6,11), a wood one
-/// (14,11) and a weak water one that drops 50 coins (10,14).
+/// (dark, ranger, in the partner's place); four monsters: a fire one that poisons whom it hits (6,11), a wood one
+/// (14,11), a water one (10,18) and a weak light one that drops 50 coins (17,17).
 /// </summary>
 public class RulesTests : PlayerTest
 {
@@ -80,5 +80,154 @@ public class RulesTests : PlayerTest
 			Assert.Equal((int)card["rcv"] * pair.Value[3], hero.recover, 2);
 			if (hero.passiveList.Count == 0) Assert.Equal((int)card["atk"] * pair.Value[0], hero.attack, 2);
 		}
+	}
+
+	// ---- super skills ---------------------------------------------------------------------------------------------
+
+	/// <summary>The damage of a super skill: (attack x its factor) squared over twice the defence, at most that, times the element's factor.</summary>
+	static int SkillDamage(Heros master, BattleObject target, float factor, float elementFactor)
+	{
+		float atk = master.attack * factor;
+		return (int)(Mathf.Min(atk * atk / (2 * target.defence), atk) * elementFactor);
+	}
+
+	[Fact]
+	public void FullSpSkillIsChosenAimedCancelledThenConfirmedAndStrikesWhatItCovers()
+	{
+		TempSceneController battle = Start();
+		Heros warden = Hero(battle, 1801);
+		SuperSkills skill = warden.mSuperSkillControl;
+		Monster fire = Monster(battle, 1801), wood = Monster(battle, 1802);
+		BattleHeroIcon icon = battle.battleUIController.battleHeroIconList[warden.teamID];
+
+		// the skill's SP (its cooldown 3 x 30) fills as the hero gains it; the icon's gauge turns from empty (180) to full (0)
+		Assert.Equal(90, skill.maxSP);
+		Assert.False(battle.mSuperSkillController.CanUseSkill(warden.teamID, skill));
+		warden.GainSpFull(warden.transform.position, true, false);
+		Assert.Equal(90, skill.currentSP);
+		BattleTests.StepUntil(() => Mathf.Abs(icon.spBar.localEulerAngles.z) < 0.01f, () => icon.spBar.localEulerAngles.z.ToString());
+
+		// chosen (the icon's tap): the range shows around the hero, the round waits for the aim
+		battle.battleUIController.useSkill(warden.teamID, battle.getMyPlayerIndex(), skill);
+		Assert.Equal(BattleProcess.RoundStates.HEROSKILLAIMING, battle.roundState);
+		Assert.True(skill.rotateObject.gameObject.activeSelf);
+		Assert.Empty(skill.GetObjectInRange());
+		// cancelled: back to the hero's turn, the SP kept
+		battle.battleUIController.hideSkill();
+		Assert.Equal(BattleProcess.RoundStates.HEROSTART, battle.roundState);
+		Assert.False(skill.rotateObject.gameObject.activeSelf);
+		Assert.Equal(90, skill.currentSP);
+
+		// chosen again and aimed: the finger drags the circle onto the fire monster
+		battle.battleUIController.useSkill(warden.teamID, battle.getMyPlayerIndex(), skill);
+		BattleTests.Flick(battle, skill.rotateObject.position, fire.transform.position);
+		Assert.True(Vector2.Distance(fire.transform.position, skill.rotateObject.position) < 0.01f);
+		Assert.Equal(new BattleObject[] { fire }, skill.GetObjectInRange());
+		float fireHp = fire.hP, woodHp = wood.hP;
+		int damage = SkillDamage(warden, fire, 1.5f, 1.5f); // water beats fire
+
+		// confirmed: the cut-in names the skill, the skill strikes what it covers by the formula, then the SP is spent
+		battle.battleUIController.useSkillConfirm();
+		Assert.Equal(BattleProcess.RoundStates.HEROSKILLUSE, battle.roundState);
+		string name = ServerConnection.GetInstance().GetSkillById(1821, 1).name;
+		BattleTests.StepUntil(() => battle.battleUIController.battleCutScene.skillNameText1List[(int)warden.element - 1].text == name + "!");
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROSTART, () => battle.roundState.ToString());
+		Assert.Equal(fireHp - damage, (float)fire.hP, 0);
+		Assert.Equal(woodHp, (float)wood.hP);
+		Assert.Equal(0, skill.currentSP);
+		BattleTests.StepUntil(() => Mathf.Abs(icon.spBar.localEulerAngles.z - 180) < 0.01f, () => icon.spBar.localEulerAngles.z.ToString());
+	}
+
+	// ---- status effects -------------------------------------------------------------------------------------------
+
+	/// <summary>The hero's turn: it takes its SP in full and its skill (no aim: the skill covers the field) is confirmed.</summary>
+	static void UseSkill(TempSceneController battle, Heros hero)
+	{
+		if (battle.currentHeroID != hero.teamID) Assert.True(battle.ChangeHero(hero.teamID));
+		hero.GainSpFull(hero.transform.position, true, false);
+		battle.battleUIController.useSkill(hero.teamID, battle.getMyPlayerIndex(), hero.mSuperSkillControl);
+		battle.battleUIController.useSkillConfirm();
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROSTART, () => battle.roundState.ToString());
+	}
+
+	/// <summary>The damage of one normal attack of a mage: attack squared over five times the defence (a mage counts 0.8 of it), at most the attack, times the element's factor.</summary>
+	static float MageDamage(Coins from, Coins to, float factor)
+	{
+		float atk = from.attack;
+		return Mathf.Min(atk * atk / (5 * to.defence * 0.8f), atk) * factor;
+	}
+
+	static int Hit(Heros hero, Monster target)
+	{
+		float hp = target.hP;
+		hero.ReportDoDamageOn(target, hero, 1, true);
+		return (int)(hp - target.hP);
+	}
+
+	static string[] Statuses(Coins coin)
+	{
+		return coin.statusList.Select(s => s.GetType().Name).ToArray();
+	}
+
+	[Fact]
+	public void SkillAfflictionsOnMonstersTakeEffectOnTheirTurnsAndWearOff()
+	{
+		TempSceneController battle = Start();
+		Heros oracle = Hero(battle, 1803);
+		Monster fire = Monster(battle, 1801), wood = Monster(battle, 1802), water = Monster(battle, 1803);
+		UseSkill(battle, oracle);
+
+		// each monster's afflictions, as the skill's conditions give them by its element (and a wood mark on all)
+		Assert.Equal(new[] { "MonsterStatusPoison", "MonsterStatusAtkDownBuff", "MonsterStatusDefDownBuff", "MonsterStatusStun", "MonsterStatusStopped", "MonsterStatusMarking" }, Statuses(fire));
+		Assert.Equal(new[] { "MonsterStatusMarking", "MonsterStatusFire", "MonsterStatusBleeding", "MonsterStatusBug", "MonsterStatusFlowerPowder", "MonsterStatusFrozen", "MonsterStatusConfusion",
+			"MonsterStatusTaunt", "MonsterStatusStoppedDark", "MonsterStatusHealSuckDown" }, Statuses(wood));
+		Assert.Equal(new[] { "MonsterStatusMarking", "MonsterStatusheartControl", "MonsterStatusMissAttack", "MonsterStatusStoppedLight", "MonsterStatusAtkUpBuff", "MonsterStatusDefUpBuff",
+			"MonsterStatusElementDeduction", "MonsterStatusElementDeduction", "MonsterStatusElementDeduction", "MonsterStatusBossStun", "MonsterStatusRaceDeduction",
+			"MonsterStatusAttackTypeDeduction" }, Statuses(water));
+		// the HP bar shows an icon for each
+		foreach (Monster m in new[] { fire, wood, water })
+			Assert.Equal(m.statusList.Select(st => (int)st.theStatus), m.HpBar.statusIconList.Where(i => i.gameObject.activeSelf).Select(i => int.Parse(i.sprite.name.Split('_')[1])));
+
+		// the stats they change: attack and defence down (x0.7) or up (x1.3), flower powder (x0.5) and frozen (x0.7) defence,
+		// a stop's friction, the taunter as target, the miss and heal-suck rates
+		Assert.Equal(100 * 0.7f, fire.attack, 2);
+		Assert.Equal(60 * 0.7f, fire.defence, 2);
+		Assert.Equal(60 * 0.5f * 0.7f, wood.defence, 2);
+		Assert.Equal(100 * 1.3f, water.attack, 2);
+		Assert.Equal(60 * 1.3f, water.defence, 2);
+		Assert.All(new[] { fire, wood, water }, m => Assert.Equal(2f, m.mCoinStatuFriction, 2));
+		Assert.Same(oracle, wood.linktarget);
+		Assert.Equal(0.5f, water.mPassiveAttackHitPercent, 2);
+		Assert.Equal(0.5f, wood.statusHealSuckDown, 2);
+
+		// the hits they take: marked for wood (+20%), nothing at all (attack-no-damage)
+		oracle.statusCriFactor = -100;
+		Assert.Equal((int)(MageDamage(oracle, fire, 0.5f) * 1.2f), Hit(oracle, fire)); // fire resists wood
+		Assert.Equal(0, Hit(oracle, water));
+
+		// the oracle's turn ends (flicked aside); on their turn the stunned and frozen monsters stay, the poisoned loses 0.7 x
+		// the oracle's attack, the burning 200 and then 1% of what it lacks, and the bug cuts its HP to 98.5% at the end
+		float poison = 0.7f * oracle.attack;
+		Vector3 fireAt = fire.transform.position, woodAt = wood.transform.position;
+		float fireHp = fire.hP, woodHp = wood.hP;
+		BattleTests.Flick(battle, oracle.transform.position, oracle.transform.position + new Vector3(1, -1, 0));
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
+		Assert.Equal(fireHp, (float)fire.hP);
+		Assert.Equal(woodHp, (float)wood.hP);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.Equal(fireAt, fire.transform.position);
+		Assert.Equal(woodAt, wood.transform.position);
+		Assert.Equal((int)(fireHp - (int)poison), (int)fire.hP);
+		int burnt = (int)woodHp - 200;
+		burnt -= (int)((wood.maxHP - burnt) * 0.01f);
+		Assert.Equal(Mathf.Min(burnt, (1 - (0.5f + 2 * 0.5f) / 100) * wood.maxHP), (float)wood.hP);
+
+		// the one-round afflictions are gone (stun, stops, attack-no-damage, boss stun); the others count down
+		Assert.DoesNotContain("MonsterStatusStun", Statuses(fire));
+		Assert.Equal(2, fire.statusList.Single(st => st.theStatus == CoinsStatus.status.Posion).remain);
+		Assert.All(new[] { fire, wood, water }, m => Assert.Equal(0f, m.mCoinStatuFriction, 2));
+		Assert.DoesNotContain(water.statusList, st => st.theStatus == CoinsStatus.status.AttackNoDamage || st.theStatus == CoinsStatus.status.BossStunned);
+		// so the water monster now takes wood's hits halved (its wood damage-down) after wood's x1.5 over water and the mark
+		Assert.Equal((int)(MageDamage(oracle, water, 1.5f) * 1.2f * 0.5f), Hit(oracle, water));
 	}
 }
