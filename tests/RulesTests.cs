@@ -190,7 +190,7 @@ public class RulesTests : PlayerTest
 
 		// the stats they change: attack and defence down (x0.7) or up (x1.3), flower powder (x0.5) and frozen (x0.7) defence,
 		// a stop's friction, the taunter as target, the miss and heal-suck rates
-		Assert.Equal(100 * 0.7f, fire.attack, 2);
+		Assert.Equal(30 * 0.7f, fire.attack, 2);
 		Assert.Equal(60 * 0.7f, fire.defence, 2);
 		Assert.Equal(60 * 0.5f * 0.7f, wood.defence, 2);
 		Assert.Equal(100 * 1.3f, water.attack, 2);
@@ -229,5 +229,70 @@ public class RulesTests : PlayerTest
 		Assert.DoesNotContain(water.statusList, st => st.theStatus == CoinsStatus.status.AttackNoDamage || st.theStatus == CoinsStatus.status.BossStunned);
 		// so the water monster now takes wood's hits halved (its wood damage-down) after wood's x1.5 over water and the mark
 		Assert.Equal((int)(MageDamage(oracle, water, 1.5f) * 1.2f * 0.5f), Hit(oracle, water));
+	}
+
+	[Fact]
+	public void AfflictionsAMonsterLaysOnAHeroAndTheTeamsBuffsActOnItsNextActions()
+	{
+		TempSceneController battle = Start();
+		Heros warden = Hero(battle, 1801), scout = Hero(battle, 1802);
+		BattleHeroIcon icon = battle.battleUIController.battleHeroIconList[warden.teamID];
+
+		// the warden goes up to the fire monster; on the monsters' turn that one strikes it, and its passive (on attack) lays
+		// its twenty afflictions: some put off those laid before (heart control a confusion, each stop the one before); each
+		// counts in the battle's statistics (the two damage-downs, which show their own effect, do not)
+		BattleTests.Flick(battle, warden.transform.position, warden.transform.position + new Vector3(0, 2.5f, 0));
+		BattleTests.WaitHeroTurn(battle);
+		Assert.Same(scout, battle.heroesList[(int)battle.currentHeroID]);
+		int[] laid = { 1, 15, 21, 9, 8, 5, 7, 22, 26, 19, 2, 20, 25, 23, 14, 3, 12, 13 };
+		Assert.All(laid, st => Assert.True(StatisticController.GetInstance().GetBattleLandOnTimesStat(BattleStatName.ADD_STATUS, st) >= 1, "status " + st));
+		// (a frozen hero may break free at a round's end: a chance of 1 in 3)
+		Assert.Equal(new[] { "StatusPoison", "StatusFire", "StatusBleeding", "StatusBug", "StatusFlowerPowder", "StatusAtkDownBuff", "StatusDefDownBuff", "StatusMissAttack",
+			"StatusHealSuckDown", "StatusMarking", "StatusStun", "StatusheartControl", "StatusSkipSkill", "StatusStoppedLight", "StatusAttackTypeDeduction",
+			"StatusRaceDeduction" }, Statuses(warden).Where(n => n != "StatusFrozen"));
+		Assert.Equal(warden.statusList.Select(st => (int)st.theStatus), warden.HpBar.statusIconList.Where(i => i.gameObject.activeSelf).Select(i => int.Parse(i.sprite.name.Split('_')[1])));
+		bool frozen = warden.CheckStatus(CoinsStatus.status.Frozen);
+		Assert.Equal(frozen, icon.frozenObject.activeSelf);
+		// its icon shows it stunned and its skill skipped; flower powder halves its attack and defence, which the debuffs take
+		// down by 30% more (and the ice by 30% more); it slows (stopped) and misses
+		Assert.True(icon.stunObject.activeSelf);
+		Assert.True(icon.SkipSkillObject.activeSelf);
+		Assert.Equal(360 * 0.5f * 0.7f, warden.attack, 2);
+		Assert.Equal(120 * 0.5f * 0.7f * (frozen ? 0.7f : 1), warden.defence, 2);
+		Assert.Equal(2f, warden.mCoinStatuFriction, 2);
+		Assert.Equal(0.5f, warden.mPassiveAttackHitPercent, 2);
+		Assert.Equal(0.5f, warden.statusHealSuckDown, 2);
+
+		// the scout's team skill: it heals 30% of the max HP, but not the bleeding warden (its heals x0); the attack-up puts off
+		// the attack-down; the warden is soul-linked to the scout (+20% of the scout's attack, defence and recovery)
+		scout.DirectDamage(300, false);
+		float scoutHp = scout.hP, wardenHp = warden.hP, scoutCri = scout.statusCriFactor;
+		UseSkill(battle, scout);
+		Assert.Equal(Mathf.Min(scoutHp + 0.3f * scout.maxHP, scout.maxHP), (float)scout.hP, 0);
+		Assert.Equal(wardenHp, (float)warden.hP);
+		Assert.DoesNotContain("StatusAtkDownBuff", Statuses(warden));
+		Assert.Contains("StatusAtkUpBuff", Statuses(warden));
+		StatusSoulLink link = warden.statusList.OfType<StatusSoulLink>().Single();
+		Assert.Equal(0.2f * scout.attack, link.SoulLinkAtk, 2);
+		Assert.Equal(360 * 0.5f * 1.3f + link.SoulLinkAtk, warden.attack, 2);
+		Assert.Equal(350 * 1.3f, scout.attack, 2);
+		Assert.Equal(scoutCri + 20, scout.statusCriFactor, 2);
+
+		// the scout's action ends the warden's self round too: stunned, the warden does not strike the fire monster beside it;
+		// its afflictions tick in their order (poison 0.7 x the monster's attack, burning 200, bleeding 1% of what it lacks),
+		// and the bug caps its HP at 95%
+		Monster fire = Monster(battle, 1801);
+		float hp = warden.hP, fireHp = fire.hP;
+		foreach (CoinsStatus st in warden.statusList.ToList())
+		{
+			if (st is StatusPoison) hp -= (int)(0.7f * 30);
+			if (st is StatusFire) hp -= 200;
+			if (st is StatusBleeding) hp -= (int)((warden.maxHP - hp) * 0.01f);
+		}
+		BattleTests.Flick(battle, scout.transform.position, scout.transform.position + new Vector3(1, -1, 0));
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
+		Assert.Equal(fireHp, (float)fire.hP);
+		Assert.Equal(hp, (float)warden.hP);
+		Assert.Equal(0.95f * warden.maxHP, warden.mFPBug, 0);
 	}
 }
