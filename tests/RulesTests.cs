@@ -138,6 +138,53 @@ public class RulesTests : PlayerTest
 		BattleTests.StepUntil(() => Mathf.Abs(icon.spBar.localEulerAngles.z - 180) < 0.01f, () => icon.spBar.localEulerAngles.z.ToString());
 	}
 
+	[Fact]
+	public void SkillsCallAFighterAndThrowBackWhatTheyStrike()
+	{
+		TempSceneController battle = Start();
+		Heros blade = Hero(battle, 1804), ranger = Hero(battle, 1805);
+		Monster wood = Monster(battle, 1802);
+
+		// the ranger's lance, straight up at first, turns with the finger toward the wood monster; confirmed, it strikes it
+		// (dark on wood: x1) and throws it back
+		Assert.True(battle.ChangeHero(ranger.teamID));
+		ranger.GainSpFull(ranger.transform.position, true, false);
+		SuperSkills lance = ranger.mSuperSkillControl;
+		battle.battleUIController.useSkill(ranger.teamID, battle.getMyPlayerIndex(), lance);
+		Assert.Equal(new BattleObject[] { Monster(battle, 1801) }, lance.GetObjectInRange());
+		Vector3 from = ranger.transform.position;
+		BattleTests.Flick(battle, from + new Vector3(0, 3, 0), from + (wood.transform.position - from).normalized * 3);
+		Assert.Equal(new BattleObject[] { wood }, lance.GetObjectInRange());
+		float woodHp = wood.hP, away = Vector2.Distance(wood.transform.position, from);
+		int damage = SkillDamage(ranger, wood, 1.5f, 1);
+		battle.battleUIController.useSkillConfirm();
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROSTART, () => battle.roundState.ToString());
+		Assert.Equal(woodHp - damage, (float)wood.hP, 0);
+		Assert.True(Vector2.Distance(wood.transform.position, from) > away + 1);
+
+		// the blade's call: its circle dragged beside the wood monster; confirmed, a fighter of the blade's kind stands there
+		// with half the blade's card stats (the skill's buff value)
+		Assert.True(battle.ChangeHero(blade.teamID));
+		blade.GainSpFull(blade.transform.position, true, false);
+		SuperSkills call = blade.mSuperSkillControl;
+		battle.battleUIController.useSkill(blade.teamID, battle.getMyPlayerIndex(), call);
+		Vector3 spot = wood.transform.position + new Vector3(0, -2.5f, 0);
+		BattleTests.Flick(battle, call.rotateObject.position, spot);
+		battle.battleUIController.useSkillConfirm();
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROSTART, () => battle.roundState.ToString());
+		Summon fighter = battle.summonsList.Single();
+		Assert.True(Vector2.Distance(fighter.transform.position, spot) < 0.1f);
+		Assert.Equal(900 * 0.5f, fighter.maxHP, 2);
+		Assert.Equal((int)(320 * 0.5f), fighter.attack, 2);
+		Assert.Equal(Nature.Element.LIGHT, fighter.element);
+
+		// the blade's action: the fighter joins the team's attack on the wood monster beside it
+		woodHp = wood.hP;
+		BattleTests.Flick(battle, blade.transform.position, blade.transform.position + new Vector3(1, -1, 0));
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
+		Assert.True(wood.hP < woodHp); // (the heroes stand out of its reach)
+	}
+
 	// ---- status effects -------------------------------------------------------------------------------------------
 
 	/// <summary>The hero's turn: it takes its SP in full and its skill (no aim: the skill covers the field) is confirmed.</summary>

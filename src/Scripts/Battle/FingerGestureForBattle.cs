@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The battle's touch input. A touch on the field goes to TempSceneController.onTouch (which starts aiming the current
 /// hero, or picks a skill's target); releasing an aimed touch flicks the hero the way the finger went, the longer the
-/// swipe the faster. While a skill is aimed the drag turns or moves its range.
+/// swipe the faster. While a skill is aimed the drag turns its range toward the finger or moves it by the finger's way
+/// on the field.
 /// </summary>
 public class FingerGestureForBattle : MonoBehaviour
 {
@@ -123,23 +124,35 @@ public class FingerGestureForBattle : MonoBehaviour
 			touching = true;
 			lastTouchPos = touchWorldPosition();
 			battleScene.onTouch();
+			aimSkill(lastTouchPos);
 		}
 		else if (touching && Common.IsTouchHold())
 		{
 			Vector3 pos = touchWorldPosition();
-			if (battleScene.roundState == BattleProcess.RoundStates.HEROSKILLAIMING)
-			{
-				battleScene.mSuperSkillController.onTouch(pos, pos - lastTouchPos);
-			}
+			aimSkill(pos);
 			lastTouchPos = pos;
 		}
 		else if (touching && Common.IsTouchUp())
 		{
 			touching = false;
+			aimSkill(touchWorldPosition());
 			if (heroMoveInput)
 			{
 				flick();
 			}
+		}
+	}
+
+	/// <summary>
+	/// While a skill is aimed, the finger (pressed, moved or released) turns its range toward the touch (the point as the
+	/// field's camera shows it) or moves it by its way on the field.
+	/// </summary>
+	private void aimSkill(Vector3 pos)
+	{
+		if (battleScene.roundState == BattleProcess.RoundStates.HEROSKILLAIMING)
+		{
+			Vector3 screen = BattleFieldCamera.getInstance().battleFieldCamera.WorldToScreenPoint(pos);
+			battleScene.mSuperSkillController.onTouch(screen, pos - lastTouchPos);
 		}
 	}
 

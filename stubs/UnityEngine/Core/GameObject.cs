@@ -99,16 +99,24 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c)) return c;
-			// a placeholder holding a game class is not made into a subclass of it by a query for that subclass
-			// (a monster asked whether it is a boss part stays a plain monster)
+			// a placeholder holding a game class is not made into a subclass of it, or a sibling of it, by a query for that class
+			// (a monster asked whether it is a boss part, or a hero, stays a plain monster)
 			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type)
-				&& !m_Components.Any(c => c.GetType().Assembly != typeof(GameObject).Assembly && c.GetType().IsAssignableFrom(type)))
+				&& !m_Components.Any(c => SharesGameClass(c.GetType(), type)))
 			{
 				Type named = NamedComponentType(type);
 				if (named != null) return AddComponent(named);
 				if (!type.IsAbstract) return AddComponent(type);
 			}
 			return null;
+		}
+
+		/// <summary>Whether a game class (or one of its game bases) is also a base of that type.</summary>
+		static bool SharesGameClass(Type held, Type type)
+		{
+			for (Type t = held; t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+				if (t.IsAssignableFrom(type)) return true;
+			return false;
 		}
 
 		/// <summary>A placeholder named after a component class (a prefab whose root holds that class) gives that class when asked for a base of it.</summary>
