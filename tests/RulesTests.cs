@@ -53,6 +53,51 @@ public class RulesTests : PlayerTest
 		return battle.monstersList.Single(m => m.characterID == monsterID);
 	}
 
+	// ---- a hero's move ------------------------------------------------------------------------------------------
+
+	/// <summary>What n hits of this damage take off, with the combo's bonus (n% of them from two hits on).</summary>
+	static int WithCombo(int perHit, int n)
+	{
+		return n * perHit + (n >= 2 ? (int)(n * perHit * n / 100f) : 0);
+	}
+
+	[Fact]
+	public void FlickedHeroStrikesWhatItsRangeHoldsAndTheTeammateThatBumpsItLinksUp()
+	{
+		TempSceneController battle = Start();
+		Heros oracle = Hero(battle, 1803), warden = Hero(battle, 1801);
+		Monster wood = Monster(battle, 1802);
+		oracle.statusCriFactor = -100; // no critical hits
+
+		// the oracle's icon tapped, it is flicked up to the wood monster: it bumps it (30 SP), stops with it in its range and
+		// strikes it as a mage (wood on wood x1), a hit for each of the turn's combo, 10 SP and a gauge step a hit
+		Assert.True(battle.ChangeHero(oracle.teamID));
+		float hp = wood.hP;
+		BattleTests.Flick(battle, oracle.transform.position, oracle.transform.position + new Vector3(0, 2.5f, 0));
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
+		Assert.Equal(new BattleObject[] { wood }, oracle.getTargetInRange());
+		int hits = battle.turnCombo;
+		Assert.True(hits >= 1);
+		Assert.Equal(WithCombo((int)MageDamage(oracle, wood, 1), hits), (int)(hp - wood.hP));
+		Assert.Equal(30 + 10 * hits, oracle.mSuperSkillControl.currentSP);
+		Assert.Equal(1, oracle.hitCount);
+
+		// the warden's turn: flicked into the oracle, it bumps it (30 SP) and the two link up (the line between them); the
+		// oracle strikes again, each hit 5% stronger for each hero of its link
+		BattleTests.WaitHeroTurn(battle);
+		Assert.Same(warden, battle.heroesList[(int)battle.currentHeroID]);
+		hp = wood.hP;
+		BattleTests.Flick(battle, warden.transform.position, warden.transform.position + (oracle.transform.position - warden.transform.position).normalized * 4);
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
+		Assert.Contains(oracle, warden.collidedHeroList);
+		Assert.Contains(warden, oracle.collidedHeroList);
+		Assert.Equal(2, CollisionLineControl.GetInstance().GetMaxChain());
+		Assert.Equal(30, warden.mSuperSkillControl.currentSP);
+		Assert.Empty(warden.getTargetInRange());
+		Assert.Equal(WithCombo((int)(MageDamage(oracle, wood, 1) * (1 + 0.05f * oracle.collidedHeroList.Count)), battle.turnCombo), (int)(hp - wood.hP));
+		Assert.True(oracle.hitCount > 1);
+	}
+
 	// ---- captain (leader) skills -------------------------------------------------------------------------------
 
 	[Theory]
