@@ -98,6 +98,63 @@ public class RulesTests : PlayerTest
 		Assert.True(oracle.hitCount > 1);
 	}
 
+	[Fact]
+	public void KilledMonsterDropsItsCoinsTheGaugeTurnsAHeroHyperAndAFallenHeroRevives()
+	{
+		// here the fire monster strikes hard (attack 30000), and the oracle starts with its gauge at 29 of 30 hits
+		TempSceneController battle = Start(seed =>
+		{
+			Row(seed, "stageMonster", "stageMonsterID", 1801)["atk"] = 30000;
+			Row(seed, "bag", "bagID", 1803)["teamParam"] = new JsonObject { ["startHyper"] = 29 / 30f };
+		});
+		Heros warden = Hero(battle, 1801), oracle = Hero(battle, 1803);
+		Monster fire = Monster(battle, 1801), wood = Monster(battle, 1802), light = Monster(battle, 1804);
+		// the oracle's passive from its JSON ("valueUpElement": attack +20%)
+		Assert.Equal(280 * 1.2f, oracle.attack, 2);
+		Assert.Equal(29, oracle.hitCount);
+
+		// the warden's skill dragged onto the weak light monster kills it: it drops its 50 coins, and a kill by a skill is a
+		// step of the warden's gauge
+		warden.GainSpFull(warden.transform.position, true, false);
+		battle.battleUIController.useSkill(warden.teamID, battle.getMyPlayerIndex(), warden.mSuperSkillControl);
+		BattleTests.Flick(battle, warden.mSuperSkillControl.rotateObject.position, light.transform.position);
+		battle.battleUIController.useSkillConfirm();
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROSTART, () => battle.roundState.ToString());
+		Assert.True(light.isDie());
+		Assert.Equal(50, (int)battle.money);
+		Assert.Equal(1, warden.hitCount);
+
+		// flicked up beside the fire monster, the warden falls on the monsters' turn: its icon shows it dead, its afflictions go
+		BattleTests.Flick(battle, warden.transform.position, warden.transform.position + new Vector3(0, 2.5f, 0));
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(warden.isDie());
+		Assert.True(battle.battleUIController.battleHeroIconList[warden.teamID].dieIcon.activeSelf);
+		Assert.Empty(warden.statusList);
+
+		// the oracle's turn (its icon tapped): its hits on the wood monster fill the gauge: hyper, its attack 50% up (on top of
+		// its passive's 20%), and the hyper strike hits each monster within 15 (a tenth of attack squared over 4.5 x defence)
+		Assert.True(battle.ChangeHero(oracle.teamID));
+		oracle.statusCriFactor = -100;
+		float fireHp = fire.hP;
+		BattleTests.Flick(battle, oracle.transform.position, oracle.transform.position + new Vector3(0, 2.5f, 0));
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
+		Assert.True(oracle.isHyper);
+		Assert.Equal(0, oracle.hitCount);
+		Assert.Equal(280 * 1.7f, oracle.attack, 2);
+		float power = oracle.attack;
+		Assert.Equal((int)(Mathf.Min(power * power / (4.5f * fire.defence), power) * 0.5f * 0.1f), (int)(fireHp - fire.hP)); // fire resists wood
+		Assert.True(Vector2.Distance(fire.transform.position, oracle.transform.position) <= 15);
+
+		// the rebirth ticket's answer: the fallen warden stands again, whole, its leader's rise back
+		BattleTests.WaitHeroTurn(battle);
+		battle.reviveOneHero(warden);
+		Assert.False(warden.isDie());
+		Assert.Equal((float)warden.maxHP, (float)warden.hP);
+		Assert.Equal(1.2f, (float)warden.mCaptainAtk, 2);
+		Assert.Equal(1100f, warden.maxHP, 2);
+		Assert.False(battle.battleUIController.battleHeroIconList[warden.teamID].dieIcon.activeSelf);
+	}
+
 	// ---- captain (leader) skills -------------------------------------------------------------------------------
 
 	[Theory]
