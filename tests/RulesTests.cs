@@ -163,6 +163,9 @@ public class RulesTests : PlayerTest
 	// a leader's type buff (rangers: atk +50%) and a partner's race buff (race 1: hp +40%, def +10%)
 	[InlineData("{\"typeBuff\":{\"param1\":1,\"atk\":50}}", "{\"raceBuff\":{\"param1\":1,\"hp\":40,\"def\":10}}",
 		new[] { 1, 1, 1, 1f }, new[] { 1.5f, 1, 1, 1 }, new[] { 1, 1, 1, 1f }, new[] { 1, 1.4f, 1.1f, 1 }, new[] { 1.5f, 1, 1, 1f })]
+	// a leader's element shield (fire hits on the team halved): no stat rises
+	[InlineData("{\"elementShield\":{\"param1\":2,\"factor\":50}}", "[]",
+		new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f })]
 	public void LeaderAndPartnerSkillsBuffTheirHeroesFromTheStart(string leader, string partner, float[] warden, float[] scout, float[] oracle, float[] blade, float[] ranger)
 	{
 		TempSceneController battle = Start(seed =>
@@ -182,6 +185,14 @@ public class RulesTests : PlayerTest
 			Assert.Equal((int)card["rcv"] * pair.Value[3], hero.recover, 2);
 			if (hero.passiveList.Count == 0) Assert.Equal((int)card["atk"] * pair.Value[0], hero.attack, 2);
 		}
+		// a hit of 100 on the leader: halved when it comes from fire under the shield
+		Heros leaderHero = Hero(battle, 1801);
+		float hp = leaderHero.hP;
+		leaderHero.Attacked(Monster(battle, 1801), 100);
+		Assert.Equal(leader != null && leader.Contains("elementShield") ? 50 : 100, (int)(hp - leaderHero.hP));
+		hp = leaderHero.hP;
+		leaderHero.Attacked(Monster(battle, 1802), 100);
+		Assert.Equal(100, (int)(hp - leaderHero.hP));
 	}
 
 	// ---- super skills ---------------------------------------------------------------------------------------------
@@ -412,6 +423,12 @@ public class RulesTests : PlayerTest
 		Assert.Equal(0.5f, warden.mPassiveAttackHitPercent, 2);
 		Assert.Equal(0.5f, warden.statusHealSuckDown, 2);
 
+		// a hit of 100 from the fire monster (a melee of no race): halved by the attack-type damage-down, and again by the race one
+		Monster fire = Monster(battle, 1801);
+		float before = warden.hP;
+		warden.Attacked(fire, 100);
+		Assert.Equal(25, (int)(before - warden.hP));
+
 		// the scout's team skill: it heals 30% of the max HP, but not the bleeding warden (its heals x0); the attack-up puts off
 		// the attack-down; the warden is soul-linked to the scout (+20% of the scout's attack, defence and recovery)
 		scout.DirectDamage(300, false);
@@ -426,11 +443,15 @@ public class RulesTests : PlayerTest
 		Assert.Equal(360 * 0.5f * 1.3f + link.SoulLinkAtk, warden.attack, 2);
 		Assert.Equal(350 * 1.3f, scout.attack, 2);
 		Assert.Equal(scoutCri + 20, scout.statusCriFactor, 2);
+		Assert.Equal(90 * 1.2f * 1.3f, scout.defence, 2); // (the partner's rise for rangers, then the defence-up)
+		// and its fire damage-down halves a fire hit on the scout
+		before = scout.hP;
+		scout.Attacked(fire, 100);
+		Assert.Equal(50, (int)(before - scout.hP));
 
 		// the scout's action ends the warden's self round too: stunned, the warden does not strike the fire monster beside it;
 		// its afflictions tick in their order (poison 0.7 x the monster's attack, burning 200, bleeding 1% of what it lacks),
 		// and the bug caps its HP at 95%
-		Monster fire = Monster(battle, 1801);
 		float hp = warden.hP, fireHp = fire.hP;
 		foreach (CoinsStatus st in warden.statusList.ToList())
 		{
