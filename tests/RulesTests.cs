@@ -130,6 +130,7 @@ public class RulesTests : PlayerTest
 		Assert.True(warden.isDie());
 		Assert.True(battle.battleUIController.battleHeroIconList[warden.teamID].dieIcon.activeSelf);
 		Assert.Empty(warden.statusList);
+		Assert.False(battle.ChangeHero(warden.teamID)); // a fallen hero can't take the turn
 
 		// the oracle's turn (its icon tapped): its hits on the wood monster fill the gauge: hyper, its attack 50% up (on top of
 		// its passive's 20%), and the hyper strike hits each monster within 15 (a tenth of attack squared over 4.5 x defence)
@@ -411,6 +412,7 @@ public class RulesTests : PlayerTest
 			"StatusHealSuckDown", "StatusMarking", "StatusStun", "StatusheartControl", "StatusSkipSkill", "StatusStoppedLight", "StatusAttackTypeDeduction",
 			"StatusRaceDeduction" }, Statuses(warden).Where(n => n != "StatusFrozen"));
 		Assert.Equal(warden.statusList.Select(st => (int)st.theStatus), warden.HpBar.statusIconList.Where(i => i.gameObject.activeSelf).Select(i => int.Parse(i.sprite.name.Split('_')[1])));
+		Assert.Equal(CoinsStatus.status.RaceDamageDown, warden.statusList.OfType<StatusRaceDeduction>().Single().theStatus); // its icon is the race damage-down's
 		bool frozen = warden.CheckStatus(CoinsStatus.status.Frozen);
 		Assert.Equal(frozen, icon.frozenObject.activeSelf);
 		// its icon shows it stunned and its skill skipped; flower powder halves its attack and defence, which the debuffs take

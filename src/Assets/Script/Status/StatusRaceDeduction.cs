@@ -8,10 +8,7 @@ public class StatusRaceDeduction : CoinsStatus {
     }
 
     public StatusRaceDeduction(Coins myMaster, Coins.Race myRace, float buffValue, int lifeCircle) {
-        if (buffValue == 0)
-            mStatus = CoinsStatus.status.ElementNoDamage;
-        else
-            mStatus = CoinsStatus.status.ElementDamageDown;
+        mStatus = CoinsStatus.status.RaceDamageDown;
         mRemain = lifeCircle;
         mMaster = myMaster;
         this.buffValue = buffValue;
