@@ -108,7 +108,7 @@ public class RulesTests : PlayerTest
 			Row(seed, "bag", "bagID", 1803)["teamParam"] = new JsonObject { ["startHyper"] = 29 / 30f };
 		});
 		Heros warden = Hero(battle, 1801), oracle = Hero(battle, 1803);
-		Monster fire = Monster(battle, 1801), wood = Monster(battle, 1802), light = Monster(battle, 1804);
+		Monster fire = Monster(battle, 1801), light = Monster(battle, 1804);
 		// the oracle's passive from its JSON ("valueUpElement": attack +20%)
 		Assert.Equal(280 * 1.2f, oracle.attack, 2);
 		Assert.Equal(29, oracle.hitCount);
