@@ -33,10 +33,10 @@ public class BattleTests : PlayerTest
 	/// adventure's islands (the stage's island tapped to the front, then again to open it), the stage tapped on its
 	/// island, then on the team select this team (its place among the five) and the first partner, and the stage
 	/// review's start (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage comes back
-	/// (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner's hero is the
-	/// battle's fifth (heroesList[4]).
+	/// (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner (the first, or
+	/// the one of that name) lends the battle's fifth hero (heroesList[4]).
 	/// </summary>
-	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0)
+	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0, string partner = null)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
@@ -81,10 +81,11 @@ public class BattleTests : PlayerTest
 				Engine.Step(20);
 				return false;
 			});
-			UISelectTeam_FriendList_ListViewObject partner = null;
-			StepUntil(() => (partner = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
-				o => ((UISelectTeam_FriendList_ListViewData)o.getListViewData()).mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND)) != null);
-			partner.OnClick();
+			UISelectTeam_FriendList_ListViewObject lender = null;
+			StepUntil(() => (lender = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
+				o => o.getListViewData() is UISelectTeam_FriendList_ListViewData row && row.mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND
+				&& (partner == null || row.friendNameText == partner))) != null);
+			lender.OnClick();
 			UIStageInfo_PopUp review = null;
 			StepUntil(() => (review = UnityEngine.Object.FindObjectOfType<UIStageInfo_PopUp>()) != null && !review.isBusy);
 			review.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke(); // start

@@ -85,8 +85,8 @@ public class SocialTests : PlayerTest
 		OpenSocialEntry(menu, StringDefine.TITLE_FRIEND_LIST, MainUIController.MainUIPage.FRIENDLIST);
 
 		FriendSlot[] slots = UnityEngine.Object.FindObjectsOfType<FriendSlot>();
-		Assert.Equal(new[] { "Sora", "Kai", "Mika" }, slots.Select(s => s.nameLabel.text));
-		Assert.Equal("3/20", menu.uITitle.countText.text);
+		Assert.Equal(new[] { "Sora", "Kai", "Mika", "Rin" }, slots.Select(s => s.nameLabel.text));
+		Assert.Equal("4/20", menu.uITitle.countText.text);
 
 		slots[0].button.OnPointerClick(null);
 		Engine.Step(5);
@@ -100,9 +100,9 @@ public class SocialTests : PlayerTest
 
 		Assert.Equal(16001, (int)server.Received.Last(r => r.action == "delete").body["friendUserID"]);
 		Assert.False(menu.uIFriendFav.gameObject.activeSelf);
-		Assert.Equal(new[] { "Kai", "Mika" }, FriendNames());
-		Assert.Equal("2/20", menu.uITitle.countText.text);
-		Assert.Equal(new[] { "Kai", "Mika" }, UnityEngine.Object.FindObjectsOfType<FriendSlot>().Select(s => s.nameLabel.text));
+		Assert.Equal(new[] { "Kai", "Mika", "Rin" }, FriendNames());
+		Assert.Equal("3/20", menu.uITitle.countText.text);
+		Assert.Equal(new[] { "Kai", "Mika", "Rin" }, UnityEngine.Object.FindObjectsOfType<FriendSlot>().Select(s => s.nameLabel.text));
 	}
 
 	[Fact]
@@ -186,8 +186,8 @@ public class SocialTests : PlayerTest
 	}
 
 	[Theory]
-	[InlineData(false, new[] { "Sora", "Kai", "Mika" })]
-	[InlineData(true, new[] { "Sora", "Kai", "Mika", "Rook" })] // and the players met
+	[InlineData(false, new[] { "Sora", "Kai", "Mika", "Rin" })]
+	[InlineData(true, new[] { "Sora", "Kai", "Mika", "Rook", "Rin" })] // and the players met
 	public void PartnerSyncHandsOnTheFriendsOrEveryone(bool all, string[] names)
 	{
 		StartMenu();
@@ -202,7 +202,7 @@ public class SocialTests : PlayerTest
 	[Fact]
 	public void FullFriendListRefusesRequestAndAcceptWithItsCode()
 	{
-		MainUIController menu = StartMenu("\"friendSlot\": 20", "\"friendSlot\": 3");
+		MainUIController menu = StartMenu("\"friendSlot\": 20", "\"friendSlot\": 4");
 		OpenSocialEntry(menu, StringDefine.TITLE_FRIEND_SEARCH, MainUIController.MainUIPage.FRIENDSEARCH);
 		UIFriendSearch search = (UIFriendSearch)menu.currentPageObject;
 
@@ -217,7 +217,7 @@ public class SocialTests : PlayerTest
 		Catcher catcher = Catch(ServerEvent.FRIEND_REQUEST);
 		ServerEvent refused = Call(catcher, () => ServerConnection.GetInstance().RequestFriendRequest(16006));
 		Assert.Equal((int)ErrorHandler.ErrorCode.FRIEND_LIST_FULL, refused.error.errorCode);
-		Assert.Equal(3, FriendNames().Count);
+		Assert.Equal(4, FriendNames().Count);
 	}
 
 	[Fact]
@@ -231,7 +231,7 @@ public class SocialTests : PlayerTest
 
 		GlobalData.GetInstance().gameSetting.friendOrder = ((int)UIDefine.ListOrder.FAV).ToString();
 		OpenSocialEntry(menu, StringDefine.TITLE_FRIEND_LIST, MainUIController.MainUIPage.FRIENDLIST);
-		Assert.Equal(new[] { "Kai", "Sora", "Mika" }, UnityEngine.Object.FindObjectsOfType<FriendSlot>().Select(s => s.nameLabel.text));
+		Assert.Equal(new[] { "Kai", "Sora", "Mika", "Rin" }, UnityEngine.Object.FindObjectsOfType<FriendSlot>().Select(s => s.nameLabel.text));
 	}
 
 	[Theory]

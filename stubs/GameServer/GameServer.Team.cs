@@ -111,8 +111,8 @@ public partial class GameServer
 		hero["skill"] = new JsonArray(Table("skill").Where(s => Int(s["cardID"]) == Int(card["cardID"])).Select(s => s.DeepClone()).ToArray());
 		hero["stageHeroID"] = heroCount + 1;
 		hero["heroNo"] = TeamSize;
-		hero["x"] = 6 + 4 * heroCount; // beside the team
-		hero["y"] = 4;
+		hero["x"] = 6 + 4 * (heroCount % 4); // as a member of the team would stand (a fifth below the first)
+		hero["y"] = 4 - 2 * (heroCount / 4);
 		hero["userID"] = partnerUserID;
 		hero["isFriend"] = (bool)friend["isFriend"] ? 1 : 0;
 		hero["card"] = new JsonArray(new JsonObject { ["teamID"] = Int(friend["teamID"]) });
