@@ -46,7 +46,7 @@ public class BattleTests : PlayerTest
 		MainUIController main = Game.mainUIController;
 		if (worldID != 0)
 		{
-			// a stage of a world whose stage page the first commit lacks (the minigame's, the tutorial's): chosen as that page would
+			// a stage of a world whose stage page the first commit lacks (the minigame's), or the tutorial's for a player past it: chosen as that page would
 			main.selectedWorldId = worldID;
 			main.selectedStageId = stageID;
 			GlobalData.GetInstance().currentTeamId = team;
@@ -55,43 +55,50 @@ public class BattleTests : PlayerTest
 		else
 		{
 			main.PageShow(MainUIController.MainUIPage.ADVENTURE);
-			UIStageData stage = UIStageData.Get(stageID);
-			UIIsland island = null;
-			StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == stage.chapterData.chapterName)) != null && !main.fading);
-			UIStage row = null;
-			StepUntil(() =>
-			{
-				island.onClickButton(); // to the front, then open
-				Engine.Step(20);
-				return (row = UnityEngine.Object.FindObjectsOfType<UIStage>().FirstOrDefault(s => s.stageId == stageID)) != null;
-			});
-			StepUntil(() =>
-			{
-				row.onClickButton(); // to the front, then chosen
-				Engine.Step(20);
-				return main.currentMainUICanvas is UISelectTeam_MainUICanvas && !main.fading;
-			});
-
-			UISelectTeam_MainUICanvas select = (UISelectTeam_MainUICanvas)main.currentMainUICanvas;
-			int place = ServerConnection.GetInstance().GetTeamList().FindIndex(t => t.teamId == team);
-			StepUntil(() =>
-			{
-				if (GlobalData.GetInstance().gameSetting.lastTeam == place) return true;
-				select.SwitchTeamNext();
-				Engine.Step(20);
-				return false;
-			});
-			UISelectTeam_FriendList_ListViewObject lender = null;
-			StepUntil(() => (lender = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
-				o => o.getListViewData() is UISelectTeam_FriendList_ListViewData row && row.mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND
-				&& (partner == null || row.friendNameText == partner))) != null);
-			lender.OnClick();
-			UIStageInfo_PopUp review = null;
-			StepUntil(() => (review = UnityEngine.Object.FindObjectOfType<UIStageInfo_PopUp>()) != null && !review.isBusy);
-			review.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke(); // start
+			EnterStage(stageID, team, partner);
 		}
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
 		return TempSceneController.GetInstance();
+	}
+
+	/// <summary>On the islands' page: the stage's island tapped (to the front, then open), the stage tapped, then on the team select this team and the partner, and the stage review's start.</summary>
+	internal static void EnterStage(int stageID, int team = 2, string partner = null)
+	{
+		MainUIController main = Game.mainUIController;
+		UIStageData stage = UIStageData.Get(stageID);
+		UIIsland island = null;
+		StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == stage.chapterData.chapterName)) != null && !main.fading);
+		UIStage row = null;
+		StepUntil(() =>
+		{
+			island.onClickButton(); // to the front, then open
+			Engine.Step(20);
+			return (row = UnityEngine.Object.FindObjectsOfType<UIStage>().FirstOrDefault(s => s.stageId == stageID)) != null;
+		});
+		StepUntil(() =>
+		{
+			row.onClickButton(); // to the front, then chosen
+			Engine.Step(20);
+			return main.currentMainUICanvas is UISelectTeam_MainUICanvas && !main.fading;
+		});
+
+		UISelectTeam_MainUICanvas select = (UISelectTeam_MainUICanvas)main.currentMainUICanvas;
+		int place = ServerConnection.GetInstance().GetTeamList().FindIndex(t => t.teamId == team);
+		StepUntil(() =>
+		{
+			if (GlobalData.GetInstance().gameSetting.lastTeam == place) return true;
+			select.SwitchTeamNext();
+			Engine.Step(20);
+			return false;
+		});
+		UISelectTeam_FriendList_ListViewObject lender = null;
+		StepUntil(() => (lender = UnityEngine.Object.FindObjectsOfType<UISelectTeam_FriendList_ListViewObject>().FirstOrDefault(
+			o => o.getListViewData() is UISelectTeam_FriendList_ListViewData data && data.mode == UISelectTeam_FriendList_ListViewData.Mode.FRIEND
+			&& (partner == null || data.friendNameText == partner))) != null);
+		lender.OnClick();
+		UIStageInfo_PopUp review = null;
+		StepUntil(() => (review = UnityEngine.Object.FindObjectOfType<UIStageInfo_PopUp>()) != null && !review.isBusy);
+		review.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke(); // start
 	}
 
 	/// <summary>The player's finger on the battle field: pressed at from, dragged to to, released (world positions).</summary>

@@ -55,7 +55,7 @@ public class HomeTests : PlayerTest
 	/// <summary>The tutorial home after it has shown (its OnAfterShow runs a frame later).</summary>
 	UIHomeTutorial_MainUICanvas OpenTutorialHome(MainUIController menu, TutorialState state)
 	{
-		DB.GetInstance().getUser().passTutorial = state == TutorialState.BASIC_TUTORIAL ? 0 : state == TutorialState.DRAW_CARD ? 1 : 2; // the player's synced step
+		GlobalData.GetInstance().playerProfile.passTutorial = DB.GetInstance().getUser().passTutorial = state == TutorialState.BASIC_TUTORIAL ? 0 : state == TutorialState.DRAW_CARD ? 1 : 2; // the player's synced step
 		Open(menu, MainUIController.MainUIPage.HOME_TUTORIAL);
 		Engine.Step(5);
 		return Assert.IsType<UIHomeTutorial_MainUICanvas>(menu.currentMainUICanvas);
@@ -97,7 +97,7 @@ public class HomeTests : PlayerTest
 
 		home.adventureButton.OnClicked();
 		BattleTests.StepUntil(() => menu.currentPage == MainUIController.MainUIPage.STAGE_SELECTION_TUTORIAL && !menu.fading);
-		Assert.Same(chapter, menu.currentMainUICanvas.parameters[0]);
+		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectsOfType<UIIsland>().Any(i => i.nameLabel.text == chapter.chapterName)); // the islands' page shows the tutorial world
 	}
 
 	/// <summary>

@@ -217,14 +217,13 @@ public class ModeTests : PlayerTest
 		Assert.Equal(TutorialState.BASIC_TUTORIAL, Game.tutorial.state);
 		var home = (UIHomeTutorial_MainUICanvas)main.currentMainUICanvas;
 		Assert.True(home.adventureButton.gameObject.activeSelf && home.adventureButton.button.interactable);
-		Assert.Equal(21, Game.runtimeData.db.tutorialWorld.worldId);
+		Assert.Equal((int)World.WorldID.TUTORIAL_MODE, Game.runtimeData.db.tutorialWorld.worldId);
 		Assert.Equal(2100, Game.runtimeData.db.tutorialWorld.GetAvailableChapters()[0].chapterId);
 
-		// its first stage (a stage of the tutorial world) plays in the tutorial scene
-		main.selectedWorldId = 21;
-		main.selectedStageId = 2100;
-		GlobalData.GetInstance().currentTeamId = 2;
-		main.GoBattleScene();
+		// its first stage (a stage of the tutorial world, on the islands' page in its tutorial form) plays in the tutorial scene
+		home.adventureButton.OnClicked();
+		BattleTests.StepUntil(() => main.currentPage == MainUIController.MainUIPage.STAGE_SELECTION_TUTORIAL && !main.fading);
+		BattleTests.EnterStage(2100);
 		BattleTests.StepUntil(() => TempSceneController.GetInstance() is NewTutorialSceneController);
 		var tutorial = (NewTutorialSceneController)TempSceneController.GetInstance();
 		Assert.Equal(ScreenId.NEWTUTORIAL, Engine.ActiveScene);
@@ -308,7 +307,7 @@ public class ModeTests : PlayerTest
 	public void ALostTutorialStageOffersToRetryItOrGiveUp(bool retry)
 	{
 		// a tutorial stage already cleared (rated): no classroom before the battle
-		var tutorial = Assert.IsType<NewTutorialSceneController>(BattleTests.StartStage(2102, worldID: 21));
+		var tutorial = Assert.IsType<NewTutorialSceneController>(BattleTests.StartStage(2102, worldID: 3));
 		Assert.False(tutorial.classRoom.gameObject.activeSelf);
 
 		// its giant fells every hero: the retry classroom shows the stage's tips

@@ -272,7 +272,8 @@ public partial class MainUIController
 				}
 				return uITeamFormation;
 			case MainUIPage.ADVENTURE:
-			case MainUIPage.STAGE_SELECTION: return uIIslandSelect;
+			case MainUIPage.STAGE_SELECTION:
+			case MainUIPage.STAGE_SELECTION_TUTORIAL: return uIIslandSelect;
 			case MainUIPage.BATTLE_ENTRY: return uISpecialEvent;
 		}
 		return null;
