@@ -65,6 +65,6 @@ public class ResultTests : PlayerTest
 		MainUIRewardVideoPopup autoRewards = null;
 		BattleTests.StepUntil(() => (autoRewards = Object.FindObjectOfType<MainUIRewardVideoPopup>()) != null);
 		Assert.Equal(new[] { "x250", "x2" }, autoRewards.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.quantity_Label.text));
-		Assert.Equal(5000 + 250, DB.GetInstance().getUser().money);
+		Assert.Equal(5000 + 100 + 250, DB.GetInstance().getUser().money); // the stage's coins and the auto reward's
 	}
 }

@@ -17,6 +17,12 @@ public class UserSyncData
     public int friendPoint;
     public int candy;
     public int mysteryBagTicket;
+    /// <summary>The battle's tickets: a rebirth revives a fallen hero; the items bomb, shield, HP and SP.</summary>
+    public int rebirthTicket;
+    public int bombTicket;
+    public int shieldTicket;
+    public int hpTicket;
+    public int spTicket;
     public int explorerKey;
     public int cost;
     public int stamina;

@@ -59,6 +59,7 @@ public partial class GameServer : IDisposable
 		AddAccountActions();
 		AddBattleActions();
 		AddDlcActions();
+		AddStageActions();
 	}
 
 	// each area's file registers its actions
@@ -71,6 +72,7 @@ public partial class GameServer : IDisposable
 	partial void AddAccountActions();
 	partial void AddBattleActions();
 	partial void AddDlcActions();
+	partial void AddStageActions();
 
 	/// <summary>What the server has received so far.</summary>
 	public List<Request> Received
@@ -282,39 +284,44 @@ public partial class GameServer : IDisposable
 
 	/// <summary>
 	/// The result of the play under way: won when every main objective is won (status 1). A win gives the stage's
-	/// money and experience to the player and keeps the stage's best rating (the objectives won, 1 to 3).
+	/// money and experience to the player (who levels up by the userLevel table, the AP refilled) and keeps the stage's
+	/// best rating (the objectives won, 1 to 3).
 	/// </summary>
 	JsonObject StageResult(JsonObject body)
 	{
 		if (playing == null || Int(body["userStageID"]) != Int(playing["userStageID"])) return Error(1003, "no such play");
 		JsonArray objectives = body["objectives"]?.AsArray() ?? new JsonArray();
 		bool win = objectives.Count > 0 && objectives.Where(o => (bool)o["isMain"]).All(o => Int(o["status"]) == 1);
-		int fromExp = Int(user["exp"]);
-		int moneyGain = 0;
+		JsonObject player = Player;
+		int fromExp = Int(player["exp"]), fromLevel = Int(player["level"], 1);
+		int moneyGain = 0, rating = 0;
 		if (win)
 		{
 			moneyGain = Int(playing["money"]);
-			user["coin"] = Int(user["coin"]) + moneyGain;
-			user["exp"] = fromExp + Int(playing["exp"]);
+			player["money"] = Int(player["money"]) + moneyGain;
+			player["exp"] = fromExp + Int(playing["exp"]);
+			player["level"] = Table("userLevel").Where(l => Int(l["requireExp"]) <= Int(player["exp"])).Select(l => Int(l["level"])).DefaultIfEmpty(fromLevel).Max();
+			if (Int(player["level"]) > fromLevel) player["stamina"] = Math.Max(Int(player["stamina"]), Int(player["maxStamina"]));
 			JsonObject stage = Row("stage", Int(playing["stageID"]));
-			int rating = Math.Clamp(objectives.Count(o => Int(o["status"]) == 1), 1, 3);
+			rating = Math.Clamp(objectives.Count(o => Int(o["status"]) == 1), 1, 3);
 			stage["rating"] = Math.Max(Int(stage["rating"]), rating);
 		}
 		playing = null;
-		return new JsonObject
+		return WithSync(new JsonObject
 		{
 			["result"] = new JsonObject
 			{
 				["code"] = 0,
 				["status"] = 1,
+				["rating"] = rating,
 				["moneyGain"] = moneyGain,
 				["money"] = moneyGain,
-				["exp"] = Int(user["exp"]) - fromExp,
+				["exp"] = Int(player["exp"]) - fromExp,
 				["cards"] = new JsonArray(),
 				["equipments"] = new JsonArray(),
-				["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = Int(user["level"], 1), ["toLevel"] = Int(user["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(user["exp"]) },
+				["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = fromLevel, ["toLevel"] = Int(player["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(player["exp"]) },
 			},
-		};
+		}, "user", "stage");
 	}
 
 	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }

@@ -47,7 +47,7 @@ public class BattleProcess
         USE_ITEM,
         HEROFIN,
         NEWWAVE,
-        ENDSTAGEHEROWAVE,
+        ENDSTAGEHEROWAVE = ENDTURN, // after a continue revives the team: the turn ends and the next begins
         CHRACTERLOOP3 = MONSTERLOOP,
     }
 

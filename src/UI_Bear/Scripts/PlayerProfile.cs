@@ -15,6 +15,11 @@ public class PlayerProfile
     public int coin;
     public int diamond;
     public int rebirthTicket;
+    /// <summary>The battle items held: bomb, shield, HP and SP.</summary>
+    public int bombTicket;
+    public int shieldTicket;
+    public int hpTicket;
+    public int spTicket;
     public int currentStamina;
     public int maxStamina;
     public int heroSlot;

@@ -229,6 +229,11 @@ public partial class ServerConnection : MonoBehaviour
 		profile.candy = user.candy;
 		profile.mysteryBagTicket = user.mysteryBagTicket;
 		profile.explorerKey = user.explorerKey;
+		profile.rebirthTicket = user.rebirthTicket;
+		profile.bombTicket = user.bombTicket;
+		profile.shieldTicket = user.shieldTicket;
+		profile.hpTicket = user.hpTicket;
+		profile.spTicket = user.spTicket;
 		profile.cost = user.cost;
 		profile.currentStamina = user.stamina;
 		profile.maxStamina = user.maxStamina;

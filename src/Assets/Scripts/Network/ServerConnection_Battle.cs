@@ -91,7 +91,7 @@ public partial class ServerConnection
 
 	#region Battle requests
 
-	/// <summary>Buys a shop item (in a battle: a continue, with the play's userStageID); answered as ServerEvent.SHOP_BUY.</summary>
+	/// <summary>Buys a shop item (in a battle: a continue, with the play's userStageID); answered as ServerEvent.SHOP_BUY, the profile following the synced user.</summary>
 	public virtual void BuyShopItem(int shopID, int shopItemID, int userStageID = 0)
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
@@ -99,25 +99,32 @@ public partial class ServerConnection
 		data["shopID"] = shopID;
 		data["shopItemID"] = shopItemID;
 		data["userStageID"] = userStageID;
-		SendRequest("shop", data, ServerRequest.Create(r => EventRequestHandler(r, ServerEvent.SHOP_BUY, null)));
+		SendRequest("shop", data, ServerRequest.Create(r => { LoadPlayerInfo(); EventRequestHandler(r, ServerEvent.SHOP_BUY, null); }));
 	}
 
-	/// <summary>Spends a rebirth ticket to revive a hero; answered as ServerEvent.USE_REBIRTH_TICKET.</summary>
+	/// <summary>Spends a rebirth ticket to revive a hero; answered as ServerEvent.USE_REBIRTH_TICKET, the profile following the synced user.</summary>
 	public virtual void UserRebirthTicket()
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data["action"] = "rebirth";
-		SendRequest("stage", data, ServerRequest.Create(r => EventRequestHandler(r, ServerEvent.USE_REBIRTH_TICKET, null)));
+		SendRequest("stage", data, ServerRequest.Create(r => { LoadPlayerInfo(); EventRequestHandler(r, ServerEvent.USE_REBIRTH_TICKET, null); }));
 	}
 
-	/// <summary>Tells the server a battle item was used (nothing waits for the answer).</summary>
+	/// <summary>Uses a battle item (the day's first of a kind is free); answered as ServerEvent.USE_BOMB_TICKET, the profile following the synced user.</summary>
 	public virtual void useBattleItem(Stage.RewardType type)
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data["action"] = "useItem";
 		data["type"] = (int)type;
-		PlayerPrefs.SetString("BATTLE_ITEM_USED_" + (int)type, DateTime.Now.ToString("yyyy-MM-dd"));
-		SendRequest("stage", data, ServerRequest.Create(r => DestroyRequest(r)), true, false);
+		SendRequest("stage", data, ServerRequest.Create(r =>
+		{
+			if (r.jsonObj != null && (r.jsonObj.error == null || r.jsonObj.error.code == 0))
+			{
+				PlayerPrefs.SetString("BATTLE_ITEM_USED_" + (int)type, DateTime.Now.ToString("yyyy-MM-dd"));
+			}
+			LoadPlayerInfo();
+			EventRequestHandler(r, ServerEvent.USE_BOMB_TICKET, null);
+		}));
 	}
 
 	#endregion

@@ -237,7 +237,7 @@ public class UserAsset
         get { return quantity > 1 ? title + " x" + quantity : title; }
     }
 
-    /// <summary>How many of this kind the player holds (the currencies of the profile; battle items are not held yet).</summary>
+    /// <summary>How many of this kind the player holds (the currencies and battle items of the profile).</summary>
     public long userHoldingCount
     {
         get
@@ -253,6 +253,10 @@ public class UserAsset
                 case Type.DIAMOND: return profile.diamond;
                 case Type.CANDY: return profile.candy;
                 case Type.EXPLORER_TICKET: return profile.explorerKey;
+                case Type.BATTLE_BOMB: return profile.bombTicket;
+                case Type.BATTLE_SHIELD: return profile.shieldTicket;
+                case Type.BATTLE_HP100: return profile.hpTicket;
+                case Type.BATTLE_SP100: return profile.spTicket;
                 default: return 0;
             }
         }

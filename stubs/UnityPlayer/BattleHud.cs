@@ -1,0 +1,23 @@
+// What the battle scene's HUD holds hidden until the battle shows it (scenes are not written; the player sets the
+// battle UI's parts as the scene would hold them, on the battle scene's load): the popups and banners, and on the
+// hero icon (the one the battle copies for each hero) the moved, dead, frozen, stunned and skip-skill marks, the
+// skill-ready mark and the leader and partner badges.
+using System.Linq;
+using UnityEngine;
+
+public static class BattleHud
+{
+	public static void Build()
+	{
+		BattleUIController ui = Object.FindObjectOfType<BattleUIController>();
+		if (ui == null || ui.setuped) return;
+		BattleHeroIcon icon = ui.battleHeroIconList[0];
+		var hidden = new Component[] { ui.battleContinue, ui.battleItemPopup, ui.battleUseSkill, ui.battleWave, ui.battleStageName, ui.battleLeaderSkill, ui.minigameRewardPopup }
+			.Select(c => c.gameObject)
+			.Concat(new[] { ui.loseObject, ui.winObject, ui.huntCompleteObject, ui.turnEndObject, ui.yourTurnObject, ui.bossObject, ui.skillAlert, ui.flickTextObject,
+				ui.tutor_block_canvas, ui.tutorTipsTap_Icon, ui.tutorTipsTap_ConfirmSkill })
+			.Concat(new[] { ui.battleTurn.heroTurn, ui.battleTurn.bigHeroTurn, ui.battleTurn.monsterTurn, ui.battleTurn.bigMonsterTurn, ui.battleCombo.fullTeamBonus, ui.battleCombo.passiveBonus })
+			.Concat(new[] { icon.movedObject, icon.dieIcon, icon.frozenObject, icon.stunObject, icon.SkipSkillObject, icon.skillOkObject, icon.leaderObject, icon.friendObject, icon.statusIcon.gameObject });
+		foreach (GameObject part in hidden.Where(p => p != null)) part.SetActive(false);
+	}
+}
