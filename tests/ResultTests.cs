@@ -27,10 +27,6 @@ public class ResultTests : PlayerTest
 	public void WonBattleOpensTheResultPageWithTheServersRewards()
 	{
 		TempSceneController battle = BattleTests.StartStage();
-		// the result page's loot popup prefab holds the loot panel (a prefab named after its class)
-		var page = (UIBattleResult_MainUICanvas)MainUIConfig.GetInstance().canvasSetting.GetSetting(MainUIController.MainUIPage.BATTLERESULT).mainUICanvas_Prefab;
-		page.lootPopup_Prefab.GetComponent<UIBattleResult_Loot_Popup>().componentPrefabs = new[] { Resources.Load<GameObject>("UIBattleResult_Loot") };
-
 		for (int turn = 0; turn < 40 && !BattleTests.Ended(battle); turn++)
 		{
 			BattleTests.WaitHeroTurn(battle);

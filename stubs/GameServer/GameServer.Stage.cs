@@ -133,14 +133,14 @@ public partial class GameServer
 		return new JsonObject { ["stageRankID"] = rankID, ["total"] = total, ["score"] = scores };
 	}
 
-	/// <summary>The stage's missions not yet cleared that this play clears (param maxTurn: won within that many turns; allAlive: no hero fell); they are marked clear.</summary>
+	/// <summary>The stage's missions not yet cleared that this play clears (param maxMove: won within that many moves; allAlive: no hero fell); they are marked clear.</summary>
 	JsonArray Missions(int stageID, JsonObject body)
 	{
 		var cleared = new JsonArray();
 		foreach (JsonObject mission in Table("stageMission").Select(r => r.AsObject()).Where(r => Int(r["stageID"]) == stageID && r["clear"]?.GetValue<bool>() != true))
 		{
 			JsonObject rule = JsonNode.Parse((string)mission["param"] ?? "{}").AsObject();
-			bool done = (rule["maxTurn"] == null || Int(body["turn"]) <= Int(rule["maxTurn"]))
+			bool done = (rule["maxMove"] == null || Int(body["move"]) <= Int(rule["maxMove"]))
 				&& (rule["allAlive"] == null || (body["heroes"]?.AsArray() ?? new JsonArray()).All(h => (double)h["hp"] > 0));
 			if (!done) continue;
 			mission["clear"] = true;

@@ -1,7 +1,8 @@
 // What the battle scene's HUD holds hidden until the battle shows it (scenes are not written; the player sets the
 // battle UI's parts as the scene would hold them, on the battle scene's load): the popups and banners, and on the
 // hero icon (the one the battle copies for each hero) the moved, dead, frozen, stunned and skip-skill marks, the
-// skill-ready mark and the leader and partner badges.
+// skill-ready mark and the leader and partner badges. The hero icon's touch area is a box the UI camera's ray
+// finds (its hold button, which names the icon), the UI camera seeing the 1024-high HUD.
 using System.Linq;
 using UnityEngine;
 
@@ -12,12 +13,15 @@ public static class BattleHud
 		BattleUIController ui = Object.FindObjectOfType<BattleUIController>();
 		if (ui == null || ui.setuped) return;
 		BattleHeroIcon icon = ui.battleHeroIconList[0];
-		var hidden = new Component[] { ui.battleContinue, ui.battleItemPopup, ui.battleUseSkill, ui.battleWave, ui.battleStageName, ui.battleLeaderSkill, ui.minigameRewardPopup }
+		var hidden = new Component[] { ui.battleContinue, ui.battleItemPopup, ui.battleUseSkill, ui.battleWave, ui.battleStageName, ui.minigameRewardPopup }
 			.Select(c => c.gameObject)
 			.Concat(new[] { ui.loseObject, ui.winObject, ui.huntCompleteObject, ui.turnEndObject, ui.yourTurnObject, ui.bossObject, ui.skillAlert, ui.flickTextObject,
 				ui.tutor_block_canvas, ui.tutorTipsTap_Icon, ui.tutorTipsTap_ConfirmSkill })
 			.Concat(new[] { ui.battleTurn.heroTurn, ui.battleTurn.bigHeroTurn, ui.battleTurn.monsterTurn, ui.battleTurn.bigMonsterTurn, ui.battleCombo.fullTeamBonus, ui.battleCombo.passiveBonus })
 			.Concat(new[] { icon.movedObject, icon.dieIcon, icon.frozenObject, icon.stunObject, icon.SkipSkillObject, icon.skillOkObject, icon.leaderObject, icon.friendObject, icon.statusIcon.gameObject });
 		foreach (GameObject part in hidden.Where(p => p != null)) part.SetActive(false);
+		icon.holdButton.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 120f, 10f);
+		icon.holdButton.obj = icon.gameObject;
+		ui.mCamera.orthographicSize = 512f;
 	}
 }

@@ -10,7 +10,7 @@ public partial class ServerConnection
 {
 	#region Battle tables
 
-	/// <summary>A skill of the skill table; with a level, the row of that level when there is one.</summary>
+	/// <summary>A skill of the skill table (its name and description in the player's language); with a level, the row of that level when there is one.</summary>
 	public virtual SkillServerData GetSkillById(int skillId, int level = 0)
 	{
 		List<SkillSyncData> all = DB.GetInstance().GetAllSkills();
@@ -19,7 +19,7 @@ public partial class ServerConnection
 		{
 			return new SkillServerData(skillId, (int)SkillServerType.NO, string.Empty, string.Empty, string.Empty, level, 0);
 		}
-		return new SkillServerData(row.skillID, (int)row.type, row.name, row.description, row.param, row.level, row.cd);
+		return new SkillServerData(row.skillID, (int)row.type, StringDefine.Translate(row.name), StringDefine.Translate(row.description), row.param, row.level, row.cd);
 	}
 
 	/// <summary>The cool-down of each of these super skills (-1: no skill, 0 cool-down).</summary>

@@ -30,8 +30,8 @@ public class SkillServerData
 	public static SkillServerData Parse(Dictionary<string, object> d)
 	{
 		return new SkillServerData(Common.getIntByKey(d, "skillID"), Common.getIntByKey(d, "type"),
-			d.ContainsKey("name") ? Parser.JsonParse<string>(d["name"]) : string.Empty,
-			d.ContainsKey("description") ? Parser.JsonParse<string>(d["description"]) : string.Empty,
+			d.ContainsKey("name") ? StringDefine.Translate(Parser.JsonParse<string>(d["name"])) : string.Empty,
+			d.ContainsKey("description") ? StringDefine.Translate(Parser.JsonParse<string>(d["description"])) : string.Empty,
 			d.ContainsKey("param") ? Parser.JsonParse<string>(d["param"]) : string.Empty,
 			Common.getIntByKey(d, "level"), Common.getIntByKey(d, "cd"));
 	}
