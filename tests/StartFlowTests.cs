@@ -61,7 +61,8 @@ public class StartFlowTests : PlayerTest
 
 		StepUntil(() => Engine.LoadedScenes.Contains(ScreenId.MAIN_SCREEN));
 		Assert.Equal(new[] { "auth register", "auth login", "sync " }, Requests());
-		Assert.Equal(new[] { "Aqua Knight", "Flame Archer", "Forest Sage" }, Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name));
+		var seedBag = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json")))["tables"]["bag"]["data"].AsArray();
+		Assert.Equal(seedBag.Select(h => StringDefine.Translate((string)h["name"])), Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name)); // the seed's bag: Aqua Knight, Flame Archer, Forest Sage...
 		Assert.Equal(1001, PlayerPrefs.GetInt("UserId"));
 		Engine.Step();
 		Assert.Equal("英雄", UnityEngine.Object.FindObjectOfType<MainUIController>().menuButtons[1].title_Label.text); // the synced text table's, not the key MAINUI_BUTTON_HERO

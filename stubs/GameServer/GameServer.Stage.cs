@@ -74,7 +74,7 @@ public partial class GameServer
 			result["palGain"] = Int(partner["friendPoint"]);
 			Player["friendPoint"] = Int(Player["friendPoint"]) + Int(partner["friendPoint"]);
 		}
-		WithSync(answer, "bag", "stageMission", "userStageRank");
+		WithSync(answer, "user", "bag", "stageMission", "userStageRank");
 		List<JsonObject> unlocked = Table("lockedStage").Select(r => r.AsObject()).Where(r => Int(r["unlockBy"]) == stageID).ToList();
 		foreach (JsonObject stage in unlocked)
 		{
@@ -106,7 +106,7 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// A ranking stage's points by its scoring rules (type 1: 100 a monster killed; type 2: the team's HP left, 1000 at
+	/// A ranking stage's points by its scoring rules (type 1: 1000 a monster killed; type 2: the team's HP left, 1000 at
 	/// full HP); the player's best three scores of the day make the ranking's points.
 	/// </summary>
 	JsonObject RankPoints(JsonObject rank, JsonObject body)
@@ -118,7 +118,7 @@ public partial class GameServer
 		foreach (JsonNode rule in Table("stageRankScore").Where(r => Int(r["stageRankID"]) == rankID))
 		{
 			int type = Int(rule["type"]);
-			int point = type == 1 ? 100 * monsters.Count(m => Int(m["status"]) != 0)
+			int point = type == 1 ? 1000 * monsters.Count(m => Int(m["status"]) != 0)
 				: type == 2 && maxHP > 0 ? (int)(1000 * heroes.Sum(h => Math.Max(0, (double)h["hp"])) / maxHP) : 0;
 			scores.Add(new JsonObject { ["type"] = type, ["point"] = point });
 		}

@@ -36,6 +36,7 @@ public class UIBattle_Hud : MonoBehaviour
 	{
 		TempSceneController scene = TempSceneController.GetInstance();
 		SetMove(scene.moveCount);
+		SetWave(data.mCurrentWave);
 		coin = scene.money;
 		box = scene.chest;
 		coinText.text = coin.ToString();
