@@ -125,10 +125,18 @@ public class BattleHudTests : PlayerTest
 		Heros hero = battle.heroesList[0];
 		Monster target = battle.getActiveMonsterList().OrderBy(m => Vector3.Distance(m.transform.position, hero.transform.position)).First();
 		FlickAtNearest(battle);
+		// while it moves, a touch on the field shows the big "heroes' turn" sign
+		Assert.True(ui.downButton.activeSelf);
+		ui.onDownScreen(ui.downButton.GetComponent<HoldButton>());
+		Assert.True(ui.battleTurn.bigHeroTurn.activeSelf);
 		BattleTests.StepUntil(() => icons[0].movedObject.activeSelf);
 		Assert.Equal(0.7f, icons[0].heroIcon.color.r, 3);
 		BattleTests.StepUntil(() => target.hP < target.maxHP);
 		Assert.Equal(target.hP / target.maxHP, target.HpBar.hpBar.localScale.x, 3);
+		// its SP gained from the hits turns its icon's SP ring: 180 degrees at none, 0 when full
+		BattleTests.StepUntil(() => battle.roundState != BattleProcess.RoundStates.HEROINACTION);
+		Engine.Step(60);
+		Assert.Equal(180f * (1f - (float)hero.mSuperSkillControl.currentSP / hero.mSuperSkillControl.maxSP), icons[0].spBar.localEulerAngles.z, 1);
 
 		// the other hero's turn: a hero that has moved can't be given the turn
 		BattleTests.WaitHeroTurn(battle);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>A spark of SP a hero gains on the field: it flies to the hero's icon on the HUD, then the SP is added.</summary>
+/// <summary>A spark of SP a hero gains on the field: it flies to the hero's icon on the HUD, then the SP is added and the icon's ring shows it.</summary>
 public class SoulPoint : MonoBehaviour
 {
 	private const float FLY_TIME = 0.5f;
@@ -39,6 +39,10 @@ public class SoulPoint : MonoBehaviour
 		if (superSkill != null)
 		{
 			superSkill.GainSP(value);
+		}
+		if (hero != null)
+		{
+			hero.UpdateSPBar();
 		}
 		BattleFieldUICamera.GetInstance().ReportSpEnd(gameObject);
 	}
