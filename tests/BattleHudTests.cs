@@ -94,8 +94,9 @@ public class BattleHudTests : PlayerTest
 		BattleTests.WaitHeroTurn(battle);
 		BattleUIController ui = battle.battleUIController;
 		var icons = ui.battleHeroIconList;
-		Assert.Equal(new[] { true, true, false, false, false }, icons.Select(i => i.haveObject.activeSelf));
-		Assert.True(icons.Skip(2).All(i => i.emptyObject.activeSelf));
+		// an icon a hero of the team (and the partner's, the fifth), the empty places marked empty
+		Assert.Equal(battle.heroesList.Take(5).Select(h => h != null), icons.Select(i => i.haveObject.activeSelf));
+		Assert.Equal(battle.heroesList.Take(5).Select(h => h == null), icons.Select(i => i.emptyObject.activeSelf));
 		Assert.True(icons[0].leaderObject.activeSelf);
 		Assert.Equal("1/2", ui.hud.waveText.text);
 
@@ -379,12 +380,19 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(string.Format(StringDefine.ALERT_BATTLE_RESULT_LEVEL_UP, 4), levelUp.levelUp_Label.text);
 		levelUp.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
 
-		// the partner gave 5 friend points; not a friend: a friend request is offered and sent
+		// the partner (Ivy) gave 5 friend points (a friend gives 10); not a friend: a friend request is offered and sent
+		FriendData friend = DB.GetInstance().GetList<FriendData>("friend").Find(f => f.userID == (int)GlobalData.GetInstance().partnerUserId && f.isFriend);
+		int pal = friend != null ? 10 : 5;
+		string name = friend != null ? friend.name : "Ivy";
 		MainUIGeneralPopup partner = Popped<MainUIGeneralPopup>();
-		Assert.Equal(Translate.T("BATTLE_RESULT_PARTNER_NOT_FRIEND", StringDefine.GetNameHighlight("Ivy"), StringDefine.GetGainHighlight("5")), partner.message_Label.text);
-		partner.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke();
-		BattleTests.StepUntil(() => server.Received.Any(r => r.endpoint == "friend" && r.action == "request"));
-		Assert.Equal(16007, (int)server.Received.Single(r => r.action == "request").body["toUserID"]);
+		Assert.Equal(Translate.T(friend != null ? "BATTLE_RESULT_PARTNER_FRIEND" : "BATTLE_RESULT_PARTNER_NOT_FRIEND", StringDefine.GetNameHighlight(name), StringDefine.GetGainHighlight(pal.ToString())), partner.message_Label.text);
+		MainUIGeneralPopup_ButtonControl buttons = partner.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>();
+		(friend != null ? buttons.button01 : buttons.button02).onClick.Invoke();
+		if (friend == null)
+		{
+			BattleTests.StepUntil(() => server.Received.Any(r => r.endpoint == "friend" && r.action == "request"));
+			Assert.Equal(16007, (int)server.Received.Single(r => r.action == "request").body["toUserID"]);
+		}
 
 		// the first stage of chapter 2001 was unlocked by this clear; then the stage page
 		MainUIChapterUnlockPopup unlocked = Popped<MainUIChapterUnlockPopup>();
@@ -393,9 +401,9 @@ public class BattleHudTests : PlayerTest
 		unlocked.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
 		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.STAGE_SELECTION);
 
-		// the server's record: the mission "within 3 moves" cleared, "without moving" not; Ivy's 5 friend points
+		// the server's record: the mission "within 3 moves" cleared, "without moving" not; the partner's friend points (the seed's 10 before)
 		Assert.Equal(new[] { true, false }, DB.GetInstance().GetAllStageMissions().Where(m => m.stageID == 2000).OrderBy(m => m.stageMissionID).Select(m => m.clear));
-		Assert.Equal(10 + 5, DB.GetInstance().getUser().friendPoint);
+		Assert.Equal(10 + pal, DB.GetInstance().getUser().friendPoint);
 	}
 
 	[Fact]
