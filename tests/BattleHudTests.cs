@@ -406,11 +406,29 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(10 + pal, DB.GetInstance().getUser().friendPoint);
 	}
 
+	/// <summary>
+	/// The ranking event's stage (1601, one monster), entered as the ranking page's start ends: the player logs in, the
+	/// stage and team 5 are chosen and the battle scene loaded (MainUIController.GoBattleScene).
+	/// </summary>
+	static TempSceneController StartRankingStage()
+	{
+		PlayerPrefs.SetInt("UserId", 1001);
+		PlayerPrefs.SetString("Secret", "seed-secret-1001");
+		Engine.Start(ScreenId.COVER_PAGE);
+		BattleTests.StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN && !Game.mainUIController.fading);
+		Game.mainUIController.selectedWorldId = 1601;
+		Game.mainUIController.selectedStageId = 1601;
+		GlobalData.GetInstance().currentTeamId = 5;
+		Game.mainUIController.GoBattleScene();
+		BattleTests.StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		return TempSceneController.GetInstance();
+	}
+
 	[Fact]
 	public void RankingStageResultCountsItsPointsByTheScoringRules()
 	{
 		Serve();
-		TempSceneController battle = BattleTests.StartStage(1601, 5); // the ranking event's stage, one monster
+		TempSceneController battle = StartRankingStage();
 		Win(battle);
 		UIBattleResult_MainUICanvas page = null;
 		UIBattleResult_Ranking_Popup ranking = null;

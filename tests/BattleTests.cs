@@ -33,7 +33,7 @@ public class BattleTests : PlayerTest
 	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
 	/// comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop.
 	/// </summary>
-	internal static TempSceneController StartStage(int stageID = 1, int teamID = 2)
+	internal static TempSceneController StartStage(int stageID = 1, int team = 2)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
@@ -43,7 +43,7 @@ public class BattleTests : PlayerTest
 		MainUIController main = (MainUIController)UIController.getInstance();
 		main.selectedWorldId = 1;
 		main.selectedStageId = stageID;
-		GlobalData.GetInstance().currentTeamId = teamID;
+		GlobalData.GetInstance().currentTeamId = team;
 		main.GoBattleScene();
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
 		return TempSceneController.GetInstance();

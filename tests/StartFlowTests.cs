@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -61,8 +63,8 @@ public class StartFlowTests : PlayerTest
 
 		StepUntil(() => Engine.LoadedScenes.Contains(ScreenId.MAIN_SCREEN));
 		Assert.Equal(new[] { "auth register", "auth login", "sync " }, Requests());
-		var seedBag = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json")))["tables"]["bag"]["data"].AsArray();
-		Assert.Equal(seedBag.Select(h => StringDefine.Translate((string)h["name"])), Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name)); // the seed's bag: Aqua Knight, Flame Archer, Forest Sage...
+		JsonArray seedBag = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json")))["tables"]["bag"]["data"].AsArray();
+		Assert.Equal(seedBag.Select(h => StringDefine.Translate((string)h["name"])), Game.runtimeData.db.heroBagTable.dataList.Select(h => h.name));
 		Assert.Equal(1001, PlayerPrefs.GetInt("UserId"));
 		Engine.Step();
 		Assert.Equal("英雄", UnityEngine.Object.FindObjectOfType<MainUIController>().menuButtons[1].title_Label.text); // the synced text table's, not the key MAINUI_BUTTON_HERO

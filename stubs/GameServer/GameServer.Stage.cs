@@ -82,9 +82,13 @@ public partial class GameServer
 			stage.Remove("unlockBy");
 			Table("stage").Add(stage);
 		}
-		JsonObject stages = Whole("stage");
-		stages["insertData"] = new JsonArray(unlocked.Select(s => s.DeepClone()).ToArray());
-		answer["sync"]["stage"] = stages;
+		// the stage table as a change, not whole: the stage played (its rating) updated, the unlocked ones inserted (new to the player)
+		answer["sync"]["stage"] = new JsonObject
+		{
+			["tableName"] = "stage", ["key"] = "stageID", ["action"] = "update", ["store"] = "db",
+			["updateData"] = new JsonArray(Row("stage", stageID).DeepClone()),
+			["insertData"] = new JsonArray(unlocked.Select(s => s.DeepClone()).ToArray()),
+		};
 		return answer;
 	}
 
