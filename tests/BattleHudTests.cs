@@ -487,6 +487,7 @@ public class BattleHudTests : PlayerTest
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(left, Field(battle));
 		Assert.Equal("2/2", battle.battleUIController.hud.waveText.text);
+		Assert.Equal("1", battle.battleUIController.hud.moveText.text); // the one move before the bomb
 		Assert.Single(server.Received, r => r.action == "new"); // taken up from the saved data, not a new play
 	}
 

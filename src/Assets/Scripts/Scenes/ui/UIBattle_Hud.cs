@@ -34,11 +34,10 @@ public class UIBattle_Hud : MonoBehaviour
 	/// <summary>The numbers of a battle taken up again from its save.</summary>
 	public void Refresh(TempSceneControllerData data)
 	{
-		TempSceneController scene = TempSceneController.GetInstance();
-		SetMove(scene.moveCount);
+		SetMove(data.mMoveCount);
 		SetWave(data.mCurrentWave);
-		coin = scene.money;
-		box = scene.chest;
+		coin = data.mMoney;
+		box = data.mChest;
 		coinText.text = coin.ToString();
 		boxText.text = box.ToString();
 	}
