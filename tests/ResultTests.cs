@@ -27,10 +27,6 @@ public class ResultTests : PlayerTest
 	public void WonBattleOpensTheResultPageWithTheServersRewards()
 	{
 		TempSceneController battle = BattleTests.StartStage();
-		// the result page's loot popup prefab holds the loot panel (a prefab named after its class)
-		var page = (UIBattleResult_MainUICanvas)MainUIConfig.GetInstance().canvasSetting.GetSetting(MainUIController.MainUIPage.BATTLERESULT).mainUICanvas_Prefab;
-		page.lootPopup_Prefab.GetComponent<UIBattleResult_Loot_Popup>().componentPrefabs = new[] { Resources.Load<GameObject>("UIBattleResult_Loot") };
-
 		for (int turn = 0; turn < 40 && !BattleTests.Ended(battle); turn++)
 		{
 			BattleTests.WaitHeroTurn(battle);
@@ -65,6 +61,6 @@ public class ResultTests : PlayerTest
 		MainUIRewardVideoPopup autoRewards = null;
 		BattleTests.StepUntil(() => (autoRewards = Object.FindObjectOfType<MainUIRewardVideoPopup>()) != null);
 		Assert.Equal(new[] { "x250", "x2" }, autoRewards.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.quantity_Label.text));
-		Assert.Equal(5000 + 250, DB.GetInstance().getUser().money);
+		Assert.Equal(5000 + 100 + 250, DB.GetInstance().getUser().money); // the stage's coins and the auto reward's
 	}
 }

@@ -198,6 +198,7 @@ public class TeamTests : PlayerTest
 	[Fact]
 	public void MembersStayWithinTheCostLimitAndTheTeamsGoRoundTheFive()
 	{
+		StartServer(seed => Row(seed, "team", "teamId", 5)["heroes"] = new JsonArray()); // team 5 empty
 		MainUIController menu = LogIn();
 		menu.PageShow(MainUIController.MainUIPage.TEAM_OVERVIEW);
 		UITeamFormation page = Opened(MainUIController.MainUIPage.TEAM_OVERVIEW).uITeamFormation;

@@ -193,7 +193,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); TeamPrefabs.Build(); AccountPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); TeamPrefabs.Build(); AccountPrefabs.Build(); BattleHud.Build(); ResultPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{
