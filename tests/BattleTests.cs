@@ -29,11 +29,11 @@ public class BattleTests : PlayerTest
 	}
 
 	/// <summary>
-	/// The seeded player starts the game (cover page: log in, sync, main screen), picks the stage with team 2 as the
+	/// The seeded player starts the game (cover page: log in, sync, main screen), picks the stage with the team (2 unless told) as the
 	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
 	/// comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop.
 	/// </summary>
-	internal static TempSceneController StartStage(int stageID = 1)
+	internal static TempSceneController StartStage(int stageID = 1, int teamID = 2)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
@@ -43,7 +43,7 @@ public class BattleTests : PlayerTest
 		MainUIController main = (MainUIController)UIController.getInstance();
 		main.selectedWorldId = 1;
 		main.selectedStageId = stageID;
-		GlobalData.GetInstance().currentTeamId = 2;
+		GlobalData.GetInstance().currentTeamId = teamID;
 		main.GoBattleScene();
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
 		return TempSceneController.GetInstance();

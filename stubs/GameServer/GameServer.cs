@@ -233,7 +233,7 @@ public partial class GameServer : IDisposable
 
 	/// <summary>
 	/// A new play of a stage: the stage with its world, the team's heroes as the bag holds them, the stage's monsters
-	/// wave by wave and its objectives, in the shape StageDataLoader.Parse reads. The play gets a new userStageID.
+	/// wave by wave, its objectives, props and magic circles (areas), in the shape StageDataLoader.Parse reads. The play gets a new userStageID.
 	/// </summary>
 	JsonObject NewStage(JsonObject body)
 	{
@@ -277,7 +277,10 @@ public partial class GameServer : IDisposable
 			if (Int(o["stageID"]) == stageID) objectives.Add(o.DeepClone());
 
 		playing = info;
-		return new JsonObject { ["stage"] = info, ["stageHero"] = heroes, ["stageMonster"] = monsters, ["stageObjective"] = objectives };
+		var answer = new JsonObject { ["stage"] = info, ["stageHero"] = heroes, ["stageMonster"] = monsters, ["stageObjective"] = objectives };
+		foreach (string table in new[] { "stageProps", "stageArea" }) // the stage's props and magic circles
+			answer[table] = new JsonArray((tables[table]?["data"].AsArray() ?? new JsonArray()).Where(r => Int(r["stageID"]) == stageID).Select(r => r.DeepClone()).ToArray());
+		return answer;
 	}
 
 	/// <summary>

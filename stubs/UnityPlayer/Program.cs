@@ -103,7 +103,7 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); EquipmentPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); EquipmentPrefabs.Build(); FieldPrefabs.Build(); }
 
 	public static void Main(string[] args)
 	{

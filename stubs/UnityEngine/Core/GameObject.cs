@@ -99,16 +99,24 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c)) return c;
-			// a placeholder holding a game class is not made into a subclass of it by a query for that subclass
-			// (a monster asked whether it is a boss part stays a plain monster)
+			// a placeholder holding a game class is not made into a subclass of it, or of one of its game bases, by a query
+			// for that class (a monster asked whether it is a boss part stays a plain monster, a boss stays its own boss)
 			if (m_IsPlaceholder && typeof(Component).IsAssignableFrom(type)
-				&& !m_Components.Any(c => c.GetType().Assembly != typeof(GameObject).Assembly && c.GetType().IsAssignableFrom(type)))
+				&& !m_Components.Any(c => c.GetType().Assembly != typeof(GameObject).Assembly && SharesGameBase(c.GetType(), type)))
 			{
 				Type named = NamedComponentType(type);
 				if (named != null) return AddComponent(named);
 				if (!type.IsAbstract) return AddComponent(type);
 			}
 			return null;
+		}
+
+		/// <summary>Whether the asked class derives from the held class or from one of its bases in the game (below the game's root class, the one an engine class is the base of).</summary>
+		static bool SharesGameBase(Type held, Type asked)
+		{
+			for (Type b = held; b.BaseType != null && b.BaseType.Assembly == held.Assembly; b = b.BaseType)
+				if (b.IsAssignableFrom(asked)) return true;
+			return held.IsAssignableFrom(asked);
 		}
 
 		/// <summary>A placeholder named after a component class (a prefab whose root holds that class) gives that class when asked for a base of it.</summary>

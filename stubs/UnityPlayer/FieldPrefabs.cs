@@ -1,0 +1,40 @@
+// What the prefabs of the battle field's units hold (prefabs are not written; the player builds them when a scene is
+// loaded, as the stage's asset bundles would bring them): each boss of the stage being played, named after its class
+// (Prefabs/Boss/<class name>), is a unit prefab as the monster's, with the monster's display (the references the boss
+// sets at run time, its moons, empty); the bomb (Props/Bomb) is a unit with the bomb's display. The hunter boss parts
+// are the co-op's.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class FieldPrefabs
+{
+	static readonly HashSet<GameObject> built = new HashSet<GameObject>();
+
+	/// <summary>The boss classes: Boss's and CommonBoss's, but the hunter boss parts.</summary>
+	public static readonly Dictionary<string, Type> Bosses = typeof(Boss).Assembly.GetTypes()
+		.Where(t => !t.IsAbstract && (typeof(Boss).IsAssignableFrom(t) || typeof(CommonBoss).IsAssignableFrom(t)) && !typeof(HunterBossPart).IsAssignableFrom(t))
+		.ToDictionary(t => t.Name);
+
+	/// <summary>Builds the prefabs, unless the loaded assets already hold them.</summary>
+	public static void Build()
+	{
+		GameObject bomb = Resources.Load<GameObject>("Props/Bomb");
+		if (built.Add(bomb)) BattlePrefabs.BuildUnit<Bomb, BombDisplayControl>(bomb.transform);
+		GameData game = StageDataLoader.GetInstance().GetGameData();
+		if (game == null || game.waves == null) return;
+		foreach (string name in game.waves.SelectMany(w => w.enermyList).Select(m => m.prefab).Distinct())
+		{
+			if (!Bosses.TryGetValue(name, out Type type)) continue;
+			GameObject prefab = Resources.Load<GameObject>("Prefabs/Boss/" + name);
+			if (!built.Add(prefab)) continue;
+			var boss = (Monster)typeof(BattlePrefabs).GetMethod("BuildUnit").MakeGenericMethod(type, typeof(MonsterDisplayControl)).Invoke(null, new object[] { prefab.transform });
+			foreach (var f in type.GetFields().Where(f => typeof(MonsterMagicCircle).IsAssignableFrom(f.FieldType)))
+			{
+				UnityEngine.Object.DestroyImmediate(((Component)f.GetValue(boss)).gameObject);
+				f.SetValue(boss, null);
+			}
+		}
+	}
+}
