@@ -43,12 +43,13 @@ public class BossTests : PlayerTest
 	/// The hero whose turn it is is flicked a little toward the wall behind the team, and the monsters' turn that
 	/// follows runs; returns what each hero of the team lost in the monsters' turn.
 	/// </summary>
-	internal static int[] MonsterTurn(TempSceneController battle)
+	internal static int[] MonsterTurn(TempSceneController battle, Action atMonstersTurn = null)
 	{
 		BattleTests.WaitHeroTurn(battle);
 		Heros hero = battle.heroesList[(int)battle.currentHeroID];
 		BattleTests.Flick(battle, hero.transform.position, hero.transform.position + new Vector3(0, -0.3f, 0));
 		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERLOOP || BattleTests.Ended(battle));
+		atMonstersTurn?.Invoke();
 		float[] hp = Team(battle).Select(h => (float)h.hP).ToArray();
 		BattleTests.WaitHeroTurn(battle);
 		return Team(battle).Select((h, i) => (int)(hp[i] - h.hP)).ToArray();
@@ -102,7 +103,6 @@ public class BossTests : PlayerTest
 	[InlineData(1911, "BugDragon", 1, 10f, "1", "1")] // ten times its attack within aoeRange2, not halved
 	[InlineData(1915, "FireFairy", 1, 1f, "1", "1")] // a fan of 45 degrees aimed at the closest hero
 	[InlineData(1916, "GiantBubble", 1, 1f, "1", "1")] // the bubble within aoeRange2 bursts
-	[InlineData(1918, "Isabella", 2, 1f, "", "1")] // every other turn, a fan at the closest hero (the knight was knocked away)
 	[InlineData(1919, "KillerBee", 1, 1f, "1,2", "")] // two bees (mix): the second one's sting on the same hero counts twice
 	[InlineData(1920, "MoonMan", 1, 1f, "1", "1")] // a fan of 60 degrees, charged after its move
 	[InlineData(1923, "PumpkinGirl", 0, 1f, "1", "")] // a circle around itself after its move
@@ -120,6 +120,192 @@ public class BossTests : PlayerTest
 		Func<Heros, string, int> expected = (hero, hits) => hits.Split(',', StringSplitOptions.RemoveEmptyEntries)
 			.Sum(times => SkillHit(bosses[0], hero, factor, halved, int.Parse(times)));
 		Assert.Equal(new[] { expected(team[0], knightHits), expected(team[1], archerHits) }, lost);
+		Assert.Empty(failures);
+	}
+
+	[Fact]
+	public void RandomBossStrikesAttackCountHeroesAtRandom()
+	{
+		// stage 1908: Boss_Random, attackCount 3, skillDamage 3, every turn: three strikes, each on a hero at random
+		TempSceneController battle = Start(1908);
+		Monster boss = battle.monstersList.Single();
+		MonsterTurn(battle);
+		int[] lost = MonsterTurn(battle);
+		List<Heros> team = Team(battle);
+		int[] strikes = team.Select((h, i) => lost[i] / SkillHit(boss, h, 3)).ToArray();
+		Assert.Equal(3, strikes.Sum());
+		Assert.Equal(lost, team.Select((h, i) => strikes[i] * SkillHit(boss, h, 3)));
+		Assert.Empty(failures);
+	}
+
+	/// <summary>Pandora and Isabella knock a hero they hit with their normal attack away.</summary>
+	[Theory]
+	[InlineData(1922)]
+	[InlineData(1918)]
+	public void KnockBackBossesPushTheHeroTheyHit(int stageID)
+	{
+		TempSceneController battle = Start(stageID);
+		Heros knight = Team(battle)[0];
+		Vector3 at = Vector3.zero;
+		int[] lost = MonsterTurn(battle, () => at = knight.transform.position);
+		Assert.True(lost[0] > 0);
+		Assert.True(Vector3.Distance(at, knight.transform.position) > 2, "knocked back from " + at + " to " + knight.transform.position);
+		Assert.Empty(failures);
+	}
+
+	[Fact]
+	public void IsabellaStrikesWithAFanEveryOtherTurn()
+	{
+		// stage 1918: Isabella (aoeRange2 12): a normal attack, then it charges a fan of 45 degrees at the closest hero,
+		// which bursts the turn after on the heroes in it
+		TempSceneController battle = Start(1918);
+		Isabella boss = battle.monstersList.OfType<Isabella>().Single();
+		MonsterTurn(battle);
+		Assert.Equal(new[] { 0, 0 }, MonsterTurn(battle));
+		Assert.True(boss.skillInCharge);
+		int[] lost = MonsterTurn(battle);
+		Assert.False(boss.skillInCharge);
+		List<Heros> team = Team(battle);
+		Assert.All(team.Select((h, i) => (lost[i], SkillHit(boss, h, 1))), l => Assert.Contains(l.Item1, new[] { 0, l.Item2 }));
+		Assert.True(lost.Sum() > 0);
+		Assert.Empty(failures);
+	}
+
+	/// <summary>
+	/// Rafflesia (aoeRange 8) at (8, 8): it charges by powdering the heroes on the field (flower powder: their defence
+	/// halved) and binding them; the turn after it pulls them halfway to it, with a tenth of its attack, then bites the
+	/// heroes within its range with its attack. Boss_Island15, a Rafflesia, first gains its attack times atkFactor (1)
+	/// and heals its recovery for each flower powder circle it stands in (two of the stage's three).
+	/// </summary>
+	[Theory]
+	[InlineData(1924)]
+	[InlineData(1905)]
+	public void FlowerBossesPowderPullAndBiteTheHeroes(int stageID)
+	{
+		TempSceneController battle = Start(stageID);
+		Rafflesia boss = battle.monstersList.OfType<Rafflesia>().Single();
+		Heros knight = Team(battle)[0];
+		float hp = 0;
+		MonsterTurn(battle, () => { boss.DirectDamage(1000); hp = boss.hP; });
+		if (boss is Boss_Island15)
+		{
+			Assert.Equal(2 * boss.origAttack, (float)boss.attack);
+			Assert.Equal(hp + 2 * boss.recover, (float)boss.hP);
+		}
+		Assert.True(knight.CheckContainStatus(CoinsStatus.status.FlowerPowder));
+		Assert.True(knight.inAim);
+		float distance = Vector3.Distance(knight.transform.position, boss.transform.position);
+		int[] lost = MonsterTurn(battle);
+		Heros archer = Team(battle)[1];
+		Assert.Equal(new[] { SkillHit(boss, knight, 0.1f, false) + SkillHit(boss, knight, 1, false), SkillHit(boss, archer, 1, false) }, lost);
+		Assert.True(Vector3.Distance(knight.transform.position, boss.transform.position) < distance);
+		Assert.False(knight.inAim);
+		Assert.Empty(failures);
+	}
+
+	[Fact]
+	public void Island16BossTakesOneDamageWhileItsGuardLivesAndRevivesIt()
+	{
+		// stage 1906: Boss_Island16 (fire, def 40) and a monster tagged Boss_Island16 that guards it
+		TempSceneController battle = Start(1906);
+		Boss_Island16 boss = battle.monstersList.OfType<Boss_Island16>().Single();
+		Monster guard = battle.monstersList.Single(m => m != boss);
+		Heros knight = Team(battle)[0];
+		Func<int> hit = () =>
+		{
+			float hp = boss.hP;
+			knight.ReportDoDamageOn(boss, knight, 1, true);
+			return (int)(hp - boss.hP);
+		};
+
+		Assert.Equal(1, hit());
+		guard.DirectDamage(guard.maxHP);
+		Assert.True(guard.isDie());
+		Assert.True(hit() > 1); // a hit as any other (its rules are the battle's)
+
+		// at the end of the boss's turn the guard comes back where it stood
+		MonsterTurn(battle);
+		Assert.False(guard.isDie());
+		Assert.Equal(1, hit());
+		Assert.Empty(failures);
+	}
+
+	/// <summary>The bosses that help the other monsters (each stage: the boss and a monster beside it).</summary>
+	[Theory]
+	[InlineData(1912)] // Carlo: charges, then heals the monsters within aoeRange2 by five times its attack
+	[InlineData(1914)] // Fairy_ProtectBoss: each turn it was not hit, heals every monster by healValue (0.1) of its max HP
+	[InlineData(1926)] // Samantha: charges, then gives the monsters within aoeRange2 an attack up (+100%) for 3 turns
+	[InlineData(1927)] // Vlad: charges, then has every monster attack (the monster beside it waits 5 turns)
+	[InlineData(1913)] // Dictator: every turn, every other monster acts at once (the monster beside it waits 5 turns)
+	[InlineData(1921)] // MoonWoman: a red moon (attack up in it), then a yellow one (monsters waiting in it heal)
+	public void SupportBossesHelpTheOtherMonsters(int stageID)
+	{
+		TempSceneController battle = Start(stageID);
+		Boss boss = battle.monstersList.OfType<Boss>().Single();
+		Monster other = battle.monstersList.Single(m => m != boss);
+		float hp = 0;
+		Action hurt = () => { other.DirectDamage(1000); boss.DirectDamage(1000); hp = other.hP; };
+		switch (boss)
+		{
+			case Carlo carlo:
+				MonsterTurn(battle);
+				MonsterTurn(battle, hurt);
+				Assert.Equal(hp + 5 * boss.attack, (float)other.hP);
+				Assert.Equal(boss.maxHP - 1000 + 5 * boss.attack, (float)boss.hP);
+				break;
+			case Fairy_ProtectBoss fairy:
+				MonsterTurn(battle, () => { other.DirectDamage(1000); hp = other.hP; });
+				Assert.Equal(hp + other.maxHP * 0.1f, (float)other.hP);
+				MonsterTurn(battle, hurt); // it was hit: no healing
+				Assert.Equal(hp, (float)other.hP);
+				break;
+			case Samantha samantha:
+				float atk = other.attack;
+				MonsterTurn(battle);
+				MonsterTurn(battle);
+				Assert.True(other.CheckContainStatus(CoinsStatus.status.AtkUp));
+				Assert.Equal(2 * atk, (float)other.attack);
+				break;
+			case Vlad vlad:
+				Assert.Equal(new[] { 0, 0 }, MonsterTurn(battle));
+				Assert.True(MonsterTurn(battle)[0] > 0); // the monster beside it hits the knight, out of its turn
+				break;
+			case Dictator dictator:
+				Assert.True(MonsterTurn(battle)[0] > 0);
+				break;
+			case MoonWoman moonWoman:
+				MonsterTurn(battle);
+				Assert.True(moonWoman.atkMoon.showing);
+				Assert.Equal(3 * boss.origAttack, (float)boss.attack); // it attacked in its red moon: twice its attack added
+				MonsterTurn(battle, () => { other.DirectDamage(1000); hp = other.hP; });
+				Assert.False(moonWoman.atkMoon.showing);
+				Assert.True(moonWoman.healingMoon.showing);
+				Assert.Equal(hp + (int)(other.recover * 0.5f), (float)other.hP);
+				break;
+		}
+		Assert.Empty(failures);
+	}
+
+	[Fact]
+	public void IcePelletsPullsTheHeroesFreezesThoseItMeetsAndMeltsAfterThreeRounds()
+	{
+		// stage 1917: IcePellets (aoeRange 12, attack 100) at (8, 8): each turn it pulls the heroes in its circle to it;
+		// a hero that meets it in the monsters' turn takes its attack (water) and is frozen; it dies after its fourth turn
+		TempSceneController battle = Start(1917);
+		IcePellets boss = battle.monstersList.OfType<IcePellets>().Single();
+		Heros knight = Team(battle)[0];
+		Vector3 at = Vector3.zero;
+		int[] lost = MonsterTurn(battle, () => at = knight.transform.position);
+		Assert.True(Vector3.Distance(knight.transform.position, boss.transform.position) < Vector3.Distance(at, boss.transform.position));
+		Assert.Equal(100, lost[0]);
+		Assert.True(knight.CheckContainStatus(CoinsStatus.status.Frozen));
+		for (int turn = 1; turn < 4; turn++)
+		{
+			Assert.False(boss.isDie());
+			MonsterTurn(battle);
+		}
+		Assert.True(boss.isDie());
+		Assert.DoesNotContain(boss, battle.monstersList);
 		Assert.Empty(failures);
 	}
 }
