@@ -665,7 +665,7 @@ public partial class CommonBoss : Monster
 	protected IEnumerator action_SkillLinkMonster(object data)
 	{
 		this.data_SkillLinkMonster = (data as CommonBoss.CommonBoss_SkillData);
-		List<Monster> monsterList = this.mBattleScene.monstersList;
+		List<Monster> monsterList = new List<Monster>(this.mBattleScene.monstersList);
 		int i = monsterList.Count - 1;
 		while (i >= 0)
 		{

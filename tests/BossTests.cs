@@ -43,7 +43,7 @@ public class BossTests : PlayerTest
 	/// The hero whose turn it is is flicked a little toward the wall behind the team, and the monsters' turn that
 	/// follows runs; returns what each hero of the team lost in the monsters' turn.
 	/// </summary>
-	internal static int[] MonsterTurn(TempSceneController battle, Action atMonstersTurn = null)
+	internal static int[] MonsterTurn(TempSceneController battle, Action atMonstersTurn = null, Action afterMonstersTurn = null)
 	{
 		BattleTests.WaitHeroTurn(battle);
 		Heros hero = battle.heroesList[(int)battle.currentHeroID];
@@ -51,6 +51,8 @@ public class BossTests : PlayerTest
 		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERLOOP || BattleTests.Ended(battle));
 		atMonstersTurn?.Invoke();
 		float[] hp = Team(battle).Select(h => (float)h.hP).ToArray();
+		BattleTests.StepUntil(() => battle.roundState != BattleProcess.RoundStates.MONSTERLOOP || BattleTests.Ended(battle));
+		afterMonstersTurn?.Invoke();
 		BattleTests.WaitHeroTurn(battle);
 		return Team(battle).Select((h, i) => (int)(hp[i] - h.hP)).ToArray();
 	}
@@ -306,6 +308,141 @@ public class BossTests : PlayerTest
 		}
 		Assert.True(boss.isDie());
 		Assert.DoesNotContain(boss, battle.monstersList);
+		Assert.Empty(failures);
+	}
+
+	/// <summary>A CommonBoss hit: its attack times the action's damage, with the elements, squared over five times the defence.</summary>
+	static int Hit(Monster boss, Heros hero, float damage)
+	{
+		float d = Nature.ElementEffectDamage(boss, hero, boss.attack * damage);
+		return (int)(d * d / (5 * hero.defence));
+	}
+
+	/// <summary>
+	/// CommonBoss, the data-driven boss: each turn it runs every action of its list ("cB" of the stage's monster row)
+	/// whose HP window holds its HP; each stage's boss (at (8, 12) unless said) has a family of actions.
+	/// </summary>
+	[Theory]
+	[InlineData(1930)] // strikes: full screen (dmg 1), the closest hero (dmg 2), a hero at random (dmg 3)
+	[InlineData(1931)] // charged strikes: a circle (dmg 1), under the closest hero (dmg 2), under one at random (dmg 3)
+	[InlineData(1932)] // charged shapes aimed at a hero: a line (dmg 1), a fan of 60 degrees (dmg 2), a narrow cross (dmg 3)
+	[InlineData(1933)] // at (8, 8): a charged circle at random (dmg 1, as wide as the field), a push (dmg 2), the closest hero (dmg 3)
+	[InlineData(1934)] // above half its HP: attack down and marking on every hero, SP cleared, confusion, a skipped turn;
+	                   // below: every hero's statuses cleared
+	[InlineData(1935)] // its monsters: the laser to each, a revival (group 1), healing, attack up (+50%), a called monster
+	[InlineData(1936)] // its defences: one damage while its group's monster lives, stun refused, a counting shield of two
+	                   // hits, its attack up after a turn it lost less than a tenth of its HP
+	[InlineData(1937)] // it moves to the closest hero, then attacks and knocks it back (dmg 2)
+	[InlineData(1938)] // it swaps places with the farthest hero and strikes it (dmg 1)
+	[InlineData(1939)] // it teleports beside the closest hero
+	[InlineData(1940)] // it charges a rush at a hero, then rushes (dmg 1) and explodes at the end (a circle of 6, dmg 2)
+	public void CommonBossRunsItsActionListByItsData(int stageID)
+	{
+		TempSceneController battle = Start(stageID);
+		CommonBoss boss = battle.monstersList.OfType<CommonBoss>().Single();
+		Heros knight = Team(battle)[0];
+		Heros archer = battle.heroesList[1];
+		int[] lost;
+		switch (stageID)
+		{
+			case 1930:
+				Assert.Equal(Hit(boss, knight, 1) + Hit(boss, knight, 2) + Hit(boss, knight, 3), MonsterTurn(battle)[0]);
+				lost = MonsterTurn(battle);
+				// each hero: the full screen hit, maybe the closest's, maybe the random one's; one of each
+				var parts = Team(battle).Select((h, i) => (from c in new[] { 0, 1 } from r in new[] { 0, 1 }
+					where Hit(boss, h, 1) + c * Hit(boss, h, 2) + r * Hit(boss, h, 3) == lost[i] select (c, r)).ToList()).ToList();
+				Assert.All(parts, p => Assert.Single(p));
+				Assert.Equal(1, parts.Sum(p => p[0].c));
+				Assert.Equal(1, parts.Sum(p => p[0].r));
+				break;
+			case 1931:
+			case 1932:
+				Assert.Equal(new[] { 0, 0 }, MonsterTurn(battle)); // charging, the knight alone on the field
+				Assert.Equal(new[] { Hit(boss, knight, 1) + Hit(boss, knight, 2) + Hit(boss, knight, 3), Hit(boss, archer, 1) + (stageID == 1932 ? Hit(boss, archer, 2) : 0) },
+					MonsterTurn(battle));
+				break;
+			case 1933:
+				float distance = Vector3.Distance(knight.transform.position, boss.transform.position);
+				// the random circle charges, the push and the strike on the closest hit
+				Assert.Equal(Hit(boss, knight, 2) + Hit(boss, knight, 3), MonsterTurn(battle)[0]);
+				Assert.True(Vector3.Distance(knight.transform.position, boss.transform.position) > distance);
+				Assert.True(MonsterTurn(battle).Sum() >= Hit(boss, knight, 1) + Hit(boss, archer, 1)); // the circle bursts on both
+				break;
+			case 1934:
+				int sp = -1;
+				MonsterTurn(battle, () => knight.mSuperSkillControl.setSP(100), () => sp = knight.mSuperSkillControl.currentSP);
+				Assert.True(knight.CheckContainStatus(CoinsStatus.status.AtkDown));
+				Assert.True(knight.CheckContainStatus(CoinsStatus.status.Marking));
+				Assert.True(knight.CheckContainStatus(CoinsStatus.status.Confusion));
+				Assert.True(sp <= 40, "SP " + sp); // cleared from full: only the soul points of the two hits after it land
+				MonsterTurn(battle, () => boss.DirectDamage(boss.maxHP * 0.6f));
+				Assert.Empty(knight.statusList);
+				break;
+			case 1935:
+				Monster revived = battle.monstersList.Single(m => m.paramData.ContainsKey("BRM"));
+				Monster called = battle.conditionMonsterList.SelectMany(l => l).Single();
+				float hp = 0, atk = revived.mRoundPassiveBuffAtk;
+				float buffed = 0;
+				MonsterTurn(battle, () => { revived.DirectDamage(1000); hp = revived.hP; }, () => buffed = revived.mRoundPassiveBuffAtk);
+				Assert.Contains(called, battle.monstersList);
+				Assert.True(called.gameObject.activeSelf);
+				Assert.Equal(hp + boss.recover, (float)revived.hP);
+				Assert.Equal(atk + 0.5f, buffed);
+				List<Monster> order = battle.monstersList.ToList();
+				MonsterTurn(battle, () => revived.DirectDamage(revived.maxHP));
+				Assert.False(revived.isDie());
+				Assert.Equal(order, battle.monstersList);
+				break;
+			case 1936:
+				Monster guard = battle.monstersList.Single(m => m != boss);
+				Func<int> hit = () =>
+				{
+					float before = boss.hP;
+					boss.Attacked(knight, 500); // a hit of 500 from the knight
+					return (int)(before - boss.hP);
+				};
+				int[] hits = { hit(), hit(), hit() }; // its group's monster lives: one damage
+				guard.DirectDamage(guard.maxHP);
+				hits = hits.Concat(new[] { hit(), hit(), hit(), hit() }).ToArray();
+				Assert.True(hits.Take(3).All(h => h == 1) && hits[3] > 1, string.Join(",", hits) + " hp " + (float)boss.hP + " die " + boss.isDie() + " st " + string.Join(",", boss.statusList.Select(x => x.theStatus)) + " guard " + guard.isDie() + " def " + (float)boss.defence);
+				boss.AddStatus(knight, CoinsStatus.status.Stunned, 2);
+				Assert.False(boss.CheckContainStatus(CoinsStatus.status.Stunned));
+				boss.AddStatus(knight, CoinsStatus.status.AtkDown, 2);
+				Assert.True(boss.CheckContainStatus(CoinsStatus.status.AtkDown));
+				boss.RemoveStatus(CoinsStatus.status.AtkDown);
+				float bossAtk = boss.attack;
+				MonsterTurn(battle);
+				Assert.Equal(1.5f * bossAtk, (float)boss.attack, 1);
+				break;
+			case 1937:
+				float far = Vector3.Distance(knight.transform.position, boss.transform.position);
+				Vector3 at = knight.transform.position;
+				Assert.True(MonsterTurn(battle)[0] > 0);
+				Assert.True(Vector3.Distance(at, boss.transform.position) < far);
+				Assert.True(Vector3.Distance(at, knight.transform.position) > 1);
+				break;
+			case 1938:
+				Vector3 bossAt = boss.transform.position, knightAt = Vector3.zero;
+				lost = MonsterTurn(battle, () => knightAt = knight.transform.position); // the knight alone on the field
+				Assert.Equal(bossAt.x, knight.transform.position.x, 1);
+				Assert.Equal(bossAt.y, knight.transform.position.y, 1);
+				Assert.Equal(knightAt.x, boss.transform.position.x, 1);
+				Assert.Equal(knightAt.y, boss.transform.position.y, 1);
+				Assert.Equal(Hit(boss, knight, 1), lost[0]);
+				break;
+			case 1939:
+				Vector3 start = boss.transform.position;
+				MonsterTurn(battle);
+				Assert.True(Vector3.Distance(knight.transform.position, boss.transform.position) < 4);
+				Assert.True(Vector3.Distance(start, boss.transform.position) > 5);
+				break;
+			case 1940:
+				Assert.Equal(new[] { 0, 0 }, MonsterTurn(battle));
+				Vector3 from = boss.transform.position;
+				Assert.Equal(new[] { Hit(boss, knight, 1) + Hit(boss, knight, 2), 0 }, MonsterTurn(battle));
+				Assert.True(boss.transform.position.y < from.y - 5);
+				break;
+		}
 		Assert.Empty(failures);
 	}
 }

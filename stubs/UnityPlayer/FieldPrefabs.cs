@@ -1,8 +1,9 @@
 // What the prefabs of the battle field's units hold (prefabs are not written; the player builds them when a scene is
 // loaded, as the stage's asset bundles would bring them): each boss of the stage being played, named after its class
 // (Prefabs/Boss/<class name>), is a unit prefab as the monster's, with the monster's display (the references the boss
-// sets at run time, its moons, empty); the bomb (Props/Bomb) is a unit with the bomb's display. The hunter boss parts
-// are the co-op's.
+// sets at run time, its moons, empty); the bomb (Props/Bomb) is a unit with the bomb's display; a boss's rectangle
+// range (AttackRange/SuperSkillDisplay_Rect) is one unit long: its display holds the point at its far end, then its
+// mesh. The hunter boss parts are the co-op's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +23,13 @@ public static class FieldPrefabs
 	{
 		GameObject bomb = Resources.Load<GameObject>("Props/Bomb");
 		if (built.Add(bomb)) BattlePrefabs.BuildUnit<Bomb, BombDisplayControl>(bomb.transform);
+		GameObject rect = Resources.Load<GameObject>("AttackRange/SuperSkillDisplay_Rect");
+		if (built.Add(rect))
+		{
+			Transform display = rect.transform.GetChild(0);
+			display.GetChild(0).localPosition = new Vector3(0, 1, 0);
+			display.GetChild(1).gameObject.AddComponent<MeshRenderer>();
+		}
 		GameData game = StageDataLoader.GetInstance().GetGameData();
 		if (game == null || game.waves == null) return;
 		foreach (string name in game.waves.SelectMany(w => w.enermyList).Select(m => m.prefab).Distinct())

@@ -103,7 +103,7 @@ public partial class CommonBoss {
 	protected int targetCount;
 	protected int protectCount;
 	protected int _protectCount;
-	public float damageDeduction = 1f;
+	public float damageDeduction;
 	protected float disExtra;
 	protected float lostHp;
 	protected float beforeAtkedHp;
