@@ -3,7 +3,11 @@
 // (Prefabs/Boss/<class name>), is a unit prefab as the monster's, with the monster's display (the references the boss
 // sets at run time, its moons, empty); the bomb (Props/Bomb) is a unit with the bomb's display; a boss's rectangle
 // range (AttackRange/SuperSkillDisplay_Rect) is one unit long: its display holds the point at its far end, then its
-// mesh. The hunter boss parts are the co-op's.
+// mesh; each prop of the stage (Props/CoinObject/<prefab>, named after its class; the hp props and the seed pools'
+// circles under their own names) holds its class; a prop with a trigger area (its Props_TriggerObject, one unit across,
+// scaled with the prop) lies on the floor, any other is a round block one unit across; props stand still but the
+// damage circle's switch block, which heroes push. The hunter boss
+// parts are the co-op's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +36,27 @@ public static class FieldPrefabs
 		}
 		GameData game = StageDataLoader.GetInstance().GetGameData();
 		if (game == null || game.waves == null) return;
+		var props = (game.propsSpawnpoint ?? new List<PropsServerData>()).ToList();
+		if (props.Any(p => p.type == Stage.PropsType.PULL_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PullCircle", null));
+		if (props.Any(p => p.type == Stage.PropsType.PUSH_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PushCircle", null));
+		foreach (PropsServerData data in props)
+		{
+			string name = data.type == Stage.PropsType.HP_OBJECT ? "Props_HpObject" : data.type == Stage.PropsType.HP_DAMAGE ? "Props_HpDamage" : data.prefab;
+			Type type = typeof(Props).Assembly.GetType(name);
+			GameObject prefab = Resources.Load<GameObject>("Props/CoinObject/" + name);
+			if (type == null || !typeof(Props).IsAssignableFrom(type) || !built.Add(prefab)) continue;
+			var prop = (Props)prefab.AddComponent(type);
+			prefab.AddComponent<Rigidbody2D>().isKinematic = data.type != Stage.PropsType.BUG_DAMAGE_CIRCLE_SWITCH; // only the switch block is pushed
+			Props_TriggerObject[] areas = prefab.GetComponentsInChildren<Props_TriggerObject>(true);
+			if (areas.Length == 0) prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
+			foreach (Props_TriggerObject area in areas)
+			{
+				area.transform.SetParent(prop.scaleObject, false);
+				CircleCollider2D collider = area.gameObject.AddComponent<CircleCollider2D>();
+				collider.radius = 0.5f;
+				collider.isTrigger = true;
+			}
+		}
 		foreach (string name in game.waves.SelectMany(w => w.enermyList).Select(m => m.prefab).Distinct())
 		{
 			if (!Bosses.TryGetValue(name, out Type type)) continue;

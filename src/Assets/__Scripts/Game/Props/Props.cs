@@ -245,7 +245,7 @@ public class Props : BattleObject
 
 	public void monsterPropsStart_special()
 	{
-		startFlow(_SPECIAL_MONSTER && spawned, special());
+		startFlow(_SPECIAL_MONSTER && spawned, specialControl());
 	}
 
 	public void normalPropsStart_special()
@@ -332,9 +332,15 @@ public class Props : BattleObject
 		return 0;
 	}
 
+	/// <summary>The special phase: the prop's special, then the end of its action.</summary>
+	private IEnumerator specialControl()
+	{
+		yield return StartCoroutine(special());
+		reportEnd();
+	}
+
 	protected virtual IEnumerator special()
 	{
-		reportEnd();
 		yield break;
 	}
 

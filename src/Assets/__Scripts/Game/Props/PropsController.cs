@@ -68,10 +68,10 @@ public class PropsController : MonoBehaviour {
 		Props newProps = null;
 		switch(propsData.type){
 		case PropsType.BUG_DAMAGE_CIRCLE:
-			newProps = getPrefab(propsData.prefab).GetComponent<Props_BugDamageCircle>();
+			newProps = getPrefab(propsData.prefab).GetComponent<Props_DamageCircle>();
 			break;
 		case PropsType.BUG_DAMAGE_CIRCLE_SWITCH:
-			newProps = getPrefab(propsData.prefab).GetComponent<Props_BugDamageCircleSwitch>();
+			newProps = getPrefab(propsData.prefab).GetComponent<Props_DamageCircleSwitch>();
 			break;
 		case PropsType.HP_OBJECT:
 			newProps = getPrefab("Props_HpObject").GetComponent<Props_HpObject>();
@@ -174,6 +174,9 @@ public class PropsController : MonoBehaviour {
 			break;
 		case PropsType.PULL_CIRCLE_CONTROLLER:
 			newProps = getPrefab(propsData.prefab).GetComponent<Props_PullCircleController>();
+			break;
+		case PropsType.PUSH_CIRCLE_CONTROLLER:
+			newProps = getPrefab(propsData.prefab).GetComponent<Props_PushCircleController>();
 			break;
     	case PropsType.BOUNCE:
 			newProps = getPrefab(propsData.prefab).GetComponent<Props_Bounce>();

@@ -9,4 +9,15 @@ public class PropsHpObject : PropsAttackObject
 	{
 		return master != null && master.enable && surival;
 	}
+
+	/// <summary>Healed when broken (an hp prop that regenerates), it stands again.</summary>
+	public override void Heal(float healPoint, bool showHealText = true)
+	{
+		if (!surival)
+		{
+			Revive(healPoint);
+			return;
+		}
+		base.Heal(healPoint, showHealText);
+	}
 }
