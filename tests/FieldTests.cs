@@ -174,4 +174,28 @@ public class FieldTests : PlayerTest
 		Assert.Single(battle.propsController.propsList.OfType<Props_AllRoundCannon>());
 		Assert.Empty(failures);
 	}
+
+	/// <summary>
+	/// Stage 1956 (its areas): a full SP circle the knight stops in fills every hero's SP and goes; a super attack up circle
+	/// the archer stops in is used and goes; a random healing circle and a pull circle (value 0.1) come out at random
+	/// places once the heroes move.
+	/// </summary>
+	[Fact]
+	public void StageMagicCirclesActOnTheHeroesThatStopInThem()
+	{
+		TempSceneController battle = BossTests.Start(1956);
+		List<MagicCircle> circles = battle.magicCircleController.magicCircleList;
+		MagicCircle spFull = circles.OfType<MagicCircle_SP_Full>().Single(), attackUp = circles.OfType<MagicCircle_SuperAttackUp>().Single();
+		Assert.True(spFull.showing && attackUp.showing);
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.All(BossTests.Team(battle), h => Assert.Equal(h.mSuperSkillControl.maxSP, h.mSuperSkillControl.currentSP));
+		Assert.False(spFull.showing);
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.False(attackUp.showing);
+		Assert.True(circles.OfType<MagicCircle_RandomHealing>().Single().showing);
+		Assert.True(circles.OfType<MagicCircle_Pull>().Single().gameObject.activeSelf);
+		Assert.Empty(failures);
+	}
 }
