@@ -33,7 +33,7 @@ public class BattleTests : PlayerTest
 	/// team-select confirmation does (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage
 	/// comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop.
 	/// </summary>
-	internal static TempSceneController StartStage(int stageID = 1, int teamID = 2)
+	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0)
 	{
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
@@ -41,9 +41,9 @@ public class BattleTests : PlayerTest
 		StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
 
 		MainUIController main = (MainUIController)UIController.getInstance();
-		main.selectedWorldId = 1;
+		main.selectedWorldId = worldID == 0 ? 1 : worldID;
 		main.selectedStageId = stageID;
-		GlobalData.GetInstance().currentTeamId = teamID;
+		GlobalData.GetInstance().currentTeamId = team;
 		main.GoBattleScene();
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
 		return TempSceneController.GetInstance();

@@ -33,10 +33,10 @@ public class BossTests : PlayerTest
 		base.Dispose();
 	}
 
-	/// <summary>The stage, fought by team 4.</summary>
+	/// <summary>The stage (of chapter 1900, world 1), fought by team 4.</summary>
 	internal static TempSceneController Start(int stageID)
 	{
-		return BattleTests.StartStage(stageID, 4);
+		return BattleTests.StartStage(stageID, 4, 1);
 	}
 
 	/// <summary>
@@ -297,10 +297,11 @@ public class BossTests : PlayerTest
 		IcePellets boss = battle.monstersList.OfType<IcePellets>().Single();
 		Heros knight = Team(battle)[0];
 		Vector3 at = Vector3.zero;
-		int[] lost = MonsterTurn(battle, () => at = knight.transform.position);
+		bool frozen = false;
+		int[] lost = MonsterTurn(battle, () => at = knight.transform.position, () => frozen = knight.CheckContainStatus(CoinsStatus.status.Frozen));
 		Assert.True(Vector3.Distance(knight.transform.position, boss.transform.position) < Vector3.Distance(at, boss.transform.position));
 		Assert.Equal(100, lost[0]);
-		Assert.True(knight.CheckContainStatus(CoinsStatus.status.Frozen));
+		Assert.True(frozen);
 		for (int turn = 1; turn < 4; turn++)
 		{
 			Assert.False(boss.isDie());
