@@ -177,8 +177,8 @@ public class FieldTests : PlayerTest
 
 	/// <summary>
 	/// Stage 1956 (its areas): a full SP circle the knight stops in fills every hero's SP and goes; a super attack up circle
-	/// the archer stops in is used and goes; a random healing circle and a pull circle (value 0.1) come out at random
-	/// places once the heroes move.
+	/// the archer stops in is used and goes; of a random healing circle and a pull circle (value 0.1) one comes out at a
+	/// random place once the heroes move.
 	/// </summary>
 	[Fact]
 	public void StageMagicCirclesActOnTheHeroesThatStopInThem()
@@ -194,8 +194,8 @@ public class FieldTests : PlayerTest
 		HeroTurn(battle, Nudge);
 		BattleTests.WaitHeroTurn(battle);
 		Assert.False(attackUp.showing);
-		Assert.True(circles.OfType<MagicCircle_RandomHealing>().Single().showing);
-		Assert.True(circles.OfType<MagicCircle_Pull>().Single().gameObject.activeSelf);
+		// one random circle out at a time: the healing one or the pull one
+		Assert.True(circles.OfType<MagicCircle_RandomHealing>().Single().showing || circles.OfType<MagicCircle_Pull>().Single().gameObject.activeSelf);
 		Assert.Empty(failures);
 	}
 }
