@@ -252,7 +252,8 @@ public partial class GameServer : IDisposable
 
 	/// <summary>
 	/// A new play of a stage: the stage with its world, the team's heroes as the bag holds them (and the partner's hero),
-	/// the stage's monsters wave by wave and its objectives, in the shape StageDataLoader.Parse reads. The play gets a new userStageID.
+	/// the stage's monsters wave by wave, its objectives, props and magic circles (areas), in the shape StageDataLoader.Parse
+	/// reads. The play gets a new userStageID.
 	/// </summary>
 	JsonObject NewStage(JsonObject body)
 	{
@@ -300,6 +301,8 @@ public partial class GameServer : IDisposable
 		playing = info;
 		var answer = new JsonObject { ["stage"] = info, ["stageHero"] = heroes, ["stageMonster"] = monsters, ["stageObjective"] = objectives };
 		if (partner != null) answer["stageFriend"] = partner;
+		foreach (string table in new[] { "stageProps", "stageArea" }) // the stage's props and magic circles
+			answer[table] = new JsonArray((tables[table]?["data"].AsArray() ?? new JsonArray()).Where(r => Int(r["stageID"]) == stageID).Select(r => r.DeepClone()).ToArray());
 		return answer;
 	}
 

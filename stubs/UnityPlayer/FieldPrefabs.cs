@@ -1,0 +1,73 @@
+// What the prefabs of the battle field's units hold (prefabs are not written; the player builds them when a scene is
+// loaded, as the stage's asset bundles would bring them): each boss of the stage being played, named after its class
+// (Prefabs/Boss/<class name>), is a unit prefab as the monster's, with the monster's display (the references the boss
+// sets at run time, its moons, empty); the bomb (Props/Bomb) is a unit with the bomb's display; a boss's rectangle
+// range (AttackRange/SuperSkillDisplay_Rect) is one unit long: its display holds the point at its far end, then its
+// mesh; each prop of the stage (Props/CoinObject/<prefab>, named after its class; the hp props and the seed pools'
+// circles under their own names) holds its class; a prop with a trigger area (its Props_TriggerObject, one unit across,
+// scaled with the prop) lies on the floor, any other is a round block one unit across; props stand still but the
+// damage circle's switch block, which heroes push. The hunter boss
+// parts are the co-op's.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class FieldPrefabs
+{
+	static readonly HashSet<GameObject> built = new HashSet<GameObject>();
+
+	/// <summary>The boss classes: Boss's and CommonBoss's, but the hunter boss parts.</summary>
+	public static readonly Dictionary<string, Type> Bosses = typeof(Boss).Assembly.GetTypes()
+		.Where(t => !t.IsAbstract && (typeof(Boss).IsAssignableFrom(t) || typeof(CommonBoss).IsAssignableFrom(t)) && !typeof(HunterBossPart).IsAssignableFrom(t))
+		.ToDictionary(t => t.Name);
+
+	/// <summary>Builds the prefabs, unless the loaded assets already hold them.</summary>
+	public static void Build()
+	{
+		GameObject bomb = Resources.Load<GameObject>("Props/Bomb");
+		if (built.Add(bomb)) BattlePrefabs.BuildUnit<Bomb, BombDisplayControl>(bomb.transform);
+		GameObject rect = Resources.Load<GameObject>("AttackRange/SuperSkillDisplay_Rect");
+		if (built.Add(rect))
+		{
+			Transform display = rect.transform.GetChild(0);
+			display.GetChild(0).localPosition = new Vector3(0, 1, 0);
+			display.GetChild(1).gameObject.AddComponent<MeshRenderer>();
+		}
+		GameData game = StageDataLoader.GetInstance().GetGameData();
+		if (game == null || game.waves == null) return;
+		var props = (game.propsSpawnpoint ?? new List<PropsServerData>()).ToList();
+		if (props.Any(p => p.type == Stage.PropsType.PULL_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PullCircle", null));
+		if (props.Any(p => p.type == Stage.PropsType.PUSH_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PushCircle", null));
+		foreach (PropsServerData data in props)
+		{
+			string name = data.type == Stage.PropsType.HP_OBJECT ? "Props_HpObject" : data.type == Stage.PropsType.HP_DAMAGE ? "Props_HpDamage" : data.prefab;
+			Type type = typeof(Props).Assembly.GetType(name);
+			GameObject prefab = Resources.Load<GameObject>("Props/CoinObject/" + name);
+			if (type == null || !typeof(Props).IsAssignableFrom(type) || !built.Add(prefab)) continue;
+			var prop = (Props)prefab.AddComponent(type);
+			prefab.AddComponent<Rigidbody2D>().isKinematic = data.type != Stage.PropsType.BUG_DAMAGE_CIRCLE_SWITCH; // only the switch block is pushed
+			Props_TriggerObject[] areas = prefab.GetComponentsInChildren<Props_TriggerObject>(true);
+			if (areas.Length == 0) prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
+			foreach (Props_TriggerObject area in areas)
+			{
+				area.transform.SetParent(prop.scaleObject, false);
+				CircleCollider2D collider = area.gameObject.AddComponent<CircleCollider2D>();
+				collider.radius = 0.5f;
+				collider.isTrigger = true;
+			}
+		}
+		foreach (string name in game.waves.SelectMany(w => w.enermyList).Select(m => m.prefab).Distinct())
+		{
+			if (!Bosses.TryGetValue(name, out Type type)) continue;
+			GameObject prefab = Resources.Load<GameObject>("Prefabs/Boss/" + name);
+			if (!built.Add(prefab)) continue;
+			var boss = (Monster)typeof(BattlePrefabs).GetMethod("BuildUnit").MakeGenericMethod(type, typeof(MonsterDisplayControl)).Invoke(null, new object[] { prefab.transform });
+			foreach (var f in type.GetFields().Where(f => typeof(MonsterMagicCircle).IsAssignableFrom(f.FieldType)))
+			{
+				UnityEngine.Object.DestroyImmediate(((Component)f.GetValue(boss)).gameObject);
+				f.SetValue(boss, null);
+			}
+		}
+	}
+}
