@@ -46,7 +46,8 @@ public class BattleTests : PlayerTest
 		MainUIController main = Game.mainUIController;
 		if (worldID != 0)
 		{
-			// a stage of a world whose stage page the first commit lacks (the minigame's), or the tutorial's for a player past it: chosen as that page would
+			// a stage of a world whose stage page the first commit lacks (the minigame's), the tutorial's for a player past it,
+			// or the hard world's without a partner (the bosses' and props' stages): chosen as the team select's start does
 			main.selectedWorldId = worldID;
 			main.selectedStageId = stageID;
 			GlobalData.GetInstance().currentTeamId = team;
