@@ -57,7 +57,6 @@ public partial class GameServer : IDisposable
 		AddRewardActions();
 		AddSocialActions();
 		AddAccountActions();
-		AddBattleActions();
 		AddDlcActions();
 		AddStageActions();
 		AddModeActions(); // last: it wraps the actions above
@@ -71,7 +70,6 @@ public partial class GameServer : IDisposable
 	partial void AddRewardActions();
 	partial void AddSocialActions();
 	partial void AddAccountActions();
-	partial void AddBattleActions();
 	partial void AddDlcActions();
 	partial void AddStageActions();
 	partial void AddModeActions();
