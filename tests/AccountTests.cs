@@ -24,12 +24,7 @@ public class AccountTests : PlayerTest
 	/// <summary>The seeded player logs in from the cover page; the main menu opens.</summary>
 	static MainUIController StartMenu()
 	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(Program.FirstScene);
-		MainUIController menu = null;
-		BattleTests.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && menu.currentPage == MainUIController.MainUIPage.MAIN && !menu.fading);
-		return menu;
+		return LogIn();
 	}
 
 	static void WaitPage(MainUIController menu, MainUIController.MainUIPage page)

@@ -13,33 +13,7 @@ using Xunit;
 /// </summary>
 public class BattleHudTests : PlayerTest
 {
-	GameServer server;
-	string changedSeed;
-
-	public override void Dispose()
-	{
-		server?.Dispose();
-		if (changedSeed != null) File.Delete(changedSeed);
-		base.Dispose();
-	}
-
 	static PlayerProfile Profile { get { return GlobalData.GetInstance().playerProfile; } }
-
-	/// <summary>The game server stand-in on the seed (its tables changed as asked).</summary>
-	void Serve(Action<JsonObject> changeTables = null)
-	{
-		string seed = Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json");
-		if (changeTables != null)
-		{
-			JsonObject json = JsonNode.Parse(File.ReadAllText(seed)).AsObject();
-			changeTables(json["tables"].AsObject());
-			seed = changedSeed = Path.Combine(Path.GetTempPath(), "hud-seed-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(seed, json.ToJsonString());
-		}
-		server = new GameServer(seed);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
 
 	/// <summary>The seed's player row.</summary>
 	static JsonObject Player(JsonObject tables) { return tables["user"]["data"][0].AsObject(); }

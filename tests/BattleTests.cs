@@ -38,12 +38,7 @@ public class BattleTests : PlayerTest
 	/// </summary>
 	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0, string partner = null)
 	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(ScreenId.COVER_PAGE);
-		StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN && !Game.mainUIController.fading);
-
-		MainUIController main = Game.mainUIController;
+		MainUIController main = LogIn();
 		if (worldID != 0)
 		{
 			// a stage of a world whose stage page the first commit lacks (the minigame's), the tutorial's for a player past it,

@@ -36,12 +36,7 @@ public class DlcTests : PlayerTest
 	/// <summary>The seeded player logs in and reaches the main screen.</summary>
 	static MainUIController StartMenu()
 	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(Program.FirstScene);
-		MainUIController menu = null;
-		BattleTests.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && menu.currentPage == Page.MAIN && !menu.fading);
-		return menu;
+		return LogIn();
 	}
 
 	/// <summary>The file the game keeps under its DLC path for a downloaded file of that name.</summary>

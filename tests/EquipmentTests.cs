@@ -49,16 +49,6 @@ public class EquipmentTests : PlayerTest
 
 	static JsonObject Row(JsonObject tables, string name, string key, int id) { return Rows(tables, name).First(r => (int)r[key] == id).AsObject(); }
 
-	/// <summary>The seeded player logs in from the cover page and the main menu opens.</summary>
-	static MainUIController LogIn()
-	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(ScreenId.COVER_PAGE);
-		BattleTests.StepUntil(() => Object.FindObjectOfType<MainUIController>() is MainUIController m && m.currentPage == MainUIController.MainUIPage.MAIN && !m.fading);
-		return Object.FindObjectOfType<MainUIController>();
-	}
-
 	static void Open(MainUIController menu, MainUIController.MainUIPage page)
 	{
 		BattleTests.StepUntil(() => menu.currentPage == page && !menu.fading, () => menu.currentPage.ToString());

@@ -38,12 +38,7 @@ public class HomeTests : PlayerTest
 		server = new GameServer(seed);
 		server.Start();
 		ServerConnection.serverAddress = server.Address;
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(Program.FirstScene);
-		MainUIController menu = null;
-		BattleTests.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && menu.currentPage == MainUIController.MainUIPage.MAIN && !menu.fading);
-		return menu;
+		return LogIn();
 	}
 
 	static void Open(MainUIController menu, MainUIController.MainUIPage page)

@@ -39,11 +39,7 @@ public class RewardTests : PlayerTest
 	MainUIController LogIn()
 	{
 		if (server == null) StartServer();
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(ScreenId.COVER_PAGE);
-		BattleTests.StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN && !Game.mainUIController.fading);
-		return Game.mainUIController;
+		return PlayerTest.LogIn();
 	}
 
 	static void Open(MainUIController menu, MainUIController.MainUIPage page)

@@ -10,38 +10,14 @@ using Page = MainUIController.MainUIPage;
 /// <summary>The shop (the bottom bar's shop button and its doors), the gacha, diamonds bought in the store, and the exchange.</summary>
 public class ShopTests : PlayerTest
 {
-	GameServer server;
-	string changedSeed;
-
-	public override void Dispose()
-	{
-		server?.Dispose();
-		if (changedSeed != null) File.Delete(changedSeed);
-		base.Dispose();
-	}
-
 	static PlayerProfile Profile { get { return GlobalData.GetInstance().playerProfile; } }
 
 	/// <summary>The seeded player (the seed's tables changed as asked) starts the game and reaches the main screen.</summary>
 	MainUIController StartMenu(Action<JsonObject> changeTables = null)
 	{
-		string seed = Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json");
-		if (changeTables != null)
-		{
-			JsonObject json = JsonNode.Parse(File.ReadAllText(seed)).AsObject();
-			changeTables(json["tables"].AsObject());
-			seed = changedSeed = Path.Combine(Path.GetTempPath(), "shop-seed-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(seed, json.ToJsonString());
-		}
-		server = new GameServer(seed) { Random = new System.Random(14) };
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(Program.FirstScene);
-		MainUIController menu = null;
-		BattleTests.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && menu.currentPage == Page.MAIN && !menu.fading);
-		return menu;
+		Serve(changeTables);
+		server.Random = new System.Random(14);
+		return LogIn();
 	}
 
 	static T Open<T>(MainUIController menu, Page page, Action click) where T : MainUI

@@ -28,12 +28,7 @@ public class SocialTests : PlayerTest
 		server = new GameServer(path);
 		server.Start();
 		ServerConnection.serverAddress = server.Address;
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(Program.FirstScene);
-		MainUIController menu = null;
-		BattleTests.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && menu.currentPage == MainUIController.MainUIPage.MAIN && !menu.fading);
-		return menu;
+		return LogIn();
 	}
 
 	/// <summary>The bottom bar's social button, then the social menu's entry of that title.</summary>

@@ -43,15 +43,6 @@ public class TeamTests : PlayerTest
 		return seed["tables"][table]["data"].AsArray().Select(r => r.AsObject()).First(r => (int)r[key] == id);
 	}
 
-	/// <summary>The seeded player logs in from the cover page and reaches the main screen.</summary>
-	static MainUIController LogIn()
-	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(ScreenId.COVER_PAGE);
-		return Opened(MainUIController.MainUIPage.MAIN);
-	}
-
 	/// <summary>Waits for the menu to show this page.</summary>
 	static MainUIController Opened(MainUIController.MainUIPage page)
 	{
