@@ -34,15 +34,15 @@ public class BattleTests : PlayerTest
 	/// island, then on the team select this team (its place among the five) and the first partner, and the stage
 	/// review's start (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage comes back
 	/// (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner (the first, or
-	/// the one of that name) lends the battle's fifth hero (heroesList[4]).
+	/// the one of that name) lends the battle's fifth hero (heroesList[4]). World 1, the hard one: the islands by night.
 	/// </summary>
 	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0, string partner = null)
 	{
 		MainUIController main = LogIn();
-		if (worldID != 0)
+		if (worldID > 1)
 		{
-			// a stage of a world whose stage page the first commit lacks (the minigame's), the tutorial's for a player past it,
-			// or the hard world's without a partner (the bosses' and props' stages): chosen as the team select's start does
+			// a stage of a world whose stage page the first commit lacks (the minigame's), or the tutorial's for a player
+			// past it: chosen as the team select's start does
 			main.selectedWorldId = worldID;
 			main.selectedStageId = stageID;
 			GlobalData.GetInstance().currentTeamId = team;
@@ -51,6 +51,11 @@ public class BattleTests : PlayerTest
 		else
 		{
 			main.PageShow(MainUIController.MainUIPage.ADVENTURE);
+			if (worldID == 1)
+			{
+				StepUntil(() => !main.fading);
+				main.uIIslandSelect.switchMode(); // the hard world: the islands by night
+			}
 			EnterStage(stageID, team, partner);
 		}
 		StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
@@ -62,8 +67,10 @@ public class BattleTests : PlayerTest
 	{
 		MainUIController main = Game.mainUIController;
 		UIStageData stage = UIStageData.Get(stageID);
+		// a hard chapter's island is its normal chapter's, by night
+		UIChapterData chapter = main.isHardMode ? Game.runtimeData.db.mainStorys.Single(s => s.hardChapter?.chapterId == stage.chapterData.chapterId).normalChapter : stage.chapterData;
 		UIIsland island = null;
-		StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == stage.chapterData.chapterName)) != null && !main.fading);
+		StepUntil(() => (island = UnityEngine.Object.FindObjectsOfType<UIIsland>().FirstOrDefault(i => i.nameLabel.text == chapter.chapterName)) != null && !main.fading);
 		UIStage row = null;
 		StepUntil(() =>
 		{

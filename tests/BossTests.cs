@@ -57,9 +57,10 @@ public class BossTests : PlayerTest
 		return Team(battle).Select((h, i) => (int)(hp[i] - h.hP)).ToArray();
 	}
 
+	/// <summary>The team's own heroes (the partner's hero, the fifth, left out).</summary>
 	internal static List<Heros> Team(TempSceneController battle)
 	{
-		return battle.heroesList.Where(h => h != null).ToList();
+		return battle.heroesList.Take(4).Where(h => h != null).ToList();
 	}
 
 	/// <summary>
@@ -101,7 +102,7 @@ public class BossTests : PlayerTest
 	[InlineData(1904, "Boss_Island13", 1, 1f, "1", "1")] // the heroes within aoeRange2, every turn
 	[InlineData(1907, "Boss_Island17", 1, 1f, "1", "1")] // every hero, when the heroes dealt it less than skillHp
 	[InlineData(1909, "Boss_UnderHeroClosely", 1, 3f, "1", "")] // a circle under the closest hero, charged the turn before
-	[InlineData(1910, "Boss_UnderHeroRandom", 3, 3f, "1", "1")] // circles under two heroes at random
+	[InlineData(1910, "Boss_UnderHeroRandom", 3, 3f, "1", "1")] // circles under attackCount (3) heroes at random: all three on the field, the partner's too
 	[InlineData(1911, "BugDragon", 1, 10f, "1", "1")] // ten times its attack within aoeRange2, not halved
 	[InlineData(1915, "FireFairy", 1, 1f, "1", "1")] // a fan of 45 degrees aimed at the closest hero
 	[InlineData(1916, "GiantBubble", 1, 1f, "1", "1")] // the bubble within aoeRange2 bursts
@@ -270,7 +271,10 @@ public class BossTests : PlayerTest
 				break;
 			case Vlad vlad:
 				Assert.Equal(new[] { 0, 0 }, MonsterTurn(battle));
-				Assert.True(MonsterTurn(battle)[0] > 0); // the monster beside it hits the knight, out of its turn
+				Heros first = Team(battle)[0];
+				MonsterTurn(battle);
+				// the monster beside it hits the knight, out of its turn: the hit may land as the heroes' turn begins
+				BattleTests.StepUntil(() => first.hP < first.maxHP);
 				break;
 			case Dictator dictator:
 				Assert.True(MonsterTurn(battle)[0] > 0);
