@@ -386,10 +386,7 @@ public class BattleHudTests : PlayerTest
 	/// </summary>
 	static TempSceneController StartRankingStage()
 	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(ScreenId.COVER_PAGE);
-		BattleTests.StepUntil(() => Game.mainUIController != null && Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN && !Game.mainUIController.fading);
+		LogIn();
 		Game.mainUIController.selectedWorldId = 1601;
 		Game.mainUIController.selectedStageId = 1601;
 		GlobalData.GetInstance().currentTeamId = 5;

@@ -32,11 +32,7 @@ public class HeroTests : PlayerTest
 	/// <summary>The seeded player logs in from the cover page and opens the hero page from the bottom bar.</summary>
 	static UIHero OpenHeroPage()
 	{
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(Program.FirstScene);
-		BattleTests.StepUntil(() => Menu != null && Menu.currentPage == MainUIController.MainUIPage.MAIN && !Menu.fading);
-		Menu.menuButtons[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		LogIn().menuButtons[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		WaitPage(MainUIController.MainUIPage.HERO_BAG);
 		return Object.FindObjectOfType<UIHero>();
 	}

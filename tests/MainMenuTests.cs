@@ -17,31 +17,23 @@ public class MainMenuTests : PlayerTest
 	[Fact]
 	public void BottomBarOpensItsPageAndBackReturns()
 	{
-		using (GameServer server = new GameServer())
-		{
-			server.Start();
-			ServerConnection.serverAddress = server.Address;
-			PlayerPrefs.SetInt("UserId", 1001);
-			PlayerPrefs.SetString("Secret", "seed-secret-1001");
-			Engine.Start(Program.FirstScene);
-			BattleTests.StepUntil(() => Menu != null && Menu.currentPage == MainUIController.MainUIPage.MAIN && !Menu.fading);
-			MainUIController menu = Menu;
+		Serve();
+		MainUIController menu = LogIn();
 
-			menu.menuButtons[2].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-			Assert.False(menu.PageShow(MainUIController.MainUIPage.SHOP_MENU)); // refused during the switch
-			Engine.Step(60);
+		menu.menuButtons[2].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.False(menu.PageShow(MainUIController.MainUIPage.SHOP_MENU)); // refused during the switch
+		Engine.Step(60);
 
-			Assert.Equal(MainUIController.MainUIPage.EQUIPMENT_BAG, menu.currentPage);
-			Assert.Equal(MainUIController.MainUIPage.EQUIPMENT_BAG, menu.currentMainUICanvas.mainUISetting.mainUICanvasId);
-			Assert.Same(menu.mainContentLayer_RT, menu.currentMainUICanvas.transform.parent);
-			Assert.False(menu.PageShow(MainUIController.MainUIPage.EQUIPMENT_BAG)); // the same page again
+		Assert.Equal(MainUIController.MainUIPage.EQUIPMENT_BAG, menu.currentPage);
+		Assert.Equal(MainUIController.MainUIPage.EQUIPMENT_BAG, menu.currentMainUICanvas.mainUISetting.mainUICanvasId);
+		Assert.Same(menu.mainContentLayer_RT, menu.currentMainUICanvas.transform.parent);
+		Assert.False(menu.PageShow(MainUIController.MainUIPage.EQUIPMENT_BAG)); // the same page again
 
-			menu.currentMainUICanvas.titleBar.back_Button.onClick.Invoke();
-			Engine.Step(60);
+		menu.currentMainUICanvas.titleBar.back_Button.onClick.Invoke();
+		Engine.Step(60);
 
-			Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
-			Assert.Equal(1, menu.mainContentLayer_RT.childCount);
-		}
+		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
+		Assert.Equal(1, menu.mainContentLayer_RT.childCount);
 	}
 
 	[Fact]

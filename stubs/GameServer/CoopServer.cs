@@ -116,13 +116,7 @@ public class CoopServer : IDisposable
 	/// <summary>Starts listening on localhost at this port (0: a free one).</summary>
 	public void Start(int port = 0)
 	{
-		if (port == 0)
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+		if (port == 0) port = GameServer.FreePort();
 		Port = port;
 		listener = new HttpListener();
 		listener.Prefixes.Add("http://localhost:" + port + "/");

@@ -80,16 +80,20 @@ public partial class GameServer : IDisposable
 		get { lock (gate) return new List<Request>(received); }
 	}
 
+	/// <summary>A free port on localhost.</summary>
+	internal static int FreePort()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
 	/// <summary>Starts listening on localhost at this port (0: a free one).</summary>
 	public void Start(int port = 0)
 	{
-		if (port == 0)
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+		if (port == 0) port = FreePort();
 		Port = port;
 		listener = new HttpListener();
 		listener.Prefixes.Add(Address + "/");

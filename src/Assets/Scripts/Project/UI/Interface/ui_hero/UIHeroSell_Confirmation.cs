@@ -15,11 +15,15 @@ public class UIHeroSell_Confirmation:MainUIPopUp {
 		foreach(var heroData in heroes) {
 			total += heroData.sellPrice;
 		}
+		SetupAndShow(total, heroes.ConvertAll(heroData => new SlotIconData(heroData, false, false)), onConfirmed);
+	}
+
+	protected void SetupAndShow (int total, List<SlotIconData> icons, Action onConfirmed) {
 		cost_Label.text = total.ToNumberString();
 
-		foreach(var heroData in heroes) {
+		foreach(var iconData in icons) {
 			var slotIcon = SlotIcon.Load(slotIconsContainer_RT);
-			slotIcon.Setup(new SlotIconData(heroData, false, false).SetIsAutoLongTapAction(false, false));
+			slotIcon.Setup(iconData.SetIsAutoLongTapAction(false, false));
 			slotIcons.Add(slotIcon);
 		}
 
