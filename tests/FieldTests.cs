@@ -198,4 +198,34 @@ public class FieldTests : PlayerTest
 		Assert.True(circles.OfType<MagicCircle_RandomHealing>().Single().showing || circles.OfType<MagicCircle_Pull>().Single().gameObject.activeSelf);
 		Assert.Empty(failures);
 	}
+
+	/// <summary>
+	/// Stage 1957's "bomb" param (atk 100, range 4, round 1): a bomb comes out at a random place once the heroes' round
+	/// ends; a hero that bumps it sets it off where it stops: every unit within its range (half the range plus a quarter of
+	/// the unit's size) loses the bomb's attack, and the bomb goes.
+	/// </summary>
+	[Fact]
+	public void StageBombComesOutEachRoundAndBlastsTheUnitsAroundIt()
+	{
+		TempSceneController battle = BossTests.Start(1957);
+		Assert.Empty(battle.bombList);
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Bomb bomb = battle.bombList.Single();
+		Assert.True(bomb.gameObject.activeSelf);
+		Assert.Equal(new[] { 100f, 4f }, new[] { (float)bomb.attack, (float)bomb.rangeFactor });
+		Heros archer = BossTests.Team(battle)[1];
+		bomb.transform.position = archer.transform.position + new Vector3(0, 2.5f, 0); // it came out at random: laid in the archer's way
+		List<BattleObject> units = BossTests.Team(battle).Cast<BattleObject>().Concat(battle.monstersList).ToList();
+		float[] hp = units.Select(u => (float)u.hP).ToArray();
+		BattleTests.Flick(battle, archer.transform.position, archer.transform.position + Nudge);
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROBOMBEND);
+		Vector3 at = bomb.transform.position;
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERLOOP);
+		bool[] inRange = units.Select(u => Vector2.Distance(u.transform.position, at) <= 4 / 2f + u.coinSize / 4f).ToArray();
+		Assert.True(inRange[1]);
+		Assert.Equal(inRange.Select(i => i ? 100 : 0), units.Select((u, i) => (int)(hp[i] - u.hP)));
+		Assert.DoesNotContain(bomb, battle.bombList);
+		Assert.Empty(failures);
+	}
 }
