@@ -228,4 +228,25 @@ public class FieldTests : PlayerTest
 		Assert.DoesNotContain(bomb, battle.bombList);
 		Assert.Empty(failures);
 	}
+
+	/// <summary>
+	/// Stage 1958 (map Stage_Spikes, "spiked" param: damage 60, not always shown): the spike patch under the knight rises at
+	/// the first round's end and the knight, on it since the start, loses the param's damage; the archer flicked up runs into
+	/// the trap (mTrapDamage 10) and loses it once.
+	/// </summary>
+	[Fact]
+	public void SpikesRiseAtTheRoundsEndAndATrapHurtsTheUnitThatEntersIt()
+	{
+		TempSceneController battle = BossTests.Start(1958);
+		List<Heros> team = BossTests.Team(battle);
+		Obstacle_Spiked spikes = ObstacleControl.getInstance().responseObstacleList.OfType<Obstacle_Spiked>().Single();
+		Assert.False(spikes.WriteData().showing);
+		float knightHp = team[0].hP;
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(spikes.WriteData().showing);
+		Assert.Equal(60, (int)(knightHp - team[0].hP));
+		Assert.Equal(new[] { 0, 10 }, HeroTurn(battle, Up).Take(2));
+		Assert.Empty(failures);
+	}
 }

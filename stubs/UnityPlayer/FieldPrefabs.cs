@@ -36,6 +36,7 @@ public static class FieldPrefabs
 		}
 		GameData game = StageDataLoader.GetInstance().GetGameData();
 		if (game == null || game.waves == null) return;
+		if (game.stageInfo.prefabName == "Stage_Spikes") BuildSpikesMap(Resources.Load<GameObject>("Stage_Spikes"));
 		var props = (game.propsSpawnpoint ?? new List<PropsServerData>()).ToList();
 		if (props.Any(p => p.type == Stage.PropsType.PULL_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PullCircle", null));
 		if (props.Any(p => p.type == Stage.PropsType.PUSH_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PushCircle", null));
@@ -68,6 +69,23 @@ public static class FieldPrefabs
 				UnityEngine.Object.DestroyImmediate(((Component)f.GetValue(boss)).gameObject);
 				f.SetValue(boss, null);
 			}
+		}
+	}
+
+	/// <summary>The map Stage_Spikes: Stage_1_1's, with a spike patch (two units across) at (6, 4) and a trap (one unit across) at (10, 7).</summary>
+	static void BuildSpikesMap(GameObject map)
+	{
+		if (!built.Add(map)) return;
+		BattlePrefabs.BuildMap(map);
+		var spikes = map.transform.Find("Spikes").gameObject.AddComponent<Obstacle_Spiked>();
+		spikes.animation = spikes.gameObject.AddComponent<Animation>();
+		var trap = map.transform.Find("Trap").gameObject.AddComponent<Trap>();
+		foreach (var (obstacle, at, radius) in new[] { ((Component)spikes, new Vector3(6, 4, 0), 1f), (trap, new Vector3(10, 7, 0), 0.5f) })
+		{
+			obstacle.transform.localPosition = at;
+			CircleCollider2D area = obstacle.gameObject.AddComponent<CircleCollider2D>();
+			area.radius = radius;
+			area.isTrigger = true;
 		}
 	}
 }
