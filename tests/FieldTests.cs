@@ -230,12 +230,13 @@ public class FieldTests : PlayerTest
 	}
 
 	/// <summary>
-	/// Stage 1958 (map Stage_Spikes, "spiked" param: damage 60, not always shown): the spike patch under the knight rises at
-	/// the first round's end and the knight, on it since the start, loses the param's damage; the archer flicked up runs into
-	/// the trap (mTrapDamage 10) and loses it once.
+	/// Stage 1958 (map Stage_Hazards, "spiked" param: damage 60, not always shown): the spike patch under the knight rises at
+	/// the round's end and the knight, on it since the start, loses the param's damage; the archer flicked up runs into the
+	/// trap (mTrapDamage 10) and stops on lava: it loses the trap's damage once and the lava's as it stops, then the lava's
+	/// again at the round's end.
 	/// </summary>
 	[Fact]
-	public void SpikesRiseAtTheRoundsEndAndATrapHurtsTheUnitThatEntersIt()
+	public void SpikesTrapAndLavaOfTheMapHurtTheUnitsOnThem()
 	{
 		TempSceneController battle = BossTests.Start(1958);
 		List<Heros> team = BossTests.Team(battle);
@@ -246,7 +247,10 @@ public class FieldTests : PlayerTest
 		BattleTests.WaitHeroTurn(battle);
 		Assert.True(spikes.WriteData().showing);
 		Assert.Equal(60, (int)(knightHp - team[0].hP));
-		Assert.Equal(new[] { 0, 10 }, HeroTurn(battle, Up).Take(2));
+		Assert.Equal(new[] { 0, 10 + (int)Stage.LavaDamage }, HeroTurn(battle, Up).Take(2));
+		float archerHp = team[1].hP;
+		BattleTests.WaitHeroTurn(battle);
+		Assert.Equal((int)Stage.LavaDamage, (int)(archerHp - team[1].hP));
 		Assert.Empty(failures);
 	}
 }

@@ -36,7 +36,7 @@ public static class FieldPrefabs
 		}
 		GameData game = StageDataLoader.GetInstance().GetGameData();
 		if (game == null || game.waves == null) return;
-		if (game.stageInfo.prefabName == "Stage_Spikes") BuildSpikesMap(Resources.Load<GameObject>("Stage_Spikes"));
+		if (game.stageInfo.prefabName == "Stage_Hazards") BuildHazardsMap(Resources.Load<GameObject>("Stage_Hazards"));
 		var props = (game.propsSpawnpoint ?? new List<PropsServerData>()).ToList();
 		if (props.Any(p => p.type == Stage.PropsType.PULL_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PullCircle", null));
 		if (props.Any(p => p.type == Stage.PropsType.PUSH_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PushCircle", null));
@@ -72,11 +72,17 @@ public static class FieldPrefabs
 		}
 	}
 
-	/// <summary>The map Stage_Spikes: Stage_1_1's, with a spike patch (two units across) at (6, 4) and a trap (one unit across) at (10, 7).</summary>
-	static void BuildSpikesMap(GameObject map)
+	/// <summary>
+	/// The map Stage_Hazards: Stage_1_1's, with two lava tiles at (9, 6) and (10, 6), a spike patch (two units across) at
+	/// (6, 4) and a trap (one unit across) at (10, 7).
+	/// </summary>
+	static void BuildHazardsMap(GameObject map)
 	{
 		if (!built.Add(map)) return;
 		BattlePrefabs.BuildMap(map);
+		tk2dTileMap tiles = map.transform.Find("TileMap").GetComponent<tk2dTileMap>();
+		tiles.tileInfo = tiles.tileInfo.Append(new tk2dRuntime.TileMap.TileInfo { type = Stage.TileType.LAVA }).ToArray();
+		tiles.tiles[6 * tiles.width + 9] = tiles.tiles[6 * tiles.width + 10] = 1;
 		var spikes = map.transform.Find("Spikes").gameObject.AddComponent<Obstacle_Spiked>();
 		spikes.animation = spikes.gameObject.AddComponent<Animation>();
 		var trap = map.transform.Find("Trap").gameObject.AddComponent<Trap>();
