@@ -6,7 +6,7 @@
 // mesh; each prop of the stage (Props/CoinObject/<prefab>, named after its class; the hp props and the seed pools'
 // circles under their own names) holds its class; a prop with a trigger area (its Props_TriggerObject, one unit across,
 // scaled with the prop) lies on the floor, any other is a round block one unit across; props stand still but the
-// damage circle's switch block, which heroes push. The hunter boss
+// damage circle's switch block, which heroes push; the map Stage_Hazards is Stage_1_1's with lava tiles, a spike patch and a trap. The hunter boss
 // parts are the co-op's.
 using System;
 using System.Collections.Generic;
