@@ -198,4 +198,59 @@ public class FieldTests : PlayerTest
 		Assert.True(circles.OfType<MagicCircle_RandomHealing>().Single().showing || circles.OfType<MagicCircle_Pull>().Single().gameObject.activeSelf);
 		Assert.Empty(failures);
 	}
+
+	/// <summary>
+	/// Stage 1957's "bomb" param (atk 100, range 4, round 1): a bomb comes out at a random place once the heroes' round
+	/// ends; a hero that bumps it sets it off where it stops: every unit within its range (half the range plus a quarter of
+	/// the unit's size) loses the bomb's attack, and the bomb goes.
+	/// </summary>
+	[Fact]
+	public void StageBombComesOutEachRoundAndBlastsTheUnitsAroundIt()
+	{
+		TempSceneController battle = BossTests.Start(1957);
+		Assert.Empty(battle.bombList);
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Bomb bomb = battle.bombList.Single();
+		Assert.True(bomb.gameObject.activeSelf);
+		Assert.Equal(new[] { 100f, 4f }, new[] { (float)bomb.attack, (float)bomb.rangeFactor });
+		Heros archer = BossTests.Team(battle)[1];
+		bomb.transform.position = archer.transform.position + new Vector3(0, 2.5f, 0); // it came out at random: laid in the archer's way
+		List<BattleObject> units = BossTests.Team(battle).Cast<BattleObject>().Concat(battle.monstersList).ToList();
+		float[] hp = units.Select(u => (float)u.hP).ToArray();
+		BattleTests.Flick(battle, archer.transform.position, archer.transform.position + Nudge);
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROBOMBEND);
+		Vector3 at = bomb.transform.position;
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERLOOP);
+		bool[] inRange = units.Select(u => Vector2.Distance(u.transform.position, at) <= 4 / 2f + u.coinSize / 4f).ToArray();
+		Assert.True(inRange[1]);
+		Assert.Equal(inRange.Select(i => i ? 100 : 0), units.Select((u, i) => (int)(hp[i] - u.hP)));
+		Assert.DoesNotContain(bomb, battle.bombList);
+		Assert.Empty(failures);
+	}
+
+	/// <summary>
+	/// Stage 1958 (map Stage_Hazards, "spiked" param: damage 60, not always shown): the spike patch under the knight rises at
+	/// the round's end and the knight, on it since the start, loses the param's damage; the archer flicked up runs into the
+	/// trap (mTrapDamage 10) and stops on lava: it loses the trap's damage once and the lava's as it stops, then the lava's
+	/// again at the round's end.
+	/// </summary>
+	[Fact]
+	public void SpikesTrapAndLavaOfTheMapHurtTheUnitsOnThem()
+	{
+		TempSceneController battle = BossTests.Start(1958);
+		List<Heros> team = BossTests.Team(battle);
+		Obstacle_Spiked spikes = ObstacleControl.getInstance().responseObstacleList.OfType<Obstacle_Spiked>().Single();
+		Assert.False(spikes.WriteData().showing);
+		float knightHp = team[0].hP;
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(spikes.WriteData().showing);
+		Assert.Equal(60, (int)(knightHp - team[0].hP));
+		Assert.Equal(new[] { 0, 10 + (int)Stage.LavaDamage }, HeroTurn(battle, Up).Take(2));
+		float archerHp = team[1].hP;
+		BattleTests.WaitHeroTurn(battle);
+		Assert.Equal((int)Stage.LavaDamage, (int)(archerHp - team[1].hP));
+		Assert.Empty(failures);
+	}
 }

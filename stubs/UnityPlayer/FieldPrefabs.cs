@@ -6,7 +6,7 @@
 // mesh; each prop of the stage (Props/CoinObject/<prefab>, named after its class; the hp props and the seed pools'
 // circles under their own names) holds its class; a prop with a trigger area (its Props_TriggerObject, one unit across,
 // scaled with the prop) lies on the floor, any other is a round block one unit across; props stand still but the
-// damage circle's switch block, which heroes push. The hunter boss
+// damage circle's switch block, which heroes push; the map Stage_Hazards is Stage_1_1's with lava tiles, a spike patch and a trap. The hunter boss
 // parts are the co-op's.
 using System;
 using System.Collections.Generic;
@@ -36,6 +36,7 @@ public static class FieldPrefabs
 		}
 		GameData game = StageDataLoader.GetInstance().GetGameData();
 		if (game == null || game.waves == null) return;
+		if (game.stageInfo.prefabName == "Stage_Hazards") BuildHazardsMap(Resources.Load<GameObject>("Stage_Hazards"));
 		var props = (game.propsSpawnpoint ?? new List<PropsServerData>()).ToList();
 		if (props.Any(p => p.type == Stage.PropsType.PULL_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PullCircle", null));
 		if (props.Any(p => p.type == Stage.PropsType.PUSH_CIRCLE_CONTROLLER)) props.Add(new PropsServerData(0, 0, 0, Stage.PropsType.CIRCLE, null, "Props_PushCircle", null));
@@ -68,6 +69,29 @@ public static class FieldPrefabs
 				UnityEngine.Object.DestroyImmediate(((Component)f.GetValue(boss)).gameObject);
 				f.SetValue(boss, null);
 			}
+		}
+	}
+
+	/// <summary>
+	/// The map Stage_Hazards: Stage_1_1's, with two lava tiles at (9, 6) and (10, 6), a spike patch (two units across) at
+	/// (6, 4) and a trap (one unit across) at (10, 7).
+	/// </summary>
+	static void BuildHazardsMap(GameObject map)
+	{
+		if (!built.Add(map)) return;
+		BattlePrefabs.BuildMap(map);
+		tk2dTileMap tiles = map.transform.Find("TileMap").GetComponent<tk2dTileMap>();
+		tiles.tileInfo = tiles.tileInfo.Append(new tk2dRuntime.TileMap.TileInfo { type = Stage.TileType.LAVA }).ToArray();
+		tiles.tiles[6 * tiles.width + 9] = tiles.tiles[6 * tiles.width + 10] = 1;
+		var spikes = map.transform.Find("Spikes").gameObject.AddComponent<Obstacle_Spiked>();
+		spikes.animation = spikes.gameObject.AddComponent<Animation>();
+		var trap = map.transform.Find("Trap").gameObject.AddComponent<Trap>();
+		foreach (var (obstacle, at, radius) in new[] { ((Component)spikes, new Vector3(6, 4, 0), 1f), (trap, new Vector3(10, 7, 0), 0.5f) })
+		{
+			obstacle.transform.localPosition = at;
+			CircleCollider2D area = obstacle.gameObject.AddComponent<CircleCollider2D>();
+			area.radius = radius;
+			area.isTrigger = true;
 		}
 	}
 }
