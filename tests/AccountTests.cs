@@ -7,18 +7,9 @@ using Xunit;
 /// <summary>The game menu's pages (player info, linkage, settings, terms, purchase records), the story books and the story scene.</summary>
 public class AccountTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-
 	public AccountTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	/// <summary>The seeded player logs in from the cover page; the main menu opens.</summary>

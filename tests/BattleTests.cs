@@ -6,18 +6,9 @@ using Xunit;
 
 public class BattleTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-
 	public BattleTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	/// <summary>Runs frames until done (the server answers in real time: up to 30 s).</summary>

@@ -5,20 +5,18 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The bosses of the seed's chapter 1900 (one stage a boss class, with the monsters it works with), fought by team 4
-/// (Aqua Knight, water, at (6, 4); Flame Archer, fire, at (10, 4); the bosses are light: no element advantage).
+/// A battle of the hard world's chapter 1900: the server stand-in, the player's speed-up setting on (the battle at twice
+/// the speed), the exceptions the game logs kept.
 /// </summary>
-public class BossTests : PlayerTest
+public abstract class HardWorldTest : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-	readonly List<string> failures = new List<string>();
+	protected readonly List<string> failures = new List<string>();
 
-	public BossTests()
+	protected HardWorldTest()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
+		Serve();
 		Application.logMessageReceived += OnLog;
-		PlayerPrefs.SetString("isSpeedUp", "True"); // the player's speed-up setting: the battle at twice the speed
+		PlayerPrefs.SetString("isSpeedUp", "True");
 	}
 
 	void OnLog(string text, string stack, LogType type)
@@ -29,10 +27,16 @@ public class BossTests : PlayerTest
 	public override void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
-		server.Dispose();
 		base.Dispose();
 	}
+}
 
+/// <summary>
+/// The bosses of the seed's chapter 1900 (one stage a boss class, with the monsters it works with), fought by team 4
+/// (Aqua Knight, water, at (6, 4); Flame Archer, fire, at (10, 4); the bosses are light: no element advantage).
+/// </summary>
+public class BossTests : HardWorldTest
+{
 	/// <summary>The stage (of chapter 1900, world 1), fought by team 4.</summary>
 	internal static TempSceneController Start(int stageID)
 	{

@@ -13,7 +13,6 @@ using Xunit;
 /// </summary>
 public class CoopTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
 	readonly CoopServer coop;
 	readonly List<CoopClient> clients = new List<CoopClient>();
 	// what the game's lobby heard, by its socket key
@@ -21,10 +20,9 @@ public class CoopTests : PlayerTest
 
 	public CoopTests()
 	{
-		server.Start();
+		Serve();
 		coop = new CoopServer(server);
 		coop.Start();
-		ServerConnection.serverAddress = server.Address;
 		SocketController.serverAddress = coop.Address;
 	}
 
@@ -32,7 +30,6 @@ public class CoopTests : PlayerTest
 	{
 		foreach (CoopClient c in clients) c.Dispose();
 		coop.Dispose();
-		server.Dispose();
 		base.Dispose();
 	}
 

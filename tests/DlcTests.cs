@@ -17,18 +17,9 @@ using Page = MainUIController.MainUIPage;
 /// </summary>
 public class DlcTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-
 	public DlcTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "dlc", "android"); } }

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -17,32 +15,9 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class EquipmentTests : PlayerTest
 {
-	GameServer server = new GameServer();
-
 	public EquipmentTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
-	}
-
-	/// <summary>A server seeded with the seed as changed here (a hero wearing a piece...).</summary>
-	void Reseed(Action<JsonObject> change)
-	{
-		server.Dispose();
-		JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"))).AsObject();
-		change(seed["tables"].AsObject());
-		string path = Path.Combine(Application.persistentDataPath, "seed.json");
-		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(path, seed.ToJsonString());
-		server = new GameServer(path);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
+		Serve();
 	}
 
 	static JsonArray Rows(JsonObject tables, string name) { return tables[name]["data"].AsArray(); }
@@ -208,7 +183,7 @@ public class EquipmentTests : PlayerTest
 	[Fact]
 	public void WornAndFavouritePiecesAreLeftOutOfTheSellAndFusePages()
 	{
-		Reseed(t => Rows(t, "bag")[0]["equipment"] = new JsonArray(JsonNode.Parse("{\"equipBagID\":1303,\"equipmentID\":201,\"level\":1}")));
+		Serve(t => Rows(t, "bag")[0]["equipment"] = new JsonArray(JsonNode.Parse("{\"equipBagID\":1303,\"equipmentID\":201,\"level\":1}")));
 		MainUIController menu = LogIn();
 		menu.PageShow(MainUIController.MainUIPage.EQUIPMENT_SELL);
 		Open(menu, MainUIController.MainUIPage.EQUIPMENT_SELL);
@@ -257,7 +232,7 @@ public class EquipmentTests : PlayerTest
 	[InlineData("{\"action\":\"upgrade\",\"upgradeList\":[{\"equipBagID\":11,\"list\":[{\"equipBagID\":1301}]},{\"equipBagID\":1302,\"list\":[{\"equipBagID\":1301}]}]}", GameServer.NoSuchEquipment)] // used up before
 	public void ServerRefusesAndChangesNothing(string request, int code)
 	{
-		Reseed(t =>
+		Serve(t =>
 		{
 			Rows(t, "bag")[0]["equipment"] = new JsonArray(JsonNode.Parse("{\"equipBagID\":1303}"));
 			foreach (string piece in new[] { "1306,201,3", "1307,201,3", "1308,202,2", "1309,202,1" }) // Iron Swords at their highest level, Leather Shields
@@ -278,7 +253,7 @@ public class EquipmentTests : PlayerTest
 	[Fact]
 	public void ServerUpgradesInTurnForTheSumOfTheCostsAndTakesAWornPieceOff()
 	{
-		Reseed(t => Rows(t, "bag")[0]["equipment"] = new JsonArray(JsonNode.Parse("{\"equipBagID\":1303}")));
+		Serve(t => Rows(t, "bag")[0]["equipment"] = new JsonArray(JsonNode.Parse("{\"equipBagID\":1303}")));
 		JsonObject answer = Equip(server, "{\"action\":\"upgrade\",\"upgradeList\":[{\"equipBagID\":11,\"list\":[{\"equipBagID\":1301}]},"
 			+ "{\"equipBagID\":1302,\"list\":[{\"equipBagID\":1303}]},{\"equipBagID\":11,\"list\":[{\"equipBagID\":1302}]}]}");
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,31 +7,8 @@ using Xunit;
 /// The props of the seed's chapter 1900 (a stage a family of props, with a far monster that waits out the battle at
 /// (17, 17)), met by team 4 (Aqua Knight at (6, 4), Flame Archer at (10, 4)) flicked at them.
 /// </summary>
-public class FieldTests : PlayerTest
+public class FieldTests : HardWorldTest
 {
-	readonly GameServer server = new GameServer();
-	readonly List<string> failures = new List<string>();
-
-	public FieldTests()
-	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-		Application.logMessageReceived += OnLog;
-		PlayerPrefs.SetString("isSpeedUp", "True");
-	}
-
-	void OnLog(string text, string stack, LogType type)
-	{
-		if (type == LogType.Exception) failures.Add(text + "\n" + stack);
-	}
-
-	public override void Dispose()
-	{
-		Application.logMessageReceived -= OnLog;
-		server.Dispose();
-		base.Dispose();
-	}
-
 	/// <summary>
 	/// The hero whose turn it is is flicked the way of the drag (world units); returns what each hero of the team and
 	/// each monster lost by the end of the hero's move (the monsters' turn then runs at the next call).

@@ -13,18 +13,9 @@ using Xunit;
 /// </summary>
 public class HeroTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-
 	public HeroTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	static MainUIController Menu { get { return Object.FindObjectOfType<MainUIController>(); } }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,30 +12,10 @@ using Xunit;
 /// </summary>
 public class HomeTests : PlayerTest
 {
-	GameServer server;
-
-	public override void Dispose()
-	{
-		server?.Dispose();
-		base.Dispose();
-	}
-
 	/// <summary>The seeded player logs in from the cover page (the seed's text changed when asked); the main menu opens.</summary>
-	MainUIController StartMenu(string seedText = null, string changedTo = null)
+	MainUIController StartMenu(params string[] seedChanges)
 	{
-		string seed = Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json");
-		if (seedText != null)
-		{
-			string changed = Path.Combine(Application.persistentDataPath, "changed-seed.json");
-			Directory.CreateDirectory(Application.persistentDataPath);
-			string text = File.ReadAllText(seed);
-			Assert.Contains(seedText, text);
-			File.WriteAllText(changed, text.Replace(seedText, changedTo));
-			seed = changed;
-		}
-		server = new GameServer(seed);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
+		Serve(seedChanges);
 		return LogIn();
 	}
 

@@ -1,26 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The game modes beside the stages' battles: the minigame, practice mode and the tutorials.</summary>
 public class ModeTests : PlayerTest
 {
-	GameServer server = new GameServer();
-
 	public ModeTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	/// <summary>
@@ -267,21 +256,13 @@ public class ModeTests : PlayerTest
 	public void APlayerToDrawACardHasOnlyTheGachaOpenAndTheirFirstDrawPassesTheTutorial()
 	{
 		// the seeded player, with the tutorial world's stages behind them and the card to draw ahead
-		server.Dispose();
-		JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"))).AsObject();
-		seed["tables"]["user"]["data"][0]["passTutorial"] = 1;
-		string seedPath = Path.Combine(Path.GetTempPath(), "modes-seed-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(seedPath, seed.ToJsonString());
-		server = new GameServer(seedPath);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
+		Serve(tables => tables["user"]["data"][0]["passTutorial"] = 1);
 		PlayerPrefs.SetInt("UserId", 1001);
 		PlayerPrefs.SetString("Secret", "seed-secret-1001");
 		Engine.Start(ScreenId.COVER_PAGE);
 		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
 		MainUIController main = (MainUIController)UIController.getInstance();
 		BattleTests.StepUntil(() => main.currentMainUICanvas is UIHomeTutorial_MainUICanvas && !main.fading);
-		File.Delete(seedPath);
 
 		// the home page is the tutorial's; of the bottom bar only the gacha takes a tap, and it opens the gacha
 		Assert.Equal(TutorialState.DRAW_CARD, Game.tutorial.state);

@@ -19,29 +19,51 @@ public abstract class PlayerTest : IDisposable
 		PlayerPrefs.DeleteAll();
 	}
 
-	/// <summary>The game server stand-in of the test, when it has started one with Serve.</summary>
+	static readonly string SeedFile = Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json");
+
+	/// <summary>The game server stand-in of the test, when it has started one with Serve, and the seed it serves.</summary>
 	protected GameServer server;
-	string changedSeed;
+	protected string seedPath = SeedFile;
 
 	public virtual void Dispose()
 	{
 		server?.Dispose();
-		if (changedSeed != null) File.Delete(changedSeed);
+		if (seedPath != SeedFile) File.Delete(seedPath);
 		Engine.Reset();
 	}
 
-	/// <summary>Starts the game server stand-in on the seed, its tables changed as asked, and points the game at it.</summary>
-	protected void Serve(Action<JsonObject> changeTables = null)
+	/// <summary>(Re)starts the game server stand-in on the seed, its tables changed as asked.</summary>
+	protected void Serve(Action<JsonObject> changeTables)
 	{
-		string seed = Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json");
-		if (changeTables != null)
+		JsonObject seed = JsonNode.Parse(File.ReadAllText(SeedFile)).AsObject();
+		changeTables(seed["tables"].AsObject());
+		Start(seed.ToJsonString());
+	}
+
+	/// <summary>(Re)starts it on the seed's text with these replacements (a text of the seed, what it becomes, ...).</summary>
+	protected void Serve(params string[] replacements)
+	{
+		string text = File.ReadAllText(SeedFile);
+		for (int i = 0; i + 1 < replacements.Length; i += 2)
 		{
-			JsonObject json = JsonNode.Parse(File.ReadAllText(seed)).AsObject();
-			changeTables(json["tables"].AsObject());
-			seed = changedSeed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
-			File.WriteAllText(seed, json.ToJsonString());
+			Assert.Contains(replacements[i], text);
+			text = text.Replace(replacements[i], replacements[i + 1]);
 		}
-		server = new GameServer(seed);
+		Start(replacements.Length == 0 ? null : text);
+	}
+
+	/// <summary>Starts the server on the seed (or on this text of it, written to a file of the test's) and points the game at it.</summary>
+	void Start(string seedText)
+	{
+		server?.Dispose();
+		if (seedPath != SeedFile) File.Delete(seedPath);
+		seedPath = SeedFile;
+		if (seedText != null)
+		{
+			seedPath = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+			File.WriteAllText(seedPath, seedText);
+		}
+		server = new GameServer(seedPath);
 		server.Start();
 		ServerConnection.serverAddress = server.Address;
 	}

@@ -4,18 +4,9 @@ using Xunit;
 
 public class ResultTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-
 	public ResultTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,34 +10,10 @@ using Xunit;
 /// </summary>
 public class RewardTests : PlayerTest
 {
-	GameServer server;
-
-	public override void Dispose()
-	{
-		server?.Dispose();
-		base.Dispose();
-	}
-
-	/// <summary>The server stand-in from its seed, with one text of the seed changed when asked.</summary>
-	void StartServer(string seedText = null, string changedTo = null)
-	{
-		string seed = Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json");
-		if (seedText != null)
-		{
-			string changed = Path.Combine(Application.persistentDataPath, "changed-seed.json");
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllText(changed, File.ReadAllText(seed).Replace(seedText, changedTo));
-			seed = changed;
-		}
-		server = new GameServer(seed);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
 	/// <summary>The seeded player starts the game from the cover page (log in, sync) and reaches the main menu.</summary>
 	MainUIController LogIn()
 	{
-		if (server == null) StartServer();
+		if (server == null) Serve();
 		return PlayerTest.LogIn();
 	}
 
@@ -115,7 +90,7 @@ public class RewardTests : PlayerTest
 	[Fact]
 	public void FullBagRefusesTheHeroGift()
 	{
-		StartServer("\"heroSlot\": 50", "\"heroSlot\": 3"); // the seed's bag holds 3 heroes
+		Serve("\"heroSlot\": 50", "\"heroSlot\": 3"); // the seed's bag holds 3 heroes
 		MainUIController menu = LogIn();
 		Open(menu, MainUIController.MainUIPage.GIFTBOX);
 		UIGiftBox page = (UIGiftBox)menu.currentPageObject;

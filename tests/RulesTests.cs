@@ -14,33 +14,18 @@ using Xunit;
 /// </summary>
 public class RulesTests : PlayerTest
 {
-	GameServer server;
-	readonly string seedPath = Path.GetTempFileName();
-
-	public override void Dispose()
-	{
-		server?.Dispose();
-		File.Delete(seedPath);
-		base.Dispose();
-	}
-
 	/// <summary>The stage started from the cover page with team 3 and the partner Rin, on the seed as it is or as changed here.</summary>
 	TempSceneController Start(Action<JsonObject> change = null)
 	{
-		JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"))).AsObject();
-		change?.Invoke(seed);
-		File.WriteAllText(seedPath, seed.ToJsonString());
-		server = new GameServer(seedPath);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
+		if (change == null) Serve(); else Serve(change);
 		TempSceneController battle = BattleTests.StartStage(1801, 3, partner: "Rin");
 		BattleTests.WaitHeroTurn(battle);
 		return battle;
 	}
 
-	static JsonObject Row(JsonObject seed, string table, string key, int id)
+	static JsonObject Row(JsonObject tables, string table, string key, int id)
 	{
-		return seed["tables"][table]["data"].AsArray().Single(r => (int)r[key] == id).AsObject();
+		return tables[table]["data"].AsArray().Single(r => (int)r[key] == id).AsObject();
 	}
 
 	static Heros Hero(TempSceneController battle, int cardID)
@@ -102,10 +87,10 @@ public class RulesTests : PlayerTest
 	public void KilledMonsterDropsItsCoinsTheGaugeTurnsAHeroHyperAndAFallenHeroRevives()
 	{
 		// here the fire monster strikes hard (attack 30000), and the oracle starts with its gauge at 29 of 30 hits
-		TempSceneController battle = Start(seed =>
+		TempSceneController battle = Start(tables =>
 		{
-			Row(seed, "stageMonster", "stageMonsterID", 1801)["atk"] = 30000;
-			Row(seed, "bag", "bagID", 1803)["teamParam"] = new JsonObject { ["startHyper"] = 29 / 30f };
+			Row(tables, "stageMonster", "stageMonsterID", 1801)["atk"] = 30000;
+			Row(tables, "bag", "bagID", 1803)["teamParam"] = new JsonObject { ["startHyper"] = 29 / 30f };
 		});
 		Heros warden = Hero(battle, 1801), oracle = Hero(battle, 1803);
 		Monster fire = Monster(battle, 1801), light = Monster(battle, 1804);
@@ -169,18 +154,18 @@ public class RulesTests : PlayerTest
 		new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f }, new[] { 1, 1, 1, 1f })]
 	public void LeaderAndPartnerSkillsBuffTheirHeroesFromTheStart(string leader, string partner, float[] warden, float[] scout, float[] oracle, float[] blade, float[] ranger)
 	{
-		TempSceneController battle = Start(seed =>
+		TempSceneController battle = Start(tables =>
 		{
-			if (leader != null) Row(seed, "skill", "skillID", 1811)["param"] = leader;
-			if (partner != null) Row(seed, "skill", "skillID", 1815)["param"] = partner;
+			if (leader != null) Row(tables, "skill", "skillID", 1811)["param"] = leader;
+			if (partner != null) Row(tables, "skill", "skillID", 1815)["param"] = partner;
 		});
 		// each hero's captain rises (atk, hp, def, rcv), and its stats are its card's times them
 		var expected = new Dictionary<int, float[]> { [1801] = warden, [1802] = scout, [1803] = oracle, [1804] = blade, [1805] = ranger };
 		foreach (var pair in expected)
 		{
 			Heros hero = Hero(battle, pair.Key);
-			JsonObject seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
-			JsonObject card = pair.Key == 1805 ? Row(seed, "friend", "friendID", 1801)["card"].AsObject() : Row(seed, "bag", "bagID", pair.Key); // Rin lends 1805
+			JsonObject tables = JsonNode.Parse(File.ReadAllText(seedPath))["tables"].AsObject();
+			JsonObject card = pair.Key == 1805 ? Row(tables, "friend", "friendID", 1801)["card"].AsObject() : Row(tables, "bag", "bagID", pair.Key); // Rin lends 1805
 			Assert.Equal(pair.Value, new[] { (float)hero.mCaptainAtk, (float)hero.mCaptainHP, (float)hero.mCaptainDef, (float)hero.mCaptainRec });
 			Assert.Equal((int)card["hp"] * pair.Value[1], hero.maxHP, 2);
 			Assert.Equal((int)card["def"] * pair.Value[2], hero.defence, 2);

@@ -15,7 +15,7 @@ public class ShopTests : PlayerTest
 	/// <summary>The seeded player (the seed's tables changed as asked) starts the game and reaches the main screen.</summary>
 	MainUIController StartMenu(Action<JsonObject> changeTables = null)
 	{
-		Serve(changeTables);
+		if (changeTables == null) Serve(); else Serve(changeTables);
 		server.Random = new System.Random(14);
 		return LogIn();
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,25 +8,10 @@ using Xunit;
 /// <summary>Friends and ranking: the social page's friend list and search, the friend actions, mission help, the ranking pages and their rewards.</summary>
 public class SocialTests : PlayerTest
 {
-	GameServer server;
-
-	public override void Dispose()
-	{
-		server?.Dispose();
-		base.Dispose();
-	}
-
 	/// <summary>The game server stand-in on the seed (with these replacements in its text); the seeded player logs in from the cover page and the main menu opens.</summary>
 	MainUIController StartMenu(params string[] seedChanges)
 	{
-		string seed = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"));
-		for (int i = 0; i + 1 < seedChanges.Length; i += 2) seed = seed.Replace(seedChanges[i], seedChanges[i + 1]);
-		string path = Path.Combine(Application.persistentDataPath, "seed.json");
-		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(path, seed);
-		server = new GameServer(path);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
+		Serve(seedChanges);
 		return LogIn();
 	}
 

@@ -10,18 +10,9 @@ using Xunit;
 /// <summary>The start of the game, Splash → CoverPage → main screen, through the game server stand-in.</summary>
 public class StartFlowTests : PlayerTest
 {
-	readonly GameServer server = new GameServer();
-
 	public StartFlowTests()
 	{
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	public override void Dispose()
-	{
-		server.Dispose();
-		base.Dispose();
+		Serve();
 	}
 
 	static void StepUntil(Func<bool> done)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -8,39 +7,14 @@ using Xunit;
 /// <summary>Teams and stage entry: the team pages, entering a stage with a team and a partner, special events, explorers.</summary>
 public class TeamTests : PlayerTest
 {
-	GameServer server;
-	string seedPath;
-
 	public TeamTests()
 	{
-		StartServer(seed => { });
+		Serve();
 	}
 
-	/// <summary>(Re)starts the server stand-in on the seed as this changes it.</summary>
-	void StartServer(Action<JsonObject> change)
+	static JsonObject Row(JsonObject tables, string table, string key, int id)
 	{
-		Dispose(false);
-		JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "gameserver-seed.json"))).AsObject();
-		change(seed);
-		seedPath = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(seedPath, seed.ToJsonString());
-		server = new GameServer(seedPath);
-		server.Start();
-		ServerConnection.serverAddress = server.Address;
-	}
-
-	void Dispose(bool all)
-	{
-		server?.Dispose();
-		if (seedPath != null) File.Delete(seedPath);
-		if (all) base.Dispose();
-	}
-
-	public override void Dispose() { Dispose(true); }
-
-	static JsonObject Row(JsonObject seed, string table, string key, int id)
-	{
-		return seed["tables"][table]["data"].AsArray().Select(r => r.AsObject()).First(r => (int)r[key] == id);
+		return tables[table]["data"].AsArray().Select(r => r.AsObject()).First(r => (int)r[key] == id);
 	}
 
 	/// <summary>Waits for the menu to show this page.</summary>
@@ -189,7 +163,7 @@ public class TeamTests : PlayerTest
 	[Fact]
 	public void MembersStayWithinTheCostLimitAndTheTeamsGoRoundTheFive()
 	{
-		StartServer(seed => Row(seed, "team", "teamId", 5)["heroes"] = new JsonArray()); // team 5 empty
+		Serve(tables => Row(tables, "team", "teamId", 5)["heroes"] = new JsonArray()); // team 5 empty
 		MainUIController menu = LogIn();
 		menu.PageShow(MainUIController.MainUIPage.TEAM_OVERVIEW);
 		UITeamFormation page = Opened(MainUIController.MainUIPage.TEAM_OVERVIEW).uITeamFormation;
@@ -220,9 +194,9 @@ public class TeamTests : PlayerTest
 	[InlineData(true, true)]
 	public void HardIslandOpensOnceItsChapterIsCleared(bool cleared, bool opens)
 	{
-		StartServer(seed =>
+		Serve(tables =>
 		{
-			foreach (int stage in new[] { 1, 2 }) Row(seed, "stage", "stageID", stage)["rating"] = cleared ? 1 : 0;
+			foreach (int stage in new[] { 1, 2 }) Row(tables, "stage", "stageID", stage)["rating"] = cleared ? 1 : 0;
 		});
 		MainUIController menu = LogIn();
 		menu.PageShow(MainUIController.MainUIPage.ADVENTURE);
@@ -246,10 +220,10 @@ public class TeamTests : PlayerTest
 	[InlineData(3, 1, "", "2099-01-01 00:00:00", "2099-12-31 23:59:59", false)] // its period to come
 	public void SpecialEventsShowTheStagesOpenNow(int type, int status, string weekday, string start, string end, bool shown)
 	{
-		StartServer(seed =>
+		Serve(tables =>
 		{
-			Row(seed, "stage", "stageID", 1203)["status"] = 2;
-			JsonObject stage = Row(seed, "stage", "stageID", 1204);
+			Row(tables, "stage", "stageID", 1203)["status"] = 2;
+			JsonObject stage = Row(tables, "stage", "stageID", 1204);
 			stage["type"] = type;
 			stage["status"] = status;
 			stage["weekday"] = weekday;
@@ -269,9 +243,9 @@ public class TeamTests : PlayerTest
 	[InlineData(false, 0, false)] // neither: told so, nothing sent
 	public void ExplorerGoesFreeOnceADayElseForATicket(bool free, int tickets, bool goes)
 	{
-		StartServer(seed =>
+		Serve(tables =>
 		{
-			JsonObject user = Row(seed, "user", "userID", 1001);
+			JsonObject user = Row(tables, "user", "userID", 1001);
 			user["freeExplorer"] = free;
 			user["explorerKey"] = tickets;
 		});
