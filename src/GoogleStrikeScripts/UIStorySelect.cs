@@ -26,7 +26,7 @@ public class UIStorySelect : MainUI {
 		base.Show();
 
 		reset();
-		chapterNameLabel.text = chapterStaticInfo.name;
+		chapterNameLabel.text = StringDefine.Translate(chapterStaticInfo.name);
 
 		downloadStory();
 

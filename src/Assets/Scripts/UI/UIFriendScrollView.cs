@@ -89,7 +89,7 @@ public class UIFriendScrollView : UISocialScrollView
 			{
 				if ((int)skill.type == 1)
 				{
-					leaderSkillName = skill.name;
+					leaderSkillName = StringDefine.Translate(skill.name);
 					break;
 				}
 			}

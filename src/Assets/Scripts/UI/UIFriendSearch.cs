@@ -118,7 +118,7 @@ public class UIFriendSearch : MainUI
 				friendSlot.levelLabel.text = "" + searchFriendData.user.level;
 				friendSlot.nameLabel.text = "" + searchFriendData.user.name;
 				friendSlot.lastActiveLabel.gameObject.SetActive(false);    
-				friendSlot.leaderSkillNameLabel.text =  searchFriendData.hero.skill.name;
+				friendSlot.leaderSkillNameLabel.text =  StringDefine.Translate(searchFriendData.hero.skill.name);
 			}
 		}	
 		else

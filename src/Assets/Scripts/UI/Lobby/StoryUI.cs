@@ -13,7 +13,7 @@ public class StoryIsland : MonoBehaviour
 	{
 		chapterId = info.id;
 		icon.sprite = UIResource.GetIslandSprite(info.chapterNo);
-		nameLabel.text = info.name;
+		nameLabel.text = StringDefine.Translate(info.name);
 	}
 
 	public void onClickButton()
