@@ -39,13 +39,27 @@ public partial class GameServer
 
 	List<JsonObject> Friends { get { return Rows("friend").Where(f => (bool?)f["isFriend"] == true).ToList(); } }
 
-	/// <summary>The partners a stage may be played with: the friends, and the other players met too when "all".</summary>
+	/// <summary>
+	/// The partners a stage may be played with: the friends, and the other players met too when "all"; each one's card
+	/// filled from the card table, with its skills, as a play lends it (StageFriend).
+	/// </summary>
 	JsonObject FriendSync(JsonObject body)
 	{
 		JsonObject answer = WithSync(Done(), "friend");
-		if ((bool?)body["all"] != true)
-			answer["sync"]["friend"]["data"] = new JsonArray(Friends.Select(f => f.DeepClone()).ToArray());
+		List<JsonObject> partners = (bool?)body["all"] == true ? Rows("friend").ToList() : Friends;
+		answer["sync"]["friend"]["data"] = new JsonArray(partners.Select(PartnerShown).ToArray());
 		return answer;
+	}
+
+	JsonNode PartnerShown(JsonObject friend)
+	{
+		var shown = (JsonObject)friend.DeepClone();
+		JsonObject card = friend["card"].AsObject();
+		var hero = (JsonObject)(Row("card", Int(card["cardID"]))?.DeepClone() ?? new JsonObject());
+		foreach (var field in card) hero[field.Key] = field.Value?.DeepClone();
+		hero["skills"] ??= new JsonArray(Table("skill").Where(s => Int(s["cardID"]) == Int(card["cardID"])).Select(s => s.DeepClone()).ToArray());
+		shown["card"] = hero;
+		return shown;
 	}
 
 	/// <summary>A hero card as a player shows it: the card's row at that level, with its skills.</summary>
