@@ -209,6 +209,8 @@ public class AccountTests : PlayerTest
 		MainUIController menu = StartMenu();
 		menu.PageShow(MainUIController.MainUIPage.STORYBOOK_BOOK_SELECTION);
 		WaitPage(menu, MainUIController.MainUIPage.STORYBOOK_BOOK_SELECTION);
+		Assert.Equal(new[] { "Ember Coast", "Frost Bay", "Green Meadow", "Proving Grounds", "River Lands", "The Old Road", "Training Camp" },
+			UnityEngine.Object.FindObjectsOfType<StoryIsland>().Select(i => i.nameLabel.text).OrderBy(n => n, StringComparer.Ordinal));
 		UnityEngine.Object.FindObjectsOfType<StoryIsland>().Single(i => i.nameLabel.text == "The Old Road").onClickButton();
 		WaitPage(menu, MainUIController.MainUIPage.STORY);
 		var slots = UnityEngine.Object.FindObjectsOfType<StorySlot>().Where(s => s.gameObject.activeInHierarchy).ToList();

@@ -332,6 +332,7 @@ public class BattleHudTests : PlayerTest
 		UIBattleResult_Loot_Popup loot = null;
 		BattleTests.StepUntil(() => (page = Game.mainUIController?.currentMainUICanvas as UIBattleResult_MainUICanvas) != null
 			&& (loot = page.content_RT.GetComponentInChildren<UIBattleResult_Loot_Popup>()) != null);
+		Assert.Equal("Battle Result", page.titleBar.title_Label.text);
 		Assert.Equal("200", Text(loot, "rewardCoin_Label"));
 		Assert.Equal("100", Text(loot, "rewardExp_Label"));
 		BattleTests.StepUntil(() => !loot.GetComponentInChildren<UIBattleResult_Objective>().GetCanSkip());
@@ -370,7 +371,9 @@ public class BattleHudTests : PlayerTest
 
 		// the first stage of chapter 2001 was unlocked by this clear; then the stage page
 		MainUIChapterUnlockPopup unlocked = Popped<MainUIChapterUnlockPopup>();
-		Assert.Single(unlocked.GetComponentsInChildren<MainUIChapterUnlockPopup_Row>());
+		MainUIChapterUnlockPopup_Row row = Assert.Single(unlocked.GetComponentsInChildren<MainUIChapterUnlockPopup_Row>());
+		Assert.Equal("Adventure: Main Story", row.worldLabel.text);
+		Assert.Equal("Hidden Woods", row.chapterLabel.text);
 		Assert.Equal(new[] { 2001 }, Game.runtimeData.db.stageTable.GetNewStages().Select(s => s.chapterId));
 		unlocked.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
 		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.STAGE_SELECTION);

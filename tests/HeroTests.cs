@@ -202,6 +202,7 @@ public class HeroTests : PlayerTest
 		Assert.Equal(Game.runtimeData.db.cardTable.dataList.Select(c => c.cardID).OrderBy(id => id), shown.Keys.OrderBy(id => id));
 		Assert.All(shown, card => Assert.Equal(!owned.Contains(card.Key), card.Value));
 		Assert.True(shown[1102]);
+		Assert.All(ServerConnection.GetInstance().GetHeroesList(), hero => Assert.False(shown[hero.cardID])); // every owned hero shows
 		Assert.Equal(owned.Count + "/" + shown.Count, Object.FindObjectOfType<HeroListContainer>().countPanel.label.text);
 	}
 

@@ -43,9 +43,10 @@ public class HomeTests : PlayerTest
 	[Fact]
 	public void TutorialHomeNpcTypesItsLinesATapAdvancesThenThePointerAndTheAdventure()
 	{
-		MainUIController menu = StartMenu("{ \"stageID\": 2102, \"chapterID\": 2100,", "{ \"stageID\": 2102, \"chapterID\": 0,"); // one tutorial stage open
+		MainUIController menu = StartMenu(); // the seed's tutorial chapter: one stage open (2100; its clear opens 2102)
 		UIHomeTutorial_MainUICanvas home = OpenTutorialHome(menu, TutorialState.BASIC_TUTORIAL);
 		UIChapterData chapter = UIChapterData.Get(2100);
+		Assert.Equal("Home", home.titleBar.title_Label.text);
 		Assert.True(home.adventureButton.gameObject.activeSelf);
 		Assert.Equal(chapter.chapterName, home.adventureButton.GetComponentInChildren<UIHome_TitlePanel>().title_Text.text);
 		Assert.False(home.pointerGO.activeSelf);

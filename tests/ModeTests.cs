@@ -209,6 +209,17 @@ public class ModeTests : PlayerTest
 		Assert.Equal((int)World.WorldID.TUTORIAL_MODE, Game.runtimeData.db.tutorialWorld.worldId);
 		Assert.Equal(2100, Game.runtimeData.db.tutorialWorld.GetAvailableChapters()[0].chapterId);
 
+		// one tutorial stage open: the NPC's first dialogue, a tap on each line once typed, then the pointer
+		UIDialogData dialog = Game.runtimeData.db.uiDialogueTable.FindByKey(1);
+		UIDialoguePopup popup = null;
+		BattleTests.StepUntil(() => (popup = UnityEngine.Object.FindObjectOfType<UIDialoguePopup>()) != null);
+		foreach (string line in dialog.messages)
+		{
+			BattleTests.StepUntil(() => popup.dialogueLabel.text == line && popup.nextArrowGO.activeSelf, () => popup.dialogueLabel.text);
+			popup.OnClicked_BackButton();
+		}
+		BattleTests.StepUntil(() => popup == null && home.pointerGO.activeSelf);
+
 		// its first stage (a stage of the tutorial world, on the islands' page in its tutorial form) plays in the tutorial scene
 		home.adventureButton.OnClicked();
 		BattleTests.StepUntil(() => main.currentPage == MainUIController.MainUIPage.STAGE_SELECTION_TUTORIAL && !main.fading);
@@ -247,8 +258,9 @@ public class ModeTests : PlayerTest
 		Assert.Equal(2100, (int)result["stageID"]);
 		Assert.Equal((int)BattleDefine.BattleResultType.WIN, (int)result["objectives"][0]["status"]);
 
-		// every stage of the tutorial world cleared (the other was already): the player is to draw a card next
+		// the clear opens stage 2102 (already rated): every stage of the tutorial world cleared, the player is to draw a card next
 		BattleTests.StepUntil(() => Game.tutorial.state == TutorialState.DRAW_CARD);
+		Assert.Equal(new[] { 2102 }, Game.runtimeData.db.stageTable.GetNewStages().Select(s => s.stageId));
 		Assert.Equal(1, DB.GetInstance().getUser().passTutorial);
 	}
 
@@ -287,7 +299,14 @@ public class ModeTests : PlayerTest
 	[InlineData(false)]
 	public void ALostTutorialStageOffersToRetryItOrGiveUp(bool retry)
 	{
-		// a tutorial stage already cleared (rated): no classroom before the battle
+		// a tutorial stage already cleared (rated): no classroom before the battle; 2102, open as the clear of 2100 opens it
+		Serve(tables =>
+		{
+			var locked = tables["lockedStage"]["data"].AsArray();
+			var giant = locked.Single(s => (int)s["stageID"] == 2102);
+			locked.Remove(giant);
+			tables["stage"]["data"].AsArray().Add(giant);
+		});
 		var tutorial = Assert.IsType<NewTutorialSceneController>(BattleTests.StartStage(2102, worldID: 3));
 		Assert.False(tutorial.classRoom.gameObject.activeSelf);
 

@@ -23,12 +23,12 @@ public class RewardTests : PlayerTest
 		BattleTests.StepUntil(() => menu.currentPage == page && !menu.fading);
 	}
 
-	/// <summary>The reward popup that opens next: the quantity of each of its rows; then it is closed with its OK button.</summary>
+	/// <summary>The reward popup that opens next: the name and quantity of each of its rows; then it is closed with its OK button.</summary>
 	static string[] TakeRewardPopup()
 	{
 		MainUIRewardPopup popup = null;
 		BattleTests.StepUntil(() => (popup = UnityEngine.Object.FindObjectOfType<MainUIRewardPopup>()) != null && !popup.isBusy);
-		string[] rows = popup.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.quantity_Label.text).ToArray();
+		string[] rows = popup.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.name_Label.text + " " + r.quantity_Label.text).ToArray();
 		popup.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
 		BattleTests.StepUntil(() => popup == null);
 		return rows;
@@ -70,7 +70,7 @@ public class RewardTests : PlayerTest
 		Assert.Equal(new[] { "A new friend", "Diamonds for you", "Welcome gift" }, slots.Select(s => s.nameLabel.text).OrderBy(n => n));
 
 		slots.Single(s => s.nameLabel.text == "Diamonds for you").onClickGet();
-		Assert.Equal(new[] { "x10" }, TakeRewardPopup());
+		Assert.Equal(new[] { "星石 x10" }, TakeRewardPopup());
 		Assert.Equal(1502, (int)server.Received.Single(r => r.action == "get").body["giftID"]);
 		Assert.Equal(60, Player.diamond);
 		Assert.Equal("60", menu.uIPlayerInfo.diamondLabel.text);
@@ -78,7 +78,7 @@ public class RewardTests : PlayerTest
 
 		int heroes = ServerConnection.GetInstance().NumberOfHeroes();
 		page.onClickCollectAll();
-		Assert.Equal(new[] { "x500", "x1" }, TakeRewardPopup()); // 500 coins and the Flame Archer
+		Assert.Equal(new[] { "金幣 x500", "Flame Archer x1" }, TakeRewardPopup());
 		Assert.Equal(5500, Player.money);
 		Assert.Equal(heroes + 1, ServerConnection.GetInstance().NumberOfHeroes());
 		Assert.Empty(ServerConnection.GetInstance().GetGiftList());
@@ -121,7 +121,7 @@ public class RewardTests : PlayerTest
 		Assert.Equal(new[] { true, true, false }, done.Select(s => s.getButton.activeSelf));
 
 		done[0].onClickGet();
-		Assert.Equal(new[] { "x1,000" }, TakeRewardPopup());
+		Assert.Equal(new[] { "金幣 x1,000" }, TakeRewardPopup());
 		Assert.Equal(1501, (int)server.Received.Single(r => r.endpoint == "ach").body["achievementID"]);
 		Assert.Equal(6000, Player.money);
 		Assert.Equal(new[] { "Three heroes", "Chapter 1 cleared", "Stronger" },
@@ -163,7 +163,7 @@ public class RewardTests : PlayerTest
 
 		page.inputField.text = "spring2024";
 		page.onClickButton();
-		Assert.Equal(new[] { "x500", "x1" }, TakeRewardPopup()); // 500 coins and an equipment
+		Assert.Equal(new[] { "金幣 x500", "裝備 x1" }, TakeRewardPopup()); // 500 coins and an equipment
 		Assert.Equal("", page.inputField.text);
 		Assert.Equal(5500, Player.money);
 		Assert.Contains(ServerConnection.GetInstance().GetEquipmentList(), e => e.equipmentID == 201 && e.equipBagID > 12);
@@ -202,7 +202,7 @@ public class RewardTests : PlayerTest
 		Assert.True(camp.dialyGiftControl.ready_GO.activeSelf);
 
 		camp.plantButton.OnClicked();
-		Assert.Equal(new[] { "x300", "x3" }, TakeRewardPopup());
+		Assert.Equal(new[] { "金幣 x300", "星石 x3" }, TakeRewardPopup());
 		Assert.Equal(5300, Player.money);
 		Assert.Equal(53, Player.diamond);
 		Assert.False(camp.dialyGiftControl.ready_GO.activeSelf);

@@ -65,6 +65,7 @@ public class SocialTests : PlayerTest
 
 		FriendSlot[] slots = UnityEngine.Object.FindObjectsOfType<FriendSlot>();
 		Assert.Equal(new[] { "Sora", "Kai", "Mika", "Rin" }, slots.Select(s => s.nameLabel.text));
+		Assert.Equal(new[] { "12 Tide Leader", "9 Forest Leader", "10 Flame Leader", "15 Dusk Pact" }, slots.Select(s => s.levelLabel.text + " " + s.leaderSkillNameLabel.text));
 		Assert.Equal("4/20", menu.uITitle.countText.text);
 
 		slots[0].button.OnPointerClick(null);
@@ -96,6 +97,7 @@ public class SocialTests : PlayerTest
 		search.onClickSearch();
 		Answered("friend", "search");
 		Assert.Equal("Nico", search.friendSlot.nameLabel.text);
+		Assert.Equal("Flame Leader", search.friendSlot.leaderSkillNameLabel.text);
 		Assert.True(search.friendSlot.sendButton.gameObject.activeSelf);
 		search.friendSlot.onClickSend();
 		Answered("friend", "request");
