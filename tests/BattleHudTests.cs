@@ -37,13 +37,13 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(BattleProcess.BattleStates.WINGAME, battle.battleState);
 	}
 
-	/// <summary>The finger on a hero icon: its hold button lifted after that long (a tap), or still held (a hold).</summary>
-	static void Touch(BattleHeroIcon icon, float holdTime, bool lifted)
+	/// <summary>The finger pressed on a hero icon's screen point, held there that long (a tap, or a hold from half a second) and lifted.</summary>
+	static void Touch(BattleHeroIcon icon, float holdTime)
 	{
-		Input.SimulateMouse(BattleUIController.getInstance().mCamera.WorldToScreenPoint(icon.transform.position), false);
-		icon.holdButton.holdTime = holdTime;
-		if (lifted) icon.onUpIcon(icon.holdButton);
-		else icon.onHoldIcon(icon.holdButton);
+		Vector3 at = BattleUIController.getInstance().mCamera.WorldToScreenPoint(icon.holdButton.transform.position);
+		Input.SimulateMouse(at, true);
+		Engine.Step(1 + Mathf.RoundToInt(holdTime / Time.FrameStep));
+		Input.SimulateMouse(at, false);
 		Engine.Step();
 	}
 
@@ -75,13 +75,14 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal("1/2", ui.hud.waveText.text);
 
 		// a tap on the second icon makes its hero the current one, a tap on the first gives the turn back
-		Touch(icons[1], 0.1f, true);
+		Touch(icons[1], 0.1f);
 		Assert.Equal(1, (int)battle.currentHeroID);
-		Touch(icons[0], 0.1f, true);
+		Touch(icons[0], 0.1f);
 		Assert.Equal(0, (int)battle.currentHeroID);
 
-		// holding the first icon shows its hero's card: the wood leader's ATK is raised 10% by its own leader skill (wood +10%)
-		Touch(icons[0], 0.6f, false);
+		// holding the first icon shows its hero's card, which stays when the finger is lifted: the wood leader's ATK is raised
+		// 10% by its own leader skill (wood +10%)
+		Touch(icons[0], 0.6f);
 		Assert.Equal(BattleUIController.BattleUIFlow.INFO, ui.battleUIFlow);
 		BattleHeroInfo card = ui.battleInfoController.GetComponentsInChildren<BattleHeroInfo>().First();
 		Assert.Equal(ServerConnection.GetInstance().GetHeroById(2050).translatedName, card.nameLabel.text);
@@ -116,7 +117,7 @@ public class BattleHudTests : PlayerTest
 		// the other hero's turn: a hero that has moved can't be given the turn
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(1, (int)battle.currentHeroID);
-		Touch(icons[0], 0.1f, true);
+		Touch(icons[0], 0.1f);
 		Assert.Equal(1, (int)battle.currentHeroID);
 	}
 
@@ -223,7 +224,7 @@ public class BattleHudTests : PlayerTest
 		Assert.True(ui.battleHeroIconList[0].dieIcon.activeSelf);
 
 		// a tap on the fallen hero's icon: no video can be shown, so the ticket alert with the one ticket held
-		Touch(ui.battleHeroIconList[0], 0.1f, true);
+		Touch(ui.battleHeroIconList[0], 0.1f);
 		Assert.IsNotType<UIAlertPopup_Video>(ui.uIAlertPopup);
 		Assert.Equal(string.Format(StringDefine.UI_REVIVE_ONE, 1), ui.uIAlertPopup.mainText.text);
 		ui.uIAlertPopup.rightButton.onClick.Invoke();

@@ -2,7 +2,7 @@
 // battle UI's parts as the scene would hold them, on the battle scene's load): the popups and banners, and on the
 // hero icon (the one the battle copies for each hero) the moved, dead, frozen, stunned and skip-skill marks, the
 // skill-ready mark and the leader and partner badges. The hero icon's touch area is a box the UI camera's ray
-// finds (its hold button, which names the icon), the UI camera seeing the 1024-high HUD.
+// finds (its hold button, which names the icon and sends it the hold and the lift), the UI camera seeing the 1024-high HUD.
 using System.Linq;
 using UnityEngine;
 
@@ -22,6 +22,9 @@ public static class BattleHud
 		foreach (GameObject part in hidden.Where(p => p != null)) part.SetActive(false);
 		icon.holdButton.gameObject.AddComponent<BoxCollider>().size = new Vector3(120f, 120f, 10f);
 		icon.holdButton.obj = icon.gameObject;
+		icon.holdButton.target = icon.gameObject;
+		icon.holdButton.holdMessage = "onHoldIcon";
+		icon.holdButton.upMessage = "onUpIcon";
 		ui.mCamera.orthographicSize = 512f;
 	}
 }

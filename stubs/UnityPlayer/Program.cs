@@ -2,13 +2,14 @@
 // says which root components each scene holds (scenes are not written), loads the first scene and
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
-//   look              prints the scenes' visible labels, buttons and input fields by object name
+//   look              prints the scenes' visible labels, buttons and input fields by object name (in a battle: the units,
+//                     their HP, SP and statuses, and the team bar's icons with their screen points)
 //   click NAME        invokes that button (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
 //                     (an int for a component parameter: the i-th active one of its type; a tk2d button comes as tapped)
 //   type NAME TEXT    fills that input field
-//   drag X1 Y1 X2 Y2  the finger pressed at that screen point, moved to the second and released
+//   drag X1 Y1 X2 Y2 [N]  the finger pressed at that screen point, moved to the second, held there N frames (1) and released
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -212,7 +213,7 @@ public static class Program
 				case "click": Click(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : null); break;
 				case "type": Type(words.Length > 1 ? words[1] : "", words.Length > 2 ? words[2] : ""); break;
 				case "drag": Drag(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(float.Parse).ToArray()); break;
-				default: Console.WriteLine("? frames N | look | click NAME | click Type.Method [ARG] | type NAME TEXT | drag X1 Y1 X2 Y2"); break;
+				default: Console.WriteLine("? frames N | look | click NAME | click Type.Method [ARG] | type NAME TEXT | drag X1 Y1 X2 Y2 [N]"); break;
 			}
 		}
 	}
@@ -273,12 +274,26 @@ public static class Program
 		foreach (Coins unit in battle.heroesList.Where(h => h != null).Concat<Coins>(battle.monstersList.Where(m => m != null && !m.isDie())))
 		{
 			Vector3 at = battle.mCamera.WorldToScreenPoint(unit.transform.position);
-			string name = unit is Heros hero ? "hero " + (ServerConnection.GetInstance().GetHeroById(hero.bagID)?.translatedName ?? UIHeroData.Create(hero.characterID).name) + " (bag " + (int)hero.bagID + ")" : "monster " + (int)unit.characterID;
+			string name = unit is Heros hero ? "hero " + HeroName(hero) + " (bag " + (int)hero.bagID + ")" : "monster " + (int)unit.characterID;
 			Console.WriteLine("  " + name + " at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y)
 				+ " hp " + Mathf.CeilToInt(unit.hP) + "/" + Mathf.CeilToInt(unit.maxHP) + (unit.isDie() ? " dead" : "")
+				+ (unit is Heros h && h.mSuperSkillControl != null ? " sp " + h.mSuperSkillControl.currentSP + "/" + h.mSuperSkillControl.maxSP : "")
+				+ (unit.statusList.Count > 0 ? " statuses " + string.Join(", ", unit.statusList.Select(st => st.theStatus + " " + st.remain)) : "")
 				+ (battle.heroesList.IndexOf(unit as Heros) == (int)battle.currentHeroID ? " (its turn)" : ""));
 		}
+		BattleUIController ui = battle.battleUIController;
+		for (int i = 0; ui != null && i < ui.battleHeroIconList.Count; i++)
+		{
+			BattleHeroIcon icon = ui.battleHeroIconList[i];
+			if (!icon.gameObject.activeInHierarchy || !icon.holdButton.gameObject.activeInHierarchy) continue;
+			Vector3 at = ui.UICamera.WorldToScreenPoint(icon.holdButton.transform.position);
+			Heros hero = battle.getMyHeroList()[icon.teamId];
+			Console.WriteLine("  icon " + i + " (" + HeroName(hero) + ") at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y) + (icon.skillOkObject.activeSelf ? " (skill ready)" : ""));
+		}
 	}
+
+	/// <summary>A battle hero's name: its bag hero's, or its card's (a partner's hero).</summary>
+	static string HeroName(Heros hero) { return ServerConnection.GetInstance().GetHeroById(hero.bagID)?.translatedName ?? UIHeroData.Create(hero.characterID).name; }
 
 	static bool Within(Component c, Component item)
 	{
@@ -390,14 +405,14 @@ public static class Program
 		return c;
 	}
 
-	/// <summary>The finger pressed at a screen point, moved to another and released, a frame each.</summary>
+	/// <summary>The finger pressed at a screen point (a frame), moved to another and held there N frames (1 if not given), then released (a frame).</summary>
 	static void Drag(float[] points)
 	{
-		if (points.Length != 4) { Console.WriteLine("? drag X1 Y1 X2 Y2"); return; }
+		if (points.Length != 4 && points.Length != 5) { Console.WriteLine("? drag X1 Y1 X2 Y2 [N]"); return; }
 		Input.SimulateMouse(new Vector2(points[0], points[1]), true);
 		Engine.Step();
 		Input.SimulateMouse(new Vector2(points[2], points[3]), true);
-		Engine.Step();
+		Engine.Step(points.Length > 4 ? (int)points[4] : 1);
 		Input.SimulateMouse(new Vector2(points[2], points[3]), false);
 		Engine.Step();
 	}
