@@ -63,7 +63,7 @@ namespace UnityEngine
 			LoadNow(firstScene, false);
 		}
 
-		/// <summary>Runs frames of the player loop.</summary>
+		/// <summary>Runs frames of the player loop; a frame first waits for the web answers under way (up to a few seconds).</summary>
 		public static void Step(int frames = 1)
 		{
 			for (int i = 0; i < frames; i++) Frame();
@@ -71,6 +71,7 @@ namespace UnityEngine
 
 		static void Frame()
 		{
+			Networking.WebTransfer.WaitUnderWay();
 			s_InFrame = true;
 			try
 			{

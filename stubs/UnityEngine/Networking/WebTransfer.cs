@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the transfer behind WWW and UnityWebRequest (HTTP through one shared
 // HttpClient, file:// URLs and plain paths from the disk). It runs on the thread pool; isDone only reads the task.
+// The next frame waits for it (WaitUnderWay), up to a few seconds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,8 +20,13 @@ namespace UnityEngine.Networking
 			ConnectTimeout = TimeSpan.FromSeconds(30),
 		}) { Timeout = Timeout.InfiniteTimeSpan };
 
+		/// <summary>How long (seconds from its start) a frame waits for a transfer under way.</summary>
+		internal const double AnswerWait = 5;
+		static readonly List<WebTransfer> s_UnderWay = new List<WebTransfer>();
+
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		Task m_Task;
+		DateTime m_Started;
 		long m_Received, m_Total = -1;
 
 		// written by the task before it completes, read once isDone
@@ -47,8 +53,30 @@ namespace UnityEngine.Networking
 		public Task Start(string url, string method, byte[] body, IDictionary<string, string> headers)
 		{
 			var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
+			m_Started = DateTime.UtcNow;
 			m_Task = Task.Run(() => Run(url, method, body, h));
+			lock (s_UnderWay) s_UnderWay.Add(this);
 			return m_Task;
+		}
+
+		/// <summary>
+		/// Blocks until the transfers under way are done, each up to AnswerWait seconds from its start: a device's frames
+		/// take real time, so an answer that the game waits for comes within a few of its frames, not after hundreds of
+		/// simulated ones.
+		/// </summary>
+		internal static void WaitUnderWay()
+		{
+			WebTransfer[] underWay;
+			lock (s_UnderWay)
+			{
+				s_UnderWay.RemoveAll(t => t.isDone);
+				underWay = s_UnderWay.ToArray();
+			}
+			foreach (WebTransfer t in underWay)
+			{
+				double left = (t.m_Started.AddSeconds(AnswerWait) - DateTime.UtcNow).TotalMilliseconds;
+				if (left > 0) t.Wait((int)left);
+			}
 		}
 
 		/// <summary>Blocks until the transfer is done or the time (ms) runs out.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using MiniJSON;
 using WebSocketSharp;
@@ -19,6 +20,11 @@ public class SocketController : MonoBehaviour
 	readonly Dictionary<SocketResultType, Action<string>> callbacks = new Dictionary<SocketResultType, Action<string>>();
 	// what the sockets' thread received (from which socket), handed to the callbacks in Update
 	readonly Queue<KeyValuePair<WebSocket, KeyValuePair<SocketResultType, string>>> received = new Queue<KeyValuePair<WebSocket, KeyValuePair<SocketResultType, string>>>();
+
+	// what the next frame waits for, up to answerWait ms: the socket's opening and the answers asked for (their types)
+	const int answerWait = 5000;
+	bool mOpening;
+	readonly HashSet<SocketResultType> awaited = new HashSet<SocketResultType>();
 
 	WebSocket mSocket;
 	WebSocket mOpened;
@@ -56,7 +62,8 @@ public class SocketController : MonoBehaviour
 		mOnConnected = onConnected;
 		WebSocket socket = new WebSocket(serverAddress);
 		mSocket = socket;
-		socket.OnOpen += (sender, e) => { lock (received) mOpened = socket; };
+		lock (received) mOpening = true;
+		socket.OnOpen += (sender, e) => { lock (received) { mOpened = socket; System.Threading.Monitor.PulseAll(received); } };
 		socket.OnMessage += (sender, e) => onSocketMessage(socket, e.Data);
 		socket.OnClose += (sender, e) => keep(socket, SocketResultType.disconnected, "{}");
 		System.Threading.Tasks.Task.Run(() => socket.Connect());
@@ -102,6 +109,10 @@ public class SocketController : MonoBehaviour
 	{
 		setCallback(answerType, callback);
 		emit(request, data);
+		if (isConnected)
+		{
+			lock (received) awaited.Add(answerType);
+		}
 	}
 
 	/// <summary>A connection error seen elsewhere (the error popup): reported to the error callback.</summary>
@@ -132,6 +143,7 @@ public class SocketController : MonoBehaviour
 		lock (received)
 		{
 			received.Enqueue(new KeyValuePair<WebSocket, KeyValuePair<SocketResultType, string>>(socket, new KeyValuePair<SocketResultType, string>(type, data)));
+			System.Threading.Monitor.PulseAll(received);
 		}
 	}
 
@@ -140,6 +152,16 @@ public class SocketController : MonoBehaviour
 		WebSocket opened;
 		lock (received)
 		{
+			// a device's frames take real time, so the opening or the answer under way comes within a few of them: the
+			// frame waits for it (or for the socket's error or close)
+			DateTime until = DateTime.Now.AddMilliseconds(answerWait);
+			while ((mOpening && mOpened == null || awaited.Count > 0 && !received.Any(m => m.Key == mSocket && (awaited.Contains(m.Value.Key) || m.Value.Key == SocketResultType.error)))
+				&& !received.Any(m => m.Key == mSocket && m.Value.Key == SocketResultType.disconnected) && DateTime.Now < until)
+			{
+				System.Threading.Monitor.Wait(received, Math.Max(0, (int)(until - DateTime.Now).TotalMilliseconds));
+			}
+			mOpening = false;
+			awaited.Clear();
 			opened = mOpened;
 			mOpened = null;
 		}
