@@ -193,12 +193,21 @@ public partial class MainUIController
 	UILinkage mUILinkage = null;
 
 	//a page id with no canvas setting is an old page: it is shown as the current page object
-	//(the general shop is the old page of the shop type it is given, and that page is the current one)
+	//(the general shop is the old page of the shop type it is given, and that page is the current one; the chapter
+	//selection is the islands' page of the world it is given; the IAP shop is the diamond page of the store's products)
 	partial void ShowOldPage(MainUIPage toPage, object[] parameters)
 	{
 		if (toPage == MainUIPage.SHOP_GENERAL)
 		{
 			currentPage = toPage = GetShopPage(parameters.Length > 0 && parameters[0] is ShopData.ShopType ? (ShopData.ShopType)parameters[0] : ShopData.ShopType.NORMAL);
+		}
+		if (toPage == MainUIPage.CHAPTER_SELECTION)
+		{
+			selectedWorldId = ((UIWorldData)parameters[0]).worldId;
+		}
+		if (toPage == MainUIPage.SHOP_IAP)
+		{
+			uIShopBuyDiamond.setIAPData(Game.runtimeData.db.iapTable.GetDiamondList());
 		}
 		currentPageObject = GetOldPage(toPage);
 		currentPageObject.gameObject.SetActive(true);
@@ -251,6 +260,7 @@ public partial class MainUIController
 			case MainUIPage.GACHA_TUTORIAL:
 			case MainUIPage.GACHA: return uIGacha;
 			case MainUIPage.GACHAPAGE: return gachaPrefab;
+			case MainUIPage.SHOP_IAP:
 			case MainUIPage.SHOPBUYDIAMOND: return uIShopBuyDiamond;
 			case MainUIPage.SHOPBUYSLOT: return OldPage(ref mUIShopBuySlot);
 			case MainUIPage.SHOPCANDY: return OldPage(ref mUIShopCandy);
@@ -273,6 +283,7 @@ public partial class MainUIController
 				return uITeamFormation;
 			case MainUIPage.ADVENTURE:
 			case MainUIPage.STAGE_SELECTION:
+			case MainUIPage.CHAPTER_SELECTION:
 			case MainUIPage.STAGE_SELECTION_TUTORIAL: return uIIslandSelect;
 			case MainUIPage.BATTLE_ENTRY: return uISpecialEvent;
 		}

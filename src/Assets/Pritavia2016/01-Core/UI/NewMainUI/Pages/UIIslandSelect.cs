@@ -508,7 +508,7 @@ public class UIIslandSelect : MainUI
 
 	void setup()
 	{
-		chaptersInfo = ServerConnection.GetInstance().GetWorld((int)World.WorldID.STORY_MODE).chapters;
+		chaptersInfo = ServerConnection.GetInstance().GetWorld(mainUIController.currentPage == MainUIController.MainUIPage.CHAPTER_SELECTION ? mainUIController.selectedWorldId : (int)World.WorldID.STORY_MODE).chapters;
 
 		// Temporary fix to force tutorial island 0
 		if(GlobalData.GetInstance().playerProfile.passTutorial == 0)
