@@ -519,6 +519,7 @@ public class UIIslandSelect : MainUI
 		removeNoStageIsland();
 
 		islandCount = chaptersInfo.Count;
+		lastIsland = islandCount - 1; // the world's last island, unless the one chosen before is of this world
 
 		if(!mainUIController.isHardMode && mainUIController.selectedIslandId1 != -1)
 		{
@@ -590,6 +591,12 @@ public class UIIslandSelect : MainUI
 			UIIsland temp = GameObject.Instantiate(tempIsland);
 			temp.transform.SetParent(islandParent);
 			islandList.Insert(0, temp);
+		}
+		for(int i = islandList.Count - 1 ; i >= islandCount ; i--)
+		{
+			// islands of a world shown before that has more chapters
+			Destroy(islandList[i].gameObject);
+			islandList.RemoveAt(i);
 		}
 		tempIsland.gameObject.SetActive(false);
 
