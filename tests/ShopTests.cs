@@ -82,15 +82,20 @@ public class ShopTests : PlayerTest
 		Assert.Matches(@"^\d\d:\d\d:\d\d$", store.timerLabel.text);
 		Assert.Equal(1, Requests("shop", "sync"));
 		Func<ShopItemData> archer = () => ServerConnection.GetInstance().GetShopItems(ShopData.ShopType.NORMAL).Single(x => x.shopItemID == 1);
+		// the archer's row as the store lists it; a tap on it asks to buy
+		Func<ShopSlot> archerRow = () => menu.uIShopScrollView.GetComponentsInChildren<ShopSlot>()
+			.Single(s => s.button.buttonTag == ServerConnection.GetInstance().GetShopItems(ShopData.ShopType.NORMAL).FindIndex(x => x.shopItemID == 1));
+		Assert.Equal("500", archerRow().price[0].text);
 
-		store.OnClickListIcon(null, archer());
+		archerRow().button.OnPointerClick(null);
 		Confirm(menu);
 		BattleTests.StepUntil(() => Heroes(102) == 2);
 		Assert.Equal(4500, Profile.coin);
 		Assert.False(archer().hasStock);
+		Assert.True(archerRow().soldOutSprite.activeSelf);
 
 		// sold out: no confirmation, nothing sent
-		store.OnClickListIcon(null, archer());
+		archerRow().button.OnPointerClick(null);
 		Assert.False(menu.uIAlertPopup.gameObject.activeSelf);
 		Assert.Equal(1, Requests("shop", "buy"));
 
@@ -99,6 +104,11 @@ public class ShopTests : PlayerTest
 		BattleTests.StepUntil(() => archer().hasStock);
 		Assert.Equal(45, Profile.diamond);
 		Assert.Equal(1, (int)LastRequest("shop", "refresh")["shopID"]);
+
+		// the main screen shows no row of the store
+		menu.menuButtons[0].GetComponent<Button>().onClick.Invoke();
+		BattleTests.StepUntil(() => menu.currentPage == Page.MAIN && !menu.fading, () => menu.currentPage.ToString());
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<ShopSlot>());
 	}
 
 	[Fact]

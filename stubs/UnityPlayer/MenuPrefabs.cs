@@ -1,7 +1,7 @@
 // What the menu's page prefabs hold and wire in their inspector that the code does not set (prefabs are not written;
 // the player builds them once a scene is loaded, as Unity would find them in the build): the elements of their
-// arrays; for the older pages' lists (heroes, equipment) the hierarchy under each list's content and the tk2d buttons
-// of its icons, which tell the list of each touch; a friend list slot's touch button, the slot's child, which sends
+// arrays; for the older pages' lists (heroes, equipment, the store's rows) the hierarchy under each list's content and
+// the tk2d buttons of its icons, which tell the list of each touch; a friend list slot's touch button, the slot's child, which sends
 // its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
 // the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
 // on its rank badge; the ranking home canvas's four sections.
@@ -20,6 +20,8 @@ public static class MenuPrefabs
 		BuildScroll(heroList.GetComponent<UIHeroScrollView>(), heroList.GetComponent<UIHeroScrollView>().icon.GetComponent<HeroSlot>().button);
 		UIEQScrollView equipList = Resources.Load<GameObject>("Prefabs/UI/MainUI/UIEQScrollView").GetComponent<UIEQScrollView>();
 		BuildScroll(equipList, equipList.icon.GetComponent<EQSlot>().button);
+		UIStoreScrollView storeList = Common.GetResources("Prefabs/UI/MainUI/UIStoreScrollView").GetComponent<UIStoreScrollView>();
+		BuildScroll(storeList, storeList.icon.GetComponent<ShopSlot>().button, "OnTouchSlot");
 
 		UIFriendScrollView friends = Common.GetResources("Prefabs/UI/MainUI/UIFriendScrollView").GetComponent<UIFriendScrollView>();
 		FriendSlot slot = friends.icon.GetComponent<FriendSlot>();
@@ -50,14 +52,14 @@ public static class MenuPrefabs
 
 	/// <summary>
 	/// A list: its icons in its scrolled content, under the content it shows and hides; each icon's button, on the icon
-	/// itself, tells it of a touch.
+	/// itself, tells it of a touch (a shop's row, its slot's touch).
 	/// </summary>
-	static void BuildScroll(UIScrollView scroll, tk2dButton iconButton)
+	static void BuildScroll(UIScrollView scroll, tk2dButton iconButton, string message = "OnTouchIcon")
 	{
 		scroll.scrollContent.SetParent(scroll.content.transform);
 		scroll.icon.SetParent(scroll.scrollContent);
 		iconButton.transform.SetParent(scroll.icon);
 		iconButton.targetObject = scroll.gameObject;
-		iconButton.messageName = "OnTouchIcon";
+		iconButton.messageName = message;
 	}
 }
