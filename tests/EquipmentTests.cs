@@ -112,6 +112,13 @@ public class EquipmentTests : PlayerTest
 		Assert.Equal("90", popup.atkLabel.text);
 		Assert.False(popup.nextButton.interactable); // its highest level
 		Assert.True(popup.preButton.interactable);
+
+		// the gallery's back: the logbook and its four entries
+		menu.HideEquipFav();
+		Assert.IsType<UIEquipGallery>(menu.currentPageObject).onClickBack();
+		Open(menu, MainUIController.MainUIPage.LOGBOOK);
+		Assert.Equal(new[] { StringDefine.TITLE_ACHIEVEMENTS, StringDefine.TITLE_STORY, StringDefine.TITLE_HERO_GALLERY, StringDefine.TITLE_EQUIP_GALLERY },
+			UnityEngine.Object.FindObjectsOfType<MenuButton>().Select(b => b.titleLabel.text));
 	}
 
 	[Fact]

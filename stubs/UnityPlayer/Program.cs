@@ -100,6 +100,7 @@ public static class Program
 		["UIStorySelectIsland.islandList"] = 1, // the story book's chapter button, copied for each chapter
 		["UIStorySelect.storySlotList"] = 1, // a chapter's story row, copied for each stage that has a story
 		["UIMenu.iconList"] = 7, // the game menu's icons: news, profile, linkage, setting, bonus code, terms, tutorial
+		["UILogbook.iconList"] = 4, // the logbook's icons: achievements, story, hero gallery, equipment gallery
 		["UIHero.iconList"] = 8, // the hero page's menu icons
 		["UIHeroFav.passiveSkillBg"] = 2, // two passive skills
 		["UIHeroFav.passiveSkillIcon"] = 2,
