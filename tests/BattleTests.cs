@@ -32,8 +32,8 @@ public class BattleTests : PlayerTest
 		MainUIController main = LogIn();
 		if (worldID > 1)
 		{
-			// a stage of a world whose stage page the first commit lacks (the minigame's), or the tutorial's for a player
-			// past it: chosen as the team select's start does
+			// a stage of another world than the adventure's (the minigame's, whose islands page the camp's test goes
+			// through, or the tutorial's for a player past it): chosen as the team select's start does
 			main.selectedWorldId = worldID;
 			main.selectedStageId = stageID;
 			GlobalData.GetInstance().currentTeamId = team;

@@ -191,6 +191,15 @@ public class ShopTests : PlayerTest
 	}
 
 	[Fact]
+	public void TopBarDiamondButtonOpensTheDiamondPage()
+	{
+		MainUIController menu = StartMenu();
+		Open<UIShopBuyDiamond>(menu, Page.SHOP_IAP, () => menu.OnClickMenuButton(8));
+		Assert.Equal(new[] { "60 Diamonds US$0.99", "330 Diamonds US$4.99" }, UnityEngine.Object.FindObjectsOfType<BuyDiamondSlot>()
+			.OrderBy(s => s.slotId).Select(s => s.nameLabel[0].text + " " + s.price[0].text));
+	}
+
+	[Fact]
 	public void StarterKitIsSoldOnceAndAPurchaseOfItAgainIsConsumed()
 	{
 		MainUIController menu = StartMenu();
