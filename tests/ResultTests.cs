@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -11,12 +12,16 @@ public class ResultTests : PlayerTest
 
 	/// <summary>
 	/// A won battle goes back to the main screen, whose start opens the battle-result page: it submits the match result,
-	/// the saved battle is dropped, the loot popup shows the coins and experience the server gave, then the team popup,
-	/// then the stage's first-clear auto rewards.
+	/// the saved battle is dropped, the loot popup shows the coins (the stage's and those picked up), the experience and
+	/// the drops the server gave, then the team popup, then the stage's first-clear auto rewards; the teams show the
+	/// heroes' new levels.
 	/// </summary>
 	[Fact]
 	public void WonBattleOpensTheResultPageWithTheServersRewards()
 	{
+		// here stage 1's weak monster drops 50 coins and an Iron Sword
+		Serve(tables => tables["stageMonster"]["data"].AsArray().First(m => (int)m["stageMonsterID"] == 2)["reward"]
+			= JsonNode.Parse("[{\"rewardID\":1,\"rewardType\":1,\"value\":50},{\"rewardID\":2,\"rewardType\":4,\"value\":201}]"));
 		TempSceneController battle = BattleTests.StartStage();
 		for (int turn = 0; turn < 40 && !BattleTests.Ended(battle); turn++)
 		{
@@ -37,8 +42,9 @@ public class ResultTests : PlayerTest
 		Assert.Equal(1, server.Received.Count(r => r.endpoint == "stage" && r.action == "result"));
 		Assert.False(LevelSerializer.HasStageData()); // nothing left to recover
 		UIBattleResult_Loot panel = loot.GetComponentInChildren<UIBattleResult_Loot>();
-		Assert.Equal("100", panel.rewardCoin_Label.text);
+		Assert.Equal("150", panel.rewardCoin_Label.text);
 		Assert.Equal("40", panel.rewardExp_Label.text);
+		Assert.Equal(new[] { 201 }, loot.GetComponentsInChildren<UIBattleResult_LootSlot>().Where(s => s.loot.type == UIBattleResult_Data.Loot.Type.EQUIP).Select(s => s.loot.equipmentData.equipmentID));
 
 		// OK (once the loot has played): the team popup, as the stage gave experience
 		BattleTests.StepUntil(() => loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().localScale >= 1f);
@@ -52,6 +58,9 @@ public class ResultTests : PlayerTest
 		MainUIRewardVideoPopup autoRewards = null;
 		BattleTests.StepUntil(() => (autoRewards = Object.FindObjectOfType<MainUIRewardVideoPopup>()) != null);
 		Assert.Equal(new[] { "x250", "x2" }, autoRewards.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.quantity_Label.text));
-		Assert.Equal(5000 + 100 + 250, DB.GetInstance().getUser().money); // the stage's coins and the auto reward's
+		Assert.Equal(5000 + 100 + 50 + 250, DB.GetInstance().getUser().money); // the stage's coins, those picked up and the auto reward's
+		Assert.Equal(7 + 1, ServerConnection.GetInstance().NumberOfEquips()); // the seed's pieces and the sword
+		// the team pages read the synced teams: team 2's Aqua Knight (bag 1, 120 + 40 exp) at level 6
+		Assert.Equal(6, ServerConnection.GetInstance().GetTeamList()[1].heroes.Single(h => h.bagID == 1).level);
 	}
 }

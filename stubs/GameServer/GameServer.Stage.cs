@@ -74,7 +74,7 @@ public partial class GameServer
 			result["palGain"] = Int(partner["friendPoint"]);
 			Player["friendPoint"] = Int(Player["friendPoint"]) + Int(partner["friendPoint"]);
 		}
-		WithSync(answer, "user", "bag", "stageMission", "userStageRank");
+		WithSync(answer, "user", "bag", "team", "stageMission", "userStageRank");
 		List<JsonObject> unlocked = Table("lockedStage").Select(r => r.AsObject()).Where(r => Int(r["unlockBy"]) == stageID).ToList();
 		foreach (JsonObject stage in unlocked)
 		{

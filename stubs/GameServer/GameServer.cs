@@ -310,8 +310,9 @@ public partial class GameServer : IDisposable
 
 	/// <summary>
 	/// The result of the play under way: won when every main objective is won (status 1). A win gives the stage's
-	/// money and experience to the player (who levels up by the userLevel table, the AP refilled) and keeps the stage's
-	/// best rating (the objectives won, 1 to 3).
+	/// money and the coins the match collected, and the stage's experience, to the player (who levels up by the userLevel
+	/// table, the AP refilled), the heroes and equipment that the monsters the match reports killed drop (their reward
+	/// rows: cards, equipments), and keeps the stage's best rating (the objectives won, 1 to 3).
 	/// </summary>
 	JsonObject StageResult(JsonObject body)
 	{
@@ -321,9 +322,11 @@ public partial class GameServer : IDisposable
 		JsonObject player = Player;
 		int fromExp = Int(player["exp"]), fromLevel = Int(player["level"], 1);
 		int moneyGain = 0, rating = 0;
+		var cards = new JsonArray();
+		var equipments = new JsonArray();
 		if (win)
 		{
-			moneyGain = Int(playing["money"]);
+			moneyGain = Int(playing["money"]) + Int(body["money"]);
 			player["money"] = Int(player["money"]) + moneyGain;
 			player["exp"] = fromExp + Int(playing["exp"]);
 			player["level"] = Table("userLevel").Where(l => Int(l["requireExp"]) <= Int(player["exp"])).Select(l => Int(l["level"])).DefaultIfEmpty(fromLevel).Max();
@@ -331,6 +334,16 @@ public partial class GameServer : IDisposable
 			JsonObject stage = Row("stage", Int(playing["stageID"]));
 			rating = Math.Clamp(objectives.Count(o => Int(o["status"]) == 1), 1, 3);
 			stage["rating"] = Math.Max(Int(stage["rating"]), rating);
+			var killed = (body["monsters"]?.AsArray() ?? new JsonArray()).Where(m => Int(m["status"]) != 0).Select(m => Int(m["id"])).ToList();
+			foreach (JsonNode monster in Table("stageMonster").Where(m => Int(m["stageID"]) == Int(playing["stageID"]) && killed.Contains(Int(m["stageMonsterID"]))))
+				foreach (JsonNode drop in monster["reward"]?.AsArray() ?? new JsonArray())
+				{
+					int type = Int(drop["rewardType"]), value = Int(drop["value"]), level = RewardLevel(drop.AsObject());
+					if (type != RewardHero && type != RewardEquipment) continue; // the coins dropped are in the match's money
+					GiveReward(type, value, level);
+					if (type == RewardHero) cards.Add(new JsonObject { ["cardID"] = value, ["level"] = level });
+					else equipments.Add(new JsonObject { ["equipmentID"] = value, ["level"] = level });
+				}
 		}
 		playing = null;
 		return WithSync(new JsonObject
@@ -343,11 +356,11 @@ public partial class GameServer : IDisposable
 				["moneyGain"] = moneyGain,
 				["money"] = moneyGain,
 				["exp"] = Int(player["exp"]) - fromExp,
-				["cards"] = new JsonArray(),
-				["equipments"] = new JsonArray(),
+				["cards"] = cards,
+				["equipments"] = equipments,
 				["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = fromLevel, ["toLevel"] = Int(player["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(player["exp"]) },
 			},
-		}, "user", "stage");
+		}, "user", "stage", "bag", "equipBag");
 	}
 
 	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
