@@ -151,9 +151,9 @@ public class ShopTests : PlayerTest
 		MainUIApRecoverPopup popup = UnityEngine.Object.FindObjectOfType<MainUIApRecoverPopup>();
 
 		popup.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke();
-		BattleTests.StepUntil(() => Profile.currentStamina == 50);
+		BattleTests.StepUntil(() => Profile.diamond == 45);
 
-		Assert.Equal(45, Profile.diamond);
+		Assert.Equal("30/30", menu.uIPlayerInfo.apLabel.text); // filled to the maximum, not past it
 		Assert.Equal(7, (int)LastRequest("shop", "buy")["shopItemID"]);
 	}
 

@@ -398,7 +398,9 @@ public partial class GameServer : IDisposable
 			case 1: column = "money"; break;
 			case 2: column = "exp"; break;
 			case 5: column = "diamond"; break;
-			case 6: column = "stamina"; break;
+			case 6: // AP fills up to the player's maximum, never past it
+				player["stamina"] = Math.Max(Int(player["stamina"]), Math.Min(Int(player["stamina"]) + value, Int(player["maxStamina"])));
+				return null;
 			case 7: column = "friendPoint"; break;
 			case 8: column = "candy"; break;
 			case 11: column = "explorerKey"; break;
