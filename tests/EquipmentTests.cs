@@ -81,6 +81,7 @@ public class EquipmentTests : PlayerTest
 		Assert.Equal(new[] { 1302 }, server.Received.Last(r => r.action == "sell").body["list"].AsArray().Select(n => (int)n));
 		Assert.Equal(5100, GlobalData.GetInstance().playerProfile.coin);
 		Assert.Equal("5,100", menu.uIPlayerInfo.coinLabel.text);
+		Assert.Equal(string.Empty, GlobalData.GetInstance().playerProfile.nickname); // the updated user row has none: the bar's name swap reads it
 		Assert.Null(Piece(1302));
 	}
 

@@ -217,6 +217,7 @@ public class ShopTests : PlayerTest
 		GachaController tree = Open<GachaController>(menu, Page.GACHAPAGE, () => { });
 
 		Assert.Equal(45, Profile.diamond);
+		Assert.Equal(string.Empty, Profile.nickname); // the updated user row has none: the bar's name swap reads it
 		Assert.Equal(heroes + 1, ServerConnection.GetInstance().NumberOfHeroes());
 		Assert.Equal(1401, (int)LastRequest("gacha", "draw")["drawCatID"]);
 

@@ -9,7 +9,7 @@ public class UserSyncData
 {
     public int userID;
     public string name;
-    public string nickname;
+    public string nickname = string.Empty;
     public int level;
     public int exp;
     public int money;
