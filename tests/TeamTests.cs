@@ -211,6 +211,23 @@ public class TeamTests : PlayerTest
 		Assert.Equal(opens, UnityEngine.Object.FindObjectsOfType<UIStage>().Any(s => s.stageId == 1001));
 	}
 
+	[Fact]
+	public void IslandWithoutAHardChapterTakesNoTapByNight()
+	{
+		MainUIController menu = LogIn();
+		menu.PageShow(MainUIController.MainUIPage.ADVENTURE);
+		UIIslandSelect islands = Opened(MainUIController.MainUIPage.ADVENTURE).uIIslandSelect;
+		islands.switchMode();
+		UIIsland frostBay = UnityEngine.Object.FindObjectsOfType<UIIsland>().Single(i => i.nameLabel.text == "Frost Bay"); // cleared, no hard chapter
+		for (int tap = 0; tap < 3; tap++)
+		{
+			frostBay.onClickButton();
+			Engine.Step(30);
+		}
+		Assert.Equal(7, UnityEngine.Object.FindObjectsOfType<UIIsland>().Length); // the islands stay, no stage list
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<UIStage>());
+	}
+
 	[Theory]
 	[InlineData(2, 1, "01234567", "2024-01-01 00:00:00", "2099-12-31 23:59:59", true)] // daily, open today
 	[InlineData(2, 1, "", "2024-01-01 00:00:00", "2099-12-31 23:59:59", false)] // daily, not on today

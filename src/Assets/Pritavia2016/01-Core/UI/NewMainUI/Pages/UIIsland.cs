@@ -85,6 +85,11 @@ public class UIIsland : MonoBehaviour
 
 	public void onClickButton()
 	{
+		//by night an island opens its hard chapter: one without takes no tap
+		if (isNight && hardChapter == null)
+		{
+			return;
+		}
 		(UIController.getInstance() as MainUIController).uIIslandSelect.onClickButton(chapter.id, chapter.hardId, islandIndex);
 	}
 
