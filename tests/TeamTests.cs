@@ -59,25 +59,26 @@ public class TeamTests : PlayerTest
 		Opened(MainUIController.MainUIPage.TEAMFORMATION);
 		Assert.Equal("13 / 15", page.costLabel.text);
 
-		// the leader's first equipment slot: the first equipment of the bag
-		page.OnClickEquip(0);
+		// the Flame Archer's first equipment slot (the archer stands in teams 1 and 4 too): the first equipment of the bag
+		page.OnClickEquip(2);
 		UIEquipSelectEQ equip = Opened(MainUIController.MainUIPage.EQUIPSELECTEQ).uIEquipSelectEQ;
 		EQSlot first = menu.uIEQScrollView.GetComponentsInChildren<EQSlot>().First(s => s.gameObject.activeInHierarchy);
 		Press(first);
 		Assert.True(equip.eqSlotList[0].eqIcon.gameObject.activeSelf);
 		equip.onClickBack();
 		Opened(MainUIController.MainUIPage.TEAMFORMATION);
-		Assert.True(page.eqSlotList[0].eqIcon.gameObject.activeSelf);
+		Assert.True(page.eqSlotList[2].eqIcon.gameObject.activeSelf);
 
 		// back: the changed teams are saved, and the synced teams hold them
 		page.onClickBack();
 		Opened(MainUIController.MainUIPage.HERO);
 		JsonNode sent = server.Received.Single(r => r.endpoint == "team" && r.action == "formation").body["teams"][1];
 		Assert.Equal(new[] { 3, 2 }, sent["heroes"].AsArray().Select(h => (int)h));
-		int equipped = (int)sent["equips"][0][0];
+		int equipped = (int)sent["equips"][1][0];
 		Team saved = ServerConnection.GetInstance().GetTeamList()[1];
 		Assert.Equal(new[] { 3, 2 }, saved.heroes.Select(h => h.bagID));
-		Assert.Equal(equipped, saved.heroes[0].equipment.Single().equipBagID);
+		Assert.Equal(equipped, saved.heroes[1].equipment.Single().equipBagID);
+		Assert.Equal(equipped, ServerConnection.GetInstance().GetTeamList()[3].heroes[1].equipment.Single().equipBagID); // team 4, sent after it with its old list
 		Assert.True(ServerConnection.GetInstance().GetHeroById(2).hasTeam);
 	}
 

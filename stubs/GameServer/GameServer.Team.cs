@@ -49,7 +49,7 @@ public partial class GameServer
 
 	/// <summary>
 	/// Saves the teams: each team's heroes (bag ids, the leader first) and the equipment each wears (equipment bag ids,
-	/// two at most). A hero must be in the bag and once in a team, four at most; an equipment in the equipment bag and on
+	/// two at most; a hero of several teams wears the list of the team that changed it). A hero must be in the bag and once in a team, four at most; an equipment in the equipment bag and on
 	/// one hero of a team; a changed team may cost no more than the player's cost limit. Error 3010 otherwise.
 	/// </summary>
 	JsonObject Formation(JsonObject body)
@@ -73,7 +73,9 @@ public partial class GameServer
 				List<int> equipBagIDs = (i < equips.Count ? equips[i]?.AsArray() ?? new JsonArray() : new JsonArray()).Select(e => Int(e)).Where(id => id > 0).ToList();
 				if (equipBagIDs.Count > EquipSlots || equipBagIDs.Any(id => Row("equipBag", id) == null || !inTeam.Add(id)))
 					return Error(3010, "an equipment of the bag on one hero of the team, two a hero at most");
-				worn[bagIDs[i]] = new JsonArray(equipBagIDs.Select(id => Row("equipBag", id).DeepClone()).ToArray());
+				// a hero in several teams: the list of the team that changed what it wears (the others send the old one)
+				bool same = equipBagIDs.SequenceEqual((Row("bag", bagIDs[i])["equipment"]?.AsArray() ?? new JsonArray()).Select(e => Int(e["equipBagID"])));
+				if (!same || !worn.ContainsKey(bagIDs[i])) worn[bagIDs[i]] = new JsonArray(equipBagIDs.Select(id => Row("equipBag", id).DeepClone()).ToArray());
 			}
 		}
 		foreach (JsonNode team in sent)
