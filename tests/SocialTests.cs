@@ -248,6 +248,8 @@ public class SocialTests : PlayerTest
 		ServerEvent e = Call(catcher, () => calls[action].call(userMissionID));
 		Assert.Equal(error, e.error?.errorCode ?? 0);
 		if (error != 0) return;
+		MissionData synced = DB.GetInstance().GetList<MissionData>("userMission").Single(m => m.userMissionID == userMissionID);
+		Assert.True(action == "askHelp" ? synced.askHelp : synced.helpUserID == 1001); // the answer's sync holds the change
 
 		string undo = action == "askHelp" ? "cancelAskHelp" : "cancelHelp";
 		Assert.Equal(3003, Call(catcher, () => calls[action].call(userMissionID)).error.errorCode); // twice: already so
@@ -301,15 +303,17 @@ public class SocialTests : PlayerTest
 	}
 
 	[Theory]
-	[InlineData(false, 1641, 0, 500, 0)] // 3000 points reached: 500 coins
-	[InlineData(false, 1643, 3003, 0, 0)] // 8000 not reached
-	[InlineData(false, 1699, 3002, 0, 0)] // no such reward
-	[InlineData(true, (int)Stage.RankRewardType.PERSONAL, 0, 500, 5)] // both score rewards reached
-	[InlineData(true, (int)Stage.RankRewardType.RANK, 0, 0, 10)] // rank 3: the top-3 reward
-	[InlineData(true, (int)Stage.RankRewardType.FRIEND, 3002, 0, 0)] // the event has none
-	public void RankingRewardsAreCollectedOnceEach(bool all, int which, int error, int coins, int diamonds)
+	[InlineData(false, 1641, 0, 500, 0, 0)] // 3000 points reached: 500 coins
+	[InlineData(false, 1643, 3003, 0, 0, 0)] // 8000 not reached
+	[InlineData(false, 1699, 3002, 0, 0, 0)] // no such reward
+	[InlineData(true, (int)Stage.RankRewardType.PERSONAL, 0, 500, 5, 1)] // both score rewards reached
+	[InlineData(true, (int)Stage.RankRewardType.RANK, 0, 0, 10, 0)] // rank 3: the top-3 reward
+	[InlineData(true, (int)Stage.RankRewardType.FRIEND, 3002, 0, 0, 0)] // the event has none
+	public void RankingRewardsAreCollectedOnceEach(bool all, int which, int error, int coins, int diamonds, int pieces)
 	{
-		MainUIController menu = OpenRanking(StartMenu());
+		// here the 5000 points' reward also gives an Iron Sword
+		MainUIController menu = OpenRanking(StartMenu("\"totalPoint\": 5000, \"reward\": [ { \"rewardType\": 5, \"value\": 5 } ]",
+			"\"totalPoint\": 5000, \"reward\": [ { \"rewardType\": 5, \"value\": 5 }, { \"rewardType\": 4, \"value\": 201 } ]"));
 		Catcher catcher = Catch(ServerEvent.COLLECT_RANKING_REWARD);
 		Action collect = () => { if (all) ServerConnection.GetInstance().CollectAllRankingReward((Stage.RankRewardType)which); else ServerConnection.GetInstance().CollectRankingReward(which); };
 
@@ -318,6 +322,7 @@ public class SocialTests : PlayerTest
 		ServerConnection.GetInstance().LoadPlayerInfo();
 		Assert.Equal(5000 + coins, (int)GlobalData.GetInstance().playerProfile.coin);
 		Assert.Equal(50 + diamonds, (int)GlobalData.GetInstance().playerProfile.diamond);
+		Assert.Equal(7 + pieces, ServerConnection.GetInstance().NumberOfEquips());
 		if (error != 0) return;
 
 		Assert.Equal(3003, Call(catcher, collect).error.errorCode); // again: already collected

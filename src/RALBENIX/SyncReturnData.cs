@@ -39,6 +39,7 @@ public class SyncReturnData
     public IapSyncList iap;
     public IapRecordSyncList iapRecord;
     public StageMissionSyncList stageMission;
+    public MissionSyncList userMission;
     public StageDropSyncList stageDrop;
     public FriendSyncList friend;
     public SkillUpSyncList skillUp;

@@ -175,7 +175,7 @@ public partial class GameServer
 			if (on ? !asking || helper != 0 : helper != Me) return Error(3003, on ? "cannot help" : "not helping");
 			mission["helpUserID"] = on ? Me : 0;
 		}
-		return Done();
+		return WithSync(Done(), "userMission");
 	}
 
 	JsonObject StageRank { get { return Rows("stageRank").FirstOrDefault(); } }
@@ -238,7 +238,7 @@ public partial class GameServer
 		return WithSync(answer, "userStageRank", "userStageRankReward");
 	}
 
-	/// <summary>Collects the earned and not yet collected ranking rewards that match: their coins and diamonds go to the player.</summary>
+	/// <summary>Collects the earned and not yet collected ranking rewards that match: each is given to the player as a reward row is (currencies, heroes, equipment).</summary>
 	JsonObject RankCollect(Func<JsonObject, bool> which)
 	{
 		var chosen = Rows("stageRankReward").Where(which).ToList();
@@ -247,18 +247,23 @@ public partial class GameServer
 		var collecting = chosen.Where((r, i) => earned[i] != null && (bool?)earned[i]["collected"] != true).ToList();
 		if (collecting.Count == 0) return Error(3003, earned.Any(e => e != null) ? "already collected" : "not earned");
 		int money = 0, diamond = 0;
+		var cards = new JsonArray();
+		var equipments = new JsonArray();
 		foreach (JsonObject reward in collecting)
 		{
 			Row("userStageRankReward", Int(reward["stageRankRewardID"]))["collected"] = true;
 			foreach (JsonNode item in reward["reward"]?.AsArray() ?? new JsonArray())
 			{
-				if (Int(item["rewardType"]) == 1) money += Int(item["value"]);
-				if (Int(item["rewardType"]) == 5) diamond += Int(item["value"]);
+				int type = Int(item["rewardType"]), value = Int(item["value"]), level = RewardLevel(item.AsObject());
+				if (type == RewardHero && Row("card", value) == null) continue;
+				GiveReward(type, value, level);
+				if (type == RewardCoins) money += value;
+				if (type == RewardDiamond) diamond += value;
+				if (type == RewardHero) cards.Add(new JsonObject { ["cardID"] = value, ["level"] = level });
+				if (type == RewardEquipment) equipments.Add(new JsonObject { ["equipmentID"] = value, ["level"] = level });
 			}
 		}
-		Player["money"] = Int(Player["money"]) + money;
-		Player["diamond"] = Int(Player["diamond"]) + diamond;
-		var answer = new JsonObject { ["result"] = new JsonObject { ["code"] = 0, ["money"] = money, ["diamond"] = diamond } };
-		return WithSync(answer, "userStageRankReward", "user");
+		var answer = new JsonObject { ["result"] = new JsonObject { ["code"] = 0, ["money"] = money, ["diamond"] = diamond, ["cards"] = cards, ["equipments"] = equipments } };
+		return WithSync(answer, "userStageRankReward", "user", "bag", "equipBag");
 	}
 }
