@@ -161,9 +161,9 @@ public class ShopTests : PlayerTest
 		MainUIApRecoverPopup popup = UnityEngine.Object.FindObjectOfType<MainUIApRecoverPopup>();
 
 		popup.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke();
-		BattleTests.StepUntil(() => Profile.currentStamina == 50);
+		BattleTests.StepUntil(() => Profile.diamond == 45);
 
-		Assert.Equal(45, Profile.diamond);
+		Assert.Equal("30/30", menu.uIPlayerInfo.apLabel.text); // filled to the maximum, not past it
 		Assert.Equal(7, (int)LastRequest("shop", "buy")["shopItemID"]);
 	}
 
@@ -236,6 +236,7 @@ public class ShopTests : PlayerTest
 		GachaController tree = Open<GachaController>(menu, Page.GACHAPAGE, () => { });
 
 		Assert.Equal(45, Profile.diamond);
+		Assert.Equal(string.Empty, Profile.nickname); // the updated user row has none: the bar's name swap reads it
 		Assert.Equal(heroes + 1, ServerConnection.GetInstance().NumberOfHeroes());
 		Assert.Equal(1401, (int)LastRequest("gacha", "draw")["drawCatID"]);
 
