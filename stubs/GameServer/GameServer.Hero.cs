@@ -56,7 +56,7 @@ public partial class GameServer
 		Player["money"] = Int(Player["money"]) - price;
 		foreach (JsonObject f in food) Table("bag").Remove(f);
 		var result = new JsonObject { ["type"] = 0, ["fromLevel"] = fromLevel, ["toLevel"] = level };
-		return WithSync(new JsonObject { ["result"] = result }, "bag", "user");
+		return WithSync(new JsonObject { ["result"] = result }, "bag", "team", "user");
 	}
 
 	/// <summary>
@@ -88,7 +88,7 @@ public partial class GameServer
 		foreach (JsonObject m in materials) Table("bag").Remove(m);
 		JsonArray history = Table("userCardHistory");
 		if (!history.Any(n => Int(n) == Int(card["cardID"]))) history.Add(Int(card["cardID"]));
-		return WithSync(new JsonObject { ["result"] = new JsonObject { ["code"] = 0 } }, "bag", "user", "userCardHistory");
+		return WithSync(new JsonObject { ["result"] = new JsonObject { ["code"] = 0 } }, "bag", "team", "user", "userCardHistory");
 	}
 
 	/// <summary>The listed heroes leave the bag for their cards' sell price.</summary>
