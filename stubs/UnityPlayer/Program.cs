@@ -4,9 +4,10 @@
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name
 //   click NAME        invokes that button (click Type[i]: taps that item of a list, as look numbers them)
-//   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
-//                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
-//                     (an int for a component parameter: the i-th active one of its type; a tk2d button comes as tapped)
+//   click Type.Method [ARG...]  calls that method on the active component of that type (Type[i]: the i-th one, as
+//                     look numbers them), with its arguments, each an int, true/false, an int list 1,2 or else a string,
+//                     as the scene's button or page would (an int for a component parameter: the i-th active one of its
+//                     type; a tk2d button comes as tapped)
 //   type NAME TEXT    fills that input field
 //   drag X1 Y1 X2 Y2  the finger pressed at that screen point, moved to the second and released
 using System;
@@ -326,7 +327,8 @@ public static class Program
 	{
 		Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
 		tk2dButton touchButton = UnityEngine.Object.FindObjectsOfType<tk2dButton>().FirstOrDefault(b => b.name == name);
-		if (button != null) button.onClick.Invoke();
+		if (button != null && !button.interactable) Console.WriteLine("button " + name + " is off");
+		else if (button != null) button.onClick.Invoke();
 		else if (touchButton != null) touchButton.OnPointerClick(null);
 		else if (name.Contains('.')) Call(name, arg);
 		else if (name.IndexOf('[') > 0 && name.EndsWith("]")) Tap(name);
@@ -345,9 +347,10 @@ public static class Program
 		handler.OnPointerClick(null);
 	}
 
-	/// <summary>Calls Type.Method (or Type[i].Method) on that active component with at most one argument, as a scene's button does.</summary>
+	/// <summary>Calls Type.Method (or Type[i].Method) on that active component with the typed arguments, as a scene's button does.</summary>
 	static void Call(string target, string arg)
 	{
+		string[] given = arg == null ? new string[0] : arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		int dot = target.LastIndexOf('.'), bracket = target.IndexOf('[');
 		string typeName = target.Substring(0, bracket > 0 && bracket < dot ? bracket : dot), methodName = target.Substring(dot + 1);
 		int index = bracket > 0 && bracket < dot ? int.Parse(target.Substring(bracket + 1, target.IndexOf(']') - bracket - 1)) : 0;
@@ -356,8 +359,8 @@ public static class Program
 		if (index >= found.Length) { Console.WriteLine("no active " + typeName + (index > 0 ? "[" + index + "]" : "")); return; }
 		object[] args = null;
 		var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-			.Where(m => m.Name == methodName).FirstOrDefault(m => (args = Arguments(m.GetParameters(), arg)) != null);
-		if (method == null) { Console.WriteLine("no method " + typeName + "." + methodName + (arg == null ? "()" : "(" + arg + ")")); return; }
+			.Where(m => m.Name == methodName).FirstOrDefault(m => (args = Arguments(m.GetParameters(), given)) != null);
+		if (method == null) { Console.WriteLine("no method " + typeName + "." + methodName + "(" + string.Join(", ", given) + ")"); return; }
 		try
 		{
 			object result = method.Invoke(method.IsStatic ? null : found[index], args);
@@ -366,21 +369,27 @@ public static class Program
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 	}
 
-	/// <summary>The call's arguments: the typed one (an int, or a string) for the first parameter, the defaults for the rest; null if they don't fit.</summary>
-	static object[] Arguments(ParameterInfo[] parameters, string arg)
+	/// <summary>The call's arguments: the typed ones for the first parameters, the defaults for the rest; null if they don't fit.</summary>
+	static object[] Arguments(ParameterInfo[] parameters, string[] given)
 	{
-		int given = arg == null ? 0 : 1;
-		if (parameters.Length < given || parameters.Skip(given).Any(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute), false))) return null;
+		if (parameters.Length < given.Length || parameters.Skip(given.Length).Any(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute), false))) return null;
 		var args = parameters.Select(p => p.IsDefined(typeof(ParamArrayAttribute), false) ? Array.CreateInstance(p.ParameterType.GetElementType(), 0) : p.DefaultValue).ToArray();
-		if (given == 0) return args;
-		System.Type first = parameters[0].ParameterType;
-		bool number = int.TryParse(arg, out int value);
-		if (first == typeof(string)) args[0] = arg;
-		else if (number && first.IsEnum) args[0] = Enum.ToObject(first, value);
-		else if (number && (first.IsPrimitive || first == typeof(decimal))) args[0] = Convert.ChangeType(value, first);
-		else if (number && typeof(Component).IsAssignableFrom(first) && value >= 0 && value < Active(first).Length) args[0] = Touched(Active(first)[value]);
-		else return null;
+		for (int i = 0; i < given.Length; i++)
+			if ((args[i] = Argument(parameters[i].ParameterType, given[i])) == null) return null;
 		return args;
+	}
+
+	/// <summary>A typed argument for a parameter of that type (an int, true/false, an int list 1,2, or a string); null if it doesn't fit.</summary>
+	static object Argument(System.Type type, string arg)
+	{
+		bool number = int.TryParse(arg, out int value);
+		if (type == typeof(string)) return arg;
+		if (type == typeof(bool) && bool.TryParse(arg, out bool flag)) return flag;
+		if (number && type.IsEnum) return Enum.ToObject(type, value);
+		if (number && (type.IsPrimitive || type == typeof(decimal))) return Convert.ChangeType(value, type);
+		if (number && typeof(Component).IsAssignableFrom(type) && value >= 0 && value < Active(type).Length) return Touched(Active(type)[value]);
+		if (type == typeof(List<int>) && arg.Split(',').All(n => int.TryParse(n, out _))) return arg.Split(',').Select(int.Parse).ToList();
+		return null;
 	}
 
 	/// <summary>A component handed to a button's method (Type[i] as look numbers them); a tk2d button is handed as a finished tap.</summary>
