@@ -194,7 +194,17 @@ public static class Program
 		Engine.SceneLoaded += OnSceneLoaded;
 	}
 
-	static void OnSceneLoaded(string scene) { BattlePrefabs.Build(); MenuPrefabs.Build(); TeamPrefabs.Build(); AccountPrefabs.Build(); BattleHud.Build(); ResultPrefabs.Build(); FieldPrefabs.Build(); }
+	static void OnSceneLoaded(string scene) { HideLoading(scene); BattlePrefabs.Build(); MenuPrefabs.Build(); TeamPrefabs.Build(); AccountPrefabs.Build(); BattleHud.Build(); ResultPrefabs.Build(); FieldPrefabs.Build(); }
+
+	/// <summary>The loading sign and the download popup of the scene's UIController wait hidden, as the scene holds them, until it shows them.</summary>
+	static void HideLoading(string scene)
+	{
+		foreach (UIController ui in UnityEngine.Object.FindObjectsOfType<UIController>().Where(ui => Scenes[scene].Contains(ui.GetType())))
+		{
+			ui.uILoading.gameObject.SetActive(false);
+			ui.uIDownloading.gameObject.SetActive(false);
+		}
+	}
 
 	public static void Main(string[] args)
 	{
