@@ -170,7 +170,7 @@ public class CoopTests : PlayerTest
 		Assert.Equal(new[] { 3, 1 }, room.users[0].stageHero.Select(h => h.bagID));
 
 		// Oskar takes the invite (the lobby hears the roster again, newPlayer); the leader kicks him out (Nia may not),
-		// then leaves: the room closes for Nia
+		// invites him again and leaves: the room closes for Nia, and Oskar's lobby counts no invite to it
 		socket.newPlayer();
 		oskar.Send("joinRoom", new JsonObject { ["roomID"] = room.roomID, ["teamID"] = 1 });
 		Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_PLAYER, x => x.room.users.Count == 3);
@@ -179,10 +179,14 @@ public class CoopTests : PlayerTest
 		socket.kickPlayer(22002);
 		oskar.WaitFor("isKicked");
 		Assert.Equal(new[] { 1001, 22001 }, Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_PLAYER).room.users.Select(u => u.userID));
+		socket.invite(22002);
+		oskar.WaitFor("inviteList");
 		socket.quitRoom();
 		Hear<RoomInfo>(TempSocket.SOCKET_KEY.QUIT_ROOM);
 		Hear<WaitReady>(TempSocket.SOCKET_KEY.ROOM_CLOSED);
 		nia.WaitFor("roomClosed");
+		oskar.Send("getLobby", new JsonObject { ["stageID"] = 2200 });
+		Assert.Equal(0, (int)oskar.WaitFor("lobbyInfo")["districtInfo"]["inviteCount"]);
 	}
 
 	/// <summary>The player leads a room of this hunt with Nia in it, ready; the player starts the hunt and the game loads the battle.</summary>

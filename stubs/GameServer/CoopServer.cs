@@ -266,6 +266,7 @@ public class CoopServer : IDisposable
 		JsonArray boss = Bosses(stageID);
 		if (boss.Count == 0) return Fail(s, 8001, "no such hunt");
 		s.stageID = stageID;
+		invites.RemoveAll(i => !rooms.Any(r => r.id == (string)i["roomID"] && !r.closed));
 		s.Push("lobbyInfo", new JsonObject
 		{
 			["districtInfo"] = new JsonObject
