@@ -379,9 +379,11 @@ public static class Program
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 	}
 
-	/// <summary>The call's arguments: the typed ones for the first parameters, the defaults for the rest; null if they don't fit.</summary>
+	/// <summary>The call's arguments: the typed ones for the first parameters (a last string one takes the rest of the line), the defaults for the rest; null if they don't fit.</summary>
 	static object[] Arguments(ParameterInfo[] parameters, string[] given)
 	{
+		if (given.Length > parameters.Length && parameters.Length > 0 && parameters[parameters.Length - 1].ParameterType == typeof(string))
+			given = given.Take(parameters.Length - 1).Append(string.Join(" ", given.Skip(parameters.Length - 1))).ToArray();
 		if (parameters.Length < given.Length || parameters.Skip(given.Length).Any(p => !p.IsOptional && !p.IsDefined(typeof(ParamArrayAttribute), false))) return null;
 		var args = parameters.Select(p => p.IsDefined(typeof(ParamArrayAttribute), false) ? Array.CreateInstance(p.ParameterType.GetElementType(), 0) : p.DefaultValue).ToArray();
 		for (int i = 0; i < given.Length; i++)
