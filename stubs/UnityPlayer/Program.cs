@@ -3,7 +3,7 @@
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name
-//   click NAME        invokes that button (click Type[i]: taps that item of a list, as look numbers them)
+//   click NAME        invokes that button, unless it is off (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG...]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with its arguments, each an int, true/false, an int list 1,2 or else a string,
 //                     as the scene's button or page would (an int for a component parameter: the i-th active one of its
