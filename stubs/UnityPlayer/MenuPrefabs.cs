@@ -5,7 +5,10 @@
 // its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
 // the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
 // on its rank badge; the ranking home canvas's four sections.
+// The older main page (UIMainPage): its parts in the content its Hide hides (the camp, the box button, the search group with
+// its labels), and its buttons, each wired to its page's method as the prefab's inspector wires a button (MainPageButtons).
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class MenuPrefabs
 {
@@ -17,6 +20,7 @@ public static class MenuPrefabs
 		GameObject heroList = Resources.Load<GameObject>("Prefabs/UI/MainUI/UIHeroScrollView");
 		if (builtFor == heroList) return;
 		builtFor = heroList;
+		BuildMainPage(Common.GetResources("Prefabs/UI/MainUI/UIMainPage").GetComponent<UIMainPage>());
 		BuildScroll(heroList.GetComponent<UIHeroScrollView>(), heroList.GetComponent<UIHeroScrollView>().icon.GetComponent<HeroSlot>().button);
 		UIEQScrollView equipList = Resources.Load<GameObject>("Prefabs/UI/MainUI/UIEQScrollView").GetComponent<UIEQScrollView>();
 		BuildScroll(equipList, equipList.icon.GetComponent<EQSlot>().button);
@@ -59,5 +63,43 @@ public static class MenuPrefabs
 		iconButton.transform.SetParent(scroll.icon);
 		iconButton.targetObject = scroll.gameObject;
 		iconButton.messageName = "OnTouchIcon";
+	}
+
+	/// <summary>
+	/// The older main page: the camp (its camp, map, castle, fox and dog buttons), the box button holding its letter and
+	/// count, the ranking and practice buttons, and the explorers' search group holding its labels, all in its content.
+	/// </summary>
+	static void BuildMainPage(UIMainPage page)
+	{
+		Transform content = page.content.transform;
+		MainCamp camp = page.mainCamp;
+		foreach (RectTransform part in new[] { camp.camp, camp.map, camp.castle, camp.fox, camp.dolly }) part.gameObject.AddComponent<Button>();
+		MainPageButtons buttons = page.gameObject.AddComponent<MainPageButtons>();
+		foreach (Component part in new Component[] { camp, page.boxButton, buttons.rankingButton, buttons.practiceModeButton }) part.transform.SetParent(content, false);
+		page.searchGroup.transform.SetParent(content, false);
+		foreach (Component label in new Component[] { page.searchTimerLabel, page.searchingLabel }) label.transform.SetParent(page.searchGroup.transform, false);
+		page.searchSuccessText.transform.SetParent(page.searchGroup.transform, false);
+		page.boxLetter.transform.SetParent(page.boxButton.transform, false);
+		page.boxLabel.transform.SetParent(page.boxButton.transform, false);
+	}
+}
+
+/// <summary>The older main page's buttons, each calling the page's method, as the page's prefab wires them.</summary>
+public class MainPageButtons : MonoBehaviour
+{
+	public Button rankingButton;
+	public Button practiceModeButton;
+
+	void Awake()
+	{
+		UIMainPage page = GetComponent<UIMainPage>();
+		page.boxButton.onClick.AddListener(page.onClickBox);
+		page.mainCamp.camp.GetComponent<Button>().onClick.AddListener(page.onClickCamp);
+		page.mainCamp.map.GetComponent<Button>().onClick.AddListener(page.onClickMap);
+		page.mainCamp.castle.GetComponent<Button>().onClick.AddListener(page.onClickCastle);
+		page.mainCamp.fox.GetComponent<Button>().onClick.AddListener(page.onClickFox);
+		page.mainCamp.dolly.GetComponent<Button>().onClick.AddListener(page.onClickDog);
+		rankingButton.onClick.AddListener(page.onClickRanking);
+		practiceModeButton.onClick.AddListener(page.onClickPracticeModeButton);
 	}
 }

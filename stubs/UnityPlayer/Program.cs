@@ -2,7 +2,7 @@
 // says which root components each scene holds (scenes are not written), loads the first scene and
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
-//   look              prints the scenes' visible labels, buttons and input fields by object name
+//   look              prints the scenes' visible labels, buttons and input fields by object name (in a battle its units, practice mode's circle)
 //   click NAME        invokes that button (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with at most one argument, an int or else a string, as the scene's button would
@@ -277,6 +277,11 @@ public static class Program
 			Console.WriteLine("  " + name + " at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y)
 				+ " hp " + Mathf.CeilToInt(unit.hP) + "/" + Mathf.CeilToInt(unit.maxHP) + (unit.isDie() ? " dead" : "")
 				+ (battle.heroesList.IndexOf(unit as Heros) == (int)battle.currentHeroID ? " (its turn)" : ""));
+		}
+		if (battle is PracticeModeSceneController practice && practice.moveCheck1.gameObject.activeInHierarchy)
+		{
+			Vector3 circle = battle.mCamera.WorldToScreenPoint(practice.moveCheck1.position);
+			Console.WriteLine("  circle at " + Mathf.RoundToInt(circle.x) + " " + Mathf.RoundToInt(circle.y));
 		}
 	}
 

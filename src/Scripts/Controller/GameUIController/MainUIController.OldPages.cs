@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The older menu's pages and popups (the MainUI pages), loaded when one of them first asks for another, and
 /// the members those pages call to show and hide each other. The current menu opens an old page for a page id that
-/// has no canvas setting (ShowOldPage: the shop, gacha, friends, ranking, gift box, achievement and bonus code pages);
+/// has no canvas setting (ShowOldPage: the main page, the shop, gacha, friends, ranking, gift box, achievement and bonus code pages);
 /// the other old pages are opened only by old pages.
 /// </summary>
 public partial class MainUIController
@@ -169,6 +169,7 @@ public partial class MainUIController
 	UIFriendSelectConfirm mUIFriendSelectConfirm = null;
 	UIShopDialogue mUIShopDialogue = null;
 	UIMenuScroll mUIMenuScroll = null;
+	UIMainPage mUIMainPage = null;
 	UIMenu mUIMenu = null;
 	UIHero mUIHero = null;
 	UIHeroGallery mUIHeroGallery = null;
@@ -209,6 +210,7 @@ public partial class MainUIController
 	{
 		switch (page)
 		{
+			case MainUIPage.MAIN: return OldPage(ref mUIMainPage);
 			case MainUIPage.MENU:
 			case MainUIPage.GAME_MENU: return OldPage(ref mUIMenu);
 			case MainUIPage.SETTING: return OldPage(ref mUISetting);
