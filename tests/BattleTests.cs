@@ -21,11 +21,12 @@ public class BattleTests : PlayerTest
 
 	/// <summary>
 	/// The seeded player starts the game (cover page: log in, sync, main screen) and enters the stage as a user does: the
-	/// adventure's islands (the stage's island tapped to the front, then again to open it), the stage tapped on its
-	/// island, then on the team select this team (its place among the five) and the first partner, and the stage
-	/// review's start (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's stage comes back
-	/// (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner (the first, or
-	/// the one of that name) lends the battle's fifth hero (heroesList[4]). World 1, the hard one: the islands by night.
+	/// main page's camp opens the adventure's islands (the stage's island tapped to the front, then again to open it),
+	/// the stage tapped on its island, then on the team select this team (its place among the five) and the first
+	/// partner, and the stage review's start (MainUIController.GoBattleScene → StageDataLoader.LoadStage); the server's
+	/// stage comes back (START_GAME) and the MAN scene is loaded; the battle then runs up to its round loop. The partner
+	/// (the first, or the one of that name) lends the battle's fifth hero (heroesList[4]). World 1, the hard one: the
+	/// islands by night.
 	/// </summary>
 	internal static TempSceneController StartStage(int stageID = 1, int team = 2, int worldID = 0, string partner = null)
 	{
@@ -41,7 +42,7 @@ public class BattleTests : PlayerTest
 		}
 		else
 		{
-			main.PageShow(MainUIController.MainUIPage.ADVENTURE);
+			Assert.IsType<UIMainPage>(main.currentPageObject).onClickCamp(); // the main page's camp: the adventure's islands
 			if (worldID == 1)
 			{
 				StepUntil(() => !main.fading);

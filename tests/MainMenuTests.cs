@@ -33,7 +33,11 @@ public class MainMenuTests : PlayerTest
 		Engine.Step(60);
 
 		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
-		Assert.Equal(1, menu.mainContentLayer_RT.childCount);
+		Assert.IsType<UIMainPage>(menu.currentPageObject);
+		Assert.Equal(0, menu.mainContentLayer_RT.childCount); // the bag's canvas released
+
+		menu.onClickBack(); // back on the main page: leave the game?
+		Assert.Equal(StringDefine.ALERT_EXIT_GAME, menu.uIAlertPopup.mainText.text);
 	}
 
 	[Fact]

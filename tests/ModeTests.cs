@@ -127,13 +127,8 @@ public class ModeTests : PlayerTest
 	[Fact]
 	public void PracticeModeMovesItsCircleWhenTheHeroStopsInItAndItsExitSendsNothing()
 	{
-		// the main page's practice button (the older main page's: no page of the running menu has one)
-		PlayerPrefs.SetInt("UserId", 1001);
-		PlayerPrefs.SetString("Secret", "seed-secret-1001");
-		Engine.Start(ScreenId.COVER_PAGE);
-		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController);
-		UIMainPage page = UnityEngine.Object.Instantiate(Common.GetResources("Prefabs/UI/MainUI/UIMainPage")).GetComponent<UIMainPage>();
-		page.onClickPracticeModeButton();
+		// the main page's practice button
+		Assert.IsType<UIMainPage>(LogIn().currentPageObject).onClickPracticeModeButton();
 		BattleTests.StepUntil(() => TempSceneController.GetInstance() is PracticeModeSceneController p && p.battleState == BattleProcess.BattleStates.ROUNDLOOP);
 
 		// the stage built in code: one hero (小植) and no monster, one circle on the field
@@ -164,9 +159,9 @@ public class ModeTests : PlayerTest
 			Assert.True(practice.moveCheck1.gameObject.activeSelf);
 		}
 
-		// its exit goes back to the main screen; the practice sent the server nothing
+		// its exit goes back to the main screen's main page; the practice sent the server nothing
 		practice.battleUIController.onClickPracticeExit();
-		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN);
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && Game.mainUIController?.currentPageObject is UIMainPage);
 		Assert.DoesNotContain(server.Received, r => r.endpoint == "stage");
 	}
 
