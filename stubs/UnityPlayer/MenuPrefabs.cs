@@ -5,8 +5,9 @@
 // its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
 // the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
 // on its rank badge; the ranking home canvas's four sections.
-// The older main page (UIMainPage): its parts in the content its Hide hides (the camp, the box button, the search group with
-// its labels), and its buttons, each wired to its page's method as the prefab's inspector wires a button (MainPageButtons).
+// The older main page (UIMainPage): its parts in the content its Hide hides (the camp, the box button, the search
+// group with its labels) and its buttons, each calling its page's method as the prefab's inspector wires a button
+// (MainPageButtons).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -75,12 +76,10 @@ public static class MenuPrefabs
 		MainCamp camp = page.mainCamp;
 		foreach (RectTransform part in new[] { camp.camp, camp.map, camp.castle, camp.fox, camp.dolly }) part.gameObject.AddComponent<Button>();
 		MainPageButtons buttons = page.gameObject.AddComponent<MainPageButtons>();
-		foreach (Component part in new Component[] { camp, page.boxButton, buttons.rankingButton, buttons.practiceModeButton }) part.transform.SetParent(content, false);
-		page.searchGroup.transform.SetParent(content, false);
-		foreach (Component label in new Component[] { page.searchTimerLabel, page.searchingLabel }) label.transform.SetParent(page.searchGroup.transform, false);
-		page.searchSuccessText.transform.SetParent(page.searchGroup.transform, false);
-		page.boxLetter.transform.SetParent(page.boxButton.transform, false);
-		page.boxLabel.transform.SetParent(page.boxButton.transform, false);
+		foreach (Transform part in new[] { camp.transform, page.boxButton.transform, page.searchGroup.transform, buttons.rankingButton.transform, buttons.practiceModeButton.transform })
+			part.SetParent(content, false);
+		foreach (Transform part in new[] { page.searchTimerLabel.transform, page.searchingLabel.transform, page.searchSuccessText.transform }) part.SetParent(page.searchGroup.transform, false);
+		foreach (Transform part in new[] { page.boxLetter.transform, page.boxLabel.transform }) part.SetParent(page.boxButton.transform, false);
 	}
 }
 
