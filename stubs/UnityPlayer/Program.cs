@@ -3,7 +3,7 @@
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name (in a battle: the units,
-//                     their HP, SP and statuses, and the team bar's icons with their screen points)
+//                     their HP, SP and statuses, and the team bar's icons with their screen points; practice mode's circle)
 //   click NAME        invokes that button, unless it is off (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG...]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with its arguments, each an int, true/false, an int list 1,2 or else a string,
@@ -301,6 +301,11 @@ public static class Program
 			Vector3 at = ui.UICamera.WorldToScreenPoint(icon.holdButton.transform.position);
 			Heros hero = battle.getMyHeroList()[icon.teamId];
 			Console.WriteLine("  icon " + i + " (" + HeroName(hero) + ") at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y) + (icon.skillOkObject.activeSelf ? " (skill ready)" : ""));
+		}
+		if (battle is PracticeModeSceneController practice && practice.moveCheck1.gameObject.activeInHierarchy)
+		{
+			Vector3 circle = battle.mCamera.WorldToScreenPoint(practice.moveCheck1.position);
+			Console.WriteLine("  circle at " + Mathf.RoundToInt(circle.x) + " " + Mathf.RoundToInt(circle.y));
 		}
 	}
 
