@@ -25,6 +25,6 @@ public class UIWorldMap_DailyGift : iMono
     {
         bool isReady = giftTime.IsPast();
         ready_GO.SetActive(isReady);
-        timeLeft_Text.text = isReady ? string.Empty : TimerController.getInstance().timeToString(giftTime.GetTimeSpanFromNow(), TimerController.TimeStringType.ACTIVE);
+        timeLeft_Text.text = isReady ? string.Empty : TimerController.getInstance().timeToString(giftTime.GetTimeSpanFromNow(), TimerController.TimeStringType.HHMMSS);
     }
 }

@@ -205,17 +205,32 @@ public class RewardTests : PlayerTest
 		Assert.Equal(new[] { "x300", "x3" }, TakeRewardPopup());
 		Assert.Equal(5300, Player.money);
 		Assert.Equal(53, Player.diamond);
-		Assert.False(camp.dialyGiftControl.ready_GO.activeSelf);
-		Assert.NotEqual("", camp.dialyGiftControl.timeLeft_Text.text);
+		AssertCountsDownToTomorrow(camp);
 
 		camp.plantButton.OnClicked(); // not ready again before tomorrow: nothing asked
 		Engine.Step(30);
 		Assert.Equal(1, Sent("dailyGift", "open"));
 
-		Game.runtimeData.dailyGiftTime = DateTime.MinValue; // as a new start of the game knows it: the server refuses
+		// a new start of the game the same day: the synced dailyGift row keeps the plant counting down
+		string data = Application.persistentDataPath;
+		Engine.Reset();
+		Program.Setup(data);
+		menu = PlayerTest.LogIn();
+		Open(menu, MainUIController.MainUIPage.CAMP);
+		camp = Assert.IsType<UICamp_MainUICanvas>(menu.currentMainUICanvas);
+		AssertCountsDownToTomorrow(camp);
 		camp.plantButton.OnClicked();
-		Assert.Equal(string.Format(StringDefine.SPECIAL_ERROR_WITH_LOGID, 3000), Alert(menu));
+		Engine.Step(30);
+		Assert.Equal(1, Sent("dailyGift", "open"));
 		Assert.Equal(5300, Player.money);
+	}
+
+	/// <summary>The plant is not ready: its label counts down (hh:mm:ss) to the next day.</summary>
+	static void AssertCountsDownToTomorrow(UICamp_MainUICanvas camp)
+	{
+		Assert.False(camp.dialyGiftControl.ready_GO.activeSelf);
+		DateTime now = TimerController.getInstance().getCurrentTime();
+		Assert.InRange(TimeSpan.Parse(camp.dialyGiftControl.timeLeft_Text.text), now.Date.AddDays(1) - now - TimeSpan.FromSeconds(2), now.Date.AddDays(1) - now + TimeSpan.FromSeconds(2));
 	}
 
 	/// <summary>The login rewards: no page of the game asks for them; ServerConnection.RecheckLoginReward does.</summary>

@@ -10,6 +10,7 @@ public class SyncReturnData
 {
     public AchievementSyncList achievement;
     public GiftSyncList gift;
+    public DailyGiftSyncList dailyGift;
     public GachaCategorySyncList gachaCategory;
     public BagSyncList bag;
     public EquipBagSyncList equipBag;

@@ -68,7 +68,7 @@ public partial class GameServer
 		if ((string)gift["openDate"] == Today) return Error(3000, "the daily gift is already open today");
 		JsonObject answer = GiveRewards(Ids(gift["rewardIDs"]));
 		if (answer["error"] == null) gift["openDate"] = Today;
-		return answer;
+		return WithSync(answer, "dailyGift");
 	}
 
 	/// <summary>

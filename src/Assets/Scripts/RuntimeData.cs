@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -11,8 +12,11 @@ public class RuntimeData : MonoBehaviour
     public HeroManager _heroManager;
     public UserSaveData userSave = new UserSaveData();
 
-    /// <summary>From when the daily gift can be collected again.</summary>
-    public System.DateTime dailyGiftTime = System.DateTime.MinValue;
+    /// <summary>From when the daily gift can be collected again (the synced dailyGift row).</summary>
+    public System.DateTime dailyGiftTime
+    {
+        get { return DB.GetInstance().GetList<DailyGiftData>("dailyGift").Select(g => g.nextDate).FirstOrDefault(); }
+    }
     public HeroBagMode heroBagMode;
     public EquipmentBagMode equipmentBagMode;
     /// <summary>The partner selection lists every partner, not only the friends.</summary>

@@ -3,7 +3,7 @@ using API;
 
 namespace API.Gift
 {
-    /// <summary>Collects the daily gift; the next one can be collected from the next day.</summary>
+    /// <summary>Collects the daily gift; the answer syncs its row, so the next one can be collected from the next day.</summary>
     public class CollectDailyGift : ApiBase
     {
         private Action<UserAssetCollection> onComplete;
@@ -16,7 +16,6 @@ namespace API.Gift
 
         public override void OnResponseSuccess(ServerEvent e)
         {
-            Game.runtimeData.dailyGiftTime = TimerController.getInstance().getCurrentTime().Date.AddDays(1);
             onComplete(new UserAssetCollection((MatchResultReturnServerData)e.arguments["result"], true));
         }
 
