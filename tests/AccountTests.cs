@@ -62,6 +62,9 @@ public class AccountTests : PlayerTest
 		var info = Assert.IsType<PlayerInfo_MainUICanvas>(menu.currentMainUICanvas);
 		Assert.Equal("1001", info.uid_Label.text);
 		Assert.Equal("--", info.title_Label.text);
+		// the player's coins, diamonds, candy, then the battle items: bomb, HP, SP, shield
+		Assert.Equal(new[] { "x 5,000", "x 50", "x 30", "x 1", "x 2", "x 1", "x 1" },
+			info.GetComponentsInChildren<PlayerInfo_UserAssetRow>().Select(r => r.quantity_Label.text));
 
 		info.OnClicked_ChangeName();
 		Engine.Step(30); // the popup pops up
