@@ -288,6 +288,9 @@ public class SocialTests : PlayerTest
 		Engine.Step(60);
 		Assert.Equal(MainUIController.MainUIPage.RANKING_LEADERBOARD, menu.currentPage);
 		Assert.Equal(new[] { "Sora 9100", "Nico 7600", "Player 5400", "Kai 3000", "Ivy 1200" }, Rows());
+		var board = (UIRankingLeaderboard)menu.currentPageObject;
+		Assert.Equal(new[] { "5400", "3" }, new[] { board.scoreLabel.text, board.rankLabel.text }); // the player's own
+		Assert.True(board.toButton.gameObject.activeSelf);
 
 		menu.PageShow(MainUIController.MainUIPage.RANKING);
 		Engine.Step(60);

@@ -47,8 +47,9 @@ public class UIRankingLeaderboard : MainUI
 		
 		void setup ()
 		{
-				scoreLabel.text = uIController.uIRanking.scoreLabel.text;
-				rankLabel.text = uIController.uIRanking.rankLabel.text;
+				RankServerData userRank = ServerConnection.GetInstance ().GetRanking ().userRank;
+				scoreLabel.text = (userRank == null ? 0 : userRank.point) + string.Empty;
+				rankLabel.text = userRank == null ? "-" : userRank.rank.ToString ();
 				int num;
 				toButton.gameObject.SetActive (int.TryParse(rankLabel.text, out num));
 		}
