@@ -141,8 +141,11 @@ public class TeamTests : PlayerTest
 
 		// Ember Coast: today's free explorer
 		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectsOfType<MainUIExplorerPopup_ListViewObject>().Any(o => o.islandName_Label.text == "Ember Coast" && o.freeExplorerButton.activeSelf));
+		Func<string, string> bubble = name => row(name).GetComponentInChildren<ExploringBubble>().status_Label.text;
+		Assert.Equal("", bubble("Ember Coast")); // no explorer out
 		row("Ember Coast").OnClicked_Explorer();
 		BattleTests.StepUntil(() => row("Ember Coast").finsihNowButton.activeSelf);
+		Assert.Equal(Translate.T("EXPLORER_SEARCHING"), bubble("Ember Coast"));
 		Assert.False(DB.GetInstance().getUser().freeExplorer);
 
 		// brought back now for a diamond (an hour left): a hero, an equipment and coins its three stars unlock

@@ -17,6 +17,6 @@ public class ExploringBubble : iMono
     public void Setup(UIExplorerData explorerData)
     {
         bubble_GO.SetActive(explorerData.isExplorering);
-        status_Label.text = Translate.T(explorerData.isExplorerDone ? "EXPLORER_DONE" : "EXPLORER_SEARCHING");
+        status_Label.text = !explorerData.isExplorering ? string.Empty : Translate.T(explorerData.isExplorerDone ? "EXPLORER_DONE" : "EXPLORER_SEARCHING");
     }
 }
