@@ -103,6 +103,12 @@ public class DlcTests : PlayerTest
 		var story = (StorySceneParam)GlobalData.GetInstance().paramToNextScene;
 		Assert.Equal("story_2300.json", story.scriptName);
 		Assert.Equal(ScreenId.BATTLE_SCREEN, story.nextScene);
+
+		// the story opens on its black screen, which rolls its line away, then the first dialogue
+		BlackScreenDialogue black = null;
+		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.STORY_SCENE && (black = UnityEngine.Object.FindObjectOfType<BlackScreenDialogue>()) != null && black.enable);
+		Assert.Equal("Three days of rain. The river rose over the ford.", black.dialogueTextObject.text);
+		BattleTests.StepUntil(() => !black.enable && UnityEngine.Object.FindObjectOfType<DialogueUI>().nameTextObject.text == "Forest Sage");
 	}
 
 	[Theory]
