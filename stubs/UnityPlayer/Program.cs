@@ -112,6 +112,7 @@ public static class Program
 		["UIHeroLevelUp.selectedHeroSlotList"] = 5, // the heroes fed
 		["UIHeroConfirm.heroSlotList"] = 1, // copied for each hero
 		["UIHeroConfirm.slotBg"] = 2, // the first and the second row
+		["UIEquipConfirm.eqSlotList"] = 1, // copied for each piece sold
 		["UIHeroLevelUpPage.content"] = 2,
 		["UIHeroLevelUpPage.successList"] = 3, // the result's success type
 		["UIHeroLevelUpPage.nameLabel"] = 2,
