@@ -232,6 +232,7 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(0, (int)battle.currentHeroID);
 		Assert.False(ui.battleHeroIconList[0].dieIcon.activeSelf);
 		Assert.Equal(0, Profile.rebirthTicket);
+		AssertMovesOnAFlick(battle, leader);
 	}
 
 	[Fact]
@@ -304,6 +305,17 @@ public class BattleHudTests : PlayerTest
 		Assert.All(battle.heroesList.Where(h => h != null), h => Assert.Equal(h.maxHP, h.hP));
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(BattleProcess.BattleStates.ROUNDLOOP, battle.battleState);
+		AssertMovesOnAFlick(battle, battle.heroesList[(int)battle.currentHeroID]); // the revived hero is back on the field
+	}
+
+	/// <summary>The hero, whose turn it is, is flicked at the nearest monster: it is on the field and leaves its place.</summary>
+	static void AssertMovesOnAFlick(TempSceneController battle, Heros hero)
+	{
+		Assert.True(hero.gameObject.activeInHierarchy);
+		Vector3 from = hero.transform.position;
+		FlickAtNearest(battle);
+		Engine.Step(30);
+		Assert.NotEqual(from, hero.transform.position);
 	}
 
 	[Fact]
