@@ -222,5 +222,16 @@ public class BattleTests : PlayerTest
 		battle.battleUIController.notContinue();
 		StepUntil(() => server.Received.Any(r => r.action == "result"));
 		Assert.Equal((int)BattleDefine.BattleResultType.LOSE, (int)server.Received.Single(r => r.action == "result").body["objectives"][0]["status"]);
+
+		// the app closed and opened again: the main screen, the lost battle not offered back
+		StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && Game.mainUIController != null);
+		string data = Application.persistentDataPath;
+		Engine.Reset();
+		Program.Setup(data);
+		Engine.Start(Program.FirstScene);
+		MainUIController menu = null;
+		StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && (menu.currentPage == MainUIController.MainUIPage.MAIN || !string.IsNullOrEmpty(menu.uIAlertPopup.mainText.text)));
+		Assert.NotEqual(StringDefine.RECOVER_STAGE_DATA, menu.uIAlertPopup.mainText.text);
+		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
 	}
 }

@@ -195,6 +195,8 @@ public partial class ServerConnection
 		{
 			return;
 		}
+		LevelSerializer.RemoveBattleData();
+		LevelSerializer.RemoveStageData();
 		StageDataLoader.GetInstance().ParseMatchResult(request.jsonObj.result);
 		DestroyRequest(request);
 		ServerEvent evt = new ServerEvent(ServerEvent.END_GAME, ServerEvent.ServerResultCode.SUCCESS);
