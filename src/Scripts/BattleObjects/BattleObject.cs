@@ -584,9 +584,10 @@ public class BattleObject : CommonObject
 		gameObject.SetActive(false);
 	}
 
-	/// <summary>Back to life with the given hp (0: half the max hp).</summary>
+	/// <summary>Back to life, on the field again, with the given hp (0: half the max hp).</summary>
 	public virtual void Revive(float hp)
 	{
+		gameObject.SetActive(true);
 		mSurival = true;
 		mHP = hp > 0 ? hp : (float)maxHP * 0.5f;
 		if (mHP > maxHP)

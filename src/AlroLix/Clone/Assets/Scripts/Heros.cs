@@ -1462,7 +1462,6 @@ public class Heros : Coins {
 		mReviveRound = true;
 		BattleUIController.getInstance().setIconNormal(this);
 		if (isCurrentHero) {
-			gameObject.SetActive(true);
 			StartCoroutine(StartEffect(0.5f));
 		} else {
 			transform.localScale = new Vector3(0, 0, 0);
