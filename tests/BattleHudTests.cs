@@ -325,9 +325,17 @@ public class BattleHudTests : PlayerTest
 		TempSceneController battle = LoseStage2();
 		BattleUIController ui = battle.battleUIController;
 		ui.toContinue();
+		var exceptions = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += onLog;
 		ui.uIAlertPopup.rightButton.onClick.Invoke();
 		Assert.True(ui.uIShopBuyDiamondPopup.gameObject.activeSelf);
 		Engine.Step(30);
+		Application.logMessageReceived -= onLog;
+		// the popup's rows, opened in the battle as in the menu
+		Assert.Empty(exceptions);
+		Assert.Equal(new[] { "60 Diamonds US$0.99", "330 Diamonds US$4.99" }, ui.uIShopBuyDiamondPopup.GetComponentsInChildren<BuyDiamondSlot>()
+			.Where(s => s.gameObject.activeInHierarchy && s.nameLabel[0].text != "").Select(s => s.nameLabel[0].text + " " + s.price[0].text));
 		Assert.DoesNotContain(server.Received, r => r.action == "buy");
 	}
 

@@ -4,7 +4,8 @@
 // of its icons, which tell the list of each touch; a friend list slot's touch button, the slot's child, which sends
 // its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
 // the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
-// on its rank badge; the ranking home canvas's four sections.
+// on its rank badge; the ranking home canvas's four sections; the buy-diamond popup's row, a uGUI button
+// (POPUP_onClickButton) with no tk2d button, which only the shop page's rows have.
 using UnityEngine;
 
 public static class MenuPrefabs
@@ -35,6 +36,10 @@ public static class MenuPrefabs
 
 		RankingSlot row = Common.GetResources("Prefabs/UI/MainUI/UIRankingScrollView").GetComponent<UIRankingScrollView>().icon.GetComponent<RankingSlot>();
 		row.rankLabel.transform.SetParent(row.rankBg.transform, false);
+
+		BuyDiamondSlot diamondRow = Common.GetResources("Prefabs/UI/MainUI/Shop Buy Diamond Popup Canvas").GetComponent<UIShopBuyDiamond>().uIShopScrollView.icon.GetComponent<BuyDiamondSlot>();
+		Object.DestroyImmediate(diamondRow.button.gameObject);
+		diamondRow.button = null;
 
 		MainUIConfig.GetInstance().verticalScrollCore_GO.GetComponent<VerticalScrollCore>().maskRectT.sizeDelta = new Vector2(640f, 900f);
 
