@@ -386,7 +386,7 @@ public class BattleObject : CommonObject
 
 	public virtual ObscuredInt Damage(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NORMAL, Nature.Element element = Nature.Element.NO, Coins from = null, bool countCombo = true, bool fixDamage = false)
 	{
-		return _Damage(attackPoint, damageType, element, from, countCombo, false);
+		return _Damage(attackPoint, damageType, element, from, countCombo, fixDamage);
 	}
 
 	/// <summary>Takes the hp off, shows the number and keeps the round's total for the combo damage.</summary>
