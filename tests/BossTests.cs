@@ -454,4 +454,31 @@ public class BossTests : HardWorldTest
 		}
 		Assert.Empty(failures);
 	}
+
+	/// <summary>
+	/// Stage 1959: a CommonBoss and its hunter part (HunterBossPart_Transform, 100 hp), which sits on the boss and takes no
+	/// hero's hit; the stage's bomb (atk 100, range 40: the field) set off by a hero breaks it: the boss is broken, in its
+	/// third shape, and the part leaves the field.
+	/// </summary>
+	[Fact]
+	public void BombBreaksTheBossPart()
+	{
+		TempSceneController battle = Start(1959);
+		CommonBoss boss = battle.monstersList.OfType<CommonBoss>().Single(m => m.isBoss);
+		HunterBossPart part = battle.monstersList.OfType<HunterBossPart>().Single();
+		Assert.Same(part, boss.getHunterBossPart());
+		Assert.Contains(part, boss.GetComponentsInChildren<HunterBossPart>(true)); // it sits on the boss
+		Assert.True(part.CheckStatus(CoinsStatus.status.AttackNoDamage));
+
+		MonsterTurn(battle); // the heroes' round has ended: a bomb is out
+		Bomb bomb = battle.bombList.First();
+		Heros hero = battle.heroesList[(int)battle.currentHeroID];
+		bomb.transform.position = hero.transform.position + new Vector3(0, 2.5f, 0); // it came out at random: laid in the hero's way
+		BattleTests.Flick(battle, hero.transform.position, hero.transform.position + new Vector3(0, 0.5f, 0));
+		BattleTests.StepUntil(() => boss.isBroke);
+		Assert.True(part.isDie());
+		Assert.Equal(2, boss.shapeID);
+		Assert.False(part.gameObject.activeSelf);
+		Assert.Empty(failures);
+	}
 }

@@ -6,8 +6,8 @@
 // mesh; each prop of the stage (Props/CoinObject/<prefab>, named after its class; the hp props and the seed pools'
 // circles under their own names) holds its class; a prop with a trigger area (its Props_TriggerObject, one unit across,
 // scaled with the prop) lies on the floor, any other is a round block one unit across; props stand still but the
-// damage circle's switch block, which heroes push; the map Stage_Hazards is Stage_1_1's with lava tiles, a spike patch and a trap. The hunter boss
-// parts are the co-op's.
+// damage circle's switch block, which heroes push; the map Stage_Hazards is Stage_1_1's with lava tiles, a spike patch and a trap. A hunter boss
+// part (HunterBossPart and its subclasses) is a boss prefab too, which attaches itself to the stage's boss.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,9 +17,9 @@ public static class FieldPrefabs
 {
 	static readonly HashSet<GameObject> built = new HashSet<GameObject>();
 
-	/// <summary>The boss classes: Boss's and CommonBoss's, but the hunter boss parts.</summary>
+	/// <summary>The boss classes: Boss's and CommonBoss's, the hunter boss parts too.</summary>
 	public static readonly Dictionary<string, Type> Bosses = typeof(Boss).Assembly.GetTypes()
-		.Where(t => !t.IsAbstract && (typeof(Boss).IsAssignableFrom(t) || typeof(CommonBoss).IsAssignableFrom(t)) && !typeof(HunterBossPart).IsAssignableFrom(t))
+		.Where(t => !t.IsAbstract && (typeof(Boss).IsAssignableFrom(t) || typeof(CommonBoss).IsAssignableFrom(t)))
 		.ToDictionary(t => t.Name);
 
 	/// <summary>Builds the prefabs, unless the loaded assets already hold them.</summary>

@@ -46,6 +46,7 @@ public static class Program
 		["BattleHeroInfo.passiveSkillIconList"] = 4, // 2 passive skills, 2 equipment skills
 		["BattleHeroInfo.statusSlotList"] = 1,
 		["HpBar.statusIconList"] = 1,
+		["CommonBoss.hpBarPosPoint"] = 3, // the HP bar's point of each of the boss's shapes (whole, out, broken), where its hunter part sits
 		["BattleItemPopup.battleItemSlotList"] = 4, // bomb, shield, HP, SP
 		["BattleCutScene.contentList"] = 5, // one a team slot
 		["BattleCutScene.characterList"] = 5,
@@ -277,6 +278,11 @@ public static class Program
 			Console.WriteLine("  " + name + " at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y)
 				+ " hp " + Mathf.CeilToInt(unit.hP) + "/" + Mathf.CeilToInt(unit.maxHP) + (unit.isDie() ? " dead" : "")
 				+ (battle.heroesList.IndexOf(unit as Heros) == (int)battle.currentHeroID ? " (its turn)" : ""));
+		}
+		foreach (Bomb bomb in battle.bombList.Where(b => b != null && b.gameObject.activeInHierarchy))
+		{
+			Vector3 at = battle.mCamera.WorldToScreenPoint(bomb.transform.position);
+			Console.WriteLine("  bomb at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y));
 		}
 	}
 
