@@ -456,9 +456,9 @@ public class BossTests : HardWorldTest
 	}
 
 	/// <summary>
-	/// Stage 1959: a CommonBoss and its hunter part (HunterBossPart_Transform, 100 hp), which sits on the boss and takes no
-	/// hero's hit; the stage's bomb (atk 100, range 40: the field) set off by a hero breaks it: the boss is broken, in its
-	/// third shape, and the part leaves the field.
+	/// Stage 1959: a CommonBoss and its hunter part (HunterBossPart_Transform, 100 hp), which sits on the boss and which a
+	/// hero's hit does nothing (AttackNoDamage); the stage's bomb (atk 100, range 40: the field), fixed damage, set off by a
+	/// hero breaks it: the boss is broken, in its third shape, and the part leaves the field.
 	/// </summary>
 	[Fact]
 	public void BombBreaksTheBossPart()
