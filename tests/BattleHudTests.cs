@@ -233,6 +233,7 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(0, (int)battle.currentHeroID);
 		Assert.False(ui.battleHeroIconList[0].dieIcon.activeSelf);
 		Assert.Equal(0, Profile.rebirthTicket);
+		AssertMovesOnAFlick(battle, leader);
 	}
 
 	[Fact]
@@ -305,6 +306,17 @@ public class BattleHudTests : PlayerTest
 		Assert.All(battle.heroesList.Where(h => h != null), h => Assert.Equal(h.maxHP, h.hP));
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(BattleProcess.BattleStates.ROUNDLOOP, battle.battleState);
+		AssertMovesOnAFlick(battle, battle.heroesList[(int)battle.currentHeroID]); // the revived hero is back on the field
+	}
+
+	/// <summary>The hero, whose turn it is, is flicked at the nearest monster: it is on the field and leaves its place.</summary>
+	static void AssertMovesOnAFlick(TempSceneController battle, Heros hero)
+	{
+		Assert.True(hero.gameObject.activeInHierarchy);
+		Vector3 from = hero.transform.position;
+		FlickAtNearest(battle);
+		Engine.Step(30);
+		Assert.NotEqual(from, hero.transform.position);
 	}
 
 	[Fact]
@@ -314,9 +326,17 @@ public class BattleHudTests : PlayerTest
 		TempSceneController battle = LoseStage2();
 		BattleUIController ui = battle.battleUIController;
 		ui.toContinue();
+		var exceptions = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+		Application.logMessageReceived += onLog;
 		ui.uIAlertPopup.rightButton.onClick.Invoke();
 		Assert.True(ui.uIShopBuyDiamondPopup.gameObject.activeSelf);
 		Engine.Step(30);
+		Application.logMessageReceived -= onLog;
+		// the popup's rows, opened in the battle as in the menu
+		Assert.Empty(exceptions);
+		Assert.Equal(new[] { "60 Diamonds US$0.99", "330 Diamonds US$4.99" }, ui.uIShopBuyDiamondPopup.GetComponentsInChildren<BuyDiamondSlot>()
+			.Where(s => s.gameObject.activeInHierarchy && s.nameLabel[0].text != "").Select(s => s.nameLabel[0].text + " " + s.price[0].text));
 		Assert.DoesNotContain(server.Received, r => r.action == "buy");
 	}
 

@@ -48,6 +48,7 @@ public static class Program
 		["BattleHeroInfo.passiveSkillIconList"] = 4, // 2 passive skills, 2 equipment skills
 		["BattleHeroInfo.statusSlotList"] = 1,
 		["HpBar.statusIconList"] = 1,
+		["CommonBoss.hpBarPosPoint"] = 3, // the HP bar's point of each of the boss's shapes (whole, out, broken), where its hunter part sits
 		["BattleItemPopup.battleItemSlotList"] = 4, // bomb, shield, HP, SP
 		["BattleCutScene.contentList"] = 5, // one a team slot
 		["BattleCutScene.characterList"] = 5,
@@ -302,6 +303,11 @@ public static class Program
 			Vector3 at = ui.UICamera.WorldToScreenPoint(icon.holdButton.transform.position);
 			Heros hero = battle.getMyHeroList()[icon.teamId];
 			Console.WriteLine("  icon " + i + " (" + HeroName(hero) + ") at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y) + (icon.skillOkObject.activeSelf ? " (skill ready)" : ""));
+		}
+		foreach (Bomb bomb in battle.bombList.Where(b => b != null && b.gameObject.activeInHierarchy))
+		{
+			Vector3 at = battle.mCamera.WorldToScreenPoint(bomb.transform.position);
+			Console.WriteLine("  bomb at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y));
 		}
 		if (battle is PracticeModeSceneController practice && practice.moveCheck1.gameObject.activeInHierarchy)
 		{

@@ -386,7 +386,7 @@ public class BattleObject : CommonObject
 
 	public virtual ObscuredInt Damage(ObscuredFloat attackPoint, DamageText.DamageType damageType = DamageText.DamageType.NORMAL, Nature.Element element = Nature.Element.NO, Coins from = null, bool countCombo = true, bool fixDamage = false)
 	{
-		return _Damage(attackPoint, damageType, element, from, countCombo, false);
+		return _Damage(attackPoint, damageType, element, from, countCombo, fixDamage);
 	}
 
 	/// <summary>Takes the hp off, shows the number and keeps the round's total for the combo damage.</summary>
@@ -584,9 +584,10 @@ public class BattleObject : CommonObject
 		gameObject.SetActive(false);
 	}
 
-	/// <summary>Back to life with the given hp (0: half the max hp).</summary>
+	/// <summary>Back to life, on the field again, with the given hp (0: half the max hp).</summary>
 	public virtual void Revive(float hp)
 	{
+		gameObject.SetActive(true);
 		mSurival = true;
 		mHP = hp > 0 ? hp : (float)maxHP * 0.5f;
 		if (mHP > maxHP)
