@@ -1,6 +1,6 @@
 // What the menu's page prefabs hold and wire in their inspector that the code does not set (prefabs are not written;
 // the player builds them once a scene is loaded, as Unity would find them in the build): the elements of their
-// arrays; for the older pages' lists (heroes, equipment, the store's rows) the hierarchy under each list's content and
+// arrays; for the older pages' lists (heroes, equipment, the store's and the diamond page's rows) the hierarchy under each list's content and
 // the tk2d buttons of its icons, which tell the list of each touch; a friend list slot's touch button, the slot's child, which sends
 // its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
 // the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
@@ -28,6 +28,8 @@ public static class MenuPrefabs
 		BuildScroll(equipList, equipList.icon.GetComponent<EQSlot>().button);
 		UIStoreScrollView storeList = Common.GetResources("Prefabs/UI/MainUI/UIStoreScrollView").GetComponent<UIStoreScrollView>();
 		BuildScroll(storeList, storeList.icon.GetComponent<ShopSlot>().button, "OnTouchSlot");
+		UIBuyDiamondScrollView diamondList = Common.GetResources("Prefabs/UI/MainUI/Shop Buy Diamond Canvas").GetComponent<UIShopBuyDiamond>().uIShopScrollView;
+		BuildScroll(diamondList, diamondList.icon.GetComponent<BuyDiamondSlot>().button, "OnTouchSlot");
 
 		UIFriendScrollView friends = Common.GetResources("Prefabs/UI/MainUI/UIFriendScrollView").GetComponent<UIFriendScrollView>();
 		FriendSlot slot = friends.icon.GetComponent<FriendSlot>();
