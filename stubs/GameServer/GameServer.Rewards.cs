@@ -173,27 +173,33 @@ public partial class GameServer
 		var result = new JsonObject { ["money"] = 0, ["diamond"] = 0, ["exp"] = 0, ["palGain"] = 0, ["cards"] = new JsonArray(), ["equipments"] = new JsonArray() };
 		var changed = new HashSet<string> { "user" };
 		foreach (JsonObject reward in rewards)
-		{
-			int type = Int(reward["type"]), value = Int(reward["value"]), level = RewardLevel(reward);
-			if (type == RewardHero && Row("card", value) == null) continue;
-			GiveReward(type, value, level);
-			switch (type)
-			{
-				case RewardCoins: Add(result, "money", value); break;
-				case RewardDiamond: Add(result, "diamond", value); break;
-				case RewardExp: Add(result, "exp", value); break;
-				case RewardPal: Add(result, "palGain", value); break;
-				case RewardHero:
-					result["cards"].AsArray().Add(new JsonObject { ["cardID"] = value, ["level"] = level });
-					changed.Add("bag");
-					break;
-				case RewardEquipment:
-					result["equipments"].AsArray().Add(new JsonObject { ["equipmentID"] = value, ["level"] = level });
-					changed.Add("equipBag");
-					break;
-			}
-		}
+			GiveInto(result, changed, Int(reward["type"]), Int(reward["value"]), RewardLevel(reward));
 		return WithSync(new JsonObject { ["result"] = result }, changed.ToArray());
+	}
+
+	/// <summary>
+	/// Gives one reward (Stage.RewardType, value, level) and writes it into an answer's result: a currency added to its
+	/// field, a hero or an equipment listed in its cards or equipments (and its bag among the changed tables).
+	/// </summary>
+	void GiveInto(JsonObject result, HashSet<string> changed, int type, int value, int level)
+	{
+		if (type == RewardHero && Row("card", value) == null) return;
+		GiveReward(type, value, level);
+		switch (type)
+		{
+			case RewardCoins: Add(result, "money", value); break;
+			case RewardDiamond: Add(result, "diamond", value); break;
+			case RewardExp: Add(result, "exp", value); break;
+			case RewardPal: Add(result, "palGain", value); break;
+			case RewardHero:
+				result["cards"].AsArray().Add(new JsonObject { ["cardID"] = value, ["level"] = level });
+				changed.Add("bag");
+				break;
+			case RewardEquipment:
+				result["equipments"].AsArray().Add(new JsonObject { ["equipmentID"] = value, ["level"] = level });
+				changed.Add("equipBag");
+				break;
+		}
 	}
 
 	static void Add(JsonObject row, string field, int value) { row[field] = Int(row[field]) + value; }

@@ -54,20 +54,30 @@ public partial class GameServer
 	JsonNode PartnerShown(JsonObject friend)
 	{
 		var shown = (JsonObject)friend.DeepClone();
-		JsonObject card = friend["card"].AsObject();
-		var hero = (JsonObject)(Row("card", Int(card["cardID"]))?.DeepClone() ?? new JsonObject());
-		foreach (var field in card) hero[field.Key] = field.Value?.DeepClone();
-		hero["skills"] ??= new JsonArray(Table("skill").Where(s => Int(s["cardID"]) == Int(card["cardID"])).Select(s => s.DeepClone()).ToArray());
+		JsonObject hero = LentCard(friend);
+		hero["skills"] ??= CardSkills(Int(hero["cardID"]));
 		shown["card"] = hero;
 		return shown;
 	}
+
+	/// <summary>A partner's hero: its card's row, with the partner's own card fields over it.</summary>
+	JsonObject LentCard(JsonObject friend)
+	{
+		JsonObject card = friend["card"].AsObject();
+		var hero = (JsonObject)(Row("card", Int(card["cardID"]))?.DeepClone() ?? new JsonObject());
+		foreach (var field in card) hero[field.Key] = field.Value?.DeepClone();
+		return hero;
+	}
+
+	/// <summary>A card's skill rows.</summary>
+	JsonArray CardSkills(int cardID) { return new JsonArray(Rows("skill").Where(s => Int(s["cardID"]) == cardID).Select(s => s.DeepClone()).ToArray()); }
 
 	/// <summary>A hero card as a player shows it: the card's row at that level, with its skills.</summary>
 	JsonObject ShownCard(int cardID, int level)
 	{
 		var card = (JsonObject)Row("card", cardID)?.DeepClone() ?? new JsonObject { ["cardID"] = cardID };
 		card["level"] = level;
-		card["skills"] = new JsonArray(Rows("skill").Where(s => Int(s["cardID"]) == cardID).Select(s => s.DeepClone()).ToArray());
+		card["skills"] = CardSkills(cardID);
 		return card;
 	}
 
@@ -260,24 +270,14 @@ public partial class GameServer
 		var earned = chosen.Select(r => Row("userStageRankReward", Int(r["stageRankRewardID"]))).ToList();
 		var collecting = chosen.Where((r, i) => earned[i] != null && (bool?)earned[i]["collected"] != true).ToList();
 		if (collecting.Count == 0) return Error(3003, earned.Any(e => e != null) ? "already collected" : "not earned");
-		int money = 0, diamond = 0;
-		var cards = new JsonArray();
-		var equipments = new JsonArray();
+		var result = new JsonObject { ["code"] = 0, ["money"] = 0, ["diamond"] = 0, ["cards"] = new JsonArray(), ["equipments"] = new JsonArray() };
+		var changed = new HashSet<string> { "userStageRankReward", "user" };
 		foreach (JsonObject reward in collecting)
 		{
 			Row("userStageRankReward", Int(reward["stageRankRewardID"]))["collected"] = true;
 			foreach (JsonNode item in reward["reward"]?.AsArray() ?? new JsonArray())
-			{
-				int type = Int(item["rewardType"]), value = Int(item["value"]), level = RewardLevel(item.AsObject());
-				if (type == RewardHero && Row("card", value) == null) continue;
-				GiveReward(type, value, level);
-				if (type == RewardCoins) money += value;
-				if (type == RewardDiamond) diamond += value;
-				if (type == RewardHero) cards.Add(new JsonObject { ["cardID"] = value, ["level"] = level });
-				if (type == RewardEquipment) equipments.Add(new JsonObject { ["equipmentID"] = value, ["level"] = level });
-			}
+				GiveInto(result, changed, Int(item["rewardType"]), Int(item["value"]), RewardLevel(item.AsObject()));
 		}
-		var answer = new JsonObject { ["result"] = new JsonObject { ["code"] = 0, ["money"] = money, ["diamond"] = diamond, ["cards"] = cards, ["equipments"] = equipments } };
-		return WithSync(answer, "userStageRankReward", "user", "bag", "equipBag");
+		return WithSync(new JsonObject { ["result"] = result }, changed.ToArray());
 	}
 }

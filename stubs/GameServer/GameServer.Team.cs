@@ -107,10 +107,8 @@ public partial class GameServer
 	{
 		JsonObject friend = Table("friend").Select(f => f.AsObject()).FirstOrDefault(f => Int(f["userID"]) == partnerUserID);
 		if (friend == null) return null;
-		JsonObject card = friend["card"].AsObject();
-		var hero = (JsonObject)(Row("card", Int(card["cardID"]))?.DeepClone() ?? new JsonObject());
-		foreach (var field in card) hero[field.Key] = field.Value?.DeepClone();
-		hero["skill"] = new JsonArray(Table("skill").Where(s => Int(s["cardID"]) == Int(card["cardID"])).Select(s => s.DeepClone()).ToArray());
+		JsonObject hero = LentCard(friend);
+		hero["skill"] = CardSkills(Int(hero["cardID"]));
 		hero["stageHeroID"] = heroCount + 1;
 		hero["heroNo"] = TeamSize;
 		hero["x"] = 6 + 4 * (heroCount % 4); // as a member of the team would stand (a fifth below the first)

@@ -322,8 +322,6 @@ public partial class GameServer : IDisposable
 		JsonObject player = Player;
 		int fromExp = Int(player["exp"]), fromLevel = Int(player["level"], 1);
 		int moneyGain = 0, rating = 0;
-		var cards = new JsonArray();
-		var equipments = new JsonArray();
 		if (win)
 		{
 			moneyGain = Int(playing["money"]) + Int(body["money"]);
@@ -334,33 +332,29 @@ public partial class GameServer : IDisposable
 			JsonObject stage = Row("stage", Int(playing["stageID"]));
 			rating = Math.Clamp(objectives.Count(o => Int(o["status"]) == 1), 1, 3);
 			stage["rating"] = Math.Max(Int(stage["rating"]), rating);
-			var killed = (body["monsters"]?.AsArray() ?? new JsonArray()).Where(m => Int(m["status"]) != 0).Select(m => Int(m["id"])).ToList();
-			foreach (JsonNode monster in Table("stageMonster").Where(m => Int(m["stageID"]) == Int(playing["stageID"]) && killed.Contains(Int(m["stageMonsterID"]))))
-				foreach (JsonNode drop in monster["reward"]?.AsArray() ?? new JsonArray())
-				{
-					int type = Int(drop["rewardType"]), value = Int(drop["value"]), level = RewardLevel(drop.AsObject());
-					if (type != RewardHero && type != RewardEquipment) continue; // the coins dropped are in the match's money
-					GiveReward(type, value, level);
-					if (type == RewardHero) cards.Add(new JsonObject { ["cardID"] = value, ["level"] = level });
-					else equipments.Add(new JsonObject { ["equipmentID"] = value, ["level"] = level });
-				}
 		}
-		playing = null;
-		return WithSync(new JsonObject
+		var result = new JsonObject
 		{
-			["result"] = new JsonObject
+			["code"] = 0,
+			["status"] = 1,
+			["rating"] = rating,
+			["moneyGain"] = moneyGain,
+			["money"] = moneyGain,
+			["exp"] = Int(player["exp"]) - fromExp,
+			["cards"] = new JsonArray(),
+			["equipments"] = new JsonArray(),
+			["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = fromLevel, ["toLevel"] = Int(player["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(player["exp"]) },
+		};
+		var changed = new HashSet<string> { "user", "stage" };
+		var killed = win ? (body["monsters"]?.AsArray() ?? new JsonArray()).Where(m => Int(m["status"]) != 0).Select(m => Int(m["id"])).ToList() : new List<int>();
+		foreach (JsonNode monster in Table("stageMonster").Where(m => Int(m["stageID"]) == Int(playing["stageID"]) && killed.Contains(Int(m["stageMonsterID"]))))
+			foreach (JsonNode drop in monster["reward"]?.AsArray() ?? new JsonArray())
 			{
-				["code"] = 0,
-				["status"] = 1,
-				["rating"] = rating,
-				["moneyGain"] = moneyGain,
-				["money"] = moneyGain,
-				["exp"] = Int(player["exp"]) - fromExp,
-				["cards"] = cards,
-				["equipments"] = equipments,
-				["user"] = new JsonObject { ["userID"] = Int(user["userID"]), ["fromLevel"] = fromLevel, ["toLevel"] = Int(player["level"], 1), ["fromExp"] = fromExp, ["toExp"] = Int(player["exp"]) },
-			},
-		}, "user", "stage", "bag", "equipBag");
+				int type = Int(drop["rewardType"]);
+				if (type == RewardHero || type == RewardEquipment) GiveInto(result, changed, type, Int(drop["value"]), RewardLevel(drop.AsObject())); // the coins dropped are in the match's money
+			}
+		playing = null;
+		return WithSync(new JsonObject { ["result"] = result }, changed.ToArray());
 	}
 
 	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }

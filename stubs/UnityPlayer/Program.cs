@@ -3,7 +3,7 @@
 // runs the player loop, driven by typed lines on standard input:
 //   frames N          runs N frames
 //   look              prints the scenes' visible labels, buttons and input fields by object name (in a battle: the units,
-//                     their HP, SP and statuses, and the team bar's icons with their screen points; practice mode's circle)
+//                     their HP, SP and statuses, the team bar's icons and the bombs with their screen points; practice mode's circle)
 //   click NAME        invokes that button, unless it is off (click Type[i]: taps that item of a list, as look numbers them)
 //   click Type.Method [ARG...]  calls that method on the active component of that type (Type[i]: the i-th one, as
 //                     look numbers them), with its arguments, each an int, true/false, an int list 1,2 or else a string,

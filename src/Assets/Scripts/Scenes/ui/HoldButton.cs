@@ -1,15 +1,14 @@
 using UnityEngine;
 
 /// <summary>A battle button told apart from the others by its id, and how long it has been held: a finger pressed on its
-/// box (the battle UI camera's ray through the touch point) sends target downMessage with the button, then holdMessage
-/// each frame while it stays pressed, holdTime growing, and upMessage when it is lifted.</summary>
+/// box (the battle UI camera's ray through the touch point) sends target holdMessage with the button each frame while it
+/// stays pressed, holdTime growing, and upMessage when it is lifted.</summary>
 public class HoldButton : MonoBehaviour
 {
 	public int buttonId;
 	public GameObject obj;
 	public float holdTime;
 	public GameObject target;
-	public string downMessage = "";
 	public string holdMessage = "";
 	public string upMessage = "";
 
@@ -21,7 +20,6 @@ public class HoldButton : MonoBehaviour
 		{
 			pressed = true;
 			holdTime = 0f;
-			Send(downMessage);
 		}
 		else if (pressed && Input.GetMouseButton(0))
 		{
