@@ -5,7 +5,10 @@
 // its touches to its scroll view (OnTouchSlot; the prefab names it friendButton); the old menu scroll's buttons in
 // the content its Hide hides; a list's scroll view (the vertical scroll core) a page tall; a ranking row's rank label
 // on its rank badge; the ranking home canvas's four sections; the buy-diamond popup's row, a uGUI button
-// (POPUP_onClickButton) with no tk2d button, which only the shop page's rows have.
+// (POPUP_onClickButton) with no tk2d button, which only the shop page's rows have; the bag-slot page's two tk2d buttons
+// (a hero slot, an equipment slot); a gift row's tk2d button, the row's child, which sends its touches to the gift list
+// (OnTouchSlot); a friend list card's send, decline, accept and cancel buttons hidden until its setLayout shows them;
+// the uGUI buttons that the pages wire to their own methods (PageButtons).
 // The older main page (UIMainPage): its parts in the content its Hide hides (the camp, the box button, the search
 // group with its labels) and its buttons, each calling its page's method as the prefab's inspector wires a button
 // (MainPageButtons).
@@ -38,6 +41,8 @@ public static class MenuPrefabs
 		touch.targetObject = friends.gameObject;
 		touch.messageName = "OnTouchSlot";
 		touch.name = "friendButton";
+		foreach (Button action in new[] { slot.sendButton, slot.declineButton, slot.acceptButton, slot.cancelButton }) action.gameObject.SetActive(false); // until setLayout shows them
+		foreach (FriendSlot card in new[] { slot, Common.GetResources("Prefabs/UI/MainUI/UIFriendSearch").GetComponent<UIFriendSearch>().friendSlot }) card.gameObject.AddComponent<PageButtons>();
 
 		UIMenuScroll menu = Common.GetResources("Prefabs/UI/MainUI/UIMenuScroll").GetComponent<UIMenuScroll>();
 		menu.scrollContent.SetParent(menu.content.transform, false);
@@ -51,6 +56,18 @@ public static class MenuPrefabs
 		diamondRow.button = null;
 
 		MainUIConfig.GetInstance().verticalScrollCore_GO.GetComponent<VerticalScrollCore>().maskRectT.sizeDelta = new Vector2(640f, 900f);
+
+		foreach (GameObject page in new[] { Resources.Load<MainUICanvas>("MainUI/Canvases/UIEquipmentBag_MainUICanvas").gameObject, Resources.Load<MainUICanvas>("MainUI/Canvases/UIEquipmentSell_MainUICanvas").gameObject,
+			((UIExchange_MainUICanvas)Resources.Load<MainUICanvas>("MainUI/Canvases/UIExchange_MainUICanvas")).listViewObjectPrefab,
+			Common.GetResources("Prefabs/UI/MainUI/UIEquipFav").gameObject, Common.GetResources("Prefabs/UI/MainUI/UIGiftBox").gameObject })
+			page.AddComponent<PageButtons>();
+		UIShopBuySlot buySlot = Common.GetResources("Prefabs/UI/MainUI/UIShopBuySlot").GetComponent<UIShopBuySlot>();
+		for (int i = 0; i < buySlot.btn.Count; i++) { buySlot.btn[i].targetObject = buySlot.gameObject; buySlot.btn[i].messageName = i == 0 ? "onClickBuyCardSlot" : "onClickBuyEquipSlot"; }
+		UIGiftScrollView giftList = Common.GetResources("Prefabs/UI/MainUI/UIGiftScrollView").GetComponent<UIGiftScrollView>();
+		GiftBoxSlot gift = giftList.icon.GetComponent<GiftBoxSlot>();
+		gift.button.transform.SetParent(gift.transform, false); // as the friend slot's: a tap finds the row as its parent
+		gift.button.targetObject = giftList.gameObject;
+		gift.button.messageName = "OnTouchSlot";
 
 		var ranking = (UIRankingHome_MainUICanvas)Resources.Load<MainUICanvas>("MainUI/Canvases/UIRankingHome_MainUICanvas");
 		ranking.components = new UIRankingHome_ComponentBase[]
@@ -109,5 +126,46 @@ public class MainPageButtons : MonoBehaviour
 		page.mainCamp.dolly.GetComponent<Button>().onClick.AddListener(page.onClickDog);
 		rankingButton.onClick.AddListener(page.onClickRanking);
 		practiceModeButton.onClick.AddListener(page.onClickPracticeModeButton);
+	}
+}
+
+/// <summary>
+/// A page's uGUI buttons, each calling its page's method as the page's prefab wires them: the equipment bag's sell more
+/// (the sell page) and its action panel's fuse and merge; the sell page's sell (the confirmation) and reset (clears the
+/// pick); the equipment detail's level steps; the gift box's collect-all; an exchange row's button (its OnClick); a
+/// friend card's send, decline, accept and cancel. Wired at Start: a list's row gets its class when the list asks for it.
+/// </summary>
+public class PageButtons : MonoBehaviour
+{
+	void Start()
+	{
+		foreach (MonoBehaviour page in GetComponents<MonoBehaviour>())
+			switch (page)
+			{
+				case UIEquipmentBag_MainUICanvas bag:
+					bag.sellMoreButton.onClick.AddListener(bag.OnClicked_Sell);
+					foreach (UIEquipmentBag_ActionButton action in new[] { bag.actionPanel.fuseButton, bag.actionPanel.mergeButton }) action.button.onClick.AddListener(action.OnClicked);
+					break;
+				case UIEquipmentSell_MainUICanvas sell:
+					sell.actionButton.onClick.AddListener(sell.OnClicked_Submit);
+					sell.resetButton.onClick.AddListener(sell.OnClicked_ClearAll);
+					break;
+				case UIEquipFav detail:
+					detail.preButton.onClick.AddListener(detail.onClickPre);
+					detail.nextButton.onClick.AddListener(detail.onClickNext);
+					break;
+				case UIGiftBox gifts:
+					gifts.collectAllButton.onClick.AddListener(gifts.onClickCollectAll);
+					break;
+				case UIExchangeOption_ListViewObject row:
+					foreach (UIExchangeOption_ListViewObject.Layout layout in new[] { row.normalLayout, row.highLightedLayout }) layout.button.onClick.AddListener(row.OnClick);
+					break;
+				case FriendSlot card:
+					card.sendButton.onClick.AddListener(card.onClickSend);
+					card.declineButton.onClick.AddListener(card.onClickDefline);
+					card.acceptButton.onClick.AddListener(card.onClickAccept);
+					card.cancelButton.onClick.AddListener(card.onClickCancel);
+					break;
+			}
 	}
 }

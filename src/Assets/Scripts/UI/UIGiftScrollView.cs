@@ -80,6 +80,11 @@ public class UIGiftScrollView : UIBoxScrollView {
 		}
 	}
 	
+	protected override void OnClickSlot(tk2dButton sender)
+	{
+		callback(sender.transform.parent.GetComponent<GiftBoxSlot>(), giftData[sender.buttonTag]);
+	}
+
 	private List<GiftData> GetGiftDataList()
 	{
 		List<GiftData> giftDataList = ServerConnection.GetInstance().GetGiftList();
