@@ -104,12 +104,12 @@ public class EquipmentTests : PlayerTest
 		Assert.Equal("40", popup.atkLabel.text);
 		Assert.Equal("Sharp Edge", popup.passiveNameLabel.text);
 
-		popup.onClickPre();
+		popup.preButton.onClick.Invoke();
 		Assert.Equal("30", popup.atkLabel.text);
 		Assert.False(popup.preButton.interactable); // level 0: nothing before
-		popup.onClickNext();
-		popup.onClickNext();
-		popup.onClickNext();
+		popup.nextButton.onClick.Invoke();
+		popup.nextButton.onClick.Invoke();
+		popup.nextButton.onClick.Invoke();
 		Assert.Equal("90", popup.atkLabel.text);
 		Assert.False(popup.nextButton.interactable); // its highest level
 		Assert.True(popup.preButton.interactable);
@@ -130,7 +130,7 @@ public class EquipmentTests : PlayerTest
 		Open(menu, MainUIController.MainUIPage.EQUIPMENT_BAG);
 		UIEquipmentBag_MainUICanvas bag = (UIEquipmentBag_MainUICanvas)menu.currentMainUICanvas;
 		TapBag(bag, 1301);
-		bag.actionPanel.fuseButton.OnClicked();
+		bag.actionPanel.fuseButton.button.onClick.Invoke();
 		Open(menu, MainUIController.MainUIPage.EQUIPMENT_FUSE);
 		Assert.Same(menu.uIFuseEQ, menu.currentPageObject);
 
@@ -167,7 +167,7 @@ public class EquipmentTests : PlayerTest
 		MainUIController menu = LogIn();
 		menu.menuButtons[2].GetComponent<Button>().onClick.Invoke();
 		Open(menu, MainUIController.MainUIPage.EQUIPMENT_BAG);
-		((UIEquipmentBag_MainUICanvas)menu.currentMainUICanvas).OnClicked_Sell();
+		((UIEquipmentBag_MainUICanvas)menu.currentMainUICanvas).sellMoreButton.onClick.Invoke();
 		Open(menu, MainUIController.MainUIPage.EQUIPMENT_SELL);
 		UIEquipmentSell_MainUICanvas page = (UIEquipmentSell_MainUICanvas)menu.currentMainUICanvas;
 
@@ -177,7 +177,12 @@ public class EquipmentTests : PlayerTest
 			page.gridView.GetVisibleObjectList().First(o => ((UIEquipmentSell_GridViewData)o.GetGridViewData()).equipmentData.bagID == bagID)
 				.GetComponentInChildren<SlotIconButton>().OnPointerClick(null);
 		Assert.Equal("260", page.cost_Label.text);
-		page.OnClicked_Submit();
+		page.resetButton.onClick.Invoke(); // the pick cleared, then chosen again
+		Assert.Equal("0", page.cost_Label.text);
+		foreach (int bagID in new[] { 12, 11 })
+			page.gridView.GetVisibleObjectList().First(o => ((UIEquipmentSell_GridViewData)o.GetGridViewData()).equipmentData.bagID == bagID)
+				.GetComponentInChildren<SlotIconButton>().OnPointerClick(null);
+		page.actionButton.onClick.Invoke();
 		Confirm(Object.FindObjectOfType<UIEquipmentSell_Confirmation>());
 		BattleTests.StepUntil(() => page.cost_Label.text == "0");
 

@@ -69,7 +69,7 @@ public class RewardTests : PlayerTest
 		GiftBoxSlot[] slots = UnityEngine.Object.FindObjectsOfType<GiftBoxSlot>();
 		Assert.Equal(new[] { "A new friend", "Diamonds for you", "Welcome gift" }, slots.Select(s => s.nameLabel.text).OrderBy(n => n));
 
-		slots.Single(s => s.nameLabel.text == "Diamonds for you").onClickGet();
+		slots.Single(s => s.nameLabel.text == "Diamonds for you").button.OnPointerClick(null); // the row tapped
 		Assert.Equal(new[] { "星石 x10" }, TakeRewardPopup());
 		Assert.Equal(1502, (int)server.Received.Single(r => r.action == "get").body["giftID"]);
 		Assert.Equal(60, Player.diamond);
@@ -77,7 +77,7 @@ public class RewardTests : PlayerTest
 		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<GiftBoxSlot>().Length);
 
 		int heroes = ServerConnection.GetInstance().NumberOfHeroes();
-		page.onClickCollectAll();
+		page.collectAllButton.onClick.Invoke();
 		Assert.Equal(new[] { "金幣 x500", "Flame Archer x1" }, TakeRewardPopup());
 		Assert.Equal(5500, Player.money);
 		Assert.Equal(heroes + 1, ServerConnection.GetInstance().NumberOfHeroes());

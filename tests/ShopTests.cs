@@ -120,9 +120,7 @@ public class ShopTests : PlayerTest
 		Assert.Equal("50", slotShop.heroFromLabel.text);
 		Assert.Equal("55", slotShop.heroToLabel.text);
 
-		tk2dButton button = new GameObject("buy").AddComponent<tk2dButton>();
-		button.touchEvent = tk2dButton.TouchEvent.UP;
-		slotShop.onClickBuyCardSlot(button);
+		slotShop.btn[0].OnPointerClick(null);
 		Confirm(menu);
 		BattleTests.StepUntil(() => slotShop.heroFromLabel.text == "55");
 
@@ -296,7 +294,7 @@ public class ShopTests : PlayerTest
 		UIExchangeData archerForMonk = exchange.listView.GetCurrentListViewDatas().Single().exchangeSimpleData.GetExchangeData();
 		Assert.Equal(new[] { 99 }, archerForMonk.selectedHeroBagIDs);
 
-		exchange.ShowPopup(archerForMonk);
+		UnityEngine.Object.FindObjectOfType<UIExchangeOption_ListViewObject>().normalLayout.button.onClick.Invoke(); // the row's button
 		Engine.Step(30);
 		UIExchange_PopUp popup = UnityEngine.Object.FindObjectOfType<UIExchange_PopUp>();
 		popup.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button02.onClick.Invoke();

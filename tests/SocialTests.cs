@@ -67,6 +67,7 @@ public class SocialTests : PlayerTest
 		Assert.Equal(new[] { "Sora", "Kai", "Mika", "Rin" }, slots.Select(s => s.nameLabel.text));
 		Assert.Equal(new[] { "12 Tide Leader", "9 Forest Leader", "10 Flame Leader", "15 Dusk Pact" }, slots.Select(s => s.levelLabel.text + " " + s.leaderSkillNameLabel.text));
 		Assert.Equal("4/20", menu.uITitle.countText.text);
+		Assert.DoesNotContain(slots, s => new[] { s.sendButton, s.declineButton, s.acceptButton, s.cancelButton }.Any(b => b.gameObject.activeInHierarchy));
 
 		slots[0].button.OnPointerClick(null);
 		Engine.Step(5);
@@ -99,7 +100,7 @@ public class SocialTests : PlayerTest
 		Assert.Equal("Nico", search.friendSlot.nameLabel.text);
 		Assert.Equal("Flame Leader", search.friendSlot.leaderSkillNameLabel.text);
 		Assert.True(search.friendSlot.sendButton.gameObject.activeSelf);
-		search.friendSlot.onClickSend();
+		search.friendSlot.sendButton.onClick.Invoke();
 		Answered("friend", "request");
 		Assert.True(DB.GetInstance().isMeInviteThis(16006));
 
@@ -108,7 +109,7 @@ public class SocialTests : PlayerTest
 		Answered("friend", "search", 2);
 		Assert.Equal("Lena", search.friendSlot.nameLabel.text);
 		Assert.True(search.friendSlot.acceptButton.gameObject.activeSelf);
-		search.friendSlot.onClickAccept();
+		search.friendSlot.acceptButton.onClick.Invoke();
 		Answered("friend", "accept");
 		Assert.Equal(1611, (int)server.Received.Last().body["friendRequestID"]);
 		Assert.Contains("Lena", FriendNames());
@@ -147,8 +148,8 @@ public class SocialTests : PlayerTest
 	}
 
 	[Theory]
-	[InlineData("16004", "Defline", "reject", 1612)] // the player turns down Taro's request
-	[InlineData("16005", "Cancel", "cancel", 1613)] // the player takes back the request to Mira
+	[InlineData("16004", "declineButton", "reject", 1612)] // the player turns down Taro's request
+	[InlineData("16005", "cancelButton", "cancel", 1613)] // the player takes back the request to Mira
 	public void RequestTurnedDownOrTakenBackLeavesNoFriend(string typed, string button, string action, int requestID)
 	{
 		MainUIController menu = StartMenu();
@@ -158,7 +159,7 @@ public class SocialTests : PlayerTest
 		search.onClickSearch();
 		Answered("friend", "search");
 
-		typeof(FriendSlot).GetMethod("onClick" + button).Invoke(search.friendSlot, null);
+		((Button)typeof(FriendSlot).GetField(button).GetValue(search.friendSlot)).onClick.Invoke();
 		Answered("friend", action);
 
 		Assert.Equal(requestID, (int)server.Received.Last().body["friendRequestID"]);
