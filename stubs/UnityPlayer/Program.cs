@@ -100,6 +100,7 @@ public static class Program
 		["BattleUIController_Hunter.emojis"] = 4,
 		["BattleUIHunterTeammatePopupSlot.iconList"] = 1, // a player's hero, copied for each hero
 		["BattleUIHunterTeammatePopupIcon.statusIconList"] = 1,
+		["UIBattleResult_HuntingTranscript.value_Labels"] = 6, // the hunt's total points, points, kills, deaths, damage, hurt
 		["UIStorySelectIsland.islandList"] = 1, // the story book's chapter button, copied for each chapter
 		["UIStorySelect.storySlotList"] = 1, // a chapter's story row, copied for each stage that has a story
 		["UIMenu.iconList"] = 7, // the game menu's icons: news, profile, linkage, setting, bonus code, terms, tutorial
