@@ -120,7 +120,8 @@ public partial class GameServer
 
 	/// <summary>
 	/// A player's hunt is over: the hunt counts against their hunts left; a won hunt gives the stage's money and
-	/// experience (to the one player's state, synced back). The answer is what TempSceneController_Hunter reads:
+	/// experience (to the one player's state, synced back; they level up as after a stage). The answer is what
+	/// TempSceneController_Hunter reads:
 	/// {result: {money, exp, user: {fromLevel, toLevel...}, huntingPoint}, sync}.
 	/// </summary>
 	internal JsonObject CoopResult(int userID, int stageID, JsonObject huntingPoint, bool win)
@@ -138,6 +139,7 @@ public partial class GameServer
 			{
 				player["money"] = Int(player["money"]) + money;
 				player["exp"] = fromExp + exp;
+				LevelUp(player, level);
 			}
 			var answer = new JsonObject
 			{
@@ -145,7 +147,7 @@ public partial class GameServer
 				{
 					["code"] = 0, ["status"] = 1, ["money"] = money, ["moneyGain"] = money, ["exp"] = exp, ["huntingPoint"] = huntingPoint,
 					["cards"] = new JsonArray(), ["equipments"] = new JsonArray(),
-					["user"] = new JsonObject { ["userID"] = userID, ["fromLevel"] = level, ["toLevel"] = level, ["fromExp"] = fromExp, ["toExp"] = fromExp + exp },
+					["user"] = new JsonObject { ["userID"] = userID, ["fromLevel"] = level, ["toLevel"] = Int(player?["level"], level), ["fromExp"] = fromExp, ["toExp"] = fromExp + exp },
 				},
 			};
 			return mine ? WithSync(answer, "user") : answer;

@@ -327,8 +327,7 @@ public partial class GameServer : IDisposable
 			moneyGain = Int(playing["money"]) + Int(body["money"]);
 			player["money"] = Int(player["money"]) + moneyGain;
 			player["exp"] = fromExp + Int(playing["exp"]);
-			player["level"] = Table("userLevel").Where(l => Int(l["requireExp"]) <= Int(player["exp"])).Select(l => Int(l["level"])).DefaultIfEmpty(fromLevel).Max();
-			if (Int(player["level"]) > fromLevel) player["stamina"] = Math.Max(Int(player["stamina"]), Int(player["maxStamina"]));
+			LevelUp(player, fromLevel);
 			JsonObject stage = Row("stage", Int(playing["stageID"]));
 			rating = Math.Clamp(objectives.Count(o => Int(o["status"]) == 1), 1, 3);
 			stage["rating"] = Math.Max(Int(stage["rating"]), rating);
@@ -355,6 +354,13 @@ public partial class GameServer : IDisposable
 			}
 		playing = null;
 		return WithSync(new JsonObject { ["result"] = result }, changed.ToArray());
+	}
+
+	/// <summary>The player's level by the userLevel table after an experience gain; a level up refills the AP.</summary>
+	void LevelUp(JsonObject player, int fromLevel)
+	{
+		player["level"] = Table("userLevel").Where(l => Int(l["requireExp"]) <= Int(player["exp"])).Select(l => Int(l["level"])).DefaultIfEmpty(fromLevel).Max();
+		if (Int(player["level"]) > fromLevel) player["stamina"] = Math.Max(Int(player["stamina"]), Int(player["maxStamina"]));
 	}
 
 	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
