@@ -48,7 +48,7 @@ public class BattleHudTests : PlayerTest
 	}
 
 	/// <summary>The popup of this type once it has popped up (its buttons answer).</summary>
-	static T Popped<T>() where T : MainUIPopUp
+	internal static T Popped<T>() where T : MainUIPopUp
 	{
 		T popup = null;
 		BattleTests.StepUntil(() => (popup = UnityEngine.Object.FindObjectOfType<T>()) != null && !popup.isBusy && popup.mainContent_T.localScale.x >= 1f);

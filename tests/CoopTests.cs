@@ -291,7 +291,24 @@ public class CoopTests : PlayerTest
 		Assert.Equal(battle.getCurrentScore(), mine.huntingPoint.point);
 		Assert.Equal(mine.huntingPoint.point + 5, mine.huntingPoint.totalPoint);
 		Assert.Equal(money + 300, DB.GetInstance().getUser().money); // the reward synced into the local DB
-		BattleTests.StepUntil(() => UnityEngine.Object.FindObjectOfType<UIBattleResult_Hunting_Popup>() != null); // the hunting result popup
+
+		// the hunting result popup: the hunt's transcript (total points, points, kills, deaths, damage, hurt), its coins and exp
+		var page = (UIBattleResult_MainUICanvas)Game.mainUIController.currentMainUICanvas;
+		UIBattleResult_Hunting_Popup popup = null;
+		BattleTests.StepUntil(() => (popup = page.content_RT.GetComponentInChildren<UIBattleResult_Hunting_Popup>()) != null);
+		ServerReturnResultData.HuntingPoint points = mine.huntingPoint;
+		Assert.Equal(new[] { points.totalPoint, points.point, points.kill, points.die, points.damage, points.hurt }.Select(n => n.ToNumberString()),
+			popup.GetComponentInChildren<UIBattleResult_HuntingTranscript>().value_Labels.Select(l => l.text));
+		UIBattleResult_Loot loot = popup.GetComponentInChildren<UIBattleResult_Loot>();
+		Assert.Equal(new[] { "300", "120" }, new[] { loot.rewardCoin_Label.text, loot.rewardExp_Label.text });
+		popup.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+
+		// the hunt's 120 exp takes the player's 120 past level 4's 200: the level up (AP refilled), then MAIN at level 4
+		UserLevelUpPopup levelUp = BattleHudTests.Popped<UserLevelUpPopup>();
+		Assert.Equal(string.Format(StringDefine.ALERT_BATTLE_RESULT_LEVEL_UP, 4), levelUp.levelUp_Label.text);
+		levelUp.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.MAIN);
+		Assert.Equal("4", Game.mainUIController.uIPlayerInfo.levelLabel.text);
 	}
 
 	/// <summary>In the battle the players talk: a chat message, an emoji and a mark on the field reach the other players' games.</summary>
