@@ -127,6 +127,9 @@ public class AccountTests : PlayerTest
 		Assert.Equal("Email", success.linkageTypeLabel.text);
 		Assert.Equal("ann@example.com", success.linkageIdLabel.text);
 		Assert.Equal(UserAccountData.UserAccountType.EMAIL, ServerConnection.GetInstance().GetUserAccount().type);
+		Assert.False(menu.uILoading.gameObject.activeSelf);
+		menu.onClickBack();
+		WaitPage(menu, MainUIController.MainUIPage.MENU);
 	}
 
 	/// <summary>What each mistake gets: the alert, and whether the server was asked.</summary>

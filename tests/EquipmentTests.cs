@@ -144,6 +144,7 @@ public class EquipmentTests : PlayerTest
 		Engine.Step(40);
 
 		Assert.Equal("60", Object.FindObjectOfType<UIFuseEQSuccess>().atkLabel.text);
+		Assert.False(menu.uILoading.gameObject.activeSelf);
 		JsonObject upgrade = server.Received.Last(r => r.action == "upgrade").body["upgradeList"][0].AsObject();
 		Assert.Equal(11, (int)upgrade["equipBagID"]);
 		Assert.Equal(1301, (int)upgrade["list"][0]["equipBagID"]);

@@ -79,6 +79,7 @@ public class SocialTests : PlayerTest
 		Answered("friend", "delete");
 
 		Assert.Equal(16001, (int)server.Received.Last(r => r.action == "delete").body["friendUserID"]);
+		Assert.False(menu.uILoading.gameObject.activeSelf);
 		Assert.False(menu.uIFriendFav.gameObject.activeSelf);
 		Assert.Equal(new[] { "Kai", "Mika", "Rin" }, FriendNames());
 		Assert.Equal("3/20", menu.uITitle.countText.text);
@@ -96,6 +97,7 @@ public class SocialTests : PlayerTest
 		search.inputText.text = "16006";
 		search.onClickSearch();
 		Answered("friend", "search");
+		Assert.False(menu.uILoading.gameObject.activeSelf); // the loading sign goes with the answer
 		Assert.Equal("Nico", search.friendSlot.nameLabel.text);
 		Assert.Equal("Flame Leader", search.friendSlot.leaderSkillNameLabel.text);
 		Assert.True(search.friendSlot.sendButton.gameObject.activeSelf);
@@ -114,6 +116,9 @@ public class SocialTests : PlayerTest
 		Assert.Contains("Lena", FriendNames());
 		Assert.False(DB.GetInstance().isThisInvitedMe(16003));
 		Assert.False(search.friendSlot.acceptButton.gameObject.activeSelf);
+		Assert.False(menu.uILoading.gameObject.activeSelf);
+		menu.onClickBack();
+		BattleTests.StepUntil(() => menu.currentPage == MainUIController.MainUIPage.SOCIAL);
 	}
 
 	[Theory]

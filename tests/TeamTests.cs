@@ -72,6 +72,7 @@ public class TeamTests : PlayerTest
 		// back: the changed teams are saved, and the synced teams hold them
 		page.onClickBack();
 		Opened(MainUIController.MainUIPage.HERO);
+		Assert.False(menu.uILoading.gameObject.activeSelf);
 		JsonNode sent = server.Received.Single(r => r.endpoint == "team" && r.action == "formation").body["teams"][1];
 		Assert.Equal(new[] { 3, 2 }, sent["heroes"].AsArray().Select(h => (int)h));
 		int equipped = (int)sent["equips"][1][0];

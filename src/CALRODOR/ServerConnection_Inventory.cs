@@ -145,7 +145,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( AcceptFriendRequestHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
 
 	protected virtual void AcceptFriendRequestHandler( ServerRequest request )
@@ -195,7 +195,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( RejectFriendRequestHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
     
     protected virtual void RejectFriendRequestHandler( ServerRequest request )
@@ -244,7 +244,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( RequestFriendRequestHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
     
     protected virtual void RequestFriendRequestHandler( ServerRequest request )
@@ -295,7 +295,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( DeleteFriendHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
     
     protected virtual void DeleteFriendHandler( ServerRequest request )
@@ -344,7 +344,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( BuffFriendHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
     
     protected virtual void BuffFriendHandler( ServerRequest request )
@@ -393,7 +393,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( CancelFriendRequestHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
     
     protected virtual void CancelFriendRequestHandler( ServerRequest request )
@@ -442,7 +442,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( SearchFriendRequestHandler, "request" );
 		
-		SendRequest( "friend", arg, request, false, false );
+		SendRequest( "friend", arg, request, true, false );
     }
     
     protected virtual void SearchFriendRequestHandler( ServerRequest request )
@@ -620,7 +620,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( SetTeamHandler, "request" );
 		
-		SendRequest( "team", arg, request, false, false );
+		SendRequest( "team", arg, request, true, false );
 	}
 	
 	protected void	SetTeamHandler( ServerRequest request )

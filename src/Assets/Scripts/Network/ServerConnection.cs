@@ -848,7 +848,7 @@ public partial class ServerConnection : MonoBehaviour
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data["action"] = "upgrade";
 		data["upgradeList"] = new List<object> { upgrade };
-		SendRequest("equip", data, ServerRequest.Create(EquipmentProgressionHandler), false, false);
+		SendRequest("equip", data, ServerRequest.Create(EquipmentProgressionHandler), true, false);
 	}
 
 	/// <summary>Saves the teams: each team's id, its heroes' bag ids and the equipment bag ids each hero wears.</summary>

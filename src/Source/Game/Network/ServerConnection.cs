@@ -314,7 +314,7 @@ public partial class ServerConnection : MonoBehaviour
 		data["userEmail"] = email;
 		data["userPass"] = password;
         ServerRequest req = ServerRequest.Create(AccountLinkageHandler);
-        SendRequest("acc",data,req,false,false); 		
+        SendRequest("acc",data,req,true,false); 		
 	}
 
 	protected virtual void AccountLinkageHandler(ServerRequest request){
