@@ -76,11 +76,15 @@ public class StartFlowTests : PlayerTest
 		Assert.InRange(TimerController.getInstance().getCurrentTime(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
 	}
 
-	[Fact]
-	public void EmptyNameShowsTheAlertAndSendsNothing()
+	[Theory]
+	[InlineData("   ")]
+	[InlineData("ABCDEFGHIJKLMNOPQRSTU")] // 21 bytes
+	public void EmptyOrLongNameShowsTheAlertAndSendsNothing(string name)
 	{
+		StringDefine.Clear(); // a new install: no text table synced yet
+		Translate.Clear();
 		UICreateAccount popup = StartAtTheCreateAccountPopup();
-		popup.nameField.text = "   ";
+		popup.nameField.text = name;
 		Click("OK");
 		Engine.Step(3);
 

@@ -40,7 +40,7 @@ public class UICreateAccount : UIPopup
 		if (name.Trim ().GetUTF8Length() > 20)
 		{
 			AudioController.Play("Sounds/SFX Master/ogg/UI/General/UI_general_select_button");
-			coverPageController.showAlertPopup(Translate.T("ALERT_CREATE_ACCOUNT_WRONG_NAME"), StringDefine.OK, null, String.Empty);
+			coverPageController.showAlertPopup(StringDefine.ALERT_CREATE_ACCOUNT_WRONG_NAME, StringDefine.OK, null, String.Empty);
 		}
 		else
 		{
