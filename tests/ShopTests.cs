@@ -63,9 +63,15 @@ public class ShopTests : PlayerTest
 		Assert.Equal("$1,000", coinShop.coinLabel[0].text);
 		Assert.Equal("5", coinShop.diamondLabel[0].text);
 
+		var errors = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+		Application.logMessageReceived += onLog;
 		coinShop.onClickBuy();
 		Confirm(menu);
 		BattleTests.StepUntil(() => Profile.coin == 6000);
+		Engine.Step(5);
+		Application.logMessageReceived -= onLog;
+		Assert.Empty(errors); // no coroutine started on the shop's NPC, which this page does not show
 
 		Assert.Equal(45, Profile.diamond);
 		Assert.Equal(1440, (int)LastRequest("shop", "buy")["shopItemID"]);

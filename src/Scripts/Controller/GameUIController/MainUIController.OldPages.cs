@@ -548,9 +548,13 @@ public partial class MainUIController
 		mUIShopDialogue.gameObject.SetActive(false);
 	}
 
+	//the shown shop NPC says this (a page opened without its dialogue shows no NPC)
 	public void setShopNpcText(string text)
 	{
-		OldPage(ref mUIShopDialogue).setText(text);
+		if (OldPage(ref mUIShopDialogue).gameObject.activeSelf)
+		{
+			mUIShopDialogue.setText(text);
+		}
 	}
 
 	public void showMenuScroll(List<UIMenuScroll.MenuButtonData> menuButtonData)
