@@ -112,7 +112,7 @@ public class HeroTests : PlayerTest
 		Tap(1107);
 		Assert.Equal(new[] { "9", "400", "200" }, new[] { levelUp.heroLevelLabel.text, levelUp.expLabel.text, levelUp.coinLabel.text });
 
-		levelUp.OnClickFuse();
+		levelUp.FuseButton.onClick.Invoke();
 		Object.FindObjectOfType<UIHeroConfirm>().OnClickSell();
 		WaitPage(MainUIController.MainUIPage.HEROLEVELUPPAGE);
 
@@ -151,7 +151,7 @@ public class HeroTests : PlayerTest
 		BattleTests.StepUntil(() => evolution.toNameLabel.text != "");
 		Assert.Equal(new[] { "Blaze Hound", "1,000", "10" }, new[] { evolution.toNameLabel.text, evolution.needCoinLabel.text, evolution.needLevelLabel.text });
 
-		evolution.OnClickOK();
+		evolution.okButton.onClick.Invoke();
 		UIHeroProfile profile = null;
 		BattleTests.StepUntil(() => (profile = Object.FindObjectOfType<UIHeroProfile>()) != null && profile.nameLabel.text == "Blaze Hound"); // the evolution's animation
 
@@ -180,9 +180,10 @@ public class HeroTests : PlayerTest
 		Tap(1108);
 		Assert.Equal(new[] { "2/10", "1050" }, new[] { sell.selectedLabel.text, sell.coinLabel.text });
 
-		sell.OnClickSell();
+		sell.SellButton.onClick.Invoke();
 		Object.FindObjectOfType<UIHeroConfirm>().OnClickSell();
 		BattleTests.StepUntil(() => sell.selectedLabel.text == "0/10");
+		Assert.False(Menu.uILoading.gameObject.activeSelf); // the loading sign goes with the answer
 
 		Assert.Null(Hero(1109));
 		Assert.Null(Hero(1108));

@@ -755,7 +755,7 @@ public partial class ServerConnection : MonoBehaviour
 		
 		ServerRequest	request = ServerRequest.Create( SellHeroesHandler, "request" );
 		
-		SendRequest( "hero", arg, request, false, false );
+		SendRequest( "hero", arg, request, true, false );
     }
     
     protected void SellHeroesHandler( ServerRequest request )

@@ -59,7 +59,8 @@ public static class MenuPrefabs
 
 		foreach (GameObject page in new[] { Resources.Load<MainUICanvas>("MainUI/Canvases/UIEquipmentBag_MainUICanvas").gameObject, Resources.Load<MainUICanvas>("MainUI/Canvases/UIEquipmentSell_MainUICanvas").gameObject,
 			((UIExchange_MainUICanvas)Resources.Load<MainUICanvas>("MainUI/Canvases/UIExchange_MainUICanvas")).listViewObjectPrefab,
-			Common.GetResources("Prefabs/UI/MainUI/UIEquipFav").gameObject, Common.GetResources("Prefabs/UI/MainUI/UIGiftBox").gameObject })
+			Common.GetResources("Prefabs/UI/MainUI/UIEquipFav").gameObject, Common.GetResources("Prefabs/UI/MainUI/UIGiftBox").gameObject,
+			Common.GetResources("Prefabs/UI/MainUI/UISellHero").gameObject, Common.GetResources("Prefabs/UI/MainUI/UIHeroLevelUp").gameObject, Common.GetResources("Prefabs/UI/MainUI/UIEvolution").gameObject })
 			page.AddComponent<PageButtons>();
 		UIShopBuySlot buySlot = Common.GetResources("Prefabs/UI/MainUI/UIShopBuySlot").GetComponent<UIShopBuySlot>();
 		for (int i = 0; i < buySlot.btn.Count; i++) { buySlot.btn[i].targetObject = buySlot.gameObject; buySlot.btn[i].messageName = i == 0 ? "onClickBuyCardSlot" : "onClickBuyEquipSlot"; }
@@ -133,7 +134,8 @@ public class MainPageButtons : MonoBehaviour
 /// A page's uGUI buttons, each calling its page's method as the page's prefab wires them: the equipment bag's sell more
 /// (the sell page) and its action panel's fuse and merge; the sell page's sell (the confirmation) and reset (clears the
 /// pick); the equipment detail's level steps; the gift box's collect-all; an exchange row's button (its OnClick); a
-/// friend card's send, decline, accept and cancel. Wired at Start: a list's row gets its class when the list asks for it.
+/// friend card's send, decline, accept and cancel; the hero sale's sell, the power-up's fuse and the evolution's OK (each
+/// opens its confirmation or sends the evolution). Wired at Start: a list's row gets its class when the list asks for it.
 /// </summary>
 public class PageButtons : MonoBehaviour
 {
@@ -159,6 +161,15 @@ public class PageButtons : MonoBehaviour
 					break;
 				case UIExchangeOption_ListViewObject row:
 					foreach (UIExchangeOption_ListViewObject.Layout layout in new[] { row.normalLayout, row.highLightedLayout }) layout.button.onClick.AddListener(row.OnClick);
+					break;
+				case UISellHero heroSale:
+					heroSale.SellButton.onClick.AddListener(heroSale.OnClickSell);
+					break;
+				case UIHeroLevelUp powerUp:
+					powerUp.FuseButton.onClick.AddListener(powerUp.OnClickFuse);
+					break;
+				case UIEvolution evolution:
+					evolution.okButton.onClick.AddListener(evolution.OnClickOK);
 					break;
 				case FriendSlot card:
 					card.sendButton.onClick.AddListener(card.onClickSend);
