@@ -96,6 +96,16 @@ public class HeroTests : PlayerTest
 		Assert.Equal("Ember Bite / Lv 1", profile.superSkillNameLabel.text);
 		Assert.Equal("Pup Leader", profile.leaderSkillNameLabel.text);
 		Assert.Equal("A pup that sleeps in the embers of the hearth.", profile.storyLabel.text);
+
+		// its close button goes back to the bag; Tide Warden, whose seed row holds no skills, shows its card's
+		profile.closeButton.onClick.Invoke();
+		Assert.False(profile.gameObject.activeSelf);
+		icon = Icon(1801);
+		icon.OnPointerDown(null);
+		BattleTests.StepUntil(() => profile.gameObject.activeSelf && profile.nameLabel.text == "Tide Warden");
+		icon.OnPointerUp(null);
+		Assert.Equal(new[] { "Tidal Crash / Lv 1", "A water circle you move over the enemies, hurting those inside.", "Tide Command" },
+			new[] { profile.superSkillNameLabel.text, profile.superSkillDesLabel.text, profile.leaderSkillNameLabel.text });
 	}
 
 	[Fact]
@@ -204,6 +214,13 @@ public class HeroTests : PlayerTest
 		Assert.True(shown[1102]);
 		Assert.All(ServerConnection.GetInstance().GetHeroesList(), hero => Assert.False(shown[hero.cardID])); // every owned hero shows
 		Assert.Equal(owned.Count + "/" + shown.Count, Object.FindObjectOfType<HeroListContainer>().countPanel.label.text);
+
+		// an owned card tapped: its profile names the card's skills
+		gallery.gridView.GetVisibleObjectList().First(o => ((UIHeroGallerySelect_GridViewData)o.GetGridViewData()).heroData.cardID == 1801)
+			.GetComponentInChildren<SlotIconButton>().OnPointerClick(null);
+		UIHeroProfilePopup_Attribute card = null;
+		BattleTests.StepUntil(() => (card = Object.FindObjectOfType<UIHeroProfilePopup_Attribute>()) != null && card.superSkillNameLabel.text != "");
+		Assert.Equal(new[] { "Tidal Crash / Lv 1", "Tide Command" }, new[] { card.superSkillNameLabel.text, card.leaderSkillNameLabel.text });
 	}
 
 	/// <summary>Posts an action to the hero endpoint as the logged-in player.</summary>

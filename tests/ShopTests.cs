@@ -252,6 +252,10 @@ public class ShopTests : PlayerTest
 		Engine.Step();
 		BattleTests.StepUntil(() => tree.okButton.gameObject.activeSelf || menu.uIHeroProfile.gameObject.activeSelf);
 		Assert.True(tree.heroSlotList[0].gameObject.activeSelf);
+		// the seeded draw, Thunder Monk, is new: its profile shows, with its card's skills
+		BattleTests.StepUntil(() => menu.uIHeroProfile.superSkillNameLabel.text != "");
+		Assert.Equal(new[] { "Thunder Monk", "Thunder Palm / Lv 1", "Monk Leader" },
+			new[] { menu.uIHeroProfile.nameLabel.text, menu.uIHeroProfile.superSkillNameLabel.text, menu.uIHeroProfile.leaderSkillNameLabel.text });
 
 		tree.OnClickOK();
 		BattleTests.StepUntil(() => menu.currentPage == Page.GACHA && !menu.fading);

@@ -72,6 +72,12 @@ public class SocialTests : PlayerTest
 		Engine.Step(5);
 		Assert.True(menu.uIFriendFav.gameObject.activeSelf);
 		Assert.Equal("Sora", menu.uIFriendFav.nameLabel.text);
+		// the friend's hero's profile: its card's skills (the seed's friend card holds only the leader skill)
+		menu.uIFriendFav.onClickDetail();
+		BattleTests.StepUntil(() => menu.uIHeroProfile.gameObject.activeSelf && menu.uIHeroProfile.superSkillNameLabel.text != "");
+		Assert.Equal(new[] { "Aqua Knight", "Tidal Ring / Lv 1", "Tide Leader" },
+			new[] { menu.uIHeroProfile.nameLabel.text, menu.uIHeroProfile.superSkillNameLabel.text, menu.uIHeroProfile.leaderSkillNameLabel.text });
+		menu.uIHeroProfile.closeButton.onClick.Invoke();
 
 		menu.uIFriendFav.onClickDel();
 		Assert.Equal(StringDefine.ALERT_DELETE_FRIEND, menu.uIAlertPopup.mainText.text);

@@ -46,6 +46,8 @@ public partial class GameServer : IDisposable
 		JsonObject seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
 		user = seed["user"].AsObject();
 		tables = seed["tables"].AsObject();
+		foreach (JsonObject hero in Rows("card").Concat(Rows("bag")).Concat(Rows("friend").Select(f => f["card"].AsObject())))
+			hero["skills"] = CardSkills(Int(hero["cardID"])); // each hero row (a friend's card too) holds its card's skills
 		actions["auth register"] = body => Register((string)body["name"]);
 		actions["auth login"] = body => Login(body["userID"]?.GetValue<int>() ?? 0, (string)body["secret"]);
 		actions["stage new"] = NewStage;

@@ -8,7 +8,7 @@
 // (POPUP_onClickButton) with no tk2d button, which only the shop page's rows have.
 // The older main page (UIMainPage): its parts in the content its Hide hides (the camp, the box button, the search
 // group with its labels) and its buttons, each calling its page's method as the prefab's inspector wires a button
-// (MainPageButtons).
+// (MainPageButtons). The hero profile's close button calls its onClickBack (ProfileButtons).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,6 +60,8 @@ public static class MenuPrefabs
 			ranking.mainContent_RT.Find("todayScore").GetComponent<UIRankingHome_Component_TodayScore>(),
 			ranking.mainContent_RT.Find("cooperationRank").GetComponent<UIRankingHome_Component_CooperationRank>(),
 		};
+
+		Common.GetResources("Prefabs/UI/MainUI/UIHeroProfile").GetComponent<UIHeroProfile>().gameObject.AddComponent<ProfileButtons>();
 	}
 
 	/// <summary>
@@ -109,5 +111,15 @@ public class MainPageButtons : MonoBehaviour
 		page.mainCamp.dolly.GetComponent<Button>().onClick.AddListener(page.onClickDog);
 		rankingButton.onClick.AddListener(page.onClickRanking);
 		practiceModeButton.onClick.AddListener(page.onClickPracticeModeButton);
+	}
+}
+
+/// <summary>The hero profile's close button, calling the profile's onClickBack as the profile's prefab wires it.</summary>
+public class ProfileButtons : MonoBehaviour
+{
+	void Awake()
+	{
+		UIHeroProfile profile = GetComponent<UIHeroProfile>();
+		profile.closeButton.onClick.AddListener(profile.onClickBack);
 	}
 }
