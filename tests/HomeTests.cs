@@ -160,7 +160,7 @@ public class HomeTests : PlayerTest
 		BattleTests.StepUntil(() => menu.currentPage == MainUIController.MainUIPage.CHAPTER_SELECTION && !menu.fading, () => menu.currentPage.ToString());
 		// the islands' page of the game world: its one chapter, whose stage is played in the Minigame scene
 		Assert.Same(menu.uIIslandSelect, menu.currentPageObject);
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<UIIsland>());
+		Assert.Equal("Game Island", Assert.Single(UnityEngine.Object.FindObjectsOfType<UIIsland>()).nameLabel.text);
 		BattleTests.EnterStage(2101);
 		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MINI_GAME && TempSceneController.GetInstance() is MinigameSceneController);
 	}
