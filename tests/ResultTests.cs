@@ -19,9 +19,9 @@ public class ResultTests : PlayerTest
 	[Fact]
 	public void WonBattleOpensTheResultPageWithTheServersRewards()
 	{
-		// here stage 1's weak monster drops 50 coins and an Iron Sword
-		Serve(tables => tables["stageMonster"]["data"].AsArray().First(m => (int)m["stageMonsterID"] == 2)["reward"]
-			= JsonNode.Parse("[{\"rewardID\":1,\"rewardType\":1,\"value\":50},{\"rewardID\":2,\"rewardType\":4,\"value\":201}]"));
+		// here stage 1's weak monster drops an Iron Sword too, besides the seed's 30 coins
+		Serve(tables => tables["stageMonster"]["data"].AsArray().First(m => (int)m["stageMonsterID"] == 2)["reward"].AsArray()
+			.Add(JsonNode.Parse("{\"rewardID\":3,\"rewardType\":4,\"value\":201}")));
 		TempSceneController battle = BattleTests.StartStage();
 		for (int turn = 0; turn < 40 && !BattleTests.Ended(battle); turn++)
 		{
@@ -33,6 +33,7 @@ public class ResultTests : PlayerTest
 			BattleTests.StepUntil(() => battle.roundState != BattleProcess.RoundStates.HEROSTART || BattleTests.Ended(battle));
 		}
 		Assert.Equal(BattleProcess.BattleStates.WINGAME, battle.battleState);
+		Assert.Equal("30", battle.battleUIController.hud.coinText.text); // the coins picked up
 
 		// the main screen's start opens the result page (its popups open in its content)
 		UIBattleResult_MainUICanvas shown = null;
@@ -42,7 +43,7 @@ public class ResultTests : PlayerTest
 		Assert.Equal(1, server.Received.Count(r => r.endpoint == "stage" && r.action == "result"));
 		Assert.False(LevelSerializer.HasStageData()); // nothing left to recover
 		UIBattleResult_Loot panel = loot.GetComponentInChildren<UIBattleResult_Loot>();
-		Assert.Equal("150", panel.rewardCoin_Label.text);
+		Assert.Equal("130", panel.rewardCoin_Label.text);
 		Assert.Equal("40", panel.rewardExp_Label.text);
 		Assert.Equal(new[] { 201 }, loot.GetComponentsInChildren<UIBattleResult_LootSlot>().Where(s => s.loot.type == UIBattleResult_Data.Loot.Type.EQUIP).Select(s => s.loot.equipmentData.equipmentID));
 
@@ -58,7 +59,7 @@ public class ResultTests : PlayerTest
 		MainUIRewardVideoPopup autoRewards = null;
 		BattleTests.StepUntil(() => (autoRewards = Object.FindObjectOfType<MainUIRewardVideoPopup>()) != null);
 		Assert.Equal(new[] { "x250", "x2" }, autoRewards.GetComponentsInChildren<MainUIRewardPopup_ItemRow>().Select(r => r.quantity_Label.text));
-		Assert.Equal(5000 + 100 + 50 + 250, DB.GetInstance().getUser().money); // the stage's coins, those picked up and the auto reward's
+		Assert.Equal(5000 + 100 + 30 + 250, DB.GetInstance().getUser().money); // the stage's coins, those picked up and the auto reward's
 		Assert.Equal(7 + 1, ServerConnection.GetInstance().NumberOfEquips()); // the seed's pieces and the sword
 		// the team pages read the synced teams: team 2's Aqua Knight (bag 1, 120 + 40 exp) at level 6
 		Assert.Equal(6, ServerConnection.GetInstance().GetTeamList()[1].heroes.Single(h => h.bagID == 1).level);
