@@ -60,6 +60,12 @@ public class BattleHudTests : PlayerTest
 		return panel.GetComponentsInChildren<Text>().First(t => t.name == name).text;
 	}
 
+	/// <summary>A tap on the panel's button of that name (none if the button is off).</summary>
+	static void Tap(Component panel, string name)
+	{
+		panel.GetComponentsInChildren<Button>().First(b => b.name == name).OnPointerClick(null);
+	}
+
 	[Fact]
 	public void HudShowsTheTeamItsCardsAndTheHeroesTurns()
 	{
@@ -155,18 +161,18 @@ public class BattleHudTests : PlayerTest
 		Assert.All(items.battleItemSlotList, s => Assert.True(s.freeObject.gameObject.activeSelf));
 		Assert.All(items.battleItemSlotList, s => Assert.False(s.videoButton.gameObject.activeSelf));
 
-		// the HP potion, free: the server is told, the team healed by 3000 up to its HP, no ticket spent
+		// the HP potion's button, free: the server is told, the team healed by 3000 up to its HP, no ticket spent
 		float[] hp = battle.heroesList.Where(h => h != null).Select(h => (float)h.hP).ToArray();
-		items.battleItemSlotList[2].onClickUse();
+		Tap(items.battleItemSlotList[2], "button");
 		BattleTests.StepUntil(() => server.Received.Any(r => r.action == "useItem"));
 		Assert.Equal(30, (int)server.Received.Single(r => r.action == "useItem").body["type"]);
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(hp.Zip(battle.heroesList.Where(h => h != null), (was, h) => Mathf.Min(h.maxHP, was + 3000)), battle.heroesList.Where(h => h != null).Select(h => (float)h.hP));
 		Assert.Equal(2, Profile.hpTicket);
 
-		// the bomb, free: every monster of the wave falls, the next wave comes
+		// the bomb slot's button (the popup's bombButton), free: every monster of the wave falls, the next wave comes
 		ui.battleItem.onClickUse();
-		items.battleItemSlotList[0].onClickUse();
+		Tap(items.battleItemSlotList[0], "bombButton");
 		BattleTests.StepUntil(() => (int)battle.wave == 2, () => "wave " + battle.wave);
 		Assert.Equal("2/2", ui.hud.waveText.text);
 
@@ -200,8 +206,11 @@ public class BattleHudTests : PlayerTest
 		ui.battleItem.onClickUse();
 		if (refusal == Refusal.BombOnUnratedStage)
 		{
-			Assert.False(ui.battleItemPopup.bombButton.enabled);
+			Assert.False(ui.battleItemPopup.battleItemSlotList[0].GetComponentsInChildren<Button>().First(b => b.name == "bombButton").enabled);
 			Assert.Equal(StringDefine.CANT_USE_ITEM_DES, ui.battleItemPopup.cannotUseDesText.text);
+			Tap(ui.battleItemPopup.battleItemSlotList[0], "bombButton"); // off: no bomb
+			Engine.Step(30);
+			Assert.DoesNotContain(server.Received, r => r.action == "useItem");
 			return;
 		}
 		ui.battleItemPopup.battleItemSlotList[2].onClickUse();

@@ -3,6 +3,7 @@
 // hero icon (the one the battle copies for each hero) the moved, dead, frozen, stunned and skip-skill marks, the
 // skill-ready mark and the leader and partner badges. The hero icon's touch area is a box the UI camera's ray
 // finds (its hold button, which names the icon and sends it the hold and the lift), the UI camera seeing the 1024-high HUD.
+// The item popup's bomb button, its text and free mark are the bomb slot's; each slot's button uses its item.
 using System.Linq;
 using UnityEngine;
 
@@ -26,5 +27,13 @@ public static class BattleHud
 		icon.holdButton.holdMessage = "onHoldIcon";
 		icon.holdButton.upMessage = "onUpIcon";
 		ui.mCamera.orthographicSize = 512f;
+		BattleItemPopup items = ui.battleItemPopup;
+		BattleItemSlot bomb = items.battleItemSlotList[0];
+		foreach (Component part in new Component[] { bomb.button, bomb.buttonText, bomb.freeObject }) Object.DestroyImmediate(part.gameObject);
+		bomb.button = items.bombButton;
+		bomb.buttonText = items.bombButtonText;
+		bomb.freeObject = items.bombButtonFree;
+		foreach (Component part in new Component[] { bomb.button, bomb.buttonText, bomb.freeObject }) part.transform.SetParent(bomb.transform, false);
+		foreach (BattleItemSlot slot in items.battleItemSlotList) slot.button.onClick.AddListener(slot.onClickUse);
 	}
 }

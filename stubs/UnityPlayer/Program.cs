@@ -272,7 +272,7 @@ public static class Program
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>().Where(t => !inItem(t))) Console.WriteLine("  label " + t.name + ": " + t.text);
 		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>()) Console.WriteLine("  input " + f.name + ": " + f.text);
-		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name + (b.interactable ? "" : " (off)"));
+		foreach (Button b in Buttons().Where(b => !inItem(b))) Console.WriteLine("  button " + b.name + (b.interactable && b.enabled ? "" : " (off)"));
 		tk2dButton[] touchButtons = UnityEngine.Object.FindObjectsOfType<tk2dButton>();
 		for (int i = 0; i < touchButtons.Length; i++) if (!inItem(touchButtons[i])) Console.WriteLine("  button " + touchButtons[i].name + " (tk2dButton[" + i + "])");
 		foreach (Component item in items)
@@ -361,11 +361,14 @@ public static class Program
 	/// <summary>The active components of a type by its name, in the scene's order.</summary>
 	static Component[] Active(System.Type type) { return UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToArray(); }
 
+	/// <summary>The buttons of the active objects, a disabled one too (shown, it takes no tap).</summary>
+	static Button[] Buttons() { return UnityEngine.Object.FindObjectsOfType<Transform>().SelectMany(t => t.GetComponents<Button>()).ToArray(); }
+
 	static void Click(string name, string arg)
 	{
-		Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
+		Button button = Buttons().FirstOrDefault(b => b.name == name);
 		tk2dButton touchButton = UnityEngine.Object.FindObjectsOfType<tk2dButton>().FirstOrDefault(b => b.name == name);
-		if (button != null && !button.interactable) Console.WriteLine("button " + name + " is off");
+		if (button != null && !(button.interactable && button.enabled)) Console.WriteLine("button " + name + " is off");
 		else if (button != null) button.onClick.Invoke();
 		else if (touchButton != null) touchButton.OnPointerClick(null);
 		else if (name.Contains('.')) Call(name, arg);
