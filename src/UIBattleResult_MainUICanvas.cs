@@ -237,6 +237,7 @@ public class UIBattleResult_MainUICanvas : MainUICanvas
         {
             CheckResultFlow();
         });
+        Game.runtimeData.db.stageTable.newStageIDs = new List<int>();
     }
     #endregion
     #region 3. Friend.

@@ -404,13 +404,26 @@ public class BattleHudTests : PlayerTest
 		MainUIChapterUnlockPopup_Row row = Assert.Single(unlocked.GetComponentsInChildren<MainUIChapterUnlockPopup_Row>());
 		Assert.Equal("Adventure: Main Story", row.worldLabel.text);
 		Assert.Equal("Hidden Woods", row.chapterLabel.text);
-		Assert.Equal(new[] { 2001 }, Game.runtimeData.db.stageTable.GetNewStages().Select(s => s.chapterId));
 		unlocked.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
 		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.STAGE_SELECTION);
 
 		// the server's record: the mission "within 3 moves" cleared, "without moving" not; the partner's friend points (the seed's 10 before)
 		Assert.Equal(new[] { true, false }, DB.GetInstance().GetAllStageMissions().Where(m => m.stageID == 2000).OrderBy(m => m.stageMissionID).Select(m => m.clear));
 		Assert.Equal(10 + pal, DB.GetInstance().getUser().friendPoint);
+
+		// the stage won again unlocks nothing: after the partner's popup no chapter popup, the stage page
+		BattleTests.EnterStage(2000, 5);
+		BattleTests.StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		Win(TempSceneController.GetInstance());
+		BattleTests.StepUntil(() => (page = Game.mainUIController?.currentMainUICanvas as UIBattleResult_MainUICanvas) != null
+			&& (loot = page.content_RT.GetComponentInChildren<UIBattleResult_Loot_Popup>()) != null);
+		BattleTests.StepUntil(() => loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().localScale >= 1f);
+		loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		BattleTests.StepUntil(() => (team = page.content_RT.GetComponentInChildren<UIBattleResult_Team_Popup>()) != null && team.nextButton_T.localScale.x >= 1f);
+		team.OnClickedNext();
+		Popped<MainUIGeneralPopup>().GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.STAGE_SELECTION || UnityEngine.Object.FindObjectOfType<MainUIChapterUnlockPopup_Row>() != null);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<MainUIChapterUnlockPopup_Row>());
 	}
 
 	/// <summary>
