@@ -94,7 +94,10 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(ServerConnection.GetInstance().GetHeroById(2050).translatedName, card.nameLabel.text);
 		Assert.Equal("800/800", Text(card, "hpLabel"));
 		Assert.Equal(((int)(320 * 1.1f)).ToString(), Text(card, "atkLabel"));
-		ui.hideInfo();
+		// its back closes it: the card is gone
+		ui.battleInfoController.onClickBack();
+		Engine.Step();
+		Assert.Empty(ui.battleInfoController.GetComponentsInChildren<BattleHeroInfo>());
 
 		// the leader badge held: the leader skill's name and description
 		icons[0].onDownLeader();

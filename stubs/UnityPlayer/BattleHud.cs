@@ -4,6 +4,7 @@
 // skill-ready mark and the leader and partner badges. The hero icon's touch area is a box the UI camera's ray
 // finds (its hold button, which names the icon and sends it the hold and the lift), the UI camera seeing the 1024-high HUD.
 // The item popup's bomb button, its text and free mark are the bomb slot's; each slot's button uses its item.
+// The hero card's hide clip, at its end, leaves the cards hidden (BattleInfoClips), as its last keys do.
 using System.Linq;
 using UnityEngine;
 
@@ -35,5 +36,19 @@ public static class BattleHud
 		bomb.freeObject = items.bombButtonFree;
 		foreach (Component part in new Component[] { bomb.button, bomb.buttonText, bomb.freeObject }) part.transform.SetParent(bomb.transform, false);
 		foreach (BattleItemSlot slot in items.battleItemSlotList) slot.button.onClick.AddListener(slot.onClickUse);
+		ui.battleInfoController.gameObject.AddComponent<BattleInfoClips>();
+	}
+}
+
+/// <summary>The hero card's hide clip played to its end: the cards hidden, the clip done.</summary>
+public class BattleInfoClips : MonoBehaviour
+{
+	void Update()
+	{
+		BattleInfoController info = GetComponent<BattleInfoController>();
+		AnimationState hide = info.animation["battleInfoHide"];
+		if (!hide.enabled || info.animation.isPlaying) return;
+		foreach (BattleHeroInfo card in info.battleHeroInfoList) card.gameObject.SetActive(false);
+		hide.enabled = false;
 	}
 }
