@@ -60,6 +60,12 @@ public class BattleHudTests : PlayerTest
 		return panel.GetComponentsInChildren<Text>().First(t => t.name == name).text;
 	}
 
+	/// <summary>A tap on the panel's button of that name (none if the button is off).</summary>
+	static void Tap(Component panel, string name)
+	{
+		panel.GetComponentsInChildren<Button>().First(b => b.name == name).OnPointerClick(null);
+	}
+
 	[Fact]
 	public void HudShowsTheTeamItsCardsAndTheHeroesTurns()
 	{
@@ -88,7 +94,10 @@ public class BattleHudTests : PlayerTest
 		Assert.Equal(ServerConnection.GetInstance().GetHeroById(2050).translatedName, card.nameLabel.text);
 		Assert.Equal("800/800", Text(card, "hpLabel"));
 		Assert.Equal(((int)(320 * 1.1f)).ToString(), Text(card, "atkLabel"));
-		ui.hideInfo();
+		// its back closes it: the card is gone
+		ui.battleInfoController.onClickBack();
+		Engine.Step();
+		Assert.Empty(ui.battleInfoController.GetComponentsInChildren<BattleHeroInfo>());
 
 		// the leader badge held: the leader skill's name and description
 		icons[0].onDownLeader();
@@ -155,18 +164,18 @@ public class BattleHudTests : PlayerTest
 		Assert.All(items.battleItemSlotList, s => Assert.True(s.freeObject.gameObject.activeSelf));
 		Assert.All(items.battleItemSlotList, s => Assert.False(s.videoButton.gameObject.activeSelf));
 
-		// the HP potion, free: the server is told, the team healed by 3000 up to its HP, no ticket spent
+		// the HP potion's button, free: the server is told, the team healed by 3000 up to its HP, no ticket spent
 		float[] hp = battle.heroesList.Where(h => h != null).Select(h => (float)h.hP).ToArray();
-		items.battleItemSlotList[2].onClickUse();
+		Tap(items.battleItemSlotList[2], "button");
 		BattleTests.StepUntil(() => server.Received.Any(r => r.action == "useItem"));
 		Assert.Equal(30, (int)server.Received.Single(r => r.action == "useItem").body["type"]);
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(hp.Zip(battle.heroesList.Where(h => h != null), (was, h) => Mathf.Min(h.maxHP, was + 3000)), battle.heroesList.Where(h => h != null).Select(h => (float)h.hP));
 		Assert.Equal(2, Profile.hpTicket);
 
-		// the bomb, free: every monster of the wave falls, the next wave comes
+		// the bomb slot's button (the popup's bombButton), free: every monster of the wave falls, the next wave comes
 		ui.battleItem.onClickUse();
-		items.battleItemSlotList[0].onClickUse();
+		Tap(items.battleItemSlotList[0], "bombButton");
 		BattleTests.StepUntil(() => (int)battle.wave == 2, () => "wave " + battle.wave);
 		Assert.Equal("2/2", ui.hud.waveText.text);
 
@@ -200,8 +209,11 @@ public class BattleHudTests : PlayerTest
 		ui.battleItem.onClickUse();
 		if (refusal == Refusal.BombOnUnratedStage)
 		{
-			Assert.False(ui.battleItemPopup.bombButton.enabled);
+			Assert.False(ui.battleItemPopup.battleItemSlotList[0].GetComponentsInChildren<Button>().First(b => b.name == "bombButton").enabled);
 			Assert.Equal(StringDefine.CANT_USE_ITEM_DES, ui.battleItemPopup.cannotUseDesText.text);
+			Tap(ui.battleItemPopup.battleItemSlotList[0], "bombButton"); // off: no bomb
+			Engine.Step(30);
+			Assert.DoesNotContain(server.Received, r => r.action == "useItem");
 			return;
 		}
 		ui.battleItemPopup.battleItemSlotList[2].onClickUse();
@@ -395,13 +407,26 @@ public class BattleHudTests : PlayerTest
 		MainUIChapterUnlockPopup_Row row = Assert.Single(unlocked.GetComponentsInChildren<MainUIChapterUnlockPopup_Row>());
 		Assert.Equal("Adventure: Main Story", row.worldLabel.text);
 		Assert.Equal("Hidden Woods", row.chapterLabel.text);
-		Assert.Equal(new[] { 2001 }, Game.runtimeData.db.stageTable.GetNewStages().Select(s => s.chapterId));
 		unlocked.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
 		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.STAGE_SELECTION);
 
 		// the server's record: the mission "within 3 moves" cleared, "without moving" not; the partner's friend points (the seed's 10 before)
 		Assert.Equal(new[] { true, false }, DB.GetInstance().GetAllStageMissions().Where(m => m.stageID == 2000).OrderBy(m => m.stageMissionID).Select(m => m.clear));
 		Assert.Equal(10 + pal, DB.GetInstance().getUser().friendPoint);
+
+		// the stage won again unlocks nothing: after the partner's popup no chapter popup, the stage page
+		BattleTests.EnterStage(2000, 5);
+		BattleTests.StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		Win(TempSceneController.GetInstance());
+		BattleTests.StepUntil(() => (page = Game.mainUIController?.currentMainUICanvas as UIBattleResult_MainUICanvas) != null
+			&& (loot = page.content_RT.GetComponentInChildren<UIBattleResult_Loot_Popup>()) != null);
+		BattleTests.StepUntil(() => loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().localScale >= 1f);
+		loot.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		BattleTests.StepUntil(() => (team = page.content_RT.GetComponentInChildren<UIBattleResult_Team_Popup>()) != null && team.nextButton_T.localScale.x >= 1f);
+		team.OnClickedNext();
+		Popped<MainUIGeneralPopup>().GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		BattleTests.StepUntil(() => Game.mainUIController.currentPage == MainUIController.MainUIPage.STAGE_SELECTION || UnityEngine.Object.FindObjectOfType<MainUIChapterUnlockPopup_Row>() != null);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<MainUIChapterUnlockPopup_Row>());
 	}
 
 	/// <summary>
