@@ -148,6 +148,10 @@ public class TeamTests : PlayerTest
 		BattleTests.StepUntil(() => row("Ember Coast").finsihNowButton.activeSelf);
 		Assert.Equal(Translate.T("EXPLORER_SEARCHING"), bubble("Ember Coast"));
 		Assert.False(DB.GetInstance().getUser().freeExplorer);
+		menu.PageShow(MainUIController.MainUIPage.MAIN); // the main page's search group: Ember Coast's countdown, Frost Bay's collected
+		UIMainPage main = (UIMainPage)Opened(MainUIController.MainUIPage.MAIN).currentPageObject;
+		Assert.True(main.searchTimerLabel.gameObject.activeInHierarchy);
+		Assert.False(main.searchSuccessText.activeSelf);
 
 		// brought back now for a diamond (an hour left): a hero, an equipment and coins its three stars unlock
 		int heroes = ServerConnection.GetInstance().NumberOfHeroes(), diamonds = DB.GetInstance().getUser().diamond;
