@@ -36,6 +36,15 @@ public class MainMenuTests : PlayerTest
 		Assert.IsType<UIMainPage>(menu.currentPageObject);
 		Assert.Equal(0, menu.mainContentLayer_RT.childCount); // the bag's canvas released
 
+		((UIMainPage)menu.currentPageObject).onClickMap(); // no island picked yet: the islands page's first, The Old Road
+		Engine.Step(60);
+		Assert.Equal(MainUIController.MainUIPage.SELECTSTAGE, menu.currentPage);
+		Assert.EndsWith("Slimes at the Gate", menu.uIStageSelect.stageList[0].stageNameText.text);
+		Assert.EndsWith("Voices on the Hill", menu.uIStageSelect.stageList[1].stageNameText.text);
+		menu.onClickBack();
+		Engine.Step(60);
+		Assert.Equal(MainUIController.MainUIPage.MAIN, menu.currentPage);
+
 		menu.onClickBack(); // back on the main page: leave the game?
 		Assert.Equal(StringDefine.ALERT_EXIT_GAME, menu.uIAlertPopup.mainText.text);
 	}

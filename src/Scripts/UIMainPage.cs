@@ -114,6 +114,13 @@ public class UIMainPage : MainUI
     
     public void onClickMap()
     {
+        if (this.mainUIController.selectedIslandId1 == -1)
+        {
+            // no island picked yet: the one the islands page starts on, the story world's last with stages
+            ChapterStaticInfo island = ServerConnection.GetInstance().GetWorld((int)World.WorldID.STORY_MODE).chapters.FindLast(x => x.stage.Count > 0);
+            this.mainUIController.selectedIslandId1 = island.id;
+            this.mainUIController.selectedIslandId2 = island.hardId;
+        }
         StartCoroutine(SelectAnimation(mainCamp.scrollRect.transform.GetComponent<RectTransform>(), 10.0f));
         bool ret = this.mainUIController.PageShow(MainUIController.MainUIPage.SELECTSTAGE, true);
         if (ret)

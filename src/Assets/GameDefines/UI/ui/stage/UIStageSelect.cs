@@ -137,6 +137,12 @@ public class UIStageSelect : MainUI
 		
 	}
 
+	// the page of its own (the main page's map; from the islands page, the islands page takes back): back to the main page
+	public override void onClickBack()
+	{
+		mainUIController.PageShow(MainUIController.MainUIPage.MAIN, true);
+	}
+
 	public IEnumerator _ShowNormal(bool isSwitch = false)
 	{
 		AudioController.PlayBGM("Sounds/SFX Master/ogg/UI/General/stage_sea_background_loop");
