@@ -223,10 +223,15 @@ public class CoopTests : PlayerTest
 		return sync["room"].AsObject();
 	}
 
-	/// <summary>Waits for the game's player's turn (the game's check of the turn says it is theirs) to take their flick.</summary>
+	/// <summary>
+	/// Waits for the game's player's turn (the game's check of the turn says it is theirs) to take their flick, on even
+	/// draws: the turn's seeds are the server's chance (a critical, say), which the flick's result must not rest on.
+	/// </summary>
 	static void OwnTurn(TempSceneController_Hunter battle)
 	{
 		BattleTests.StepUntil(() => battle.isSelfRound && battle.roundState == BattleProcess.RoundStates.HEROSTART && battle.userInputController.isEnable());
+		List<int> seed = battle.hunterGameData.seed;
+		for (int i = 0; i < seed.Count; i++) seed[i] = 50;
 	}
 
 	/// <summary>Another player's flick as their game sends it: the action, then the move with the flick and their points.</summary>
