@@ -14,6 +14,7 @@ public class UISpecialEvent : MainUI
 	public RectTransform scrollContent;
 	
 	private List<ChapterStaticInfo> chapterInfo;
+	private bool bannerRetried;
 	
 	protected override void Awake ()
 	{
@@ -43,6 +44,7 @@ public class UISpecialEvent : MainUI
 	
 	public void setup()
 	{
+		bannerRetried = false;
 		WorldStaticInfo worldInfo = ServerConnection.GetInstance().GetWorld(7);
 		chapterInfo = new List<ChapterStaticInfo>();
 		foreach(ChapterStaticInfo chapter in worldInfo.chapters)
@@ -108,9 +110,11 @@ public class UISpecialEvent : MainUI
 	
 	private void downloadCallback(bool isSuccess)
 	{
-		if(!isSuccess)
+		if(!isSuccess && !bannerRetried)
 		{
+			bannerRetried = true;
 			downloadAsset();
+			return;
 		}
 		
 		uIController.hideLoading();

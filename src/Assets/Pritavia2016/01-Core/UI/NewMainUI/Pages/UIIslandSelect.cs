@@ -57,6 +57,7 @@ public class UIIslandSelect : MainUI
 	public MainUIController.MainUIPage currentPage; // only use show island page, set none when change page
 
 	List<ChapterStaticInfo> chaptersInfo = null;
+	bool bannerRetried;
 
 	bool checkUpdate = false; // when touch end check update
 
@@ -508,6 +509,7 @@ public class UIIslandSelect : MainUI
 
 	void setup()
 	{
+		bannerRetried = false;
 		chaptersInfo = ServerConnection.GetInstance().GetWorld(mainUIController.currentPage == MainUIController.MainUIPage.CHAPTER_SELECTION ? mainUIController.selectedWorldId : (int)World.WorldID.STORY_MODE).chapters;
 
 		// Temporary fix to force tutorial island 0
@@ -574,9 +576,11 @@ public class UIIslandSelect : MainUI
 
 	void downloadCallback(bool isSuccess)
 	{
-		if(!isSuccess)
+		if(!isSuccess && !bannerRetried)
 		{
+			bannerRetried = true;
 			downloadAsset();
+			return;
 		}
 
 		uIController.hideLoading();
