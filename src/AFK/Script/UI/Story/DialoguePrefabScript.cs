@@ -118,6 +118,7 @@ public class DialoguePrefabScript : MonoBehaviour {
 			if( _endClip != null) {
 				anim.clip = _endClip;
 				anim.Play();
+				yield return new WaitForSeconds(anim.clip.length);
 			}
 			else {
 				anim.AddClip(endClip,endClip.name);
