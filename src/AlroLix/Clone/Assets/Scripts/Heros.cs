@@ -143,7 +143,7 @@ public class Heros : Coins {
 	public ObscuredFloat mCaptainRec;
 	public override ObscuredFloat recover {
 		get {
-			float newPassiveRecPercent = (1 + (float)mPassiveBuffRec / ((float)mDef + (float)mEquipRcv))
+			float newPassiveRecPercent = (1 + (float)mPassiveBuffRec / ((float)mRec + (float)mEquipRcv))
 				* (1 + ((float)mLinkBuffRec - 1) + (mPassiveBuffRecPercent - 1) + ((float)mRoundPassiveBuffRec - 1) + (inStatusValueUp_rcvp() -1) + ((float)deBuffRec - 1));
 			if(newPassiveRecPercent >= 5f){
 				newPassiveRecPercent = 5f;
@@ -1019,7 +1019,7 @@ public class Heros : Coins {
 			if (targetList.Count > 0) {
 				BattleObject nearObj = targetList[0];
 				for(int j=0;j<targetList.Count;j++){
-					if(Vector2.Distance(targetList[j].transform.position,this.HeroObject.position) > Vector2.Distance(nearObj.transform.position,this.HeroObject.position)){
+					if(Vector2.Distance(targetList[j].transform.position,this.HeroObject.position) < Vector2.Distance(nearObj.transform.position,this.HeroObject.position)){
 						nearObj = targetList[j];
 					}
 				}
@@ -1215,7 +1215,7 @@ public class Heros : Coins {
 
 		for(int i=0;i<heroList.Count; i++) //這裡遍歷所有一方
 		{
-			if(heroList[i].gameObject.activeSelf==false || heroList[i].surival==false)
+			if(heroList[i] == null || heroList[i].gameObject.activeSelf==false || heroList[i].surival==false)
 				continue;
 			if(Vector2.Distance(new Vector2(HeroObject.position.x, HeroObject.position.y), new Vector2(heroList[i].transform.position.x, heroList[i].transform.position.y)) <= SuperSkillDefine.GetSuperSkillRange(SuperSkillRangeType.CIRCLE, rangeSize)/2 + (float)heroList[i].coinSize/4f)
 			{
