@@ -82,6 +82,7 @@ public class EquipmentsServerData
 		mAtk = _atk;
 		mRcv = _rcv;
 		mSkill = _skill;
+		mCritical = _critical;
 		mSellPrice = _sellPrice;
 		mResourceID = _resourceID;
 		mType = _type;
@@ -318,7 +319,7 @@ public class EquipmentsServerData
             if (obj["param"] != null && _param != string.Empty && _param.Length > 0) {
 				Dictionary<string, object> param = Json.Deserialize(_param) as Dictionary<string, object>;
 				if (param != null) {
-					_isWildCard = param.ContainsKey("wildcard") && ((int)param["wildcard"] == 1);
+					_isWildCard = param.ContainsKey("wildcard") && (Parser.JsonParse<int>(param["wildcard"]) == 1);
 				}
 			}
         }
@@ -411,7 +412,8 @@ public class EquipmentsServerData
         List<int> _cards = new List<int>();
         if(obj.ContainsKey("cards") == true)
         {
-            _cards = (List<int>)obj["cards"];
+            foreach (object _card in (List<object>)obj["cards"])
+                _cards.Add(Parser.JsonParse<int>(_card));
         }
 		
 		EquipmentsServerData tmp = new EquipmentsServerData(  _equipBagID
