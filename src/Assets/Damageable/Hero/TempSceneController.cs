@@ -623,6 +623,7 @@ public partial class TempSceneController : MonoBehaviour
         if (mD.prefab.ToUpper().CompareTo("MONSTER") == 0)
         {
             newEnemy = getMonsterObject(bornPos);
+            copeletedDownload = true;
         }
         else
         {
@@ -639,6 +640,7 @@ public partial class TempSceneController : MonoBehaviour
                             if (a == null)
                             {
                                 Debug.LogError("GetAsset = null");
+                                fail = true;
                                 return;
                             }
                             newEnemy = a.GetComponent<Monster>();
@@ -729,6 +731,8 @@ public partial class TempSceneController : MonoBehaviour
         else
         {
             Monster newEnemy = CreateMonster(i, wave);
+            if (newEnemy == null)
+                return null;
             newEnemy.gameObject.SetActive(true);
             newEnemy.enabled = true;
             mMonsterList.Add(newEnemy);
@@ -746,12 +750,22 @@ public partial class TempSceneController : MonoBehaviour
         if (mPendingMonsterList.ContainsKey((int)wave)
             && mPendingMonsterList[(int)wave].Count > (int)i)
         {
-            mMonsterList.Add(mPendingMonsterList[(int)wave][(int)i]);
+            Monster pendingEnemy = mPendingMonsterList[(int)wave][(int)i];
+            pendingEnemy.transform.position = bornPosition;
+            pendingEnemy.gameObject.SetActive(true);
+            pendingEnemy.enabled = true;
+            mMonsterList.Add(pendingEnemy);
         }
         else
         {
             print("SpawnSingleMonster");
             Monster newEnemy = CreateMonster(i,wave);
+            if (newEnemy != null)
+            {
+                newEnemy.transform.position = bornPosition;
+                newEnemy.gameObject.SetActive(true);
+                newEnemy.enabled = true;
+            }
             mMonsterList.Add(newEnemy);
         }
     }
