@@ -46,12 +46,12 @@ public class DebugLogger : MonoBehaviour {
 	void OnEnable(){
 		if (inited == false) {
 			inited = true;
-			Application.logMessageReceivedThreaded += HandleLog;
+			Application.logMessageReceived += HandleLog;
 		}
 	}
 
 	void OnDisable(){
-		Application.logMessageReceivedThreaded -= HandleLog;
+		Application.logMessageReceived -= HandleLog;
 	}
 
 	IEnumerator WaitSecondLog(string logMessage){

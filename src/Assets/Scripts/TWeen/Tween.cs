@@ -207,12 +207,12 @@ public class Tween : MonoBehaviour
 
     private void OnEnable()
     {
-        Application.logMessageReceivedThreaded += LogHandle;
+        Application.logMessageReceived += LogHandle;
     }
 
     private void OnDisable()
     {
-        Application.logMessageReceivedThreaded -= LogHandle;
+        Application.logMessageReceived -= LogHandle;
     }
 
     private void LogHandle(string logString, string stackTrace, LogType type)
