@@ -39,7 +39,7 @@ public class Parser {
 				return (T)Convert.ChangeType( false , typeof(T));
 
 			if( Common.IsNumber( theObject) )
-				return (T)Convert.ChangeType( (int)theObject == 1 , typeof(T));
+				return (T)Convert.ChangeType( Convert.ToDouble(theObject) == 1 , typeof(T));
 
 			if( theObject is string )
 				return (T)Convert.ChangeType(  (theObject as string).ToUpper() == "TRUE" || (theObject as string).ToUpper() == "1", typeof(T));
