@@ -33,10 +33,8 @@ public class AchievementSlot : MonoBehaviour
 			}
 		}
 
-		if(rewardData == null)
-			{return;}
-
 		// sub-title
+		if(rewardData != null)
 		switch(rewardData.reward)
 		{
 		case Stage.RewardType.COINS:
