@@ -227,7 +227,7 @@ public class GridView<Tdata, Tobject>
     #region data manager
     public void SetupDataList(Tdata[] gridDatas)
     {
-        this.currentDatas = gridDatas;
+        this.currentDatas = gridDatas ?? new Tdata[0];
 
         //Grid Position 布局。
         for (int i = 0; i < currentDatas.Length; i++)
@@ -259,6 +259,8 @@ public class GridView<Tdata, Tobject>
     {
         if (Common.IsArrayIndexExist(currentDatas, targetIndex))
         {
+            var oldData = currentDatas[targetIndex];
+            data.Setup(OnItemTapped, targetIndex, new Vector2(oldData.positionX, oldData.positionY), gridViewSetting.itemSize);
             currentDatas[targetIndex] = data;
         }
 
