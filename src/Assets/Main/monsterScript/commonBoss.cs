@@ -124,7 +124,7 @@ public partial class CommonBoss : Monster {
 			unitHpAddCircle = ((float)maxHP - (float)hP) / ((float)maxHP * data_SkillRandomCircle.param1);
 			extraCount = (int)unitHpAddCircle;
 			if (skillRangeList.Count < baseCount + extraCount) {
-				for (int i = 0; i < extraCount; i++) {
+				for (int i = skillRangeList.Count; i < baseCount + extraCount; i++) {
 					Transform range = (Transform)Instantiate(tempSkillRange);
 					range.gameObject.SetActive(false);
 					skillRangeList.Add(range);
@@ -200,7 +200,7 @@ public partial class CommonBoss : Monster {
 	public void loadSave_SkillRandomCircle(CommonBossData data) {
 		charging_SkillRandomCircle = data.b1;
 		for (int i = 0; i < skillRangeList.Count; i ++) {
-			Transform range = (Transform)Instantiate(tempSkillRange);
+			Transform range = skillRangeList[i];
 			range.position = new Vector3(data.fList1[i], data.fList2[i], data.fList3[i]);
 			range.gameObject.SetActive(charging_SkillRandomCircle);
 		}
