@@ -77,7 +77,7 @@ public abstract partial class Coins : BattleObject
 
         int tileId = TempSceneController.GetInstance().mTileMap.GetTileIdAtPositionForSolreDex(transform.position);
         tk2dRuntime.TileMap.TileInfo info = TempSceneController.GetInstance().mTileMap.GetTileInfoForTileId(tileId);
-        if (info.type == Stage.TileType.SEA)
+        if (info != null && info.type == Stage.TileType.SEA)
         {
             if (coinsStatus.theStatus == CoinsStatus.status.FlowerPowder)
             {
@@ -440,25 +440,30 @@ public abstract partial class Coins : BattleObject
                 int Count = 0;
                 if (tempHp[Count] != 100)
                 {
-                    for (int i = 0; i < tempHeros.Count; ++i)
+                    for (int k = 0; k < tempHp.Length; ++k)
                     {
-                        if (tempHp[Count] == (int)(((float)tempHeros[i].mHP / (float)tempHeros[i].maxHP) * 100) && Count < healPeople) //find low hp
+                        if (k > 0 && tempHp[k] == tempHp[k - 1])
+                            continue;
+                        for (int i = 0; i < tempHeros.Count; ++i)
                         {
-                            float temp;
-                            if (tempHeros[i] != this)
+                            if (tempHp[k] == (int)(((float)tempHeros[i].mHP / (float)tempHeros[i].maxHP) * 100) && Count < healPeople) //find low hp
                             {
-                                temp = ((float)(tempHeros[i] as Coins).recover + (float)recover) * (healPerByHp / 100); // get recover value apply passive
+                                float temp;
+                                if (tempHeros[i] != this)
+                                {
+                                    temp = ((float)(tempHeros[i] as Coins).recover + (float)recover) * (healPerByHp / 100); // get recover value apply passive
+                                }
+                                else
+                                {
+                                    temp = ((float)(tempHeros[i] as Coins).recover) * (healPerByHp / 100); // get recover value apply passive
+                                }
+                                if (healTarget[i] == null)
+                                {
+                                    healTarget[i] = tempHeros[i];
+                                }
+                                val[i] += temp;
+                                Count++;
                             }
-                            else
-                            {
-                                temp = ((float)(tempHeros[i] as Coins).recover) * (healPerByHp / 100); // get recover value apply passive
-                            }
-                            if (healTarget[i] == null)
-                            {
-                                healTarget[i] = tempHeros[i];
-                            }
-                            val[i] += temp;
-                            Count++;
                         }
                     }
                 }
@@ -526,6 +531,8 @@ public abstract partial class Coins : BattleObject
                 int Count = 0;
                 for (int i = 0; i < healPeople; ++i)
                 {
+                    if (i > 0 && tempHp[i] == tempHp[i - 1])
+                        continue;
                     for (int h = 0; h < tempHp.Length; ++h)
                     {
                         if (tempHp[i] == (float)tempHeros[h].mHP && Count < healPeople) //find low hp
