@@ -60,6 +60,7 @@ public class BattleUI : MonoBehaviour {
 		{
 			flickGroup.gameObject.SetActive(false);
 			flickGroup.gameObject.SetActive(true);
+			flickDisplay = true;
 		}
 	}
 	
