@@ -231,7 +231,7 @@ public class BattleFieldCamera : MonoBehaviour {
 			
 
 			prevTouchPos = battleFieldCamera.ScreenToWorldPoint(touchScreenPos);
-			prevCameraPos = newPos;
+			prevCameraPos = battleFieldCamera.transform.position;
 		}
     }
 
@@ -384,7 +384,11 @@ public class BattleFieldCamera : MonoBehaviour {
     {
         if (targetList[0] == null)
         {
-            return;
+            targetList.RemoveAll(t => t == null);
+            if (targetList.Count == 0)
+            {
+                return;
+            }
         }
         moveSpeed = Vector2.zero;
         //取得目標列表的x y最大值
