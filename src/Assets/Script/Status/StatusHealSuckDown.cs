@@ -20,7 +20,7 @@ public class StatusHealSuckDown : CoinsStatus {
 
     public override void OnUninstall() {
         base.OnUninstall();
-        mMaster.statusHealSuckDown = downValue;
+        mMaster.statusHealSuckDown = 0f;
     }
 
     public override void OnEndRound() {
