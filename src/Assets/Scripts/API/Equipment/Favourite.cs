@@ -36,6 +36,10 @@ namespace API.Equipment
                     {
                         favBagIds.Add(equipmentData.bagID);
                     }
+                    else if (!equipmentData.isFavourited)
+                    {
+                        favBagIds.RemoveAll(id => id == equipmentData.bagID);
+                    }
                 }
                 serverConnection.SetEquipFavourite(favBagIds);
             };
