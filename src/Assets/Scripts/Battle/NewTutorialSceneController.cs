@@ -163,6 +163,10 @@ public class NewTutorialSceneController : TempSceneController
                 }
             }
 
+            if (!pass)
+            {
+                return;
+            }
             classRoom.show(fromIndex, toIndex);
 
         }
