@@ -839,16 +839,16 @@ public class Monster : Coins
                         }
                         damagePoint = Nature.ElementEffectDamage(this, killWeakList[i], damagePoint);
                         float killPercent = damagePoint / healBarCount;
-                        if (lastKillPercent < killPercent)
+                        if (i == 0 || lastKillPercent < killPercent)
                         {
                             lastKillPercent = killPercent;
+                            lockon = killWeakList[i];
                         }
-
-                        lockon = killWeakList[i];
-                        Vector3 jumpDir3 = lockon.transform.position - transform.position;
-                        Vector2 jumpDir2 = new Vector2(jumpDir3.x, jumpDir3.y);
-                        return jumpDir2;
                     }
+
+                    Vector3 jumpDir3 = lockon.transform.position - transform.position;
+                    Vector2 jumpDir2 = new Vector2(jumpDir3.x, jumpDir3.y);
+                    return jumpDir2;
                 }
                 break;
             case AItype.Ranger:
@@ -903,6 +903,7 @@ public class Monster : Coins
 
                 }
 
+                lockp.Clear();
                 Vector2 dirr = new Vector2(0, 0);
 
                 foreach (var Point in Finallyy)
@@ -974,7 +975,7 @@ public class Monster : Coins
                     }
                 }
 
-                List<Vector2> FinallyMC = Allmpp;
+                List<Vector2> FinallyMC = Allmpp.OrderBy(p => Vector2.Distance(transform.position, p)).ToList();
 
                 for (int i = 0; i < RIP2.Length; i++)
                 {
@@ -1241,9 +1242,9 @@ public class Monster : Coins
 
                 if (Ranger.CheckInRange(this, heroNpcList[i]))
                 {
-                    if (mPassiveIgnoreAttackPercent > 0 && mBattleScene.getRandomValue() < mPassiveIgnoreAttackPercent)
+                    if (heroNpcList[i].mPassiveIgnoreAttackPercent > 0 && mBattleScene.getRandomValue() < heroNpcList[i].mPassiveIgnoreAttackPercent)
                     {
-                        foreach (PassiveSkills skill in tempEnemyList[i].passiveList)
+                        foreach (PassiveSkills skill in heroNpcList[i].passiveList)
                         {
                             Dictionary<string, object> skillParam = (Dictionary<string, object>)skill.param;
                             if (skillParam.ContainsKey("ignoreReturn")) {
@@ -1254,7 +1255,7 @@ public class Monster : Coins
                                 if (mBattleScene.getRandomValue() <= ignoreP)
                                 {
                                     float thisDmg = (float)attack * returnDmg;
-                                    Attacked(tempEnemyList[i].element, thisDmg, false, isBlock(), true);
+                                    Attacked(heroNpcList[i].element, thisDmg, false, isBlock(), true);
                                 }
                             }
                         }
@@ -1289,7 +1290,7 @@ public class Monster : Coins
 
                     if (mPassiveIgnoreAttackPercent > 0 && mBattleScene.getRandomValue() < mPassiveIgnoreAttackPercent)
                     {
-                        foreach (PassiveSkills skill in tempEnemyList[i].passiveList)
+                        foreach (PassiveSkills skill in summonsList[i].passiveList)
                         {
                             Dictionary<string, object> skillParam = (Dictionary<string, object>)skill.param;
                             if (skillParam.ContainsKey("ignoreReturn")) {
@@ -1300,7 +1301,7 @@ public class Monster : Coins
                                 if (mBattleScene.getRandomValue() <= ignoreP)
                                 {
                                     float thisDmg = (float)attack * returnDmg;
-                                    Attacked(tempEnemyList[i].element, thisDmg, false, isBlock(), true);
+                                    Attacked(summonsList[i].element, thisDmg, false, isBlock(), true);
                                 }
                             }
                         }
@@ -1334,7 +1335,8 @@ public class Monster : Coins
                     {
                         if (mPassiveIgnoreAttackPercent > 0 && mBattleScene.getRandomValue() < mPassiveIgnoreAttackPercent)
                         {
-                            foreach (PassiveSkills skill in tempEnemyList[i].passiveList)
+                            if (propsList[i] is Coins)
+                            foreach (PassiveSkills skill in (propsList[i] as Coins).passiveList)
                             {
                                 Dictionary<string, object> skillParam = (Dictionary<string, object>)skill.param;
                                 if (skillParam.ContainsKey("ignoreReturn")) {
@@ -1345,7 +1347,7 @@ public class Monster : Coins
                                     if (mBattleScene.getRandomValue() <= ignoreP)
                                     {
                                         float thisDmg = (float)attack * returnDmg;
-                                        Attacked(tempEnemyList[i].element, thisDmg, false, isBlock(), true);
+                                        Attacked((propsList[i] as Coins).element, thisDmg, false, isBlock(), true);
                                     }
                                 }
                             }
@@ -1388,7 +1390,7 @@ public class Monster : Coins
                                 {
                                     if (tempMonsterList[i].mPassiveIgnoreAttackPercent > 0 && mBattleScene.getRandomValue() < tempMonsterList[i].mPassiveIgnoreAttackPercent)
                                     {
-                                        foreach (PassiveSkills skill in tempEnemyList[i].passiveList)
+                                        foreach (PassiveSkills skill in tempMonsterList[i].passiveList)
                                         {
                                             Dictionary<string, object> skillParam = (Dictionary<string, object>)skill.param;
                                             if (skillParam.ContainsKey("ignoreReturn")) {
@@ -1399,7 +1401,7 @@ public class Monster : Coins
                                                 if (mBattleScene.getRandomValue() <= ignoreP)
                                                 {
                                                     float thisDmg = (float)attack * returnDmg;
-                                                    Attacked(tempEnemyList[i].element, thisDmg, false, isBlock(), true);
+                                                    Attacked(tempMonsterList[i].element, thisDmg, false, isBlock(), true);
                                                 }
                                             }
                                         }
@@ -2416,7 +2418,7 @@ public class Monster : Coins
                 
                 RemoveStatus(CoinsStatus.status.Posion);
                 
-                CoinsStatus posionStatus = new MonsterStatusPoison(this, Adder.attack, superSkillStatus.remain);
+                CoinsStatus posionStatus = new MonsterStatusPoison(this, Adder != null ? Adder.attack : attack, superSkillStatus.remain);
                 InstallStatus(posionStatus, ignoreEffect);
                 break;
             case CoinsStatus.status.Stunned:///昏迷
