@@ -152,8 +152,11 @@ public partial class CommonBoss:Monster{
 			case CommonBoss_ActionType.SkillCross:
 				l.Add(getSave_SkillCross());
 				break;
+			case CommonBoss_ActionType.CallMonster:
+				l.Add(getSave_CallMonster());
+				break;
 			default:
-				l.Add(null);
+				l.Add(GetSave());
 				break;
 			}
 		}		
@@ -220,6 +223,9 @@ public partial class CommonBoss:Monster{
 				break;
 			case CommonBoss_ActionType.SkillCross:
 				loadSave_SkillCross(data[i]);
+				break;
+			case CommonBoss_ActionType.CallMonster:
+				loadSave_CallMonster(data[i]);
 				break;
 			default:
 				LoadSave(data[i]);
