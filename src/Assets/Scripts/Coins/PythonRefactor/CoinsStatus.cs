@@ -952,6 +952,7 @@ public class MonsterStatusFrozen : CoinsStatus
 public class MonsterStatusHealSuckDown : CoinsStatus
 {
 	public float downValue;
+	private float previousValue;
 	
 	public MonsterStatusHealSuckDown(Coins coin, CoinsStatusData data)
 	{
@@ -970,13 +971,14 @@ public class MonsterStatusHealSuckDown : CoinsStatus
 	public override void OnInstall()
 	{
 		base.OnInstall();
+		previousValue = mMaster.statusHealSuckDown;
 		mMaster.statusHealSuckDown = downValue;
 	}
 
 	public override void OnUninstall()
 	{
 		base.OnUninstall();
-		mMaster.statusHealSuckDown = downValue;
+		mMaster.statusHealSuckDown = previousValue;
 	}
 	
 	public override void OnEndRound()
