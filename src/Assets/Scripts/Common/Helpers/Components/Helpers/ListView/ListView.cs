@@ -241,7 +241,7 @@ public class ListView<Tdata, Tobject> where Tdata : ListViewData where Tobject :
     {
         this.listOnlyContentHeight = 0;
 
-        this.currentListViewDatas = listDataArray;
+        this.currentListViewDatas = listDataArray ?? new Tdata[] { };
 
         for (int i = 0; i < this.currentListViewDatas.Length; i++)
         {
@@ -260,6 +260,7 @@ public class ListView<Tdata, Tobject> where Tdata : ListViewData where Tobject :
         if (Common.IsArrayIndexExist(this.currentListViewDatas, targetIndex))
         {
             this.currentListViewDatas[targetIndex] = data;
+            this.SetupDataList(this.currentListViewDatas);
         }
 
         if (visibleObjects != null)
