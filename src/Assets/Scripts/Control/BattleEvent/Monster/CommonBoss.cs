@@ -163,7 +163,7 @@ public partial class CommonBoss : Monster {
 										  data.ContainsKey ("p2")				? Parser.JsonParse<float>(data["p2"]) : 0f;
 			bool iDef					= data.ContainsKey ("ignoreDef")		? Parser.JsonParse<bool> (data["ignoreDef"]) :
 										  data.ContainsKey ("iDef")				? Parser.JsonParse<bool> (data["iDef"]) : false;
-			float suckFactor			= data.ContainsKey ("suckFactor")		? Parser.JsonParse<int>	 (data["suckFactor"]) :
+			float suckFactor			= data.ContainsKey ("suckFactor")		? Parser.JsonParse<float>(data["suckFactor"]) :
 										  data.ContainsKey ("sF")				? Parser.JsonParse<float>(data["sF"]) : 0f;
 			int isCri					= data.ContainsKey ("isCri")			? Parser.JsonParse<int>	 (data["isCri"]) : 0;
 			float criFactor				= data.ContainsKey ("criFactor")		? Parser.JsonParse<float>(data["criFactor"]) : 1f;
