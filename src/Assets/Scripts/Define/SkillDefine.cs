@@ -75,7 +75,7 @@ public class SuperSkillDefine : MonoBehaviour {
 				int element_damage = condition.Count>=9?Parser.JsonParse<int>(condition[8]):0;
 				int hit_num = condition.Count>=10?Parser.JsonParse<int>(condition[9]):0;
 				int revive_hp = condition.Count>=11?Parser.JsonParse<int>(condition[10]):0;
-				int status_value = 0;
+				int status_value = condition.Count>=12?Parser.JsonParse<int>(condition[11]):0;
 				superSkillStatusList.Add(
 					new SuperSkillStatus(type,value1,value2,element,percentVal,status,status_time,startTime,element_damage,hit_num,revive_hp,status_value)
 				);
