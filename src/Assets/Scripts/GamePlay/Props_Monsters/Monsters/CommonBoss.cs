@@ -710,7 +710,7 @@ public partial class CommonBoss : Monster {
 			if (heroList[i] != null && heroList[i].surival) {
 				CoinsStatus status = new StatusConfusion(heroList[i] as Coins, data_SkillConfusion.count);
 				(heroList[i] as Coins).InstallStatus(status);
-				(heroList[i] as Coins).HpBar.UpdateCoinStatus(statusList);
+				(heroList[i] as Coins).HpBar.UpdateCoinStatus((heroList[i] as Coins).statusList);
 			}
 		}
 	}
