@@ -19,6 +19,7 @@ public class MainUIPopUp : iMono
     protected MainUIGeneralPopup_CurrencyPanel currencyPanel;
 
     private bool isDismissing = false;
+    private bool destroyOnDismissEnd = false;
 
     public void Register()
     {
@@ -62,9 +63,11 @@ public class MainUIPopUp : iMono
     {
         if (isDismissing)
         {
+            destroyOnDismissEnd |= destroyAutomatically;
             return;
         }
         isDismissing = true;
+        destroyOnDismissEnd = destroyAutomatically;
         isBusy = true;
 
         if (useDefaultSound)
@@ -82,7 +85,7 @@ public class MainUIPopUp : iMono
             EventSystemManager.RemovePopupHold(this, "DISMISS");
             isBusy = false;
             isDismissing = false;
-            if (destroyAutomatically)
+            if (destroyOnDismissEnd)
             {
                 if (onAfterDismiss != null)
                 {
