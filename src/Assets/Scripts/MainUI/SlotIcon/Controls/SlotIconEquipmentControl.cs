@@ -38,7 +38,7 @@ public class SlotIconEquipmentControl : iMono
 
         Reset();
 
-        if (layoutType != SlotIcon.EquipmentLayoutType.EMPTY)
+        if (layoutType != SlotIcon.EquipmentLayoutType.EMPTY && layoutType != SlotIcon.EquipmentLayoutType.EMPTY_THIN)
         {
             SetVisibleType();
             SetBasicElements();
