@@ -38,6 +38,7 @@ public class SlotIconPool : iMono
 
     private SlotIcon _Load()
     {
+        cachedSlotIcons.RemoveAll(x => x == null);
         if (cachedSlotIcons.Count > 0)
         {
             SlotIcon slotIcon = cachedSlotIcons.Find(x => x != null);
@@ -107,6 +108,10 @@ public class SlotIconPool : iMono
 
     public static void ClearCache(bool shouldUnloadResource)
     {
+        foreach (SlotIcon cachedIcon in _instance.cachedSlotIcons)
+        {
+            if (cachedIcon != null) { cachedIcon.Destroy(); }
+        }
         _instance.cachedSlotIcons = new List<SlotIcon>();
         _instance.cachedHeroIconTextures = new Dictionary<int, Texture2D>();
         _instance.cachedEquipmentTextures = new Dictionary<int, Texture2D>();
