@@ -10,6 +10,7 @@ public static class EventSystemManager
 {
     static List<KeyValuePair<Object, string>> holds = new List<KeyValuePair<Object, string>>();
     static List<KeyValuePair<Object, string>> popupHolds = new List<KeyValuePair<Object, string>>();
+    static EventSystem heldSystem;
 
     public static bool isAcceptingEvent
     {
@@ -68,9 +69,11 @@ public static class EventSystemManager
 
     static void UpdateEventSystem()
     {
-        if (EventSystem.current != null)
+        EventSystem system = EventSystem.current != null ? EventSystem.current : heldSystem;
+        if (system != null)
         {
-            EventSystem.current.enabled = isAcceptingEvent;
+            system.enabled = isAcceptingEvent;
+            heldSystem = system;
         }
     }
 }
