@@ -238,8 +238,8 @@ public class DLCCanvas : iMono
             {
                 this.statusLabel.text = Translate.T("DLC_ISSUE_HTTP_RESPONSE_ERROR", handler.responseCode);
             }
-            this.ignoreButton.gameObject.SetActive(false);
-            this.issuePanelRT.gameObject.SetActive(false);
+            this.ignoreButton.gameObject.SetActive(true);
+            this.issuePanelRT.gameObject.SetActive(true);
         }
     }
 
