@@ -985,6 +985,13 @@ public partial class ServerConnection : MonoBehaviour
 	protected virtual void LikeUserHandler(ServerRequest request)
 	{
 		ServerReturnData retData = request.jsonObj;
+		if (retData == null)
+		{
+			ServerEvent serverEvt = new ServerEvent(ServerEvent.LIKE_USER, ServerEvent.ServerResultCode.ERROR);
+			serverEvt.error = ErrorHandler.ErrorHandling(1005);
+			EventManager.GetInstance().dispatchEvent(serverEvt);
+			return;
+		}
 
 		if (retData.error != null && retData.error.code != 0)
 		{
