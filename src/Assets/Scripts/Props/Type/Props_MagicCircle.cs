@@ -99,7 +99,7 @@ public class Props_MagicCircle : Props
 		_def_debuff = getFloatParam (KEY_def_debuff, 0f);
 		_rcv_debuff = getFloatParam (KEY_rcv_debuff, 0f);
 		_cri_debuff = getFloatParam (KEY_cri_debuff, 0f);
-		_criDamage_debuff = getFloatParam (KEY_atk_debuff, 0f);
+		_criDamage_debuff = getFloatParam (KEY_criDamage_debuff, 0f);
 		_atkp_debuff = getFloatParam (KEY_atkp_debuff, 1f);
 		_defp_debuff = getFloatParam (KEY_defp_debuff, 1f);
 		_rcvp_debuff = getFloatParam (KEY_rcvp_debuff, 1f);

@@ -21,6 +21,7 @@ public class Props : BattleObject
 	public const string KEY_countDamage = "countDamage";
 	public const string KEY_cri = "cri";
 	public const string KEY_criDamage = "criDamage";
+	public const string KEY_criDamage_debuff = "criDamage_debuff";
 	public const string KEY_criDamagep = "criDamagep";
 	public const string KEY_criDamagep_debuff = "criDamagep_debuff";
 	public const string KEY_cri_debuff = "cri_debuff";
