@@ -118,6 +118,7 @@ public class UIFriendSelect : MainUI
         if (!isSuccess)
         {
             downloadAsset();
+            return;
         }
 
         uIController.hideLoading();

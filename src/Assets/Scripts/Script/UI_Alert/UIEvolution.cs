@@ -93,6 +93,7 @@ public class UIEvolution : MainUI
         if (!isSuccess)
         {
             downloadAsset();
+            return;
         }
 
         UIController.getInstance().hideLoading();
