@@ -1079,7 +1079,10 @@ public class StageDataLoader : MonoBehaviour
 			this.StartDownload(() =>
 				{
 					setStagePrefab(true);
-					onDownloadComplete();
+					if (onDownloadComplete != null)
+					{
+						onDownloadComplete();
+					}
 				}, DownloadType.LONG_DOWNLOAD);
 		}
 		else
