@@ -200,7 +200,8 @@ public class TempSocket : MonoBehaviour
 			SocketEvent evt = (SocketEvent)_events[eventKey];
 			evt.RemoveAllListeners();
 		}
-		_eventActions.Clear();
+		if (_events.Count <= 1 && _events.ContainsKey(eventKey))
+			_eventActions.Clear();
 	}
 
 	public void RemoveListenerFromMe(GameObject go)
