@@ -17,7 +17,7 @@ public class UIExchangeOption_ListViewData : ListViewData {
 			if (string.IsNullOrEmpty(exchangeSimpleData.exchangeServerData.translatedName) ) {
 				return  exchangeSimpleData.userAsset.title;
 			}
-			return exchangeSimpleData.exchangeServerData.origName;
+			return exchangeSimpleData.exchangeServerData.translatedName;
 		}
 	}
 
