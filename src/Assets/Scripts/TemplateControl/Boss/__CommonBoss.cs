@@ -479,7 +479,7 @@ public partial class CommonBoss : Monster {
                                                                       ((float)attack * damage));
             }
 
-            if(!data.ignoreDef && !isFixDamage) {
+            if((data == null || !data.ignoreDef) && !isFixDamage) {
                 realDamage = (realDamage * realDamage) / (5f * (float)targetList[i].defence);
             }
             
@@ -491,7 +491,7 @@ public partial class CommonBoss : Monster {
                 //是否格檔狀態
                 isBack = (bool)((Coins)targetList[i]).isBlock();
 
-                if(data.attackStatus != 0) {
+                if(data != null && data.attackStatus != 0) {
                     if(TempSceneController.GetInstance().getRandomValue() <= data.attackStatusFactor) {
                         ((Coins)targetList[i]).AddStatus(this, (CoinsStatus.status)data.attackStatus, data.attackStatusRemain);
                     }
@@ -504,7 +504,7 @@ public partial class CommonBoss : Monster {
 
             //是否爆擊
             bool isCri = false;
-            if(data.isCri > 0 && TempSceneController.GetInstance().getRandomValue() <= data.criFactor) {
+            if(data != null && data.isCri > 0 && TempSceneController.GetInstance().getRandomValue() <= data.criFactor) {
                 isCri = true;
             }
 
@@ -512,7 +512,9 @@ public partial class CommonBoss : Monster {
             
             mDisplayController.HideCanAttack();
 
-            checkSuckParam(targetList[i], realDamage, data);
+            if(data != null) {
+                checkSuckParam(targetList[i], realDamage, data);
+            }
         }
     }
     
@@ -549,7 +551,7 @@ public partial class CommonBoss : Monster {
         }
 
         //判斷技能是否有忽略防禦
-        if(!data.ignoreDef && !isFixDamage) {
+        if((data == null || !data.ignoreDef) && !isFixDamage) {
             realDamage = (realDamage * realDamage) / (5f * (float)target.defence);
         }
         if(target.surival) {
@@ -567,14 +569,14 @@ public partial class CommonBoss : Monster {
 
             //是否爆擊
             bool isCri = false;
-            if(data.isCri > 0 && TempSceneController.GetInstance().getRandomValue() <= data.criFactor) {
+            if(data != null && data.isCri > 0 && TempSceneController.GetInstance().getRandomValue() <= data.criFactor) {
                 isCri = true;
             }
 
             target.Attacked(this, realDamage, isCri, isBack, true);
 
             //附帶狀態
-            if(data.attackStatus != 0) {
+            if(data != null && data.attackStatus != 0) {
                 if(TempSceneController.GetInstance().getRandomValue() <= data.attackStatusFactor) {
                     ((Coins)target).AddStatus(this, (CoinsStatus.status)data.attackStatus, data.attackStatusRemain);
                 }
