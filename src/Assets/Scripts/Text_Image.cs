@@ -12,7 +12,7 @@ public class Text_Image : MonoBehaviour
 		SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer> ();
 		if (spriteRenderer != null) {
 			string spriteKey = spriteName + ServerConnection.GetInstance ().GetSuffix ();
-			Sprite sprite = Loader.GetSprite (spriteName + ServerConnection.GetInstance ().GetSuffix (), 100);
+			Sprite sprite = Loader.GetSprite (spriteName + ServerConnection.GetInstance ().GetSuffix (), pixelPerUnit);
 			if (sprite == null) {
 				Debug.Log ("Missing Sprite: " + spriteKey);
 				return;
