@@ -43,6 +43,7 @@ public class TimerController : MonoBehaviour
 		instance = this;
 		DontDestroyOnLoad (gameObject);
 		currentTime = new DateTime(2015, 11, 11, 5, 6, 7);
+		_oldTime = _time = DateTime.Now;
 	}
 
 	// Update is called once per frame
