@@ -94,16 +94,6 @@ public class UIBattleResultLevelUp : UIPopup
 			upLabelStr += string.Format(StringDefine.ALERT_BATTLE_RESULT_EQUIP_SLOT_UP, result.user.newEquipSlot);
 			notFirst = true;
 		}
-		if (result.user.newEquipSlot > 0)
-		{
-			if (notFirst)
-			{
-				upLabelStr += "\n";
-				notFirst = false;
-			}
-			upLabelStr += string.Format(StringDefine.ALERT_BATTLE_RESULT_EQUIP_SLOT_UP, result.user.newEquipSlot);
-			notFirst = true;
-		}
 		upLabelStr += "\n";
 		upLabelStr += "\n";
 		upLabelStr += string.Format(StringDefine.ALERT_BATTLE_RESULT_AP, GlobalData.GetInstance().playerProfile.maxStamina);
