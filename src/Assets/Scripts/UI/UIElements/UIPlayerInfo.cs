@@ -198,7 +198,7 @@ public class UIPlayerInfo : MonoBehaviour
 	//-----------
 	public void AddAPBar(int startAP, int endAP)
 	{
-		int numeratorAP = (int)GlobalData.GetInstance().playerProfile.maxStamina/100;;
+		float numeratorAP = 1.0f / (int)GlobalData.GetInstance().playerProfile.maxStamina;
 
 		float startValue = (float)(numeratorAP * startAP);
 		float endValue = (float)(numeratorAP * endAP);
@@ -208,16 +208,16 @@ public class UIPlayerInfo : MonoBehaviour
 
 		if (mIsUpdatingAPBar)
 		{
-			StopCoroutine(DeduceAPBarPerFrame());
-			StopCoroutine(AddAPBarPerFrame());
+			StopCoroutine("DeduceAPBarPerFrame");
+			StopCoroutine("AddAPBarPerFrame");
 		}
 
-		StartCoroutine(AddAPBarPerFrame());
+		StartCoroutine("AddAPBarPerFrame");
 	}
 
 	public void DeduceAPBar(int startAP, int endAP)
 	{
-		int numeratorAP = (int)GlobalData.GetInstance().playerProfile.maxStamina/100;;
+		float numeratorAP = 1.0f / (int)GlobalData.GetInstance().playerProfile.maxStamina;
 
 		float startValue = (float)(numeratorAP * startAP);
 		float endValue = (float)(numeratorAP * endAP);
@@ -227,21 +227,21 @@ public class UIPlayerInfo : MonoBehaviour
 		
 		if (mIsUpdatingAPBar)
 		{
-			StopCoroutine(DeduceAPBarPerFrame());
-			StopCoroutine(AddAPBarPerFrame());
+			StopCoroutine("DeduceAPBarPerFrame");
+			StopCoroutine("AddAPBarPerFrame");
 		}
 
-		StartCoroutine(DeduceAPBarPerFrame());
+		StartCoroutine("DeduceAPBarPerFrame");
 	}
 	
 	public IEnumerator AddAPBarPerFrame()
 	{
 		mIsUpdatingAPBar = true;
 
-		while (mMovingValue <= mEndAPValue)
+		while (mMovingValue < mEndAPValue)
 		{
-			mMovingValue -= Time.deltaTime;
-			if (mMovingValue < mEndAPValue )
+			mMovingValue += Time.deltaTime;
+			if (mMovingValue > mEndAPValue )
 				mMovingValue = mEndAPValue;
 			apProgressImage.fillAmount = mMovingValue;
 
@@ -255,7 +255,7 @@ public class UIPlayerInfo : MonoBehaviour
 	{
 		mIsUpdatingAPBar = true;
 
-		while (mMovingValue >= mEndAPValue)
+		while (mMovingValue > mEndAPValue)
 		{
 			mMovingValue -= Time.deltaTime;
 			if (mMovingValue < mEndAPValue )
