@@ -65,6 +65,7 @@ public class UIEquipConfirm : UIPopup
 			EQSlot newEQSlot = UnityEngine.Object.Instantiate(eqSlotList[0]);
 			newEQSlot.transform.SetParent(eqSlotList[0].transform.parent);
 			newEQSlot.transform.localScale = eqSlotList[0].transform.localScale;
+			newEQSlot.button.buttonTag = i;
 			eqSlotList.Add(newEQSlot);
 		}
 

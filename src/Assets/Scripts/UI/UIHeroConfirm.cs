@@ -82,6 +82,7 @@ public class UIHeroConfirm : UIPopup
 			HeroSlot hs = UnityEngine.Object.Instantiate(heroSlotList[0]);
 			hs.transform.SetParent(heroSlotList[0].transform.parent);
 			hs.transform.localScale = heroSlotList[0].transform.localScale;
+			hs.button.buttonTag = i;
 			heroSlotList.Add(hs);	
 		}
 
