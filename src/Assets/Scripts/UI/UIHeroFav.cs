@@ -61,7 +61,8 @@ public class UIHeroFav : UIPopup
     {
         if (isSuccess == false)
         {
-            downloadAsset();
+            UIController.getInstance().hideLoading();
+            mainUIController.HideHeroFav();
         }
         else
         {
