@@ -99,7 +99,7 @@ public class UIRanking : MainUI
 				}
 				
 				DateTime currentTime = TimerController.getInstance ().getCurrentTime ();
-				if (lastTime.CompareTo (currentTime) > AUTO_UPDATE_TIME) {
+				if ((currentTime - lastTime).TotalSeconds > AUTO_UPDATE_TIME) {
 						EventManager.GetInstance ().addEventListener (ServerEvent.RANKING_SYNC, gameObject, "syncCallback");
 						ServerConnection.GetInstance ().SyncRanking ();
 				} else {
@@ -111,6 +111,7 @@ public class UIRanking : MainUI
 		{
 				if (e.result == ServerEvent.ServerResultCode.SUCCESS) {
 						rankingData = ServerConnection.GetInstance ().GetRanking ();
+						lastTime = TimerController.getInstance ().getCurrentTime ();
 						setup ();
 				} else {	
 						uIController.showErrorPopup (e.error);
