@@ -139,6 +139,7 @@ public partial class UISetting : MainUI
 		if(e.result == ServerEvent.ServerResultCode.SUCCESS)
 		{
 			bool newAssetFound = UIController.getInstance().HandleDLC();
+			downloadingBtn.interactable = !newAssetFound;
 			if(newAssetFound)	
 				AssetBundleController.GetInstance().StartDownload(true, FinishedDownload );
 			else	
@@ -147,6 +148,7 @@ public partial class UISetting : MainUI
 		}
 		else
         {
+            downloadingBtn.interactable = true;
             UIController.getInstance().showErrorPopup(e.error);
         }
 			
