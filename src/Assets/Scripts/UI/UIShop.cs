@@ -295,7 +295,7 @@ public partial class UIShop : MainUI
         }
         else
         {
-            downloadAsset();
+            uIController.hideLoading();
         }
     }
 }
