@@ -646,7 +646,7 @@ public class UITeamFormation : MainUI
                         int index1 = hit.transform.gameObject.GetComponent<tk2dButton>().buttonTag;
                         int x1 = index1 / 10;
                         int y1 = index1 % 10;
-                        int skillId1 = passiveIdList[x1][y1];
+                        int skillId1 = (index1 != -1) ? passiveIdList[x1][y1] : -1;
                         if (skillId1 != -1 && index1 != -1 && currentPassiveIndex != index1)
                         {
                             ShowPassiveDes(x1, y1, skillId1, index1);
