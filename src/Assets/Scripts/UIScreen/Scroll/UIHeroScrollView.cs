@@ -50,12 +50,19 @@ public class UIHeroScrollView : UITeamScrollView
         if(mainUIController.currentPage == MainUIController.MainUIPage.EVOLUTIONSELECT)
         {
             List<BagHeroes> heroEvos = new List<BagHeroes>();
-            foreach (BagHeroes h in bagHeros)
+            int evoFilterIndex = 0;
+            for (int i = 0; i < bagHeros.Count; i++)
             {
+                BagHeroes h = bagHeros[i];
                 if (h.haveEvo)
+                {
                     heroEvos.Add(h);
+                    if (i < filterIndex)
+                        evoFilterIndex++;
+                }
             }
             bagHeros = heroEvos;
+            this.filterIndex = evoFilterIndex;
         }
     }
 
