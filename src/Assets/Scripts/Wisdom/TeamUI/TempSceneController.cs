@@ -487,6 +487,7 @@ public partial class TempSceneController : MonoBehaviour
 						if (mD.prefab == partName)
 						{
 							yield return StartCoroutine(setUpDownloadMonster(i, wave, mapId));
+							break;
 						}
 					}
 				}
