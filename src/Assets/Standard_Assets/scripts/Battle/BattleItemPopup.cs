@@ -151,7 +151,10 @@ public class BattleItemPopup : MonoBehaviour
         {
             BattleUIController.getInstance().hideBattleItemPopup();
             canClickButton = true;
-            UIController.getInstance().showErrorPopup(s.error, null);
+            if (s != null)
+            {
+                UIController.getInstance().showErrorPopup(s.error, null);
+            }
         }
     }
 
