@@ -24,6 +24,7 @@ public class BattleTurn : MonoBehaviour
         if (active)
         {
             isShowingHero = true;
+            heroTurn.SetActive(true);
         }
         else
         {
@@ -47,6 +48,7 @@ public class BattleTurn : MonoBehaviour
         if (active)
         {
             isShowingHero = false;
+            monsterTurn.SetActive(true);
         }
         else
         {
