@@ -177,6 +177,10 @@ public class TempSceneController_Hunter : TempSceneController
                     list.Add(hero);
                 }
             }
+            while (hunterHeroList.Count < i)
+            {
+                hunterHeroList.Add(new List<Heros>());
+            }
             if (hunterHeroList.Count > i)
             {
                 hunterHeroList[i] = list;
@@ -886,8 +890,8 @@ public class TempSceneController_Hunter : TempSceneController
                     }
                 }
 
-                if (dataDict.ContainsKey("bomb")) {
-                    var bombList = (List<object>)dataDict["bomb"];     //炸彈位置
+                if (dataDict.ContainsKey("bombs")) {
+                    var bombList = (List<object>)dataDict["bombs"];     //炸彈位置
                     for (int i = 0; i < bombList.Count && i < mBombList.Count; i++)
                     {
                         if (mBombList[i] != null) {
@@ -908,7 +912,6 @@ public class TempSceneController_Hunter : TempSceneController
         if (isSelfRound) {
             StopCoroutine("timer");
         }
-        _syncData("beforeMove");
         disableMark();
         hideAllMark();
         if (isSelfRound) {
@@ -924,6 +927,7 @@ public class TempSceneController_Hunter : TempSceneController
             data.Add("teamId", (int)heroesList[currentHeroID].teamID);
             syncData.Add("moveData", data);
         }
+        _syncData("beforeMove");
     }
 
     protected void emitAction(string type) {
@@ -2768,7 +2772,7 @@ public class TempSceneController_Hunter : TempSceneController
             }
         }
         ResetHeroesPosition(list, list[id]);
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < list.Count; i++) {
             if (list[i] != null && (bool)list[i].surival && !(bool)list[i].CheckStatus(CoinsStatus.status.Stunned) &&
                 !(bool)list[i].CheckStatus(CoinsStatus.status.Frozen)) {
                 id = i;
@@ -2791,7 +2795,7 @@ public class TempSceneController_Hunter : TempSceneController
 
     protected override void HeroStart_allHeroSkip() {
         var list = hunterHeroList[currentHeroID];
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < list.Count; i++) {
             if (list[i] != null && !(bool)list[i].actioned) {
                 list[i].skipTurn();
             }
