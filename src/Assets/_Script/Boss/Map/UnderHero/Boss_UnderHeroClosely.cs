@@ -173,6 +173,7 @@ public class Boss_UnderHeroClosely : Boss
 				}
 				
 				list.Add(theObject);
+				break;
 			}
 		}
 	}

@@ -154,6 +154,7 @@ public class Boss_UnderHeroRandom : Boss
 				}
 				
 				list.Add(theObject);
+				break;
 			}
 		}
 	}
