@@ -311,7 +311,7 @@ public class SlotIcon : iMono {
 
 	public float PlayAnimation(AnimationType animationType, bool isSlient=false)
 	{
-		switch (slotIconData.type) 
+		switch (slotIconData != null ? slotIconData.type : SlotIconData.Type.NONE) 
 		{
 		case SlotIconData.Type.HERO:
 			return heroControl.PlayAnimation (animationType, isSlient);
