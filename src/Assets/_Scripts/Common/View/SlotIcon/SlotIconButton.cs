@@ -101,7 +101,7 @@ public class SlotIconButton : Graphic, IPointerDownHandler, IPointerUpHandler, I
 	private float interval = 0.0f;
 	void FixedUpdate()
 	{
-		if (isPointerDown) {
+		if (isPointerDown && onLongTap != null) {
 			interval += Time.deltaTime;
 			if (interval >= longTapThershold) {
 				isPointerDown = false;
