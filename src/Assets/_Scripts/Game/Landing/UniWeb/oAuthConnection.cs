@@ -52,6 +52,7 @@ public class oAuthConnection : UIPopup
             closeBtn.GetComponent<Button>().enabled = true;
         }
 
+        this.isFullScreen = isFullScreen;
         theURL = URL;
         theContent = _content;
         theCallback = callback;
@@ -132,7 +133,14 @@ public class oAuthConnection : UIPopup
     public bool theCloseCallbackNative(UniWebView uniwebview)
     {
         _webView.OnWebViewShouldClose -= theCloseCallbackNative;
-        theCloseCallback();
+        if (theCloseCallback == null)
+        {
+            GameObject.Destroy(gameObject);
+        }
+        else
+        {
+            theCloseCallback();
+        }
         return true;
     }
 
