@@ -108,7 +108,7 @@ public class Summon : Heros
 			equipments = null;
 			originBaseData.passiveskill.Clear();
 			originBaseData.passiveskill.Add(new SkillServerData(1, 1, string.Empty, string.Empty,
-				"{\"allCollDamage\":{\"atkDmgPer\":"+SixStarMulti+",\"DmgSelf\":"+SixStarDmg+"}}", 1, 1));
+				"{\"allCollDamage\":{\"atkDmgPer\":"+SixStarMulti.ToString(System.Globalization.CultureInfo.InvariantCulture)+",\"DmgSelf\":"+SixStarDmg+"}}", 1, 1));
 			passiveskill = originBaseData.passiveskill;
 		}
 
