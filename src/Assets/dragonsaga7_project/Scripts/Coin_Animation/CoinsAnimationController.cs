@@ -477,7 +477,7 @@ public class CoinsAnimationController:MonoBehaviour
 																	}
 																			
 															}
-															break;
+															if (skillParam.ContainsKey("muiAtkHit")) break;
 				}
 			}
 			yield return StartCoroutine(attackEffectController.PlayMageNormalAttackEffect(from, targetList));
