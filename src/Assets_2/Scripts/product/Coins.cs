@@ -411,7 +411,7 @@ public abstract partial class Coins : BattleObject
 							{
 								dmg = attack*dmgPer;
 							}
-							dmg = Nature.elementEffectDamage(mElement, element, dmg);
+							dmg = Nature.elementEffectDamage(mElement, coin.element, dmg);
 							coin.Attacked(mElement, dmg, false, coin.isBlock(), true);
 
 							if(sDmgPer > 0)
@@ -432,7 +432,7 @@ public abstract partial class Coins : BattleObject
 							{
 								dmg = attack*dmgPer;
 							}
-							dmg = Nature.elementEffectDamage(mElement, element, dmg);
+							dmg = Nature.elementEffectDamage(mElement, coin.element, dmg);
 							coin.Attacked(mElement, dmg, false, coin.isBlock(), true);
 
 							if(sDmgPer > 0)
