@@ -289,7 +289,7 @@ public abstract partial class Coins : BattleObject
                             break;
                         }
                     }
-                    if (passiveMonsterChainList.Count < 4 && list.Count != passiveMonsterChainList.Count)
+                    if (teamate != null && passiveMonsterChainList.Count < 4 && list.Count != passiveMonsterChainList.Count)
                     {
                         
                         float damageFactor_after = damge * atk;
@@ -338,7 +338,7 @@ public abstract partial class Coins : BattleObject
                     }
                     
                     
-                    if (passiveHeroChainList.Count < 4 && list.Count != passiveHeroChainList.Count)
+                    if (teamate != null && passiveHeroChainList.Count < 4 && list.Count != passiveHeroChainList.Count)
                     {
                         float damageFactor_after = damge * atk;
 
