@@ -508,6 +508,9 @@ public partial class ServerConnection : MonoBehaviour
 					EventManager.GetInstance().dispatchEvent( e );
 					return;
 				}
+				ServerEvent error = new ServerEvent( ServerEvent.FRIEND_SEARCH, ServerEvent.ServerResultCode.ERROR );
+				error.error	= ErrorHandler.ErrorHandling( 1002 ); 
+				EventManager.GetInstance().dispatchEvent( error );
 			}
 			else
 			{
@@ -531,7 +534,7 @@ public partial class ServerConnection : MonoBehaviour
             result.Add(newData);
         }
 
-        return list;
+        return result;
     }
     
     public virtual FriendData GetPartner( int userID, int teamID )
