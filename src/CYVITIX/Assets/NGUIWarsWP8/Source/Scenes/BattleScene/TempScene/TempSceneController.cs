@@ -49,7 +49,7 @@ public partial class TempSceneController : MonoBehaviour
 		{
 			for (int index = 0; index < ghostList.Count; index++)
 			{
-				monstersList[index].SearchCloestHero();
+				ghostList[index].SearchCloestHero();
 				if (ghostList[index].remainRound == 0)
 				{
 					ghostList[index].ResetRemainRound();
