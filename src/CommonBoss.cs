@@ -24,11 +24,12 @@ public partial class CommonBoss : Monster
 		List<BattleObject> attackList = new List<BattleObject>();
 		if (!this.charging_HunterSkill)
 		{
-			Transform target = this.getSearchTarget(this.data_SkillCross.action1, null).transform;
-			if (target == null)
+			BattleObject SearchTarget = this.getSearchTarget(this.data_SkillCross.action1, null);
+			if (SearchTarget == null)
 			{
 				yield break;
 			}
+			Transform target = SearchTarget.transform;
 			Vector2 dir = (target.position - base.transform.position).normalized;
 			this.theAngle = Mathf.Atan2(dir.y, dir.x) * 57.29578f - 90f;
 			if (this.theAngle > 360f)
