@@ -603,7 +603,7 @@ public class UIController : iMono
             {
                 if (popupList.Exists(x => x.gameObject.activeSelf))
                 {
-                    UI activePopup = popupList.Find(x => x.gameObject.activeSelf);
+                    UI activePopup = popupList.FindLast(x => x.gameObject.activeSelf);
                     if (activePopup != null)
                         activePopup.onClickBack();
                     else
