@@ -33,6 +33,9 @@ public class UIEquipFuseSelection_HeaderAttribute : iMono
 		}
 		else if( valueTo < 0 )
 		{
+			this.valueFrom_Label.text = valueFrom.ToNumberString();
+			this.valueFrom_Label.color = this.textColorFrom;
+			
 			this.valueTo_Label.text = "--";
 			this.arrow_Image.sprite = this.arrowNoChange_Sprite;
 			this.valueTo_Label.color = this.textColorEqual;
