@@ -138,9 +138,9 @@ public class Props_MoveWall : Props {
         
         float time = Vector2.Distance(new Vector2(this.closeX, this.closeY), new Vector2(transform.localPosition.x, transform.localPosition.y)) * this.speed;
         
-        xCurve.AddKey(0, this.transform.position.x);
-        yCurve.AddKey(0, this.transform.position.y);
-        zCurve.AddKey(0, this.transform.position.z);
+        xCurve.AddKey(0, this.transform.localPosition.x);
+        yCurve.AddKey(0, this.transform.localPosition.y);
+        zCurve.AddKey(0, this.transform.localPosition.z);
         
         xCurve.AddKey(time, this.closeX);
         yCurve.AddKey(time, this.closeY);
@@ -164,9 +164,9 @@ public class Props_MoveWall : Props {
         
         float time = Vector2.Distance(new Vector2(transform.localPosition.x, transform.localPosition.y), new Vector2(this.openX, this.openY)) * this.speed;
         
-        xCurve.AddKey(0, this.transform.position.x);
-        yCurve.AddKey(0, this.transform.position.y);
-        zCurve.AddKey(0, this.transform.position.z);
+        xCurve.AddKey(0, this.transform.localPosition.x);
+        yCurve.AddKey(0, this.transform.localPosition.y);
+        zCurve.AddKey(0, this.transform.localPosition.z);
         
         xCurve.AddKey(time, this.openX);
         yCurve.AddKey(time, this.openY);
