@@ -94,6 +94,7 @@ public class Props_PushCircle : Props {
             if (this.triggerList.Contains(coin)) {
                 this.triggerList.Remove(coin);
             }
+            return;
         }
 
         //檢查觸發物是否為金幣
