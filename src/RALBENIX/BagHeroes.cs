@@ -89,6 +89,10 @@ public class BagHeroes
             equipment = new List<EquipBagSyncData>(cloneData.equipment);
         if (cloneData.team != null)
             team = new List<int>(cloneData.team);
+        if (cloneData.mEquips != null)
+            mEquips = new List<EquipmentsServerData>(cloneData.mEquips);
+        if (cloneData.__parameters != null)
+            __parameters = JsonUtility.FromJson<Parameters>(JsonUtility.ToJson(cloneData.__parameters));
     }
 
     // set up by the client from its own tables
