@@ -195,7 +195,7 @@ public class UserItemUseList : SyncActionData
 
     public override SyncActionData GetSyncDBUpdate(string oldDataString)
     {
-        UserExplorerSyncList newData = JsonUtility.FromJson<UserExplorerSyncList>(oldDataString);
+        UserItemUseList newData = JsonUtility.FromJson<UserItemUseList>(oldDataString);
         return newData;
     }
 }
