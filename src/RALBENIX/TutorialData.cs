@@ -41,6 +41,8 @@ public class TutorialData
                 d[o.keys[i]] = v.str;
             else if (v.type == JSONObject.Type.INTEGER || v.type == JSONObject.Type.FLOAT)
                 d[o.keys[i]] = v.i;
+            else if (v.type == JSONObject.Type.BOOL)
+                d[o.keys[i]] = v.b;
         }
         return Parse(d);
     }
