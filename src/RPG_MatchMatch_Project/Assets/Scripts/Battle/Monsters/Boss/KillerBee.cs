@@ -20,6 +20,11 @@ public class KillerBee : Boss {
 		}
 	}
 	
+	public override void StartSelfRound(){
+		tar = new List<BattleObject>();
+		base.StartSelfRound();
+	}
+	
 	protected override ObscuredFloat MonsterSkillSetUp(){
 		skillLockHero = true;
 		StartCoroutine(ReadySkill());
