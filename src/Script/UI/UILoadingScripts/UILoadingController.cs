@@ -103,6 +103,10 @@ public class UILoadingController : UIController {
 				DLC.Controller.StartDownload((List<DLC.Asset> assets) => { FinishedDLStory(true); }, 
 				                             DLC.DownloadType.LONG_DOWNLOAD);
 			}
+			else
+			{
+				CompletedDLC(true);
+			}
 		}
 		else
 		{
