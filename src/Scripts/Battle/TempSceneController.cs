@@ -313,7 +313,7 @@ public partial class TempSceneController : MonoBehaviour
                 switch (re) {
                     case Stage.ResponseObstacleType.SPIKED:
                         getData = true;
-                        data.spikedData = responseObstacleList[i].WriteData();
+                        responseObstacleList[i].LoadData(data.spikedData);
                         break;
                 }
             }
