@@ -236,7 +236,8 @@ public abstract partial class Coins : BattleObject
 			RemoveStatus(statusList[i]);
 		}
 		statusList.Clear();
-		HpBar.UpdateCoinStatus(statusList);
+		if(HpBar != null)
+			HpBar.UpdateCoinStatus(statusList);
 	}
 
 	public void AddBind()
