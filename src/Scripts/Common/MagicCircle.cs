@@ -107,11 +107,11 @@ public class MagicCircle : MonoBehaviour {
 		{
 			if (_param.ContainsKey("startMove"))
 			{
-				this.startMove = (int)_param["startMove"];
+				this.startMove = Convert.ToInt32(_param["startMove"]);
 			}
 			else if (_param.ContainsKey("startWave"))
 			{
-				this.startWave = (int)_param["startWave"];
+				this.startWave = Convert.ToInt32(_param["startWave"]);
 			}
 			else
 			{
@@ -120,11 +120,11 @@ public class MagicCircle : MonoBehaviour {
 
 			if (_param.ContainsKey("endMove"))
 			{
-				this.endMove = (int)_param["endMove"];
+				this.endMove = Convert.ToInt32(_param["endMove"]);
 			}
 			else if (_param.ContainsKey("endWave"))
 			{
-				this.endWave = (int)_param["endWave"];
+				this.endWave = Convert.ToInt32(_param["endWave"]);
 			}
 
 			if (_param.ContainsKey("reSpawn"))
