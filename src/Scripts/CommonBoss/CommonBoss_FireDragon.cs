@@ -73,6 +73,11 @@ public partial class CommonBoss : Monster
 
 			/* the rotation */
 			var searchTarget = getSearchTarget(data_FireDragon.action1);
+			if (searchTarget == null)
+			{
+				charging_HunterSkill = false;
+				yield break;
+			}
 			Vector2 dir = (searchTarget.transform.position - transform.position).normalized;
 			//Find the angle from current to target rotation, then add the extra degrees
 			theAngle = (Mathf.Atan2(dir.y, dir.x) * 180 / Mathf.PI) - 90;
