@@ -11,7 +11,7 @@ public partial class CommonBoss : Monster
 		Coins detect = coll.gameObject.GetComponent<Coins>();
 		if (detect is Heros || detect is Monster)
 		{
-			if (!(detect is Ghost) && detect is CommonBoss && !(detect as CommonBoss).isHunterBoss)
+			if (!(detect is Ghost) && !(detect is CommonBoss && (detect as CommonBoss).isHunterBoss))
 			{
 				if (detect.canInfectFire(this))
 				{
