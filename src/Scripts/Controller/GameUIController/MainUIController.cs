@@ -670,6 +670,8 @@ public partial class MainUIController : UIController
 			else
 			{
 				newInstance.Destroy();
+				fading = false;
+				setColliderEnable(false);
 			}
 
 		}
