@@ -58,10 +58,6 @@ public class UIStageRestrictionData {
 			case Stage.StageRestrictionType.RACE:
 			case Stage.StageRestrictionType.AOE_TYPE:
 			case Stage.StageRestrictionType.SIZE:
-			case Stage.StageRestrictionType.MIN_TOTAL_COST:
-			case Stage.StageRestrictionType.MAX_TOTAL_COST:
-			case Stage.StageRestrictionType.MIN_TOTAL_LEVEL:
-			case Stage.StageRestrictionType.MAX_TOTAL_LEVEL:
 				if(teamData.members[0].haveHero && (!IsHeroValid(teamData.members[0].selectedHeroData))) {
 					return false;
 				}
@@ -78,6 +74,22 @@ public class UIStageRestrictionData {
 					return false;
 				}
 				return true;
+			case Stage.StageRestrictionType.MIN_TOTAL_COST:
+			case Stage.StageRestrictionType.MAX_TOTAL_COST:
+			case Stage.StageRestrictionType.MIN_TOTAL_LEVEL:
+			case Stage.StageRestrictionType.MAX_TOTAL_LEVEL:
+				int total = 0;
+				bool isCost = type == Stage.StageRestrictionType.MIN_TOTAL_COST || type == Stage.StageRestrictionType.MAX_TOTAL_COST;
+				for(int i = 0; i < 4; i++) {
+					if(teamData.members[i].haveHero) {
+						UIHeroData memberHero = teamData.members[i].selectedHeroData;
+						total += isCost ? memberHero.cost : memberHero.level;
+					}
+				}
+				if(type == Stage.StageRestrictionType.MIN_TOTAL_COST || type == Stage.StageRestrictionType.MIN_TOTAL_LEVEL) {
+					return total >= values[0];
+				}
+				return total <= values[0];
 			default:
 				return true;
 		}
