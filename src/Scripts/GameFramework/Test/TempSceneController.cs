@@ -252,7 +252,7 @@ public partial class TempSceneController : MonoBehaviour
             if (monstersList[i] != null && monstersList[i].gameObject.activeSelf && !monstersList[i].isDie())
                 battleObjectList.Add(monstersList[i]);
         }
-        for (int i = 0; i < propsController.heroCanAttackList.Count; ++i)
+        for (int i = 0; propsController != null && i < propsController.heroCanAttackList.Count; ++i)
         {
             if (propsController.heroCanAttackList[i] != null && !propsController.heroCanAttackList[i].isDie())
             {
@@ -668,7 +668,7 @@ public partial class TempSceneController : MonoBehaviour
 
     public bool positionCloseToProps(Vector2 pos, float dis, bool checkRush = false)
     {
-        if (propsController.propsList != null)
+        if (propsController != null && propsController.propsList != null)
         {
             for (int i = 0; i < propsController.propsList.Count; i++)
             {
