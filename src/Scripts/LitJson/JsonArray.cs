@@ -77,7 +77,7 @@ namespace JsonViewer
 
             if (isContainsIndex(index))
             {
-                Dictionary<string, object> jsonObject = (Dictionary<string, object>)jsonList[index];
+                Dictionary<string, object> jsonObject = jsonList[index] as Dictionary<string, object>;
                 if (jsonObject != null)
                 {
                     return new JsonObject(jsonObject);
