@@ -103,7 +103,7 @@ namespace JsonViewer
             jsonObject = new JsonObject();
             if (CheckKey(key))
             {
-                Dictionary<string, object> jsonDict = (Dictionary<string, object>)this.jsonDict[key];
+                Dictionary<string, object> jsonDict = this.jsonDict[key] as Dictionary<string, object>;
 
                 if (jsonDict != null)
                 {
@@ -124,7 +124,7 @@ namespace JsonViewer
         {
             if (CheckKey(key))
             {
-                List<object> array = (List<object>)jsonDict[key];
+                List<object> array = jsonDict[key] as List<object>;
                 if (array != null)
                 {
                     jsonArray = new JsonArray(array);
