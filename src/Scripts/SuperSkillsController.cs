@@ -374,6 +374,7 @@ public class SuperSkillsController : MonoBehaviour
         List<BattleObject> allObject = allBattleObject();
 
         List<BattleObject> allTargetList = new List<BattleObject>();
+        targetList = new List<BattleObject>(targetList);
         allTargetList = targetList;
         if (currentActiveSuperSkill.SIXPhone == true)
         {
@@ -725,7 +726,7 @@ public class SuperSkillsController : MonoBehaviour
                     }
                     else
                     {
-                        superSkill.targetTeamId.Clear();
+                        if (i == 0) superSkill.targetTeamId.Clear();
                     }
                     superSkill.targetTeamId.Add((int)team[i]);
                 }
