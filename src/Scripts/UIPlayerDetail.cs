@@ -92,7 +92,7 @@ public class UIPlayerDetail : MainUI
     {
         if (!downloadSuccess)
         {
-            this.downloadAsset();
+            UIController.getInstance().hideLoading();
             return;
         }
         UIController.getInstance().hideLoading();
