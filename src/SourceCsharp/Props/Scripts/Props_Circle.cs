@@ -130,6 +130,10 @@ public class Props_Circle : Props
 				this.currentRandomTime++;
 				base.gameObject.SetActive(true);
 			}
+			else
+			{
+				this.triggered = true;
+			}
 		}
 		else if (this.posList != null && this.posList.Count > 0)
 		{
