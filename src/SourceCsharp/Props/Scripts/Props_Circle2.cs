@@ -132,6 +132,10 @@ public class Props_Circle2 : Props
 				this.currentRandomTime++;
 				base.gameObject.SetActive(true);
 			}
+			else
+			{
+				this.triggered = true;
+			}
 		}
 		else if (this.posList != null && this.posList.Count > 0)
 		{
