@@ -718,7 +718,7 @@ public class SuperSkills : MonoBehaviour {
 	private List<BattleObject> checkIsRandomAttack(List<BattleObject> targetInHit) {
 		if(isRandomAttack) {
 			List<BattleObject> itmpList = new List<BattleObject>();
-			for(int i=0; i < randomAttackTime; i++) {
+			for(int i=0; i < randomAttackTime && targetInHit.Count > 0; i++) {
 				int value = tempSceneController.getRandomRange(0, targetInHit.Count);
 				itmpList.Add(targetInHit[value]);
 			}
@@ -1159,7 +1159,7 @@ public class SuperSkills : MonoBehaviour {
 			yield return new WaitForSeconds(.15f);
 		}
 		
-		if(isPull && pullType == SuperSkillPullType.RAFFLESIA) {
+		if(isPull && lineList != null && pullType == SuperSkillPullType.RAFFLESIA) {
 			for(int i=0; i < lineList.Count; i++) {
 				FlowerLineControl.GetInstance().ReleaseLine(lineList[i]);
 			}
@@ -2668,7 +2668,8 @@ public class SuperSkills : MonoBehaviour {
 						}
 					}
 				}
-				break;
+				if(s.statusType == SuperSkillStatusType.SUPERSKILLDAMGEUP)
+					break;
 			}
 		}
 		if(TargetCount != 0)
