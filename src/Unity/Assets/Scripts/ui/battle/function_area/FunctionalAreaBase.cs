@@ -52,7 +52,8 @@ public class FunctionalAreaBase: MonoBehaviour
 	protected virtual void Start()
 	{
 		mCCol2D = transform.GetComponent<CircleCollider2D>();
-		mCCol2D.radius = mRadius;
+		if (mRadius > 0f)
+			mCCol2D.radius = mRadius;
 	}
 
 	protected virtual void Update()
