@@ -19,7 +19,7 @@ public class HealingArea : FunctionalAreaBase
 
 	protected override void Start()
 	{
-		
+		base.Start();
 	}
 
 	protected override void Update()
