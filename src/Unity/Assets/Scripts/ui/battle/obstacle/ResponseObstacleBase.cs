@@ -31,5 +31,6 @@ public class ResponseObstacleBase : MonoBehaviour {
 		if(data == null){
 			return;
 		}
+		this.showing = data.showing;
 	}
 }
