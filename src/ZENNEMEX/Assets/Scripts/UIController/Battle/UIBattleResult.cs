@@ -152,6 +152,10 @@ public class UIBattleResult : MainUI
 				}
 				StartCoroutine("showPage1");
 			}
+			else
+			{
+				mainUIController.showAlertPopup(StringDefine.CONNECTION_ERROR_2, StringDefine.OK, () => mainUIController.afterBattleResult());
+			}
 		}
 		else
 		{
