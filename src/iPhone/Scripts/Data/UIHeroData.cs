@@ -1219,7 +1219,7 @@ public class UIHeroData
 
     public float expProgress
     {
-        get{ return thisLevelExp / (float)thisLevelMaxExp; }
+        get{ return thisLevelMaxExp > 0 ? thisLevelExp / (float)thisLevelMaxExp : 1.0f; }
     }
 
     private void InitExpData()
@@ -1281,7 +1281,11 @@ public class UIHeroData
 
     private void RefreshEquipment()
     {
-        heroServerData.equipment = new List<EquipBagSyncData>();
+        if(!isInitedSkillData)
+        {
+            InitSkillData();
+        }
+        heroServerData.equips = new List<EquipmentsServerData>();
         if(haveEquipment1)
         {
             heroServerData.equips.Add(equipment1.equipmentServerData);
@@ -1295,6 +1299,10 @@ public class UIHeroData
 
     public void ClearEquipments()
     {
+        if(!isInitedSkillData)
+        {
+            InitSkillData();
+        }
         _equipments = new List<UIEquipmentData>();
         RefreshEquipment();
     }
