@@ -133,7 +133,11 @@ public class StatisticController : MonoBehaviour
   public void SetMaxBattleStatSub(string StatName, int theType, int theNumber)
   {
     if (this.battleStat_landOnCircle.ContainsKey(StatName))
+    {
+      if (this.battleStat_landOnCircle[StatName].HasKey(theType) && theNumber <= (int) this.GetBattleLandOnTimesStat(StatName, theType))
+        return;
       this.battleStat_landOnCircle[StatName].SetValueByKey(theType, theNumber);
+    }
     else
     {
       this.battleStat_landOnCircle.Add(StatName, new CustomLandOnCircleStat());
