@@ -56,7 +56,7 @@ public partial class CommonBoss : Monster
 					{
 						target = getSearchTarget(action1);
 					}
-					while (targetList.Contains(target));
+					while (targetList.Contains(target) && targetList.Count < SearchTargetFilter(GetHeroInBattleObject().Where(bo => bo.battleObjectType != BattleObjectType.PROPS && bo.surival).ToList()).Count);
 					targetList.Add(target);
 
 					/* 判斷技能範圍: 第一次使用使用攻擊範圍,第二次取範圍警示,第三次生成新的警示範圍 */
