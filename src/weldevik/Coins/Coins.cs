@@ -326,6 +326,7 @@ public abstract partial class Coins : BattleObject
         mRoundPassiveBuffRange2 = data.cf49;
         mRoundPassiveBuffCriticalChance = data.cf50;
         mRoundPassiveBuffCriticalDamage = data.cf51;
+        mRoundPassiveBuffDamageReduce.Clear();
         foreach (float f in data.cfList2)
         {
             mRoundPassiveBuffDamageReduce.Add(f);
