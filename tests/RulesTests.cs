@@ -182,6 +182,18 @@ public class RulesTests : PlayerTest
 		Assert.Equal(100, (int)(hp - leaderHero.hP));
 	}
 
+	[Fact]
+	public void MovePassiveRecoveryBuffAddsToTheHerosRecovery()
+	{
+		// the warden (recovery 100, defence 120) gets a passive: +50 recovery for a move of full force
+		TempSceneController battle = Start(tables => tables["skill"]["data"].AsArray().Add(new JsonObject
+			{ ["skillID"] = 1841, ["cardID"] = 1801, ["type"] = 3, ["param"] = "{\"buffByMove\":{\"rcv\":50}}", ["level"] = 1, ["cd"] = 0 }));
+		Heros warden = Hero(battle, 1801);
+		Assert.Equal(100f, warden.recover, 2);
+		warden.passive_BuffByMove(1);
+		Assert.Equal(150f, warden.recover, 2);
+	}
+
 	// ---- super skills ---------------------------------------------------------------------------------------------
 
 	/// <summary>The damage of a super skill: (attack x its factor) squared over twice the defence, at most that, times the element's factor.</summary>
@@ -283,6 +295,22 @@ public class RulesTests : PlayerTest
 		BattleTests.Flick(battle, blade.transform.position, blade.transform.position + new Vector3(1, -1, 0));
 		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.MONSTERSTART);
 		Assert.True(wood.hP < woodHp); // (the heroes stand out of its reach)
+	}
+
+	[Fact]
+	public void RandomHitSkillConfirmedOverNothingEndsAndTheTurnGoesOn()
+	{
+		// the warden's skill made a random hit (one strike on one of what it covers), confirmed where it covers nothing
+		TempSceneController battle = Start(tables => Row(tables, "skill", "skillID", 1821)["param"] =
+			"[1,1,0,1.5,1,0,\"Circle/skillWaterCircle_1_S\",\"Circle Skills/circle_skill_water_type01_s\",[[68,0,4],[79,0,1]]]");
+		Heros warden = Hero(battle, 1801);
+		SuperSkills skill = warden.mSuperSkillControl;
+		warden.GainSpFull(warden.transform.position, true, false);
+		battle.battleUIController.useSkill(warden.teamID, battle.getMyPlayerIndex(), skill);
+		Assert.Empty(skill.GetObjectInRange());
+		battle.battleUIController.useSkillConfirm();
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.HEROSTART, () => battle.roundState.ToString());
+		Assert.Equal(0, skill.currentSP);
 	}
 
 	// ---- status effects -------------------------------------------------------------------------------------------
@@ -452,5 +480,25 @@ public class RulesTests : PlayerTest
 		Assert.Equal(fireHp, (float)fire.hP);
 		Assert.Equal(hp, (float)warden.hP);
 		Assert.Equal(0.95f * warden.maxHP, warden.mFPBug, 0);
+	}
+
+	[Fact]
+	public void AMonstersHitPassiveSeeksTheHitHerosTeammatesThoughTheTeamHasAnEmptyPlace()
+	{
+		// the team without the blade (an empty place); the fire monster's passive, on a hit, strikes with its attack the
+		// nearest teammate that a circle around the hit hero holds
+		TempSceneController battle = Start(tables =>
+		{
+			Row(tables, "team", "teamId", 3)["heroes"].AsArray().RemoveAt(3);
+			Row(tables, "stageMonster", "stageMonsterID", 1801)["skill"][0]["param"] = "{\"randomAttackInTargetRange\":{\"factor\":1,\"atk\":1}}";
+		});
+		Assert.Contains(null, battle.heroesList);
+		Heros warden = Hero(battle, 1801);
+		float hp = warden.hP;
+
+		// the warden goes up to the fire monster; on the monsters' turn that one strikes it, and the turn comes back to the team
+		BattleTests.Flick(battle, warden.transform.position, warden.transform.position + new Vector3(0, 2.5f, 0));
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(warden.hP < hp);
 	}
 }
