@@ -111,6 +111,7 @@ public class BossTests : HardWorldTest
 	[InlineData(1915, "FireFairy", 1, 1f, "1", "1")] // a fan of 45 degrees aimed at the closest hero
 	[InlineData(1916, "GiantBubble", 1, 1f, "1", "1")] // the bubble within aoeRange2 bursts
 	[InlineData(1919, "KillerBee", 1, 1f, "1,2", "")] // two bees (mix): the second one's sting on the same hero counts twice
+	[InlineData(1919, "KillerBee", 3, 1f, "1,2", "")] // their next stings: the first one's again once, the targets of the round before not counted
 	[InlineData(1920, "MoonMan", 1, 1f, "1", "1")] // a fan of 60 degrees, charged after its move
 	[InlineData(1923, "PumpkinGirl", 0, 1f, "1", "")] // a circle around itself after its move
 	[InlineData(1925, "Ryder", 1, 1f, "1", "1")] // as FireFairy

@@ -407,6 +407,15 @@ public class RulesTests : PlayerTest
 	}
 
 	[Fact]
+	public void MonsterStartsWithTheStatusesOfItsData()
+	{
+		// the wood monster's data gives it poison (status 1) for three rounds: it comes on the field with it
+		TempSceneController battle = Start(t => Row(t, "stageMonster", "stageMonsterID", 1802)["monsterParam"] = "{\"aoeRange\":6,\"AI\":0,\"FixCD\":true,\"status\":[{\"id\":1,\"round\":3}]}");
+		Monster wood = Monster(battle, 1802);
+		Assert.Equal(3, wood.statusList.OfType<MonsterStatusPoison>().Single().remain);
+	}
+
+	[Fact]
 	public void AfflictionsAMonsterLaysOnAHeroAndTheTeamsBuffsActOnItsNextActions()
 	{
 		TempSceneController battle = Start();
