@@ -229,4 +229,26 @@ public class FieldTests : HardWorldTest
 		Assert.Equal((int)Stage.LavaDamage, (int)(archerHp - team[1].hP));
 		Assert.Empty(failures);
 	}
+
+	/// <summary>Stage 1958 left with its spike patch up (the app closed and opened again) and taken up again: the patch is up again.</summary>
+	[Fact]
+	public void SpikesUpWhenTheBattleWasLeftAreUpWhenItIsTakenUpAgain()
+	{
+		TempSceneController battle = BossTests.Start(1958);
+		HeroTurn(battle, Nudge);
+		BattleTests.WaitHeroTurn(battle);
+		Assert.True(ObstacleControl.getInstance().responseObstacleList.OfType<Obstacle_Spiked>().Single().WriteData().showing);
+
+		string data = Application.persistentDataPath;
+		Engine.Reset();
+		Program.Setup(data);
+		Engine.Start(Program.FirstScene);
+		MainUIController menu = null;
+		BattleTests.StepUntil(() => (menu = UnityEngine.Object.FindObjectOfType<MainUIController>()) != null && menu.uIAlertPopup.mainText.text == StringDefine.RECOVER_STAGE_DATA);
+		menu.uIAlertPopup.rightButton.onClick.Invoke();
+		BattleTests.StepUntil(() => TempSceneController.GetInstance() != null && TempSceneController.GetInstance().battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		BattleTests.WaitHeroTurn(TempSceneController.GetInstance());
+		Assert.True(ObstacleControl.getInstance().responseObstacleList.OfType<Obstacle_Spiked>().Single().WriteData().showing);
+		Assert.Empty(failures);
+	}
 }
