@@ -439,6 +439,36 @@ public class CoopTests : PlayerTest
 	}
 
 	/// <summary>
+	/// Nia leaves the room before the hunt starts and leaves her seat empty before Oskar's: the battle loads with each
+	/// player's heroes at their seat, none at the empty one.
+	/// </summary>
+	[Fact]
+	public void AHuntWithAnEmptySeatBeforeAnotherPlayersLoadsEachPlayersHeroesAtTheirSeat()
+	{
+		TempSocket socket = OpenHunting();
+		socket.getLobby(2200);
+		Hear<LobbyInfo>(TempSocket.SOCKET_KEY.GET_LOBBY);
+		socket.newRoom(true, false, 1);
+		Room room = Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_ROOM).room;
+		CoopClient nia = Player(22001), oskar = Player(22002);
+		nia.Send("joinRoom", new JsonObject { ["roomID"] = room.roomID, ["teamID"] = 1 });
+		nia.WaitFor("roomInfo");
+		oskar.Send("joinRoom", new JsonObject { ["roomID"] = room.roomID, ["teamID"] = 1 });
+		oskar.WaitFor("roomInfo");
+		nia.Send("quitRoom");
+		nia.WaitFor("quitedRoom");
+		oskar.Send("ready");
+		Hear<RoomInfo>(TempSocket.SOCKET_KEY.NEW_PLAYER, r => r.room.users.Count == 2 && r.room.users[1].ready);
+		socket.startBattle();
+		oskar.WaitFor("nextUserTurn");
+		BattleTests.StepUntil(() => TempSceneController_Hunter.hunterInstance != null && TempSceneController_Hunter.hunterInstance.battleState == BattleProcess.BattleStates.ROUNDLOOP);
+		TempSceneController_Hunter battle = TempSceneController_Hunter.hunterInstance;
+		Assert.Null(battle.hunterGameData.users[1]);
+		Assert.Equal(new[] { 2, 0, 1 }, battle.GetHunterHeroList().Select(l => l.Count));
+		Assert.Same(battle.heroesList[2], battle.GetHunterHeroList()[2][0]);
+	}
+
+	/// <summary>
 	/// Kicks: in the battle only the leader, on their own turn before their hero moves, may kick another player still
 	/// there (the teammates panel's slot asks to confirm); the kicked player is sent out and their heroes leave the field.
 	/// </summary>
