@@ -50,6 +50,42 @@ public class MainMenuTests : PlayerTest
 	}
 
 	[Fact]
+	public void APageSwitchGivesTheUIItsInputBack()
+	{
+		Serve();
+		MainUIController menu = LogIn();
+		UnityEngine.EventSystems.EventSystem events = EventSystemManager.GetEventSystem();
+
+		menu.PageShow(MainUIController.MainUIPage.EQUIPMENT_BAG); // input is held back while the pages fade
+		Engine.Step(60);
+
+		Assert.Equal(MainUIController.MainUIPage.EQUIPMENT_BAG, menu.currentPage);
+		Assert.True(events.enabled);
+		Assert.Same(events, UnityEngine.EventSystems.EventSystem.current);
+	}
+
+	[Fact]
+	public void APopupsButtonThatOpensAnotherPopupStillReleasesItsOwn()
+	{
+		Serve();
+		LogIn();
+		MainUIPopupData first = new MainUIPopupData("first");
+		first.SetButton01(new MainUIGeneralPopup_ButtonData(StringDefine.OK, () => MainUIPopUpController.ShowSimple("second", null)));
+		MainUIPopUpController.Show(first);
+		MainUIGeneralPopup popup = null;
+		BattleTests.StepUntil(() => (popup = Object.FindObjectOfType<MainUIGeneralPopup>()) != null && !popup.isBusy);
+		bool afterDismiss = false;
+		popup.onAfterDismiss = () => afterDismiss = true;
+
+		popup.GetComponentInChildren<MainUIGeneralPopup_ButtonControl>().button01.onClick.Invoke();
+		Engine.Step(60);
+
+		Assert.True(afterDismiss);
+		Assert.True(popup == null); // destroyed, not only hidden
+		Assert.Equal(Translate.T("second"), Object.FindObjectOfType<MainUIGeneralPopup>().message_Label.text);
+	}
+
+	[Fact]
 	public void RecoverStageAlertOkLoadsTheBattleAndCancelDropsTheSavedStage()
 	{
 		using (GameServer server = new GameServer())
