@@ -148,6 +148,16 @@ public class DlcTests : PlayerTest
 	}
 
 	[Fact]
+	public void AStoryWithoutAScriptNamePassesTheLoadingSceneAndGoesOn()
+	{
+		StartMenu();
+		AutoFade.LoadLevelAsync(ScreenId.STORY_SCENE, 0f, 0f, Color.black, true, new StorySceneParam { nextScene = ScreenId.MAIN_SCREEN }, true);
+		List<string> seen = new List<string>();
+		BattleTests.StepUntil(() => { seen.Add(Engine.ActiveScene); return seen.Contains(ScreenId.STORY_SCENE) && Engine.ActiveScene == ScreenId.MAIN_SCREEN; },
+			() => Engine.ActiveScene);
+	}
+
+	[Fact]
 	public void DownloadAllOfTheSettingsGetsEveryFileOfTheIndexThenFindsNothingNew()
 	{
 		MainUIController menu = StartMenu();
