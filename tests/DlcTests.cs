@@ -191,6 +191,7 @@ public class DlcTests : PlayerTest
 		settings.onClickDownload();
 		BattleTests.StepUntil(() => menu.uIAlertPopup.gameObject.activeSelf && menu.uIAlertPopup.mainText.text == StringDefine.NOTHING_TO_DOWNLOAD_POPUP);
 		Assert.Equal(new[] { "dlc" }, server.Received.Skip(asked).Select(r => r.endpoint));
+		Assert.True(settings.downloadingBtn.interactable); // the button is back for a later try
 	}
 
 	[Fact]
