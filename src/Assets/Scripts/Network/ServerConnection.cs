@@ -554,7 +554,6 @@ public partial class ServerConnection : MonoBehaviour
 		{
 			return;
 		}
-		ServerReturnData r = request.jsonObj;
 		Dictionary<string, object> stage = MiniJSON.Json.Deserialize(request.text) as Dictionary<string, object>;
 		if (stage != null && stage.ContainsKey("stage") && StageDataLoader.GetInstance().Parse(stage, false) != null)
 		{

@@ -42,7 +42,6 @@ public partial class ServerConnection
 		{
 			return;
 		}
-		ServerReturnData r = request.jsonObj;
 		Dictionary<string, object> answer = MiniJSON.Json.Deserialize(request.text) as Dictionary<string, object>;
 		if (answer != null && answer.ContainsKey("ranking") && answer["ranking"] is Dictionary<string, object>)
 		{
