@@ -167,16 +167,13 @@ public partial class GameServer
 				JsonObject given = GiveReward(type, value, level);
 				if (type == RewardHero) cards.Add(given.DeepClone());
 				else if (type == RewardEquipment) equipments.Add(given.DeepClone());
-				else if (type == RewardCoin) money += value;
+				else if (type == RewardCoins) money += value;
 			}
 			Table("userExplorer").Remove(explorer);
 		}
 		var result = new JsonObject { ["code"] = 1, ["money"] = money, ["cards"] = cards, ["equipments"] = equipments };
 		return WithSync(new JsonObject { ["result"] = result }, "userExplorer", "bag", "equipBag", "user");
 	}
-
-	// the coins' reward type (Stage.RewardType)
-	const int RewardCoin = 1;
 
 	/// <summary>The stars the player has won in a chapter's stages.</summary>
 	int Stars(int chapterID)

@@ -87,7 +87,7 @@ public class UIFriendScrollView : UISocialScrollView
 		{
 			foreach (SkillSyncData skill in data.skills)
 			{
-				if ((int)skill.type == 1)
+				if (skill.type == SkillServerType.CAPTAIN)
 				{
 					leaderSkillName = StringDefine.Translate(skill.name);
 					break;

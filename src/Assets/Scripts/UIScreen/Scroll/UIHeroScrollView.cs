@@ -470,7 +470,7 @@ public class UIHeroScrollView : UITeamScrollView
                     {
                         if ((filterMelee && filterRange && filterMage) || (!filterMelee && !filterRange && !filterMage) || (filterMelee && bh.aoeType == Coins.AttackType.MELEE) || (filterRange && bh.aoeType == Coins.AttackType.RANGE) || (filterMage && bh.aoeType == Coins.AttackType.MAGE))
                         {
-                            if ((filterMythical && filterLegend && filterHero && filterChaos && filterGroup && filterWild) || (!filterMythical && !filterLegend && !filterHero && !filterChaos && !filterGroup && !filterWild) || (filterMythical && (int)bh.race == 1) || (filterLegend && (int)bh.race == 2) || (filterHero && (int)bh.race == 3) || (filterChaos && (int)bh.race == 4) || (filterGroup && (int)bh.race == 5) || (filterWild && (int)bh.race == 6))
+                            if ((filterMythical && filterLegend && filterHero && filterChaos && filterGroup && filterWild) || (!filterMythical && !filterLegend && !filterHero && !filterChaos && !filterGroup && !filterWild) || (filterMythical && bh.race == Coins.Race.MYTHICAL) || (filterLegend && bh.race == Coins.Race.LEGEND) || (filterHero && bh.race == Coins.Race.HERO) || (filterChaos && bh.race == Coins.Race.CHAOS) || (filterGroup && bh.race == Coins.Race.GROUP) || (filterWild && bh.race == Coins.Race.WILD))
                             {
                                 heroes.Add(bh);
                                 continue;
