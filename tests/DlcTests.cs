@@ -297,7 +297,7 @@ public class DlcTests : PlayerTest
 		Assert.True(LevelSerializer.HasStageData());
 		GameDataData stage = LevelSerializer.LoadStageData();
 		Assert.Equal(1, stage.mStageInfo.stageID);
-		Assert.Equal(2, (int)stage.mGlobalData.mCurrentTeamId);
+		Assert.Equal(2, stage.mGlobalData.mCurrentTeamId);
 		Assert.True(LevelSerializer.HasBattleData());
 		TempSceneControllerData saved = LevelSerializer.LoadBattleData();
 		Assert.Equal((int)battle.wave, saved.mCurrentWave);

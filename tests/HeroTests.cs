@@ -129,7 +129,7 @@ public class HeroTests : PlayerTest
 		Assert.Equal(new[] { 1106, 1107 }, server.Received.Last().body["list"].AsArray().Select(n => (int)n["bagID"]));
 		Assert.Equal(new[] { 9, 400 }, new[] { Hero(1111).level, Hero(1111).exp });
 		Assert.Null(Hero(1106));
-		Assert.Equal(4800, (int)GlobalData.GetInstance().playerProfile.coin);
+		Assert.Equal(4800, GlobalData.GetInstance().playerProfile.coin);
 		Assert.Equal("4,800", Menu.uIPlayerInfo.coinLabel.text);
 	}
 
@@ -197,7 +197,7 @@ public class HeroTests : PlayerTest
 
 		Assert.Null(Hero(1109));
 		Assert.Null(Hero(1108));
-		Assert.Equal(6050, (int)GlobalData.GetInstance().playerProfile.coin);
+		Assert.Equal(6050, GlobalData.GetInstance().playerProfile.coin);
 	}
 
 	[Fact]

@@ -337,8 +337,8 @@ public class SocialTests : PlayerTest
 		ServerEvent e = Call(catcher, collect);
 		Assert.Equal(error, e.error?.errorCode ?? 0);
 		ServerConnection.GetInstance().LoadPlayerInfo();
-		Assert.Equal(5000 + coins, (int)GlobalData.GetInstance().playerProfile.coin);
-		Assert.Equal(50 + diamonds, (int)GlobalData.GetInstance().playerProfile.diamond);
+		Assert.Equal(5000 + coins, GlobalData.GetInstance().playerProfile.coin);
+		Assert.Equal(50 + diamonds, GlobalData.GetInstance().playerProfile.diamond);
 		Assert.Equal(7 + pieces, ServerConnection.GetInstance().NumberOfEquips());
 		if (error != 0) return;
 

@@ -128,7 +128,7 @@ public class BattleObject : CommonObject
 		mId = theid;
 		mMaxHP = theHP;
 		mHP = theHP;
-		mDef = (float)(int)theDef;
+		mDef = (int)theDef;
 		mElement = theElement;
 		mSurival = true;
 		mCSize = theSize;

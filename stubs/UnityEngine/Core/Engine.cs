@@ -418,7 +418,7 @@ namespace UnityEngine
 			{
 				if (owner == null || depth >= MaxPlaceholderDepth) return null;
 				Component root = s_SceneRoots.FirstOrDefault(c => !c.m_Destroyed && ft.IsInstanceOfType(c));
-				if (root != null) return ft == typeof(GameObject) ? (object)root.gameObject : root;
+				if (root != null) return ft == typeof(GameObject) ? root.gameObject : root;
 				if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) return null;
 				var go = new GameObject(name, owner.gameObject.m_IsAsset, typeof(RectTransform));
 				go.m_IsPlaceholder = true;

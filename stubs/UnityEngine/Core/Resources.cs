@@ -79,7 +79,7 @@ namespace UnityEngine
 				if (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType))
 				{
 					var go = new GameObject(f.Name, true, typeof(RectTransform)) { m_IsPlaceholder = true };
-					f.SetValue(so, f.FieldType == typeof(GameObject) ? (object)go : go.GetComponent(f.FieldType));
+					f.SetValue(so, f.FieldType == typeof(GameObject) ? go : go.GetComponent(f.FieldType));
 				}
 			}
 			Engine.FillSerializedFields(so, Engine.MaxPlaceholderDepth);

@@ -198,7 +198,7 @@ public class UIPlayerInfo : MonoBehaviour
 	//-----------
 	public void AddAPBar(int startAP, int endAP)
 	{
-		float numeratorAP = 1.0f / (int)GlobalData.GetInstance().playerProfile.maxStamina;
+		float numeratorAP = 1.0f / GlobalData.GetInstance().playerProfile.maxStamina;
 
 		float startValue = (float)(numeratorAP * startAP);
 		float endValue = (float)(numeratorAP * endAP);
@@ -217,7 +217,7 @@ public class UIPlayerInfo : MonoBehaviour
 
 	public void DeduceAPBar(int startAP, int endAP)
 	{
-		float numeratorAP = 1.0f / (int)GlobalData.GetInstance().playerProfile.maxStamina;
+		float numeratorAP = 1.0f / GlobalData.GetInstance().playerProfile.maxStamina;
 
 		float startValue = (float)(numeratorAP * startAP);
 		float endValue = (float)(numeratorAP * endAP);
