@@ -919,27 +919,27 @@ public class Monster : Coins
                             float PointDistance = Vector2.Distance(MyPoint, targetPoint);
                             if (PointDistance < mRangeFactor)
                             {
-                                Vector2 mittelpunkt = (targetPoint - MyPoint) * 0.5f + MyPoint;
+                                Vector2 midPoint = (targetPoint - MyPoint) * 0.5f + MyPoint;
 
-                                float Randisuss = (((float)mRangeFactor / 2 + (float)mRangeFactor2 / 2 )/2);
+                                float radius = (((float)mRangeFactor / 2 + (float)mRangeFactor2 / 2 )/2);
 
-                                Vector2 disMyPoint = (MyPoint - mittelpunkt).normalized;
-                                Vector2 disTargetPoint = (targetPoint - mittelpunkt).normalized;
+                                Vector2 disMyPoint = (MyPoint - midPoint).normalized;
+                                Vector2 disTargetPoint = (targetPoint - midPoint).normalized;
 
 
-                                float QQQQ = Mathf.Sqrt(Mathf.Pow(Randisuss, 2) - Mathf.Pow(Vector2.Distance(targetPoint, mittelpunkt), 2));
+                                float centerOffset = Mathf.Sqrt(Mathf.Pow(radius, 2) - Mathf.Pow(Vector2.Distance(targetPoint, midPoint), 2));
 
-                                Vector2 Pointonecc1 = new Vector2(disMyPoint.y * QQQQ + mittelpunkt.x, disTargetPoint.x * QQQQ + mittelpunkt.y);
-                                Vector2 Pointonecc2 = new Vector2(disTargetPoint.y * QQQQ + mittelpunkt.x, disMyPoint.x * QQQQ + mittelpunkt.y);
+                                Vector2 center1 = new Vector2(disMyPoint.y * centerOffset + midPoint.x, disTargetPoint.x * centerOffset + midPoint.y);
+                                Vector2 center2 = new Vector2(disTargetPoint.y * centerOffset + midPoint.x, disMyPoint.x * centerOffset + midPoint.y);
 
-                                if (Vector2.Distance(transform.position, Pointonecc1) < Vector2.Distance(transform.position, Pointonecc2))
+                                if (Vector2.Distance(transform.position, center1) < Vector2.Distance(transform.position, center2))
                                 {
-                                    dirr = Pointonecc1;
+                                    dirr = center1;
 
                                 }
                                 else
                                 {
-                                    dirr = Pointonecc2;
+                                    dirr = center2;
                                 }
 
 
