@@ -169,6 +169,7 @@ public class BattleHudTests : PlayerTest
 		Tap(items.battleItemSlotList[2], "button");
 		BattleTests.StepUntil(() => server.Received.Any(r => r.action == "useItem"));
 		Assert.Equal(30, (int)server.Received.Single(r => r.action == "useItem").body["type"]);
+		BattleTests.StepUntil(() => battle.roundState == BattleProcess.RoundStates.USE_ITEM); // the server's answer, however late: the potion in use
 		BattleTests.WaitHeroTurn(battle);
 		Assert.Equal(hp.Zip(battle.heroesList.Where(h => h != null), (was, h) => Mathf.Min(h.maxHP, was + 3000)), battle.heroesList.Where(h => h != null).Select(h => (float)h.hP));
 		Assert.Equal(2, Profile.hpTicket);
