@@ -75,21 +75,21 @@ public class UIStageRestrictionData {
 				}
 				return true;
 			case Stage.StageRestrictionType.MIN_TOTAL_COST:
+				return teamData.totalCost >= values[0];
 			case Stage.StageRestrictionType.MAX_TOTAL_COST:
+				return teamData.totalCost <= values[0];
 			case Stage.StageRestrictionType.MIN_TOTAL_LEVEL:
 			case Stage.StageRestrictionType.MAX_TOTAL_LEVEL:
-				int total = 0;
-				bool isCost = type == Stage.StageRestrictionType.MIN_TOTAL_COST || type == Stage.StageRestrictionType.MAX_TOTAL_COST;
-				for(int i = 0; i < 4; i++) {
-					if(teamData.members[i].haveHero) {
-						UIHeroData memberHero = teamData.members[i].selectedHeroData;
-						total += isCost ? memberHero.cost : memberHero.level;
+				int totalLevel = 0;
+				foreach(UITeamData.MemberData member in teamData.members) {
+					if(member.haveHero) {
+						totalLevel += member.selectedHeroData.level;
 					}
 				}
-				if(type == Stage.StageRestrictionType.MIN_TOTAL_COST || type == Stage.StageRestrictionType.MIN_TOTAL_LEVEL) {
-					return total >= values[0];
+				if(type == Stage.StageRestrictionType.MIN_TOTAL_LEVEL) {
+					return totalLevel >= values[0];
 				}
-				return total <= values[0];
+				return totalLevel <= values[0];
 			default:
 				return true;
 		}
