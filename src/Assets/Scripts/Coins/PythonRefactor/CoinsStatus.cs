@@ -952,7 +952,6 @@ public class MonsterStatusFrozen : CoinsStatus
 public class MonsterStatusHealSuckDown : CoinsStatus
 {
 	public float downValue;
-	private float previousValue;
 	
 	public MonsterStatusHealSuckDown(Coins coin, CoinsStatusData data)
 	{
@@ -971,14 +970,13 @@ public class MonsterStatusHealSuckDown : CoinsStatus
 	public override void OnInstall()
 	{
 		base.OnInstall();
-		previousValue = mMaster.statusHealSuckDown;
 		mMaster.statusHealSuckDown = downValue;
 	}
 
 	public override void OnUninstall()
 	{
 		base.OnUninstall();
-		mMaster.statusHealSuckDown = previousValue;
+		mMaster.statusHealSuckDown = 0f;
 	}
 	
 	public override void OnEndRound()
