@@ -24,12 +24,12 @@ public partial class CommonBoss : Monster
 		List<BattleObject> attackList = new List<BattleObject>();
 		if (!this.charging_HunterSkill)
 		{
-			BattleObject SearchTarget = this.getSearchTarget(this.data_SkillCross.action1, null);
-			if (SearchTarget == null)
+			BattleObject searchTarget = this.getSearchTarget(this.data_SkillCross.action1, null);
+			if (searchTarget == null)
 			{
 				yield break;
 			}
-			Transform target = SearchTarget.transform;
+			Transform target = searchTarget.transform;
 			Vector2 dir = (target.position - base.transform.position).normalized;
 			this.theAngle = Mathf.Atan2(dir.y, dir.x) * 57.29578f - 90f;
 			if (this.theAngle > 360f)
