@@ -565,11 +565,11 @@ public abstract partial class Coins : BattleObject
                         }
                     }
                 }
-                //依目標的連線減傷降低傷害
-                if ((float)((Coins)target as Coins).mLinkDamageDown != 0f)
-                {
-                    damage = damage - damage * (float)((Coins)target as Coins).mLinkDamageDown;
-                }
+            }
+            //依目標的連線減傷降低傷害
+            if ((float)((Coins)target as Coins).mLinkDamageDown != 0f)
+            {
+                damage = damage - damage * (float)((Coins)target as Coins).mLinkDamageDown;
             }
         }
         return damage;
