@@ -32,10 +32,10 @@ public class UIHeroUpgrade_PowerUpPreviewer : UIHeroUpgrade_Base {
 				attributes[2].RefreshUI(targetHeroData.baseDef, toHeroData.baseDef, targetHeroData.modDef - targetHeroData.baseDef);
 				attributes[3].RefreshUI(targetHeroData.baseRcv, toHeroData.baseRcv, targetHeroData.modRcv - targetHeroData.baseRcv);
 			} else {
-				attributes[0].RefreshUI(targetHeroData.baseHp);
-				attributes[1].RefreshUI(targetHeroData.baseAtk);
-				attributes[2].RefreshUI(targetHeroData.baseDef);
-				attributes[3].RefreshUI(targetHeroData.baseRcv);
+				attributes[0].RefreshUI(targetHeroData.modHp);
+				attributes[1].RefreshUI(targetHeroData.modAtk);
+				attributes[2].RefreshUI(targetHeroData.modDef);
+				attributes[3].RefreshUI(targetHeroData.modRcv);
 			}
 		} else {
 			SetActive(false);
