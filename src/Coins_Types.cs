@@ -366,12 +366,11 @@ public abstract partial class Coins : BattleObject
 
         spawned = data.spawned;
         spawned2 = data.spawned2;
-        if (hiddenCoinValueList == null) hiddenCoinValueList = new  List<HiddenCoinValue>();
+        hiddenCoinValueList = new  List<HiddenCoinValue>();
         
-        data.hiddenCoinValue = new List<HiddenCoinValueData>();
-        foreach (var td in hiddenCoinValueList)
+        foreach (var td in data.hiddenCoinValue)
         {
-            data.hiddenCoinValue.Add(td.save());
+            hiddenCoinValueList.Add(new HiddenCoinValue(this, td.remain, td.atk, td.def, td.rcv, td.hp));
         }
 
         if (HpBar != null)
