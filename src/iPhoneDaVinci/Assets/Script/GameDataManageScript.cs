@@ -13,6 +13,7 @@ public class GameDataData
 	public List<StageObjectiveServerDataData> mObjective = new List<StageObjectiveServerDataData>();
 	public List<StageLimitServerDataData> mLimitList = new List<StageLimitServerDataData>();
 	public int mFriendUserID;
+	public int mFriendTeamID;
 	public bool mFriendIsFriend;
 	public GlobalDataSerializeData mGlobalData;
 }

@@ -207,6 +207,7 @@ public class GameData
         }
         
         new_data.mFriendUserID = mFriendUserID;
+        new_data.mFriendTeamID = mFriendTeamID;
         new_data.mFriendIsFriend = mFriendIsFriend;
         
         return new_data;
@@ -381,6 +382,7 @@ public class GameData
         }
         
         mFriendUserID = data.mFriendUserID;
+        mFriendTeamID = data.mFriendTeamID;
         mFriendIsFriend = data.mFriendIsFriend;
     }
 };
