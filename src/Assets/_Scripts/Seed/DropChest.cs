@@ -43,9 +43,9 @@ public class DropChest : MonoBehaviour
 	{
 		mT = transform;
 		gameObject.layer = LayerMask.NameToLayer("CoinsUI");
+		GetChestPic (Raility);
 		mCloseMat.layer = LayerMask.NameToLayer("CoinsUI");
 		transform.SetParent(BattleFieldCamera.getInstance().transform.parent);
-		GetChestPic (Raility);
 		battleFieldPosition.z = battleFieldPosition.z + -5;
 		transform.position = battleFieldPosition;
 		PlayDropSeed(battleFieldPosition);
