@@ -12,10 +12,10 @@ public partial class TempSceneController : MonoBehaviour {
 			if(!heroNpcList[i].isDie()){
 				Rigidbody2D r = heroNpcList[i].GetComponent<Rigidbody2D>();
 				if(r.velocity.magnitude != 0){
-					if(r.velocity.magnitude > 0.25f){
+					if(r.velocity.magnitude <= 0.25f){
 						r.velocity = new Vector2(0, 0);
+					}else
 						return false;
-					}
 				}
 			}
 		}
@@ -528,6 +528,20 @@ public partial class TempSceneController : MonoBehaviour {
 	}
 
 	public void MonsterKilled(Monster monster){
+		if(!mKilledMonsterList.Contains(monster)){
+			mKilledMonsterList.Add(monster);
+			if(battleUIController.isHunter){
+				if(monster.killMeUserIDList == null)
+					monster.killMeUserIDList = new List<int>();
+				foreach(KeyValuePair<Heros, int> pair in monster.attackedMeDict){
+					int tmpHeroPlayerIndex = (pair.Key == null)?-1:pair.Key.hunterPlayerIndex;
+					if(tmpHeroPlayerIndex != -1 && TempSceneController_Hunter.hunterInstance.hunterGameData.users.Count > tmpHeroPlayerIndex){
+							int heroUserID = TempSceneController_Hunter.hunterInstance.hunterGameData.users[tmpHeroPlayerIndex].userID;
+							monster.killMeUserIDList.Add(heroUserID);
+					}
+				}
+			}
+		}
 		if(!monster.revived)
 		for(int i = 0; i < monster.dropReward.Count; i++){
 			if(battleUIController.isHunter){
@@ -556,20 +570,6 @@ public partial class TempSceneController : MonoBehaviour {
 				EquipBagSyncData e = ServerConnection.GetInstance().GetEquipByID(monster.dropReward[i].value);
 				DropAChest(monster.transform.position, e.rarity);
 				break;
-			}
-		}
-		if(!mKilledMonsterList.Contains(monster)){
-			mKilledMonsterList.Add(monster);
-			if(battleUIController.isHunter){
-				if(monster.killMeUserIDList == null)
-					monster.killMeUserIDList = new List<int>();
-				foreach(KeyValuePair<Heros, int> pair in monster.attackedMeDict){
-					int tmpHeroPlayerIndex = (pair.Key == null)?-1:pair.Key.hunterPlayerIndex;
-					if(tmpHeroPlayerIndex != -1 && TempSceneController_Hunter.hunterInstance.hunterGameData.users.Count > tmpHeroPlayerIndex){
-							int heroUserID = TempSceneController_Hunter.hunterInstance.hunterGameData.users[tmpHeroPlayerIndex].userID;
-							monster.killMeUserIDList.Add(heroUserID);
-					}
-				}
 			}
 		}
 		monster.Killed();
