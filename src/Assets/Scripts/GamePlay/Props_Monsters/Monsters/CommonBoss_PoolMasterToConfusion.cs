@@ -282,6 +282,7 @@ public partial class CommonBoss : Monster {
 		save.fList1.Add(theAngle);
 		save.fList1.Add((float)curPosIndex);
 		save.fList1.Add(shapeID);
+		save.fList1.Add(mBattleScene.propsController.propsList.FindIndex(p => p.transform == targetPoint));
 		return save;
 	}
 
@@ -293,6 +294,7 @@ public partial class CommonBoss : Monster {
 		theAngle = data.fList1[0];
 		curPosIndex = (int)data.fList1[1];
 		shapeID = (int)data.fList1[2];
+		targetPoint = data.fList1[3] < 0 ? null : mBattleScene.propsController.propsList[(int)data.fList1[3]].transform;
 		skillRange.rotation = Quaternion.Euler(new Vector3(0, 0, theAngle));
 		skillRange.gameObject.SetActive(charging_HunterSkill);
 	}
