@@ -82,6 +82,9 @@ public class StatusSoulLink : CoinsStatus
 				
 				CoinsStatusData data = base.save ();
 				data.f1 = buffValue;		
+				data.f2 = SoulLinkAtk;
+				data.f3 = SoulLinkDef;
+				data.f4 = SoulLinkRec;
 				return data;
 		}
 		
@@ -89,6 +92,9 @@ public class StatusSoulLink : CoinsStatus
 		{
 				base.load (data);
 				this.buffValue = data.f1;
+				SoulLinkAtk = data.f2;
+				SoulLinkDef = data.f3;
+				SoulLinkRec = data.f4;
 				
 		}
 		

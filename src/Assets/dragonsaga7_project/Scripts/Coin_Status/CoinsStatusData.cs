@@ -17,6 +17,8 @@ public class CoinsStatusData
 	public 	int      				i1; //for save int data
 	public	float					f1; //for save float data
 	public	float					f2; //for save float data
+	public	float					f3; //for save float data
+	public	float					f4; //for save float data
 	public	bool					b1; //for save bool  data
 	public	bool					b2; //for save bool  data2
 	public  int  soullinkAdder; //for save soullinkAdder data
