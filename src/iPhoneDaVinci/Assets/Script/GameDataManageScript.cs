@@ -222,4 +222,9 @@ public class EquipmentsServerDataData
 	public System.DateTime mGetDate;
 	public int mMaxLevel;
 	public bool mHadEquip;
+	public int mMinLevel;
+	public bool mIsWildCard;
+	public List<int> mCards = new List<int>();
+	public string mOrigName;
+	public string mOrigDescription;
 }

@@ -485,6 +485,11 @@ public class EquipmentsServerData
         data.mGetDate = mGetDate;
 		data.mMaxLevel = mMaxLevel;
 		data.mHadEquip = mHadEquip;
+		data.mMinLevel = mMinLevel;
+		data.mIsWildCard = mIsWildCard;
+		data.mCards = mCards;
+		data.mOrigName = mOrigName;
+		data.mOrigDescription = mOrigDescription;
 		
 		return data;
 	}
@@ -526,5 +531,10 @@ public class EquipmentsServerData
         mGetDate = data.mGetDate;
 		mMaxLevel = data.mMaxLevel;
 		mHadEquip = data.mHadEquip;
+		mMinLevel = data.mMinLevel;
+		mIsWildCard = data.mIsWildCard;
+		mCards = data.mCards;
+		mOrigName = data.mOrigName;
+		mOrigDescription = data.mOrigDescription;
 	}
 }
