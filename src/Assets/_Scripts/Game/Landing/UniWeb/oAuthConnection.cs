@@ -191,6 +191,8 @@ public class oAuthConnection : UIPopup
         else
         {
             _errorMessage = errorMessage;
+            closeBtn.SetActive(true);
+            closeBtn.GetComponent<Button>().interactable = true;
         }
     }
 
