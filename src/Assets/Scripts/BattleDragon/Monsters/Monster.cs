@@ -927,7 +927,7 @@ public class Monster : Coins
                                 Vector2 disTargetPoint = (targetPoint - midPoint).normalized;
 
 
-                                float centerOffset = Mathf.Sqrt(Mathf.Pow(radius, 2) - Mathf.Pow(Vector2.Distance(targetPoint, midPoint), 2));
+                                float centerOffset = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(radius, 2) - Mathf.Pow(Vector2.Distance(targetPoint, midPoint), 2)));
 
                                 Vector2 center1 = new Vector2(disMyPoint.y * centerOffset + midPoint.x, disTargetPoint.x * centerOffset + midPoint.y);
                                 Vector2 center2 = new Vector2(disTargetPoint.y * centerOffset + midPoint.x, disMyPoint.x * centerOffset + midPoint.y);
