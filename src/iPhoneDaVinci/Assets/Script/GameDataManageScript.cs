@@ -86,6 +86,7 @@ public class BattleHeroServerDataData
 	public SkillServerDataData mSuperSkill;
 	public SkillServerDataData mCaptainSkill;
 	public string mPrefab;
+	public int mTeamID;
 }
 
 [Serializable]

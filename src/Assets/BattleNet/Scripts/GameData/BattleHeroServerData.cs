@@ -169,6 +169,7 @@ public class BattleHeroServerData
 		data.mSuperSkill = superskill != null ? superskill.WriteData() : null;
 		data.mCaptainSkill = captainSkill != null ? captainSkill.WriteData() : null;
 		data.mPrefab = prefab;
+		data.mTeamID = teamID;
 		return data;
 	}
 
@@ -232,5 +233,6 @@ public class BattleHeroServerData
 			captainSkill.LoadData(data.mCaptainSkill);
 		}
 		prefab = data.mPrefab;
+		teamID = data.mTeamID;
 	}
 }
