@@ -44,6 +44,7 @@ public class RewardServerData
 		data.mRewardType = (int)reward;
 		data.mValue = value;
 		data.mGetType = (int)getType;
+		data.mParam = new RewardParamServerDataData() { mLevel = param.level };
 		return data;
 	}
 
@@ -53,5 +54,6 @@ public class RewardServerData
 		reward = (Stage.RewardType)data.mRewardType;
 		value = data.mValue;
 		getType = (Stage.GetType)data.mGetType;
+		param.level = data.mParam.mLevel;
 	}
 }
