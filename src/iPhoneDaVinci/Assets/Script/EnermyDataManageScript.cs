@@ -82,6 +82,7 @@ public class WindServerDataData
 {
 	public float x;
 	public float y;
+	public int round;
 }
 
 [Serializable]
@@ -89,6 +90,7 @@ public class BombServerDataData
 {
 	public float atk;
 	public float range;
+	public int round;
 }
 
 [Serializable]

@@ -106,11 +106,11 @@ public class StageParamServerData
 		StageParamServerDataData data = new StageParamServerDataData();
 		if (wind != null)
 		{
-			data.wind = new WindServerDataData() { x = wind.x, y = wind.y };
+			data.wind = new WindServerDataData() { x = wind.x, y = wind.y, round = wind.round };
 		}
 		if (bomb != null)
 		{
-			data.bomb = new BombServerDataData() { atk = bomb.atk, range = bomb.range };
+			data.bomb = new BombServerDataData() { atk = bomb.atk, range = bomb.range, round = bomb.round };
 		}
 		if (spiked != null)
 		{
@@ -138,8 +138,8 @@ public class StageParamServerData
 		{
 			return;
 		}
-		wind = data.wind != null ? new WindServerData(data.wind.x, data.wind.y, 0) : null;
-		bomb = data.bomb != null ? new BombServerData(data.bomb.atk, data.bomb.range, 0) : null;
+		wind = data.wind != null ? new WindServerData(data.wind.x, data.wind.y, data.wind.round) : null;
+		bomb = data.bomb != null ? new BombServerData(data.bomb.atk, data.bomb.range, data.bomb.round) : null;
 		spiked = data.spiked != null ? new SpikedServerData(data.spiked.damage, data.spiked.isAlwaysShow) : null;
 		thurder = data.thurder != null ? new ThurderServerData(data.thurder.damage) : null;
 		rankingObjective = data.rankingObjective;
