@@ -259,6 +259,7 @@ public class CoopTests : PlayerTest
 		OwnTurn(battle);
 		Heros hero = battle.heroesList[0];
 		Monster boss = battle.getActiveMonsterList()[0];
+		boss.dropReward.Add(new RewardServerData { reward = Stage.RewardType.COINS, value = 50, getType = Stage.GetType.LAST }); // 50 coins to whoever strikes it last
 		Vector3 start = hero.transform.position;
 		BattleTests.Flick(battle, start, start + (boss.transform.position - start).normalized * 3);
 		JsonObject move = nia.WaitFor("move")["room"]["lastAction"].AsObject();
@@ -288,6 +289,7 @@ public class CoopTests : PlayerTest
 		nia.WaitFor("quited");
 		JsonObject result = nia.WaitFor("result")["result"].AsObject();
 		Assert.True(boss.isDie());
+		Assert.Equal(50, (int)battle.money); // its last hit the player's
 		Assert.Equal(300, (int)result["money"]);
 		Assert.Equal(5, (int)result["huntingPoint"]["point"]);
 		BattleTests.StepUntil(() => Engine.ActiveScene == ScreenId.MAIN_SCREEN && UIController.getInstance() is MainUIController menu && menu.currentPage == MainUIController.MainUIPage.BATTLERESULT);

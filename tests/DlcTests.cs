@@ -315,6 +315,30 @@ public class DlcTests : PlayerTest
 		Assert.True(saved.mMonsterList.Where(m => m.active).Sum(m => m.mHP) < hp);
 	}
 
+	/// <summary>
+	/// The stage's save loaded back as a recovered battle loads it (StageDataLoader.LoadStageData), on stage 1801 with
+	/// team 3 and the partner Rin (her team 1), a bomb from round 3 and a hero of level 3 that the water monster drops.
+	/// </summary>
+	[Fact]
+	public void TheStagesSaveLoadsBackWithThePartnersAndHeroesTeamsTheBombsRoundAndTheDropsLevel()
+	{
+		Serve(tables =>
+		{
+			tables["stage"]["data"].AsArray().Single(r => (int)r["stageID"] == 1801)["param"] = "{\"bomb\":{\"atk\":100,\"range\":4,\"round\":3}}";
+			tables["stageMonster"]["data"].AsArray().Single(r => (int)r["stageMonsterID"] == 1803)["reward"] =
+				new JsonArray(new JsonObject { ["rewardID"] = 1803, ["rewardType"] = 3, ["value"] = 1801, ["param"] = "{\"level\":3}" });
+		});
+		BattleTests.StartStage(1801, 3, partner: "Rin");
+		GameData served = StageDataLoader.GetInstance().GetGameData();
+		StageDataLoader.LoadStageData();
+		GameData loaded = StageDataLoader.GetInstance().GetGameData();
+		Assert.NotSame(served, loaded);
+		Assert.Equal(1, loaded.friendTeamID);
+		Assert.Equal(new[] { 3, 3, 3, 3, 0 }, loaded.heroesList.Select(h => (int)h.teamID));
+		Assert.Equal(3, (int)loaded.stageInfo.theParams.bomb.round);
+		Assert.Equal(3, loaded.waves[0].enermyList.Single(m => m.rewardList.Count > 0 && m.rewardList[0].reward == Stage.RewardType.HERO).rewardList[0].param.level);
+	}
+
 	[Theory]
 	[InlineData("12", "int", "12")]
 	[InlineData("\"12\"", "int", "12")]

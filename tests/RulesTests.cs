@@ -510,4 +510,58 @@ public class RulesTests : PlayerTest
 		BattleTests.WaitHeroTurn(battle);
 		Assert.True(warden.hP < hp);
 	}
+
+	[Fact]
+	public void AHerosLinkDamageDownCutsAHitOnItOnceWhateverPassivesTheStrikerHolds()
+	{
+		// the warden's link passive ("amDamageDown") at half: a hit of 100 on it is 50, from the wood monster (no
+		// passives) as from the oracle (its "valueUpElement")
+		TempSceneController battle = Start();
+		Heros warden = Hero(battle, 1801), oracle = Hero(battle, 1803);
+		Monster wood = Monster(battle, 1802);
+		warden.mLinkDamageDown = 0.5f;
+		Assert.Empty(wood.passiveList);
+		Assert.Equal(50f, wood.AttackPassive(warden, wood, 100f), 2);
+		Assert.Single(oracle.passiveList);
+		Assert.Equal(50f, oracle.AttackPassive(warden, oracle, 100f), 2);
+	}
+
+	[Fact]
+	public void AHerosSaveKeepsASkillsHiddenRiseAndItsSoulLinksBonusWhichGoesWithTheLink()
+	{
+		// the oracle with a skill's hidden attack rise (+100, two rounds) and the warden's soul link (half its attack)
+		TempSceneController battle = Start();
+		Heros warden = Hero(battle, 1801), oracle = Hero(battle, 1803);
+		float attack = oracle.attack;
+		oracle.hiddenCoinValueList.Add(new HiddenCoinValue(oracle, 2, 100, 0, 0, 0));
+		warden.mSuperSkillControl.star6Dmg1 = 0.5f;
+		oracle.AddStatus(warden, CoinsStatus.status.SoulLink, 2);
+		float linked = oracle.attack;
+		Assert.Equal(attack + 100 + warden.attack * 0.5f, linked, 1);
+
+		// its round's save loaded back (as a recovered battle does): the same attack; the link gone, its bonus goes too
+		BattleObjectData saved = oracle.save();
+		oracle.hiddenCoinValueList.Clear(); // a recovered battle's hero starts without
+		oracle.load(saved);
+		Assert.Equal(linked, (float)oracle.attack, 1);
+		oracle.RemoveStatus(CoinsStatus.status.SoulLink);
+		Assert.Equal(attack + 100, (float)oracle.attack, 1);
+	}
+
+	[Fact]
+	public void ARangerMonsterWhoseInnerReachIsShortStillMovesToAPlaceOnTheField()
+	{
+		// the wood monster a ranger (AI 3) with a reach of 12 and no inner reach: on its turn it seeks a place between
+		// heroes its reach holds; three heroes nudged in turn, the third turn's heroes at (6, 4.5), (10, 4.5) and (14, 4),
+		// the first and last farther apart (8) than the circle of half its two reaches (radius 3) can join
+		TempSceneController battle = Start(tables => Row(tables, "stageMonster", "stageMonsterID", 1802)["monsterParam"] = "{\"aoeRange\":12,\"aoeRange2\":0,\"AI\":3,\"FixCD\":true}");
+		Monster wood = Monster(battle, 1802);
+		for (int turn = 0; turn < 3; turn++)
+		{
+			Heros hero = battle.heroesList[(int)battle.currentHeroID];
+			BattleTests.Flick(battle, hero.transform.position, hero.transform.position + new Vector3(0, 0.3f, 0));
+			BattleTests.WaitHeroTurn(battle);
+		}
+		Assert.False(float.IsNaN(wood.transform.position.x) || float.IsNaN(wood.transform.position.y), wood.transform.position.ToString());
+	}
 }
