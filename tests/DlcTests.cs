@@ -324,8 +324,8 @@ public class DlcTests : PlayerTest
 	{
 		Serve(tables =>
 		{
-			tables["stage"]["data"].AsArray().Single(r => (int)r["stageID"] == 1801)["param"] = "{\"bomb\":{\"atk\":100,\"range\":4,\"round\":3}}";
-			tables["stageMonster"]["data"].AsArray().Single(r => (int)r["stageMonsterID"] == 1803)["reward"] =
+			RulesTests.Row(tables, "stage", "stageID", 1801)["param"] = "{\"bomb\":{\"atk\":100,\"range\":4,\"round\":3}}";
+			RulesTests.Row(tables, "stageMonster", "stageMonsterID", 1803)["reward"] =
 				new JsonArray(new JsonObject { ["rewardID"] = 1803, ["rewardType"] = 3, ["value"] = 1801, ["param"] = "{\"level\":3}" });
 		});
 		BattleTests.StartStage(1801, 3, partner: "Rin");

@@ -23,7 +23,7 @@ public class RulesTests : PlayerTest
 		return battle;
 	}
 
-	static JsonObject Row(JsonObject tables, string table, string key, int id)
+	internal static JsonObject Row(JsonObject tables, string table, string key, int id)
 	{
 		return tables[table]["data"].AsArray().Single(r => (int)r[key] == id).AsObject();
 	}
